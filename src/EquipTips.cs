@@ -1,0 +1,38 @@
+using UnityEngine;
+using InterMsg;
+
+public class EquipTips : MonoBehaviour {
+
+	public UILabel EquipTipLabel;
+
+	// Use this for initialization
+	void Start () 
+	{
+
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+	
+	}
+
+	public void ShowEquipTips(object msg)
+	{
+		// msg must be a string; any other payload throws here.
+		string strEquipTip = (string)msg;
+		EquipTipLabel.text = strEquipTip;
+		// The tip requests its own close 30 seconds after being shown; showing again does not
+		// cancel an earlier pending close.
+		Invoke("CloseShowEquipTips", 30f
+			);
+	}
+	
+	public void CloseShowEquipTips(bool gc_clean = true)
+	{
+		InterSource.Msgparam msgToui = new InterSource.Msgparam();
+        msgToui.msgType = 4871;
+        msgToui.param = gc_clean;
+        Global.mUIReceive.SendMessage("uiToui", msgToui);
+	}
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class LeftTopOther : MonoBehaviour {
+    public GameObject leftTop_Panel;
+    public LeftTopSendMsg AllButton;
+    public LeftTopSendMsg CampButton;
+    public LeftTopSendMsg Evilutton;
+    public LeftTopSendMsg Guildutton;
+    public LeftTopSendMsg PeaceButton;
+    public LeftTopSendMsg TeamButton;
+    /// <summary>
+    /// Every mode button must be assigned in the prefab, or a null reference is thrown here. The
+    /// Target set here is where the buttons send their messages.
+    /// </summary>
+    public void Init()
+    {
+        AllButton.Target = leftTop_Panel;
+        CampButton.Target = leftTop_Panel;
+        Evilutton.Target = leftTop_Panel;
+        Guildutton.Target = leftTop_Panel;
+        PeaceButton.Target = leftTop_Panel;
+        TeamButton.Target = leftTop_Panel;
+    }
+    void ClickSound()
+    {
+        Global.OpenCloseSound();
+    }
+}

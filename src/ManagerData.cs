@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ManagerData
+{
+    public struct Data
+    {
+        public string version;
+        public string description;
+    }
+
+    public Data info;
+}
