@@ -1,0 +1,228 @@
+// The console host: plays Unity's part for the scripts. It owns the engine stand-in's player loop
+// (frames of a fixed length), builds the scene, and carries out the commands of Program (one a line):
+// click, drag, key, msg, wait, show, quit. Tests use it the same way.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+namespace Play
+{
+    public class Host
+    {
+        public const float FrameLength = 1f / 30f;
+
+        // Keeps the game's files (PlayerPrefs, downloads) in a fresh temp folder unless a folder is given.
+        public Host() : this(null) { }
+
+        public Host(string dataPath)
+        {
+            Application.SetDataPath(dataPath ?? Path.Combine(Path.GetTempPath(), "play-" + Guid.NewGuid().ToString("N")));
+            EngineLoop.Reset();
+        }
+
+        // Builds the scene and runs its first frame (so the scripts' Start has run).
+        public virtual void Start()
+        {
+            BuildScene();
+            Frame();
+        }
+
+        // The scene's root objects; nothing game-specific yet.
+        protected virtual void BuildScene() { }
+
+        public void Frame() { EngineLoop.Frame(FrameLength); }
+
+        public void Run(float seconds)
+        {
+            int frames = (int)Math.Round(seconds / FrameLength);
+            if (frames == 0 && seconds > 0f) frames = 1;
+            for (int i = 0; i < frames; i++) Frame();
+        }
+
+        // NGUI's press, release and click on the object, then one frame.
+        public void Click(GameObject go)
+        {
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Frame();
+        }
+
+        public void Drag(GameObject go, Vector2 delta)
+        {
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            Frame();
+        }
+
+        // Runs one command line; returns the answer to print, or null for quit.
+        public string Execute(string line)
+        {
+            line = line.Trim();
+            if (line.Length == 0) return "";
+            int space = line.IndexOf(' ');
+            string command = space < 0 ? line : line.Substring(0, space);
+            string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+            try
+            {
+                switch (command)
+                {
+                    case "quit": return null;
+                    case "click": return ClickCommand(rest);
+                    case "drag": return DragCommand(rest);
+                    case "key": return KeyCommand(rest);
+                    case "msg":
+                        {
+                            int s = rest.IndexOf(' ');
+                            return Msg(s < 0 ? rest : rest.Substring(0, s), s < 0 ? null : rest.Substring(s + 1).Trim());
+                        }
+                    case "wait":
+                        if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) return "usage: wait SECONDS";
+                        Run(seconds);
+                        return "ok";
+                    case "show": return rest.Length == 0 ? ShowAll() : Show(rest);
+                    default: return "unknown command: " + command;
+                }
+            }
+            catch (Exception e)
+            {
+                return "error: " + e.Message;
+            }
+        }
+
+        string ClickCommand(string path)
+        {
+            GameObject go = Find(path);
+            if (go == null) return NoObject(path);
+            if (!go.activeInHierarchy) return "not active: " + path;
+            Click(go);
+            return "ok";
+        }
+
+        string DragCommand(string args)
+        {
+            string[] parts = args.Split(' ');
+            if (parts.Length < 3) return "usage: drag PATH DX DY";
+            string path = string.Join(" ", parts, 0, parts.Length - 2);
+            if (!float.TryParse(parts[parts.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx)
+                || !float.TryParse(parts[parts.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dy))
+                return "usage: drag PATH DX DY";
+            GameObject go = Find(path);
+            if (go == null) return NoObject(path);
+            if (!go.activeInHierarchy) return "not active: " + path;
+            Drag(go, new Vector2(dx, dy));
+            return "ok";
+        }
+
+        string KeyCommand(string name)
+        {
+            if (!Enum.TryParse(name, true, out KeyCode key) || !Enum.IsDefined(typeof(KeyCode), key)) return "unknown key: " + name;
+            Input.SetKey(key, true);
+            Frame();
+            Input.SetKey(key, false);
+            return "ok";
+        }
+
+        // Sends uiToui to the UI's message receiver; there is none in the scene yet.
+        protected virtual string Msg(string code, string param)
+        {
+            return "no receiver in the scene";
+        }
+
+        static string NoObject(string path) { return "no object at " + path; }
+
+        // ---- objects ----
+
+        // An object by its '/'-separated path of names from a root object; inactive objects too.
+        public GameObject Find(string path)
+        {
+            string[] parts = path.Trim().Trim('/').Split('/');
+            if (parts[0].Length == 0) return null;
+            foreach (GameObject root in EngineLoop.Roots)
+            {
+                if (root.name != parts[0]) continue;
+                Transform found = Descend(root.transform, parts, 1);
+                if (found != null) return found.gameObject;
+            }
+            return null;
+        }
+
+        static Transform Descend(Transform t, string[] parts, int i)
+        {
+            if (i == parts.Length) return t;
+            foreach (Transform child in t)
+            {
+                if (child.name != parts[i]) continue;
+                Transform found = Descend(child, parts, i + 1);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        // ---- show ----
+
+        string ShowAll()
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (GameObject root in EngineLoop.Roots) ShowTree(sb, root, 0);
+            return sb.Length == 0 ? "(no objects)" : sb.ToString().TrimEnd('\n');
+        }
+
+        string Show(string path)
+        {
+            GameObject go = Find(path);
+            if (go == null) return NoObject(path);
+            StringBuilder sb = new StringBuilder();
+            ShowTree(sb, go, 0);
+            return sb.ToString().TrimEnd('\n');
+        }
+
+        // One line per object: name, " (inactive)" when it is switched off, then what its components show.
+        static void ShowTree(StringBuilder sb, GameObject go, int depth)
+        {
+            sb.Append(' ', depth * 2).Append(go.name);
+            if (!go.activeSelf) sb.Append(" (inactive)");
+            foreach (Component c in go.GetComponents<Component>()) Describe(sb, c);
+            sb.Append('\n');
+            foreach (Transform child in go.transform) ShowTree(sb, child.gameObject, depth + 1);
+        }
+
+        // Read by property name, so the host needs no NGUI types: a label's text, a sprite's name, and
+        // the texture of a component that has neither.
+        static void Describe(StringBuilder sb, Component c)
+        {
+            Type t = c.GetType();
+            PropertyInfo text = Property(t, "text", typeof(string));
+            PropertyInfo sprite = Property(t, "spriteName", typeof(string));
+            if (text != null) sb.Append(" text=\"").Append(Escape(Read(text, c) as string)).Append('"');
+            if (sprite != null) sb.Append(" sprite=").Append(Read(sprite, c) as string ?? "none");
+            if (text != null || sprite != null) return;
+            PropertyInfo texture = Property(t, "mainTexture", typeof(Texture)) ?? Property(t, "texture", typeof(Texture));
+            if (texture == null) return;
+            Texture tex = Read(texture, c) as Texture;
+            sb.Append(" texture=").Append(tex != null ? tex.width + "x" + tex.height : "none");
+        }
+
+        static PropertyInfo Property(Type t, string name, Type type)
+        {
+            foreach (PropertyInfo p in t.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+                if (p.Name == name && p.CanRead && p.GetIndexParameters().Length == 0 && type.IsAssignableFrom(p.PropertyType)) return p;
+            return null;
+        }
+
+        static object Read(PropertyInfo p, Component c)
+        {
+            try { return p.GetValue(c); }
+            catch (Exception) { return null; }
+        }
+
+        static string Escape(string s)
+        {
+            return (s ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "");
+        }
+    }
+}

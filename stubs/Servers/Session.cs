@@ -1,0 +1,45 @@
+// Stand-in for one client connection to the game server: reads request lines, sends JSON lines (replies or pushes).
+using System.IO;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Encodings.Web;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
+namespace Servers
+{
+    public class Session
+    {
+        public readonly GameServer Server;
+        public readonly StreamReader Reader;
+        // Plain UTF-8 text (Chinese names are not \u-escaped).
+        static readonly JsonSerializerOptions sJson = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+        readonly TcpClient mClient;
+        readonly StreamWriter mWriter;
+
+        public Session(GameServer server, TcpClient client)
+        {
+            Server = server;
+            mClient = client;
+            NetworkStream stream = client.GetStream();
+            Reader = new StreamReader(stream, new UTF8Encoding(false));
+            mWriter = new StreamWriter(stream, new UTF8Encoding(false));
+            mWriter.NewLine = "\n";
+        }
+
+        // Sends one JSON object as one line; may be called from any thread at any time.
+        public void Send(JsonObject message)
+        {
+            lock (mWriter)
+            {
+                mWriter.WriteLine(message.ToJsonString(sJson));
+                mWriter.Flush();
+            }
+        }
+
+        public void Close()
+        {
+            mClient.Close();
+        }
+    }
+}
