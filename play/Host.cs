@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using Servers;
 using UnityEngine;
 
 namespace Play
@@ -14,13 +15,27 @@ namespace Play
     {
         public const float FrameLength = 1f / 30f;
 
+        // The host that runs now; a new one stops the servers of the one before.
+        public static Host Current { get; private set; }
+
+        public WebSettings WebSettings = new WebSettings();
+        public WebServer Web { get; private set; }
+        public GameObject UIRoot { get; private set; }
+
         // Keeps the game's files (PlayerPrefs, downloads) in a fresh temp folder unless a folder is given.
         public Host() : this(null) { }
 
         public Host(string dataPath)
         {
+            if (Current != null) Current.Stop();
+            Current = this;
             Application.SetDataPath(dataPath ?? Path.Combine(Path.GetTempPath(), "play-" + Guid.NewGuid().ToString("N")));
             EngineLoop.Reset();
+        }
+
+        public virtual void Stop()
+        {
+            if (Web != null) Web.Stop();
         }
 
         // Builds the scene and runs its first frame (so the scripts' Start has run).
@@ -30,8 +45,20 @@ namespace Play
             Frame();
         }
 
-        // The scene's root objects; nothing game-specific yet.
-        protected virtual void BuildScene() { }
+        // Starts the server stand-ins and points config at them, then builds the scene's root objects:
+        // the UI camera, and the UI root carrying the message hub, with the panel prefabs registered.
+        protected virtual void BuildScene()
+        {
+            Web = WebServer.Start(WebServer.DefaultDataDir, WebSettings);
+            config.serverRes = Web.Url;
+            config.APP_Path = Application.persistentDataPath;
+
+            Camera camera = SceneBuilder.Build<Camera>("Camera");
+            camera.gameObject.AddComponent<UICamera>();
+            Prefabs.RegisterAll();
+            UIRoot = SceneBuilder.Build(typeof(UIMsgReceive), "UI Root");
+            UIRoot.AddComponent<coordinate>();
+        }
 
         public void Frame() { EngineLoop.Frame(FrameLength); }
 
@@ -127,10 +154,21 @@ namespace Play
             return "ok";
         }
 
-        // Sends uiToui to the UI's message receiver; there is none in the scene yet.
+        // Sends uiToui to the UI's message hub: CODE is a number (0x.. too) or a UIMsgType name.
         protected virtual string Msg(string code, string param)
         {
-            return "no receiver in the scene";
+            if (Global.mUIReceive == null) return "no receiver in the scene";
+            FieldInfo named = typeof(UIMsgType).GetField(code);
+            int type;
+            if (named != null) type = (int)named.GetValue(null);
+            else if (code.StartsWith("0x")) type = int.Parse(code.Substring(2), NumberStyles.HexNumber);
+            else if (!int.TryParse(code, out type)) return "unknown code: " + code;
+            InterSource.Msgparam msg = new InterSource.Msgparam();
+            msg.msgType = type;
+            msg.param = param;
+            Global.mUIReceive.SendMessage("uiToui", msg);
+            Frame();
+            return "ok";
         }
 
         static string NoObject(string path) { return "no object at " + path; }

@@ -28,6 +28,11 @@ public class EquipTips : MonoBehaviour {
 			);
 	}
 	
+	void CloseShowEquipTips()
+	{
+		CloseShowEquipTips(true);
+	}
+
 	public void CloseShowEquipTips(bool gc_clean = true)
 	{
 		InterSource.Msgparam msgToui = new InterSource.Msgparam();

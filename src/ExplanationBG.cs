@@ -1,10 +1,5 @@
 using UnityEngine;
 using InterMsg;
-using Interface;
-using AF.UI;
-using AF.Hot;
-using AF.Web;
-using Utility;
 
 public class ExplanationBG : MonoBehaviour
 {

@@ -1,0 +1,185 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The UI message hub, on the UI root (Global.mUIReceive). uiToui opens a panel (an instance of the
+/// prefab registered in Resources, under Windows) and hands it the message's param, closes it,
+/// brings it to the front on CHANGEUIDEPTH, and hands the download notices of Global.netload (the
+/// *_ICONLOAD codes, param = the path) to the open panel's icon method. Other codes are ignored.
+/// </summary>
+public class UIMsgReceive : MonoBehaviour
+{
+	/// <summary>
+	/// One panel prefab and its codes: openCode instantiates it once and sends msg.param to its
+	/// dataMethod, closeCode destroys it, iconCode sends the downloaded path to its iconMethod.
+	/// </summary>
+	private class Panel
+	{
+		public int openCode;
+		public int closeCode;
+		public string path;
+		public string dataMethod;
+		public int iconCode;
+		public string iconMethod;
+
+		public Panel(int openCode, int closeCode, string path, string dataMethod = null, int iconCode = -1, string iconMethod = null)
+		{
+			this.openCode = openCode;
+			this.closeCode = closeCode;
+			this.path = path;
+			this.dataMethod = dataMethod;
+			this.iconCode = iconCode;
+			this.iconMethod = iconMethod;
+		}
+	}
+
+	/// <summary>
+	/// The panels. A new panel is one row here; its prefab is registered under
+	/// "GameController/Prefab/Panel/" + its name.
+	/// </summary>
+	private static readonly Panel[] Panels =
+	{
+		new Panel(UIMsgType.ADDEQUIPTIPS, UIMsgType.CLOSEEQUIPTIPS, "GameController/Prefab/Panel/EquipTips", "ShowEquipTips"),
+		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay"),
+		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift"),
+	};
+
+	/// <summary>
+	/// z distance between stacked panels; the later one is nearer the camera, so in front.
+	/// </summary>
+	private const float PanelStepZ = 100f;
+
+	/// <summary>
+	/// Parent of the opened panels.
+	/// </summary>
+	public Transform Windows;
+
+	/// <summary>
+	/// Atlas of the shared item sprites, such as the loading ring "yuanl".
+	/// </summary>
+	public UIAtlas ItemAtlas;
+
+	/// <summary>
+	/// Open panels from back to front, with their instances and the prefab's z.
+	/// </summary>
+	private List<Panel> mOpen = new List<Panel>();
+	private Dictionary<Panel, GameObject> mInstances = new Dictionary<Panel, GameObject>();
+	private Dictionary<Panel, float> mBaseZ = new Dictionary<Panel, float>();
+
+	void Awake()
+	{
+		Global.mUIReceive = gameObject;
+	}
+
+	/// <summary>
+	/// The equipment layout coordinates (coordinate, beside the hub) are loaded once the UI is up.
+	/// </summary>
+	void Start()
+	{
+		GetComponent<coordinate>().LoadEquipInside();
+	}
+
+	public void uiToui(InterSource.Msgparam msg)
+	{
+		// Panels that destroyed themselves are no longer open.
+		mOpen.RemoveAll(p => mInstances[p] == null);
+
+		if (msg.msgType == UIMsgType.CHANGEUIDEPTH && msg.param is GameObject)
+		{
+			Raise((GameObject)msg.param);
+			return;
+		}
+		foreach (Panel panel in Panels)
+		{
+			if (msg.msgType == panel.openCode)
+			{
+				Open(panel, msg.param);
+			}
+			else if (msg.msgType == panel.closeCode)
+			{
+				Close(panel);
+			}
+			else if (msg.msgType == panel.iconCode && mOpen.Contains(panel))
+			{
+				mInstances[panel].SendMessage(panel.iconMethod, msg.param);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Closes the panel in front. gc_clean is the flag of the close messages; nothing here uses
+	/// it.
+	/// </summary>
+	public void PanelOut(bool gc_clean)
+	{
+		mOpen.RemoveAll(p => mInstances[p] == null);
+		if (mOpen.Count > 0)
+		{
+			Close(mOpen[mOpen.Count - 1]);
+		}
+	}
+
+	private void Open(Panel panel, object param)
+	{
+		if (!mOpen.Contains(panel))
+		{
+			GameObject prefab = (GameObject)Resources.Load(panel.path);
+			GameObject obj = (GameObject)Instantiate(prefab);
+			obj.name = prefab.name;
+			obj.transform.parent = Windows;
+			obj.transform.localPosition = prefab.transform.localPosition;
+			obj.transform.localScale = prefab.transform.localScale;
+			mInstances[panel] = obj;
+			mBaseZ[panel] = prefab.transform.localPosition.z;
+			mOpen.Add(panel);
+			Restack();
+		}
+		if (panel.dataMethod != null)
+		{
+			mInstances[panel].SendMessage(panel.dataMethod, param);
+		}
+	}
+
+	private void Close(Panel panel)
+	{
+		if (mOpen.Remove(panel))
+		{
+			Destroy(mInstances[panel]);
+			Restack();
+		}
+	}
+
+	/// <summary>
+	/// Brings to the front the open panel that is target or holds it.
+	/// </summary>
+	private void Raise(GameObject target)
+	{
+		for (Transform t = target.transform; t != null; t = t.parent)
+		{
+			foreach (Panel panel in mOpen)
+			{
+				if (mInstances[panel] == t.gameObject)
+				{
+					mOpen.Remove(panel);
+					mOpen.Add(panel);
+					Restack();
+					return;
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Sets each open panel PanelStepZ nearer the camera than the one behind it.
+	/// </summary>
+	private void Restack()
+	{
+		for (int i = 0; i < mOpen.Count; i++)
+		{
+			Transform t = mInstances[mOpen[i]].transform;
+			Vector3 pos = t.localPosition;
+			pos.z = mBaseZ[mOpen[i]] - PanelStepZ * i;
+			t.localPosition = pos;
+		}
+	}
+}
