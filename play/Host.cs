@@ -58,6 +58,7 @@ namespace Play
             Prefabs.RegisterAll();
             UIRoot = SceneBuilder.Build(typeof(UIMsgReceive), "UI Root");
             UIRoot.AddComponent<coordinate>();
+            Prefabs.ItemTip(UIRoot.GetComponent<UIMsgReceive>());
         }
 
         public void Frame() { EngineLoop.Frame(FrameLength); }

@@ -15,6 +15,77 @@ namespace Play
             EquipTips();
         }
 
+        // The item cell (SevenDayItem) that the reward panels' ItemPrefab fields hold: icon, count, a
+        // spinner ring and the glow, the last two hidden until the cell turns them on.
+        public static GameObject SevenDayItem()
+        {
+            SevenDayItem item = SceneBuilder.BuildPrefab<SevenDayItem>();
+            item.Loading.AddComponent<UISprite>().spriteName = "yuanl";
+            item.Loading.SetActive(false);
+            item.ItemEffect.gameObject.SetActive(false);
+            return item.gameObject;
+        }
+
+        // A reward icon (RewardItem): its click sends ShowItemTips to the panel that sets the target.
+        public static RewardItem RewardItem()
+        {
+            RewardItem item = SceneBuilder.BuildPrefab<RewardItem>();
+            item.gameObject.AddComponent<UIButtonMessage>().functionName = "ShowItemTips";
+            return item;
+        }
+
+        // The item tooltip (UIMsgReceive.itemTipPanel), hidden until a panel opens it: three frames,
+        // each in its panel object with its text, glow and bound mark; the action buttons in their
+        // grid; the screen's edge anchors (TopAnchor ... as the item frame finds them by name).
+        public static void ItemTip(UIMsgReceive hub)
+        {
+            ItemTipPanel tip = hub.itemTipPanel;
+            tip._UiMsgReceive = hub;
+            tip.TopAnchor = Anchor(hub, "TopAnchor", 0, 320);
+            tip.DownAnchor = Anchor(hub, "DownAnchor", 0, -320);
+            tip.LeftAnchor = Anchor(hub, "LeftAnchor", -480, 0);
+            tip.RightAnchor = Anchor(hub, "RightAnchor", 480, 0);
+            SceneBuilder.Build(tip);
+            TipFrame(tip, tip.mTip_Obj_One, tip.mTip_BG_One, tip.mTip_LabeL_Panel_One, tip.mLabelTipData_One, tip.ItemEffect_One, tip.Binding_Sprite_Main);
+            TipFrame(tip, tip.mTip_Obj_Two, tip.mTip_BG_Two, tip.mTip_LabeL_Panel_Two, tip.mLabelTipData_Two, tip.ItemEffect_Two, tip.Binding_Sprite_One);
+            TipFrame(tip, tip.mTip_Obj_Three, tip.mTip_BG_Three, tip.mTip_LabeL_Panel_Three, tip.mLabelTipData_Three, tip.ItemEffect_Three, tip.Binding_Sprite_Two);
+            SceneBuilder.Fill(tip, "ButtonArr", 3);
+            string[] names = { "UseButton", "EquipButton", "SendButton" };
+            for (int i = 0; i < names.Length; i++)
+            {
+                tip.ButtonArr[i].name = names[i];
+                tip.ButtonArr[i].transform.parent = tip.ButtonGrid.transform;
+                tip.ButtonArr[i].gameObject.SetActive(false);
+            }
+            tip.gameObject.SetActive(false);
+        }
+
+        static Transform Anchor(UIMsgReceive hub, string name, float x, float y)
+        {
+            GameObject anchor = new GameObject(name);
+            anchor.transform.parent = hub.transform;
+            anchor.transform.localPosition = new Vector3(x, y, 0);
+            return anchor.transform;
+        }
+
+        static void TipFrame(ItemTipPanel tip, GameObject obj, ExplanationBG bg, UIPanel labelPanel, UILabel label, UISprite glow, UITexture bound)
+        {
+            bg.Label = label;
+            bg.DownAnchor = tip.DownAnchor;
+            bg.RightAnchor = tip.RightAnchor;
+            bg.DatePanel = tip.gameObject;
+            bg.Panel = tip.Windows_BG;
+            bg.mPanelObj = obj;
+            SceneBuilder.Build(bg);
+            Object.DestroyImmediate(bg.littlePanel);
+            bg.littlePanel = null;
+            bg.ItemIcon.gameObject.SetActive(false);
+            bg.gameObject.AddComponent<UIPanel>();
+            foreach (Component c in new Component[] { bg, labelPanel, glow, bound }) c.transform.parent = obj.transform;
+            label.transform.parent = labelPanel.transform;
+            glow.gameObject.SetActive(false);
+        }
+
         static void Fonts()
         {
             foreach (string name in new[] { "A750-14", "LiBaoMoney", "QiangHua", "ShouChong" })

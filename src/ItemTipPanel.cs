@@ -263,7 +263,7 @@ public class ItemTipPanel : MonoBehaviour {
     /// the item definitions by ItemName. If the definition is not cached yet, a request goes to the
     /// server and Init is re-run through UpdataInterDef every 0.5 s until it is.
     /// </summary>
-    public void Init(InterItem interItem, int TypeID, string ItemName, int job = 0 ,int targetId = -1)
+    public void Init(InterItem interItem, int TypeID, string ItemName = "", int job = 0 ,int targetId = -1)
     {
         StopCoroutine("StartCoroutine");
         mTip_Obj_One.transform.localPosition = Vector3.zero;

@@ -60,6 +60,16 @@ public class UIMsgReceive : MonoBehaviour
 	public UIAtlas ItemAtlas;
 
 	/// <summary>
+	/// Atlas of the quality glow frames ("蓝_00000" ... "红_00003").
+	/// </summary>
+	public UIAtlas Res_ItemEffect;
+
+	/// <summary>
+	/// The item tooltip, a scene object that the panels showing items open with its Init.
+	/// </summary>
+	public ItemTipPanel itemTipPanel;
+
+	/// <summary>
 	/// Open panels from back to front, with their instances and the prefab's z.
 	/// </summary>
 	private List<Panel> mOpen = new List<Panel>();
@@ -88,6 +98,10 @@ public class UIMsgReceive : MonoBehaviour
 		{
 			Raise((GameObject)msg.param);
 			return;
+		}
+		if (msg.msgType == UIMsgType.ITEMTIPPANEL_ICONLOAD)
+		{
+			itemTipPanel.UpdataTipIcon((string)msg.param);
 		}
 		foreach (Panel panel in Panels)
 		{
