@@ -13,6 +13,7 @@ namespace Play
         {
             Fonts();
             EquipTips();
+            TaskTips();
         }
 
         // The item cell (SevenDayItem) that the reward panels' ItemPrefab fields hold: icon, count, a
@@ -90,6 +91,22 @@ namespace Play
         {
             foreach (string name in new[] { "A750-14", "LiBaoMoney", "QiangHua", "ShouChong" })
                 Resources.Register("GameController/Font/" + name, new UIFont { name = name });
+        }
+
+        static void TaskTips()
+        {
+            Resources.Register(Panel + "TaskTips", SceneBuilder.BuildPrefab(typeof(TaskTips), "TaskTips"));
+        }
+
+        // The better-equipment popup; it shows the item in a SevenDayItem cell and reaches the hub.
+        public static void ChangItemTips(UIMsgReceive hub)
+        {
+            ChangItemTips tips = SceneBuilder.BuildPrefab<ChangItemTips>();
+            Object.DestroyImmediate(tips._UIMsgReceive.gameObject);
+            Object.DestroyImmediate(tips.ItemPrefab);
+            tips._UIMsgReceive = hub;
+            tips.ItemPrefab = SevenDayItem();
+            Resources.Register(Panel + "ChangItemTips", tips.gameObject);
         }
 
         static void EquipTips()

@@ -58,12 +58,42 @@ public class InterClient
 	}
 
 	/// <summary>
-	/// The tooltip text of an item, compared with another one.
+	/// The tooltip text of an item, in the server's markup (&lt;font color='#..'&gt;, &lt;br&gt;) with the
+	/// colour keys of coordinate.I_Color: the name in its quality colour, then the fields of its
+	/// definition, each with its difference to the other item (green more, red less) when one is
+	/// given. The flags, value, job and target add nothing here.
 	/// </summary>
 	public string ItemTip(InterItem item, InterItemDef itemDef, InterItem otherItem, InterItemDef otherDef, bool flag1, bool flag2, bool flag3, int value, int job, int targetId)
 	{
-		// filled by the client-session issue
-		return string.Empty;
+		string[] qualityColors = { "ffffff", "00a2ff", "c000ff", "ffd700", "ff8000", "ff0000" };
+		string[] names = { "战斗力", "攻击", "魔法", "道术", "生命", "防御", "魔御" };
+		int[] mine = TipFields(itemDef);
+		int[] other = otherDef != null ? TipFields(otherDef) : null;
+		string tip = TipFont(qualityColors[itemDef.mQuality], itemDef.mName) + "<br>";
+		for (int i = 0; i < names.Length; i++)
+		{
+			if (mine[i] == 0 && (other == null || other[i] == 0))
+			{
+				continue;
+			}
+			tip += TipFont("i_domain_base", names[i] + "：") + TipFont(i == 0 ? "i_power" : "i_value_base", mine[i].ToString());
+			if (other != null && mine[i] != other[i])
+			{
+				tip += mine[i] > other[i] ? TipFont("i_need_ok", " +" + (mine[i] - other[i])) : TipFont("i_need_fail", " -" + (other[i] - mine[i]));
+			}
+			tip += "<br>";
+		}
+		return tip;
+	}
+
+	private static int[] TipFields(InterItemDef def)
+	{
+		return new int[] { def.mComatEffectiveness, def.mDCMax, def.mMCMax, def.mSCMax, def.mMaxHp, def.mACMax, def.mMACMax };
+	}
+
+	private static string TipFont(string color, string text)
+	{
+		return "<font color='#" + color + "'>" + text + "</font>";
 	}
 
 	/// <summary>
