@@ -2,10 +2,12 @@
 // (frames of a fixed length), builds the scene, and carries out the commands of Program (one a line):
 // click, drag, key, msg, wait, show, quit. Tests use it the same way.
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using Servers;
 using UnityEngine;
 
@@ -22,6 +24,13 @@ namespace Play
         public WebServer Web { get; private set; }
         public GameObject UIRoot { get; private set; }
 
+        // The account the device stand-in signs in with: the sign-in endpoint's account unless changed.
+        public WebSettings Account = new WebSettings();
+        public GameServer Game { get; private set; }
+        // The SDK bridge, which the device answers with SendMessage, and the sign-in controller ("Login").
+        public Recieve Recieve { get; private set; }
+        public LoginController Login { get; private set; }
+
         // Keeps the game's files (PlayerPrefs, downloads) in a fresh temp folder unless a folder is given.
         public Host() : this(null) { }
 
@@ -36,6 +45,9 @@ namespace Play
         public virtual void Stop()
         {
             if (Web != null) Web.Stop();
+            if (Game != null) Game.Stop();
+            if (Global.mInterClient != null) Global.mInterClient.Close();
+            Global.mInterClient = null;
         }
 
         // Builds the scene and runs its first frame (so the scripts' Start has run).
@@ -46,7 +58,8 @@ namespace Play
         }
 
         // Starts the server stand-ins and points config at them, then builds the scene's root objects:
-        // the UI camera, and the UI root carrying the message hub, with the panel prefabs registered.
+        // the UI camera, the UI root carrying the message hub (with the panel prefabs registered), the
+        // sign-in controller and the SDK bridge with the device behind it; then starts the sign-in.
         protected virtual void BuildScene()
         {
             Web = WebServer.Start(WebServer.DefaultDataDir, WebSettings);
@@ -58,9 +71,59 @@ namespace Play
             Prefabs.RegisterAll();
             UIRoot = SceneBuilder.Build(typeof(UIMsgReceive), "UI Root");
             UIRoot.AddComponent<coordinate>();
+            UIRoot.GetComponent<UIMsgReceive>().JiaZai.SetActive(false);
+
+            Game = GameServer.Start(GameServer.DefaultDataFile);
+            config.serverIP = GameServer.Host;
+            config.serverPort = Game.Port;
+            Initializer.LoginHosts = new[] { WebServer.Host + ":" + Web.Port };
+            Login = SceneBuilder.Build<LoginController>("Login");
+            Recieve = SceneBuilder.Build<Recieve>("Recieve");
+            AndroidJavaClass.Handler = Device;
+            Recieve.Login();
         }
 
-        public void Frame() { EngineLoop.Frame(FrameLength); }
+        // The device and SDK stand-in: signing in answers U3D_Login with the account (and opens its session
+        // at the sign-in endpoint when it is the endpoint's account); signing out ends that session.
+        object Device(string className, string method, object[] args)
+        {
+            if (method == "A_Login")
+            {
+                if (Account.Uid == WebSettings.Uid) WebSettings.Session = Account.Session;
+                Recieve.gameObject.SendMessage("U3D_Login", Account.Uid + "\n" + Account.Session);
+            }
+            if (method == "A_Logout") WebSettings.Session = null;
+            return null;
+        }
+
+        // The sign-in is answered: the creation screen is up, or the account's characters are known.
+        public bool SignedIn
+        {
+            get { return Find("UI Root/Windows/CreateCharacter") != null || Login.mCharacters.Count > 0; }
+        }
+
+        // One frame; then the game server's answers to what the frame sent are given the time they need.
+        public void Frame()
+        {
+            EngineLoop.Frame(FrameLength);
+            if (Game != null) Game.WaitQuiet();
+        }
+
+        // Runs frames until done() holds, for at most `seconds` of real time, since the game server's
+        // answers arrive on their own thread; then one more frame, so that what opened has started.
+        // Returns done().
+        public bool WaitFor(Func<bool> done, float seconds = 5f)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!done())
+            {
+                if (watch.Elapsed.TotalSeconds > seconds) return false;
+                Frame();
+                Thread.Sleep(1);
+            }
+            Frame();
+            return true;
+        }
 
         public void Run(float seconds)
         {

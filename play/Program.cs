@@ -12,6 +12,7 @@ namespace Play
             Console.OutputEncoding = new UTF8Encoding(false);
             Host host = new Host();
             host.Start();
+            host.WaitFor(() => host.SignedIn);
             string line;
             while ((line = Console.ReadLine()) != null)
             {

@@ -3,6 +3,8 @@ using System.Collections;
 using System.Security.Cryptography;
 using System.Text;
 using System;
+using InterMsg;
+using LitJson;
 
 public class Recieve : MonoBehaviour
 {

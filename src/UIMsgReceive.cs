@@ -5,7 +5,8 @@ using UnityEngine;
 /// The UI message hub, on the UI root (Global.mUIReceive). uiToui opens a panel (an instance of the
 /// prefab registered in Resources, under Windows) and hands it the message's param, closes it,
 /// brings it to the front on CHANGEUIDEPTH, and hands the download notices of Global.netload (the
-/// *_ICONLOAD codes, param = the path) to the open panel's icon method. Other codes are ignored.
+/// *_ICONLOAD codes, param = the path) to the open panel's icon method, and starts the game session
+/// on U3D_DOLOGIN. Other codes (such as those of screens that are not in the project) are ignored.
 /// </summary>
 public class UIMsgReceive : MonoBehaviour
 {
@@ -42,6 +43,7 @@ public class UIMsgReceive : MonoBehaviour
 		new Panel(UIMsgType.ADDEQUIPTIPS, UIMsgType.CLOSEEQUIPTIPS, "GameController/Prefab/Panel/EquipTips", "ShowEquipTips"),
 		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay"),
 		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift"),
+		new Panel(UIMsgType.CREATECHARACTERPANEL, UIMsgType.QUITCREATECHARACTERPANEL, "GameController/Prefab/Panel/CreateCharacter"),
 	};
 
 	/// <summary>
@@ -60,6 +62,24 @@ public class UIMsgReceive : MonoBehaviour
 	public UIAtlas ItemAtlas;
 
 	/// <summary>
+	/// The loading spinner, shown while a request is on its way.
+	/// </summary>
+	public GameObject JiaZai;
+
+	/// <summary>
+	/// The VIP time left; more than 0 while the player is a VIP.
+	/// </summary>
+	public static int VIPTIME;
+
+	/// <summary>
+	/// The sign-in controller, on the "Login" object.
+	/// </summary>
+	public LoginController _LoginController
+	{
+		get { return GameObject.Find("Login").GetComponent<LoginController>(); }
+	}
+
+	/// <summary>
 	/// Open panels from back to front, with their instances and the prefab's z.
 	/// </summary>
 	private List<Panel> mOpen = new List<Panel>();
@@ -69,6 +89,17 @@ public class UIMsgReceive : MonoBehaviour
 	void Awake()
 	{
 		Global.mUIReceive = gameObject;
+	}
+
+	/// <summary>
+	/// Handles the game server's answers that arrived since the last frame.
+	/// </summary>
+	void Update()
+	{
+		if (Global.mInterClient != null)
+		{
+			Global.mInterClient.Update();
+		}
 	}
 
 	/// <summary>
@@ -84,6 +115,11 @@ public class UIMsgReceive : MonoBehaviour
 		// Panels that destroyed themselves are no longer open.
 		mOpen.RemoveAll(p => mInstances[p] == null);
 
+		if (msg.msgType == (int)InterMsg.MsgType.U3D_DOLOGIN)
+		{
+			SignIn((Dictionary<string, string>)msg.param);
+			return;
+		}
 		if (msg.msgType == UIMsgType.CHANGEUIDEPTH && msg.param is GameObject)
 		{
 			Raise((GameObject)msg.param);
@@ -104,6 +140,50 @@ public class UIMsgReceive : MonoBehaviour
 				mInstances[panel].SendMessage(panel.iconMethod, msg.param);
 			}
 		}
+	}
+
+	/// <summary>
+	/// Sends method(arg) to the open panel of openCode, e.g. a game server's answer for it; nothing
+	/// when that panel is not open. The panel may open and close panels meanwhile.
+	/// </summary>
+	public void SendToPanel(int openCode, string method, object arg)
+	{
+		foreach (Panel panel in mOpen.ToArray())
+		{
+			if (panel.openCode == openCode && mInstances[panel] != null)
+			{
+				mInstances[panel].SendMessage(method, arg);
+			}
+		}
+	}
+
+	/// <summary>
+	/// U3D_DOLOGIN (from Recieve, once the SDK's session is checked): a new session with the game
+	/// server, signed in with the channel's uid and session. Its answer opens the creation screen or
+	/// the selection screen (SELECTCHARACTERPANEL, a screen not in the project: no panel takes it).
+	/// </summary>
+	private void SignIn(Dictionary<string, string> account)
+	{
+		Global.mInterClient = new InterClient();
+		Global.mInterClient.Connect();
+		Global.mInterClient.Login(account["uid"], account["sessionId"]);
+	}
+
+	/// <summary>
+	/// The answer of Recieve.isSessionValid (and of a refused sign-in): with a valid session the
+	/// game goes on; otherwise the game session ends and the sign-in starts again.
+	/// </summary>
+	void IsBackToLogin(bool sessionValid)
+	{
+		if (sessionValid)
+		{
+			return;
+		}
+		if (Global.mInterClient != null)
+		{
+			Global.mInterClient.Close();
+		}
+		FindObjectOfType<Recieve>().Login();
 	}
 
 	/// <summary>

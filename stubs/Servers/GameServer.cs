@@ -3,6 +3,7 @@
 // dispatches each request {"cmd":"Name",...} to the handler registered under that name.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -28,6 +29,9 @@ namespace Servers
         public static string DefaultDataFile { get { return Path.Combine(AppContext.BaseDirectory, "data", "game", "player.json"); } }
 
         TcpListener mListener;
+        // Lines read and not yet handled, and when the last line was sent (Stopwatch timestamp), for WaitQuiet.
+        int mHandling;
+        internal long mLastSend;
 
         public GameServer()
         {
@@ -37,6 +41,9 @@ namespace Servers
         void RegisterServices()
         {
             PingService.Register(this);
+            LoginService.Register(this);
+            ItemService.Register(this);
+            IconTalkService.Register(this);
         }
 
         public static GameServer Start(string dataFile)
@@ -62,6 +69,36 @@ namespace Servers
                     session.Close();
                 }
             }
+        }
+
+        // For the host between frames, as on a fast network: waits (at most a second) until no request is
+        // waiting or being handled and the last line sent is a few milliseconds old, so that the client has read it.
+        public void WaitQuiet()
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!Quiet() && watch.ElapsedMilliseconds < 1000)
+            {
+                Thread.Sleep(1);
+            }
+        }
+
+        bool Quiet()
+        {
+            if (Volatile.Read(ref mHandling) > 0 || mListener.Pending())
+            {
+                return false;
+            }
+            lock (Sessions)
+            {
+                foreach (Session session in Sessions)
+                {
+                    if (session.DataAvailable)
+                    {
+                        return false;
+                    }
+                }
+            }
+            return Stopwatch.GetElapsedTime(Interlocked.Read(ref mLastSend)).TotalMilliseconds >= 5;
         }
 
         void AcceptLoop()
@@ -99,11 +136,19 @@ namespace Servers
                     {
                         continue;
                     }
-                    lock (Received)
+                    Interlocked.Increment(ref mHandling);
+                    try
                     {
-                        Received.Add(line);
+                        lock (Received)
+                        {
+                            Received.Add(line);
+                        }
+                        Dispatch(session, line);
                     }
-                    Dispatch(session, line);
+                    finally
+                    {
+                        Interlocked.Decrement(ref mHandling);
+                    }
                 }
             }
             catch (IOException)

@@ -1,10 +1,12 @@
 // Stand-in for one client connection to the game server: reads request lines, sends JSON lines (replies or pushes).
+using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using System.Threading;
 
 namespace Servers
 {
@@ -35,7 +37,11 @@ namespace Servers
                 mWriter.WriteLine(message.ToJsonString(sJson));
                 mWriter.Flush();
             }
+            Interlocked.Exchange(ref Server.mLastSend, Stopwatch.GetTimestamp());
         }
+
+        // Request bytes that have arrived and are not read yet.
+        public bool DataAvailable { get { return mClient.Available > 0; } }
 
         public void Close()
         {

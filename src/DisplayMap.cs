@@ -1,0 +1,25 @@
+/// <summary>
+/// The client's state of the game world and of the connection.
+/// </summary>
+public class DisplayMap
+{
+	/// <summary>
+	/// The area (区) chosen on the server list, the prefix of character names ("【1区】").
+	/// </summary>
+	public static int mGameArea = 1;
+
+	/// <summary>
+	/// The zone id of that area, sent with charges.
+	/// </summary>
+	public static int mServerId = 1;
+
+	/// <summary>
+	/// 4 while a character is being created, 5 once it is.
+	/// </summary>
+	public static int mConnectState;
+
+	/// <summary>
+	/// The character is new: its first time in the game.
+	/// </summary>
+	public static bool mIsFirstInGame;
+}
