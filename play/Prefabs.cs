@@ -13,6 +13,7 @@ namespace Play
         {
             Fonts();
             EquipTips();
+            CreateCharacter();
             TitlePanel();
         }
 
@@ -26,7 +27,35 @@ namespace Play
         {
             Resources.Register(Panel + "EquipTips", SceneBuilder.BuildPrefab(typeof(EquipTips), "EquipTips"));
         }
-    
+
+        // The job buttons and the halos start with the male warrior chosen; the gender panels, the dice, the
+        // create button and the failure tip's close button send their messages to the panel.
+        static void CreateCharacter()
+        {
+            GameObject prefab = SceneBuilder.BuildPrefab(typeof(CreateCharacter), "CreateCharacter");
+            CreateCharacter panel = prefab.GetComponent<CreateCharacter>();
+            SceneBuilder.Fill(panel, "mSelectJob", 3);
+            SceneBuilder.Fill(panel, "mSelectSex", 2);
+            SceneBuilder.Fill(panel, "mHalos", 2);
+            SceneBuilder.Fill(panel, "mWingSpList", 4);
+            string[] jobs = { "zhanshi", "fashi_1", "daoshi_1" };
+            string[] jobFunctions = { "SelectJobZhanshi", "SelectJobFashi", "SelectJobDaoshi" };
+            for (int i = 0; i < 3; i++)
+            {
+                panel.mSelectJob[i].spriteName = jobs[i];
+                Button(panel.mSelectJob[i].gameObject, prefab, jobFunctions[i]);
+            }
+            panel.mHalos[1].SetActive(false);
+            Button(panel.mNanPanel, prefab, "SelectSexNan");
+            Button(panel.mNvPanel, prefab, "SelectSexNv");
+            Button(Child(prefab, "Dice"), prefab, "SetRandomName");
+            Button(Child(prefab, "Create"), prefab, "GotoCreateCharacter");
+            panel.mTipsTextLab.transform.parent = panel.mFailCreateTips.transform;
+            Button(Child(panel.mFailCreateTips, "Close"), prefab, "QuitNameExist");
+            panel.mFailCreateTips.SetActive(false);
+            Resources.Register(Panel + "CreateCharacter", prefab);
+        }
+
         // The titles: rows in a clipped, draggable list whose scroll bar the arrows follow, three worn-title
         // slots, the spinner, and the buttons of the all-bonuses panel.
         static void TitlePanel()
@@ -34,8 +63,7 @@ namespace Play
             TitleItem row = SceneBuilder.BuildPrefab<TitleItem>("TitleItem");
             row.gameObject.AddComponent<UIButtonMessage>().functionName = "OnItemClick";
             row.gameObject.AddComponent<UIDragPanelContents>();
-            new GameObject("Bg").AddComponent<UISprite>().transform.parent = row.transform;
-            row.transform.Find("Bg").localScale = new Vector3(300, 60, 1);
+            Child(row.gameObject, "Bg").AddComponent<UISprite>().transform.localScale = new Vector3(300, 60, 1);
 
             TitlePanel panel = SceneBuilder.BuildPrefab<TitlePanel>("TitlePanel");
             Object.DestroyImmediate(panel.itemPrefab.gameObject);
@@ -43,24 +71,30 @@ namespace Play
             SceneBuilder.Fill(panel, "usedTitleList", 3);
             panel.itemGrid.arrangement = UIGrid.Arrangement.Vertical;
             panel.itemGrid.cellHeight = 60;
-            UIDraggablePanel list = new GameObject("ItemPanel").AddComponent<UIDraggablePanel>();
-            list.transform.parent = panel.transform;
+            UIDraggablePanel list = Child(panel.gameObject, "ItemPanel").AddComponent<UIDraggablePanel>();
             list.gameObject.AddComponent<UIPanel>().clipRange = new Vector4(0, -70, 300, 200);
             list.scale = new Vector3(0, 1, 0);
             list.verticalScrollBar = panel.itemScrollBar;
             panel.itemGrid.transform.parent = list.transform;
             panel.objLoading.AddComponent<AFLoading>();
             panel.objLoading.SetActive(false);
-            Button(panel.transform, "BtnAllAttribute", panel.gameObject, "OnShowAllAttribute");
-            Button(panel.attributePanel.transform, "BtnClose", panel.gameObject, "OnHideAllAttribute");
+            Button(Child(panel.gameObject, "BtnAllAttribute"), panel.gameObject, "OnShowAllAttribute");
+            Button(Child(panel.attributePanel, "BtnClose"), panel.gameObject, "OnHideAllAttribute");
             panel.attributePanel.SetActive(false);
             Resources.Register(Panel + "TitlePanel", panel.gameObject);
         }
 
-        static void Button(Transform parent, string name, GameObject target, string function)
+        static GameObject Child(GameObject parent, string name)
         {
-            UIButtonMessage button = new GameObject(name).AddComponent<UIButtonMessage>();
-            button.transform.parent = parent;
+            GameObject child = new GameObject(name);
+            child.transform.parent = parent.transform;
+            return child;
+        }
+
+        // An NGUI button that sends function to target when clicked.
+        static void Button(GameObject go, GameObject target, string function)
+        {
+            UIButtonMessage button = go.AddComponent<UIButtonMessage>();
             button.target = target;
             button.functionName = function;
         }
