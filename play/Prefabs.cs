@@ -65,8 +65,7 @@ namespace Play
 
         static Transform Anchor(UIMsgReceive hub, string name, float x, float y)
         {
-            GameObject anchor = new GameObject(name);
-            anchor.transform.parent = hub.transform;
+            GameObject anchor = Child(hub.gameObject, name);
             anchor.transform.localPosition = new Vector3(x, y, 0);
             return anchor.transform;
         }
@@ -100,7 +99,8 @@ namespace Play
             Resources.Register(Panel + "TaskTips", SceneBuilder.BuildPrefab(typeof(TaskTips), "TaskTips"));
         }
 
-        // The better-equipment popup; it shows the item in a SevenDayItem cell and reaches the hub.
+        // The better-equipment popup, with its equip and close buttons; it shows the item in a SevenDayItem
+        // cell and reaches the hub.
         public static void ChangItemTips(UIMsgReceive hub)
         {
             ChangItemTips tips = SceneBuilder.BuildPrefab<ChangItemTips>();
@@ -108,6 +108,8 @@ namespace Play
             Object.DestroyImmediate(tips.ItemPrefab);
             tips._UIMsgReceive = hub;
             tips.ItemPrefab = SevenDayItem();
+            Button(Child(tips.gameObject, "ChangeButton"), tips.gameObject, "ChangeItem_Click");
+            Button(Child(tips.gameObject, "CloseButton"), tips.gameObject, "Close");
             Resources.Register(Panel + "ChangItemTips", tips.gameObject);
         }
 

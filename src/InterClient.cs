@@ -69,6 +69,8 @@ public class InterClient
 		mHandlers["GetItemDesp"] = OnGetItemDesp;
 		mHandlers["dispatch"] = OnDispatch;
 		mHandlers["Titles"] = OnTitles;
+		mHandlers["Bag"] = OnBag;
+		mHandlers["ChangItem"] = OnChangItem;
 	}
 
 	/// <summary>
@@ -257,7 +259,19 @@ public class InterClient
 		ghost.mAttackMode = (int)c["attackMode"];
 		ghost.mAllce = (int)c["combat"];
 		ghost.mGuildName = (string)c["guild"];
-		foreach (JsonData entry in c["bag"])
+		ReadBag(ghost, c["bag"]);
+		mMap.mName = (string)c["map"];
+		mMainCharacter = ghost;
+	}
+
+	/// <summary>
+	/// [{"pos","id","icon","count","flags"}]: the bag and worn items; the definitions not yet known
+	/// are asked for, since the tooltip reads those of the worn items.
+	/// </summary>
+	private void ReadBag(InterGhost ghost, JsonData bag)
+	{
+		ghost.mItems.Clear();
+		foreach (JsonData entry in bag)
 		{
 			InterItem item = new InterItem();
 			item.mPosition = (int)entry["pos"];
@@ -266,9 +280,11 @@ public class InterClient
 			item.mZipNum = (int)entry["count"];
 			item.mItemFlags = (int)entry["flags"];
 			ghost.mItems[item.mPosition] = item;
+			if (!mItemDesp2.ContainsKey(item.mTypeID))
+			{
+				GetItemDesp(item.mTypeID, string.Empty);
+			}
 		}
-		mMap.mName = (string)c["map"];
-		mMainCharacter = ghost;
 	}
 
 	// ---- items ----
@@ -463,9 +479,36 @@ public class InterClient
 	}
 
 	/// <summary>
-	/// Uses or wears the bag item at pos.
+	/// Uses or wears the bag item at pos; the server answers with the bag.
 	/// </summary>
 	public void BagUseItem(int pos, int typeId, int count)
 	{
+		JsonData args = new JsonData();
+		args["pos"] = pos;
+		args["id"] = typeId;
+		args["count"] = count;
+		Send("BagUseItem", args);
+	}
+
+	/// <summary>
+	/// {"bag":[...]}: the bag after a change.
+	/// </summary>
+	private void OnBag(JsonData reply)
+	{
+		lock (mMainCharacter.mItems)
+		{
+			ReadBag(mMainCharacter, reply["bag"]);
+		}
+	}
+
+	/// <summary>
+	/// {"id"}: an item better than the worn one entered the bag; the popup offers to wear it.
+	/// </summary>
+	private void OnChangItem(JsonData reply)
+	{
+		InterSource.Msgparam msg = new InterSource.Msgparam();
+		msg.msgType = UIMsgType.ADDCHANGITEMTIPS;
+		msg.param = (int)reply["id"];
+		Global.mUIReceive.SendMessage("uiToui", msg);
 	}
 }
