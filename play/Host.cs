@@ -46,7 +46,8 @@ namespace Play
         }
 
         // Starts the server stand-ins and points config at them, then builds the scene's root objects:
-        // the UI camera, and the UI root carrying the message hub, with the panel prefabs registered.
+        // the UI camera, the game world ("Game"), and the UI root carrying the message hub, with the
+        // prefabs registered (the HUD's refer to the hub and the game world, as in the scene).
         protected virtual void BuildScene()
         {
             Web = WebServer.Start(WebServer.DefaultDataDir, WebSettings);
@@ -55,9 +56,12 @@ namespace Play
 
             Camera camera = SceneBuilder.Build<Camera>("Camera");
             camera.gameObject.AddComponent<UICamera>();
-            Prefabs.RegisterAll();
+            SceneBuilder.Build(typeof(XmlDataParse), "Game").AddComponent<GameMsgReceive>();
             UIRoot = SceneBuilder.Build(typeof(UIMsgReceive), "UI Root");
             UIRoot.AddComponent<coordinate>();
+            UIRoot.GetComponent<UIMsgReceive>()._dialogController.SetActive(false);
+            UIRoot.GetComponent<UIMsgReceive>()._dialogControllerSpecial.SetActive(false);
+            Prefabs.RegisterAll();
         }
 
         public void Frame() { EngineLoop.Frame(FrameLength); }
@@ -69,20 +73,28 @@ namespace Play
             for (int i = 0; i < frames; i++) Frame();
         }
 
-        // NGUI's press, release and click on the object, then one frame.
+        // NGUI's tap on the object (the finger, the mouse button, goes down and up at its screen
+        // position), then one frame. An object whose collider is off takes no touch.
         public void Click(GameObject go)
         {
-            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Collider collider = go.GetComponent<Collider>();
+            if (collider == null || collider.enabled) UICamera.Click(go);
+            Input.SetMouse(UICamera.lastTouchPosition, true);
+            Input.SetMouse(UICamera.lastTouchPosition, false);
             Frame();
         }
 
+        // NGUI's drag on the object by delta pixels: the finger goes down on it, moves a frame later
+        // and is lifted a frame after that.
         public void Drag(GameObject go, Vector2 delta)
         {
-            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-            go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
-            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            UICamera.Press(go, true);
+            Input.SetMouse(UICamera.lastTouchPosition, true);
+            Frame();
+            UICamera.Move(go, delta);
+            Frame();
+            UICamera.Press(go, false);
+            Input.SetMouse(UICamera.lastTouchPosition, false);
             Frame();
         }
 

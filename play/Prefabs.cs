@@ -13,6 +13,10 @@ namespace Play
         {
             Fonts();
             EquipTips();
+            Hud();
+            OtherPanel();
+            NewFunctionPanel();
+            Countdowns();
         }
 
         static void Fonts()
@@ -24,6 +28,175 @@ namespace Play
         static void EquipTips()
         {
             Resources.Register(Panel + "EquipTips", SceneBuilder.BuildPrefab(typeof(EquipTips), "EquipTips"));
+        }
+
+        // The in-game HUD that the hub shows when the game starts: the status corner, the shortcut bar,
+        // the game panel with the joystick and the skill wheel, and the chat corner. Its scripts refer
+        // to the hub and to the game world's GameMsgReceive, so it is registered after they are built.
+        static void Hud()
+        {
+            UIMsgReceive hub = Global.mUIReceive.GetComponent<UIMsgReceive>();
+            GameObject hud = SceneBuilder.BuildPrefab(typeof(DisplayGround), "DisplayGround");
+            DisplayGround ground = hud.GetComponent<DisplayGround>();
+            LeftTop(ground._LeftTopController, hub);
+            GamePanelController panel = GamePanel(ground._GamePanelController);
+            ShortcutBar(ground._ShortcutBarController, hub, panel);
+            SceneBuilder.Build(ground._ChatMessage);
+            ground._ChatMessage.ChatButton.AddComponent<ShortcutSendMsg>().mKey = "Chat";
+            Resources.Register("GameController/Prefab/DisplayGround", hud);
+        }
+
+        static void LeftTop(LeftTopController left, UIMsgReceive hub)
+        {
+            left._UIMsgReceive = hub;
+            SceneBuilder.Build(left);
+            Button(left.VipButtonBg.gameObject, left.gameObject, "Vip_Click");
+            Button(Child(left.transform, "ChongZhiButton"), left.gameObject, "ChongZhi_Click");
+            Button(left.Portrait.gameObject, left.gameObject, "Portrait_Click");
+            Button(left.PeaceMode.gameObject, left.gameObject, "ShowModePanel");
+            Button(left.mEmailGo, left.gameObject, "OpenEmail");
+            Button(left.mEveryDayButton, left.gameObject, "OpenEveyDay");
+            left.mEmailGo.transform.parent = left.mActivityButtonList.transform;
+            left.mEveryDayButton.transform.parent = left.mActivityButtonList.transform;
+        }
+
+        // The game panel: the screen-edge anchors, the joystick (bottom left) and the skill wheel
+        // (bottom right), the low-life strips and the mail-trade icon.
+        static GamePanelController GamePanel(GamePanelController panel)
+        {
+            SceneBuilder.Build(panel);
+            panel.LeftAnchor.localPosition = new Vector3(-Screen.width / 2, 0, 0);
+            panel.RightAnchor.localPosition = new Vector3(Screen.width / 2, 0, 0);
+            panel.TopAnchor.localPosition = new Vector3(0, Screen.height / 2, 0);
+            panel.DownAnchor.localPosition = new Vector3(0, -Screen.height / 2, 0);
+            panel.JoystickAnchor.side = UIAnchor.Side.BottomLeft;
+            panel.rotaryAnchor.side = UIAnchor.Side.BottomRight;
+            panel.Joystick.transform.parent = panel.JoystickAnchor.transform;
+            panel.Joystick.transform.localPosition = new Vector3(194, 0, 0);
+            panel._rotaryContrillers.transform.parent = panel.rotaryAnchor.transform;
+            panel._rotaryContrillers.transform.localPosition = new Vector3(-194, 0, 0);
+            foreach (GameObject strip in new[] { panel.mLessLifeWarnBgL, panel.mLessLifeWarnBgR, panel.mLessLifeWarnBgT, panel.mLessLifeWarnBgB })
+                strip.transform.parent = panel.mLessLifeWarnUIPanel.transform;
+            Button(panel.mTransactionIcon, panel.gameObject, "OnTransactionClick");
+            panel.mTransactionIcon.SetActive(false);
+
+            UIJoystick joystick = panel.Joystick.AddComponent<UIJoystick>();
+            joystick._UIMsgReceive = Global.mUIReceive.GetComponent<UIMsgReceive>();
+            joystick._GameMsgReceive = GameObject.Find("Game").GetComponent<GameMsgReceive>();
+            joystick.radius = 60;
+            SceneBuilder.Build(joystick);
+            panel.Joystick.AddComponent<BoxCollider>();
+            return panel;
+        }
+
+        // The shortcut bar: eleven feature buttons on its Items (slid down while shut), the mall and
+        // settings buttons, the next-feature tip, and the announcement's background and particles.
+        static void ShortcutBar(ShortcutBarController bar, UIMsgReceive hub, GamePanelController panel)
+        {
+            bar._UiMsgReceive = hub;
+            bar.gameController = bar.transform.parent.gameObject;
+            bar.RotaryPanel = panel.rotaryAnchor;
+            bar.mJoystickAnchor = panel.JoystickAnchor;
+            bar.mJoystickCollider = panel.Joystick.GetComponent<BoxCollider>();
+            bar.Items = Child(bar.transform, "Items");
+            bar.Items.transform.localPosition = new Vector3(0, -178, 0);
+            string[] keys = { "Role", "Equip", "Skill", "Team", "Friends", "Guild", "Ranking", "Furnace", "Wing", "Mount", "Spirit" };
+            for (int i = 0; i < keys.Length; i++) bar.ItemButton.Add(BarButton(bar.Items.transform, (i + 1) + "." + keys[i] + "Button", keys[i]));
+            bar.Item_AttributeButton = bar.ItemButton[0];
+            bar.Item_SkillButton = bar.ItemButton[2];
+            bar.Item_GuildButton = bar.ItemButton[5];
+            bar.Item_RankingButton = bar.ItemButton[6];
+            bar.Item_FurnaceButton = bar.ItemButton[7];
+            bar.Item_WingButton = bar.ItemButton[8];
+            bar.Item_MountButton = bar.ItemButton[9];
+            bar.Item_SpiritButton = bar.ItemButton[10];
+            SceneBuilder.Build(bar);
+            Object.DestroyImmediate(bar.NewFunctionEffectPanel.gameObject);
+            bar.NewFunctionEffectPanel = null;
+            bar.gameObject.AddComponent<AudioSource>();
+            bar.ShortcutBarTag.localScale = new Vector3(32, 32, 1);
+            BarButton(bar.transform, "MallButton", "Mall");
+            BarButton(bar.transform, "SetButton", "Set");
+
+            SceneBuilder.Build(bar.NewFunctionTip);
+            foreach (string name in new[] { "Icon_Sprite", "IconName", "Icon_Bg" }) Child(bar.NewFunctionTip.Icon.transform, name).AddComponent<UISprite>();
+            Button(bar.NewFunctionBg, bar.gameObject, "Click_NewFunctionEffect");
+            bar.NewFunctionBg.SetActive(false);
+        }
+
+        // A shortcut button with its icon, background and lock; the lock tells at which level the
+        // feature opens.
+        static ShortcutSendMsg BarButton(Transform parent, string name, string key)
+        {
+            GameObject go = Child(parent, name);
+            go.AddComponent<BoxCollider>();
+            ShortcutSendMsg button = go.AddComponent<ShortcutSendMsg>();
+            button.mKey = key;
+            SceneBuilder.Build(button);
+            button.ItemIconForeground.gameObject.AddComponent<ShortcutStatAlert>().ItemName = key;
+            button.ItemIconForeground.gameObject.SetActive(false);
+            return button;
+        }
+
+        // The PK mode chooser that the status corner opens: six buttons that send their names to
+        // modeButton.
+        static void OtherPanel()
+        {
+            GameObject prefab = SceneBuilder.BuildPrefab(typeof(LeftTopOther), "OtherPanel");
+            LeftTopOther other = prefab.GetComponent<LeftTopOther>();
+            ModeButton(other.AllButton, "0.AllButton");
+            ModeButton(other.Evilutton, "1.EvilButton");
+            ModeButton(other.CampButton, "2.CampButton");
+            ModeButton(other.Guildutton, "3.GuildButton");
+            ModeButton(other.TeamButton, "4.TeamButton");
+            ModeButton(other.PeaceButton, "5.PeaceButton");
+            Resources.Register("GameController/Prefab/LeftTop/Prefab/OtherPanel", prefab);
+        }
+
+        static void ModeButton(LeftTopSendMsg button, string name)
+        {
+            button.name = name;
+            button.sendMode = LeftTopSendMsg.SendMode.Name;
+            button.FunctionName = "modeButton";
+        }
+
+        // The announcement panel of a new feature, hidden until an announcement.
+        static void NewFunctionPanel()
+        {
+            GameObject prefab = SceneBuilder.BuildPrefab(typeof(NewFunctionEffect), "NewFunctionEffect");
+            prefab.SetActive(false);
+            Resources.Register("NewFunction/NewFunctionEffect", prefab);
+        }
+
+        // The instance countdown (with the floor banner it shows on the tower map) and the duel's digits.
+        static void Countdowns()
+        {
+            GameObject instance = SceneBuilder.BuildPrefab(typeof(FBCOUNTTIME), "FBCOUNTTIME");
+            FBCOUNTTIME countdown = instance.GetComponent<FBCOUNTTIME>();
+            Object.DestroyImmediate(countdown.Res_Time);
+            Object.DestroyImmediate(countdown.TimeAnchor);
+            countdown.Res_Time = SceneBuilder.BuildPrefab(typeof(ShenShiZhiTaLevel), "Res_Time");
+            Resources.Register(Panel + "FBCOUNTTIME", instance);
+
+            GameObject duel = SceneBuilder.BuildPrefab(typeof(PKCOUNTTIME), "PKCOUNTTIME");
+            duel.GetComponent<PKCOUNTTIME>().rightAnchor.side = UIAnchor.Side.Right;
+            Resources.Register(Panel + "PKCOUNTTIME", duel);
+        }
+
+        // A new child object of parent.
+        static GameObject Child(Transform parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent;
+            return go;
+        }
+
+        // A button (NGUI's UIButtonMessage) that calls function on target when clicked.
+        static void Button(GameObject go, GameObject target, string function)
+        {
+            UIButtonMessage button = go.AddComponent<UIButtonMessage>();
+            button.target = target;
+            button.functionName = function;
         }
     }
 }

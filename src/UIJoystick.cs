@@ -43,12 +43,13 @@ public class UIJoystick : MonoBehaviour
         }
         if (isDrag)
         {
-            // Atan2 gives -180..180 degrees, so the doubled value lies in -360..360. When y > 0
-            // the value is never positive and is remapped to 720 - |value|, so the result always
-            // lies in 0..720. Each 90-unit band below is one 45-degree sector. For example, Target
-            // at (0, -10) gives Atan2(10, 0) = 90, then 180, which falls in LEFT.
+            // Atan2 gives -180..180 degrees, so the doubled value lies in -360..360. When y >= 0
+            // the value is never positive (at y == 0, -y is -0 and the knob straight right gives
+            // -360) and is remapped to 720 - |value|, so the result always lies in 0..720. Each
+            // 90-unit band below is one 45-degree sector. For example, Target at (0, -10) gives
+            // Atan2(10, 0) = 90, then 180, which falls in LEFT.
             angle_Num = (int)(Mathf.Atan2(-Target.localPosition.y, -Target.localPosition.x) * 180 / 3.1415927f) * 2;
-            if (Target.localPosition.y > 0)
+            if (Target.localPosition.y >= 0)
             {
                 // For example, -90 becomes 720 - 90 = 630. Without this step, negative values
                 // would fall only into the first band.

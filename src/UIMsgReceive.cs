@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -42,7 +43,55 @@ public class UIMsgReceive : MonoBehaviour
 		new Panel(UIMsgType.ADDEQUIPTIPS, UIMsgType.CLOSEEQUIPTIPS, "GameController/Prefab/Panel/EquipTips", "ShowEquipTips"),
 		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay"),
 		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift"),
+		new Panel((int)InterMsg.MessageType.H_INSTANCE_COUNTDOWN, UIMsgType.FBCOUNTSTOP, "GameController/Prefab/Panel/FBCOUNTTIME", "setData"),
+		new Panel(UIMsgType.PKCOUNTSTART, UIMsgType.PKCOUNTSTOP, "GameController/Prefab/Panel/PKCOUNTTIME", "setData"),
 	};
+
+	/// <summary>
+	/// The in-game HUD's prefab.
+	/// </summary>
+	private const string DisplayGroundPath = "GameController/Prefab/DisplayGround";
+
+	/// <summary>
+	/// The guessing countdown starts the duel countdown (PKCOUNTSTART) with 8 s left: its digits
+	/// count those seconds.
+	/// </summary>
+	private const int PKCountSeconds = 8;
+
+	/// <summary>
+	/// Seconds of VIP the player has left, from the server's character state; above 0 the player
+	/// is a VIP.
+	/// </summary>
+	public static int VIPTIME;
+
+	/// <summary>
+	/// The in-game HUD, once the game has started (ShowDisplayGround).
+	/// </summary>
+	[NonSerialized]
+	public DisplayGround _DisplayGround;
+
+	/// <summary>
+	/// The NPC dialogs (the task issues give them their scripts): active while shown. The shortcut
+	/// bar closes them before a new feature's announcement.
+	/// </summary>
+	public GameObject _dialogController;
+	public GameObject _dialogControllerSpecial;
+
+	/// <summary>
+	/// The HUD's chat corner.
+	/// </summary>
+	public ChatMessage _ChatMessage
+	{
+		get { return _DisplayGround._ChatMessage; }
+	}
+
+	/// <summary>
+	/// The task state, on the "Game" object.
+	/// </summary>
+	public XmlDataParse _xmlDataParse
+	{
+		get { return GameObject.Find("Game").GetComponent<XmlDataParse>(); }
+	}
 
 	/// <summary>
 	/// z distance between stacked panels; the later one is nearer the camera, so in front.
@@ -89,6 +138,35 @@ public class UIMsgReceive : MonoBehaviour
 			Raise((GameObject)msg.param);
 			return;
 		}
+		switch (msg.msgType)
+		{
+			case UIMsgType.SHORTCUTBAR:
+				_DisplayGround._ShortcutBarController.ShowPanel(msg.msgDirection);
+				return;
+			case UIMsgType.HIDELIFTTOP:
+			case UIMsgType.UNHIDELIFTTOP:
+				_DisplayGround._LeftTopController.HideRolePanel(msg.msgType == UIMsgType.HIDELIFTTOP);
+				return;
+			case UIMsgType.CHANGELETFTOPBG:
+				_DisplayGround._LeftTopController.RebornlevelUp();
+				return;
+			case UIMsgType.SETLEFTACTIVITYLIST:
+				_DisplayGround._LeftTopController.SetButtonStatus((Dictionary<string, bool>)msg.param);
+				return;
+			case UIMsgType.LEFTJOYSTICK:
+			case UIMsgType.RIGHTJOYSTICK:
+				_DisplayGround._GamePanelController.SendMessage("ChangJoystaic", msg.msgType == UIMsgType.LEFTJOYSTICK);
+				return;
+			case UIMsgType.PLAYER_TRANSACTION:
+				_DisplayGround._GamePanelController.ShowTransactionIcon(msg.param);
+				return;
+			case UIMsgType.PKCOUNTSTART:
+				msg.param = PKCountSeconds;
+				break;
+			case (int)UIMessageDef.UI_DLG_CLOSE:
+				msg.msgType = UIMsgType.QUITDIALOGPANEL;
+				break;
+		}
 		foreach (Panel panel in Panels)
 		{
 			if (msg.msgType == panel.openCode)
@@ -117,6 +195,37 @@ public class UIMsgReceive : MonoBehaviour
 		{
 			Close(mOpen[mOpen.Count - 1]);
 		}
+	}
+
+	/// <summary>
+	/// Shows the in-game HUD once the game has started, under the UI root behind the panels, and
+	/// starts it: the status corner, the shortcut bar with the features the player has opened, and
+	/// the PK mode.
+	/// </summary>
+	public void ShowDisplayGround(IEnumerable<string> functions)
+	{
+		GameObject prefab = (GameObject)Resources.Load(DisplayGroundPath);
+		GameObject obj = (GameObject)Instantiate(prefab);
+		obj.name = prefab.name;
+		obj.transform.parent = transform;
+		obj.transform.localPosition = prefab.transform.localPosition;
+		obj.transform.localScale = prefab.transform.localScale;
+		_DisplayGround = obj.GetComponent<DisplayGround>();
+		_DisplayGround._LeftTopController.start();
+		_DisplayGround._ShortcutBarController.Init();
+		foreach (string function in functions)
+		{
+			_DisplayGround._ShortcutBarController.ConfirmNewFunction(function);
+		}
+		_DisplayGround.ShowAttackMode(Global.mInterClient.mMainCharacter.mAttackMode);
+	}
+
+	/// <summary>
+	/// The confirmation of a mail trade (the game panel's trade icon); its panel is not among the
+	/// project's files.
+	/// </summary>
+	public void ShowTransactionConfirmPanel(object param)
+	{
 	}
 
 	private void Open(Panel panel, object param)

@@ -56,6 +56,20 @@ public class UICamera : MonoBehaviour
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 	}
 
+	// A touch going down on go (at its screen position) or up where it is: OnPress(isDown).
+	public static void Press(GameObject go, bool isDown)
+	{
+		if (isDown) lastTouchPosition = Touch(go);
+		go.SendMessage("OnPress", isDown, SendMessageOptions.DontRequireReceiver);
+	}
+
+	// The touch pressed on go moves by delta pixels: OnDrag(delta).
+	public static void Move(GameObject go, Vector2 delta)
+	{
+		lastTouchPosition += delta;
+		go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+	}
+
 	// Sets currentCamera and returns go's screen position (through the camera, or in pixels from the
 	// screen centre without one).
 	static Vector2 Touch(GameObject go)

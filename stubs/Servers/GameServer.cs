@@ -37,6 +37,7 @@ namespace Servers
         void RegisterServices()
         {
             PingService.Register(this);
+            HudService.Register(this);
         }
 
         public static GameServer Start(string dataFile)

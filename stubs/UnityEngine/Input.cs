@@ -1,6 +1,7 @@
 // Stand-in for Unity's Input (UnityEngine). There is no device: the host and tests set the state with
 // SetKey, SetMouse and SetAxis. A key or button pressed (or released) between two frames reads as
-// GetKeyDown (GetKeyUp) during the next frame only.
+// GetKeyDown (GetKeyUp) during the next frame only. The left mouse button stands for the one finger:
+// touchCount is 1 while it is held.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,7 +14,7 @@ namespace UnityEngine
         static readonly Dictionary<string, float> sAxes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; private set; }
-        public static int touchCount { get { return 0; } }
+        public static int touchCount { get { return GetKey(KeyCode.Mouse0) ? 1 : 0; } }
 
         public static void SetKey(KeyCode key, bool down)
         {

@@ -1,0 +1,71 @@
+// Stand-in for the game server's side of the in-game HUD: the PK mode (stored on the character), the
+// ingot shop list (data/game/hud.json), and the pushes of game events that have no request in the
+// project (a level-up, a feature opening, an instance countdown), which tests and tools start.
+using System.IO;
+using System.Text.Json.Nodes;
+
+namespace Servers
+{
+    public static class HudService
+    {
+        public static void Register(GameServer s)
+        {
+            s.Handlers["ChangeAttackMode"] = (session, request) =>
+            {
+                Character(s)["attackMode"] = (int)request["mode"];
+                session.Send(new JsonObject { ["cmd"] = "ChangeAttackMode", ["mode"] = (int)request["mode"] });
+            };
+            s.Handlers["VcoinShopList"] = (session, request) =>
+            {
+                session.Send(new JsonObject { ["cmd"] = "VcoinShopList", ["items"] = Hud(s)["shop"].DeepClone() });
+            };
+        }
+
+        // The character reaches the level: its state changes and the client is told.
+        public static void LevelUp(GameServer s, int level)
+        {
+            lock (s.Lock)
+            {
+                Character(s)["level"] = level;
+                Push(s, new JsonObject { ["cmd"] = "LevelUp", ["level"] = level });
+            }
+        }
+
+        // A feature (技能系统, 翅膀系统, ...) opens for the character: it is stored and announced.
+        public static void OpenFunction(GameServer s, string icon)
+        {
+            lock (s.Lock)
+            {
+                Character(s)["functions"].AsArray().Add(icon);
+                Push(s, new JsonObject { ["cmd"] = "NewFunction", ["icon"] = icon });
+            }
+        }
+
+        // An instance's countdown: limittime seconds under the title msg; 0 removes it.
+        public static void Countdown(GameServer s, int limittime, string msg)
+        {
+            Push(s, new JsonObject { ["cmd"] = "InstanceCountdown", ["limittime"] = limittime, ["msg"] = msg });
+        }
+
+        static void Push(GameServer s, JsonObject message)
+        {
+            lock (s.Sessions)
+            {
+                foreach (Session session in s.Sessions) session.Send(message);
+            }
+        }
+
+        static JsonObject Hud(GameServer s)
+        {
+            if (s.State["hud"] == null)
+                s.State["hud"] = JsonNode.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(GameServer.DefaultDataFile), "hud.json")));
+            return s.State["hud"].AsObject();
+        }
+
+        // The signed-in character (adapted to the sign-in issue's state after merging).
+        static JsonObject Character(GameServer s)
+        {
+            return s.State["characters"][0].AsObject();
+        }
+    }
+}
