@@ -12,7 +12,7 @@ namespace Servers
         {
             s.Handlers["ChangeAttackMode"] = (session, request) =>
             {
-                Character(s)["attackMode"] = (int)request["mode"];
+                session.Character["attackMode"] = (int)request["mode"];
                 session.Send(new JsonObject { ["cmd"] = "ChangeAttackMode", ["mode"] = (int)request["mode"] });
             };
             s.Handlers["VcoinShopList"] = (session, request) =>
@@ -22,37 +22,29 @@ namespace Servers
         }
 
         // The character reaches the level: its state changes and the client is told.
-        public static void LevelUp(GameServer s, int level)
+        public static void LevelUp(Session session, int level)
         {
-            lock (s.Lock)
+            lock (session.Server.Lock)
             {
-                Character(s)["level"] = level;
-                Push(s, new JsonObject { ["cmd"] = "LevelUp", ["level"] = level });
+                session.Character["level"] = level;
+                session.Send(new JsonObject { ["cmd"] = "LevelUp", ["level"] = level });
             }
         }
 
         // A feature (技能系统, 翅膀系统, ...) opens for the character: it is stored and announced.
-        public static void OpenFunction(GameServer s, string icon)
+        public static void OpenFunction(Session session, string icon)
         {
-            lock (s.Lock)
+            lock (session.Server.Lock)
             {
-                Character(s)["functions"].AsArray().Add(icon);
-                Push(s, new JsonObject { ["cmd"] = "NewFunction", ["icon"] = icon });
+                session.Character["functions"].AsArray().Add(icon);
+                session.Send(new JsonObject { ["cmd"] = "NewFunction", ["icon"] = icon });
             }
         }
 
         // An instance's countdown: limittime seconds under the title msg; 0 removes it.
-        public static void Countdown(GameServer s, int limittime, string msg)
+        public static void Countdown(Session session, int limittime, string msg)
         {
-            Push(s, new JsonObject { ["cmd"] = "InstanceCountdown", ["limittime"] = limittime, ["msg"] = msg });
-        }
-
-        static void Push(GameServer s, JsonObject message)
-        {
-            lock (s.Sessions)
-            {
-                foreach (Session session in s.Sessions) session.Send(message);
-            }
+            session.Send(new JsonObject { ["cmd"] = "InstanceCountdown", ["limittime"] = limittime, ["msg"] = msg });
         }
 
         static JsonObject Hud(GameServer s)
@@ -60,12 +52,6 @@ namespace Servers
             if (s.State["hud"] == null)
                 s.State["hud"] = JsonNode.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(GameServer.DefaultDataFile), "hud.json")));
             return s.State["hud"].AsObject();
-        }
-
-        // The signed-in character (adapted to the sign-in issue's state after merging).
-        static JsonObject Character(GameServer s)
-        {
-            return s.State["characters"][0].AsObject();
         }
     }
 }
