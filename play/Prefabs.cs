@@ -14,6 +14,7 @@ namespace Play
             Fonts();
             EquipTips();
             CreateCharacter();
+            TitlePanel();
             Hud();
             OtherPanel();
             NewFunctionPanel();
@@ -52,7 +53,7 @@ namespace Play
             left._UIMsgReceive = hub;
             SceneBuilder.Build(left);
             Button(left.VipButtonBg.gameObject, left.gameObject, "Vip_Click");
-            Button(Child(left.transform, "ChongZhiButton"), left.gameObject, "ChongZhi_Click");
+            Button(Child(left.gameObject, "ChongZhiButton"), left.gameObject, "ChongZhi_Click");
             Button(left.Portrait.gameObject, left.gameObject, "Portrait_Click");
             Button(left.PeaceMode.gameObject, left.gameObject, "ShowModePanel");
             Button(left.mEmailGo, left.gameObject, "OpenEmail");
@@ -99,10 +100,10 @@ namespace Play
             bar.RotaryPanel = panel.rotaryAnchor;
             bar.mJoystickAnchor = panel.JoystickAnchor;
             bar.mJoystickCollider = panel.Joystick.GetComponent<BoxCollider>();
-            bar.Items = Child(bar.transform, "Items");
+            bar.Items = Child(bar.gameObject, "Items");
             bar.Items.transform.localPosition = new Vector3(0, -178, 0);
             string[] keys = { "Role", "Equip", "Skill", "Team", "Friends", "Guild", "Ranking", "Furnace", "Wing", "Mount", "Spirit" };
-            for (int i = 0; i < keys.Length; i++) bar.ItemButton.Add(BarButton(bar.Items.transform, (i + 1) + "." + keys[i] + "Button", keys[i]));
+            for (int i = 0; i < keys.Length; i++) bar.ItemButton.Add(BarButton(bar.Items, (i + 1) + "." + keys[i] + "Button", keys[i]));
             bar.Item_AttributeButton = bar.ItemButton[0];
             bar.Item_SkillButton = bar.ItemButton[2];
             bar.Item_GuildButton = bar.ItemButton[5];
@@ -116,18 +117,18 @@ namespace Play
             bar.NewFunctionEffectPanel = null;
             bar.gameObject.AddComponent<AudioSource>();
             bar.ShortcutBarTag.localScale = new Vector3(32, 32, 1);
-            BarButton(bar.transform, "MallButton", "Mall");
-            BarButton(bar.transform, "SetButton", "Set");
+            BarButton(bar.gameObject, "MallButton", "Mall");
+            BarButton(bar.gameObject, "SetButton", "Set");
 
             SceneBuilder.Build(bar.NewFunctionTip);
-            foreach (string name in new[] { "Icon_Sprite", "IconName", "Icon_Bg" }) Child(bar.NewFunctionTip.Icon.transform, name).AddComponent<UISprite>();
+            foreach (string name in new[] { "Icon_Sprite", "IconName", "Icon_Bg" }) Child(bar.NewFunctionTip.Icon, name).AddComponent<UISprite>();
             Button(bar.NewFunctionBg, bar.gameObject, "Click_NewFunctionEffect");
             bar.NewFunctionBg.SetActive(false);
         }
 
         // A shortcut button with its icon, background and lock; the lock tells at which level the
         // feature opens.
-        static ShortcutSendMsg BarButton(Transform parent, string name, string key)
+        static ShortcutSendMsg BarButton(GameObject parent, string name, string key)
         {
             GameObject go = Child(parent, name);
             go.AddComponent<BoxCollider>();
@@ -184,16 +185,6 @@ namespace Play
             Resources.Register(Panel + "PKCOUNTTIME", duel);
         }
 
-        // A new child object of parent.
-        static GameObject Child(Transform parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent;
-            return go;
-        }
-
-        // A button (NGUI's UIButtonMessage) that calls function on target when clicked.
-
         // The job buttons and the halos start with the male warrior chosen; the gender panels, the dice, the
         // create button and the failure tip's close button send their messages to the panel.
         static void CreateCharacter()
@@ -220,6 +211,34 @@ namespace Play
             Button(Child(panel.mFailCreateTips, "Close"), prefab, "QuitNameExist");
             panel.mFailCreateTips.SetActive(false);
             Resources.Register(Panel + "CreateCharacter", prefab);
+        }
+
+        // The titles: rows in a clipped, draggable list whose scroll bar the arrows follow, three worn-title
+        // slots, the spinner, and the buttons of the all-bonuses panel.
+        static void TitlePanel()
+        {
+            TitleItem row = SceneBuilder.BuildPrefab<TitleItem>("TitleItem");
+            row.gameObject.AddComponent<UIButtonMessage>().functionName = "OnItemClick";
+            row.gameObject.AddComponent<UIDragPanelContents>();
+            Child(row.gameObject, "Bg").AddComponent<UISprite>().transform.localScale = new Vector3(300, 60, 1);
+
+            TitlePanel panel = SceneBuilder.BuildPrefab<TitlePanel>("TitlePanel");
+            Object.DestroyImmediate(panel.itemPrefab.gameObject);
+            panel.itemPrefab = row;
+            SceneBuilder.Fill(panel, "usedTitleList", 3);
+            panel.itemGrid.arrangement = UIGrid.Arrangement.Vertical;
+            panel.itemGrid.cellHeight = 60;
+            UIDraggablePanel list = Child(panel.gameObject, "ItemPanel").AddComponent<UIDraggablePanel>();
+            list.gameObject.AddComponent<UIPanel>().clipRange = new Vector4(0, -70, 300, 200);
+            list.scale = new Vector3(0, 1, 0);
+            list.verticalScrollBar = panel.itemScrollBar;
+            panel.itemGrid.transform.parent = list.transform;
+            panel.objLoading.AddComponent<AFLoading>();
+            panel.objLoading.SetActive(false);
+            Button(Child(panel.gameObject, "BtnAllAttribute"), panel.gameObject, "OnShowAllAttribute");
+            Button(Child(panel.attributePanel, "BtnClose"), panel.gameObject, "OnHideAllAttribute");
+            panel.attributePanel.SetActive(false);
+            Resources.Register(Panel + "TitlePanel", panel.gameObject);
         }
 
         static GameObject Child(GameObject parent, string name)

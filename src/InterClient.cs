@@ -30,7 +30,8 @@ using LitJson;
 /// - A handler keeps the data here (mMainCharacter, mItemDesp2...) or hands it to the open panel:
 ///       Hub.SendToPanel(UIMsgType.SHOWEMAILPANEL, "GetEmailContent", data);
 /// - A server push for AFEngine.MsgDispatch comes as {"cmd":"dispatch","id":N,"data":{...}} and is
-///   delivered with MsgDispatch.Dispatch(N, data), data being the JsonData.
+///   delivered with MsgDispatch.Dispatch(N, data), data being a Dictionary<object, object> of its
+///   members (numbers as int), as the listeners cast it.
 /// </summary>
 public class InterClient
 {
@@ -67,6 +68,7 @@ public class InterClient
 		mHandlers["EnterGame"] = OnEnterGame;
 		mHandlers["GetItemDesp"] = OnGetItemDesp;
 		mHandlers["dispatch"] = OnDispatch;
+		mHandlers["Titles"] = OnTitles;
 		mHandlers["ChangeAttackMode"] = OnChangeAttackMode;
 		mHandlers["VcoinShopList"] = OnVcoinShopList;
 		mHandlers["LevelUp"] = OnLevelUp;
@@ -347,9 +349,44 @@ public class InterClient
 		Send("IconTalk", args);
 	}
 
+	/// <summary>
+	/// The listeners get the data as a Dictionary&lt;object, object&gt; of its members, numbers as int.
+	/// </summary>
 	private void OnDispatch(JsonData reply)
 	{
-		MsgDispatch.Dispatch((int)reply["id"], reply["data"]);
+		Dictionary<object, object> data = new Dictionary<object, object>();
+		foreach (string key in reply["data"].Keys)
+		{
+			JsonData value = reply["data"][key];
+			data[key] = value.IsInt ? (object)(int)value : value;
+		}
+		MsgDispatch.Dispatch((int)reply["id"], data);
+	}
+
+	/// <summary>
+	/// {"titles":{"id":{"state":n}},"used":[ids],"attrs":{"name":n}}: the player's titles (state bit
+	/// 1 worn), the worn ones and the bonuses all of them add. Sent on entering the game and before
+	/// each title push.
+	/// </summary>
+	private void OnTitles(JsonData reply)
+	{
+		mMainCharacter.mTitleDic.Clear();
+		foreach (string id in reply["titles"].Keys)
+		{
+			Dictionary<object, object> title = new Dictionary<object, object>();
+			title["state"] = (int)reply["titles"][id]["state"];
+			mMainCharacter.mTitleDic[int.Parse(id)] = title;
+		}
+		mMainCharacter.mUsedTitles = new short[reply["used"].Count];
+		for (int i = 0; i < reply["used"].Count; i++)
+		{
+			mMainCharacter.mUsedTitles[i] = (short)(int)reply["used"][i];
+		}
+		mMainCharacter.mTitleAttributeDic.Clear();
+		foreach (string name in reply["attrs"].Keys)
+		{
+			mMainCharacter.mTitleAttributeDic[name] = (int)reply["attrs"][name];
+		}
 	}
 
 	// ---- requests of the panels, filled by the issue of each panel ----

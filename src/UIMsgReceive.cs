@@ -46,6 +46,7 @@ public class UIMsgReceive : MonoBehaviour
 		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay"),
 		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift"),
 		new Panel(UIMsgType.CREATECHARACTERPANEL, UIMsgType.QUITCREATECHARACTERPANEL, "GameController/Prefab/Panel/CreateCharacter"),
+		new Panel((int)UIMessageDef.UI_ATTRIBUTE, UIMsgType.QUITROLEPANEL, "GameController/Prefab/Panel/TitlePanel"),
 		new Panel((int)InterMsg.MessageType.H_INSTANCE_COUNTDOWN, UIMsgType.FBCOUNTSTOP, "GameController/Prefab/Panel/FBCOUNTTIME", "setData"),
 		new Panel(UIMsgType.PKCOUNTSTART, UIMsgType.PKCOUNTSTOP, "GameController/Prefab/Panel/PKCOUNTTIME", "setData"),
 	};

@@ -44,6 +44,7 @@ namespace Servers
             LoginService.Register(this);
             ItemService.Register(this);
             IconTalkService.Register(this);
+            TitleService.Register(this);
             HudService.Register(this);
         }
 
