@@ -71,6 +71,11 @@ public class InterClient
 		mHandlers["Titles"] = OnTitles;
 		mHandlers["Bag"] = OnBag;
 		mHandlers["ChangItem"] = OnChangItem;
+		mHandlers["ChangeAttackMode"] = OnChangeAttackMode;
+		mHandlers["VcoinShopList"] = OnVcoinShopList;
+		mHandlers["LevelUp"] = OnLevelUp;
+		mHandlers["NewFunction"] = OnNewFunction;
+		mHandlers["InstanceCountdown"] = OnInstanceCountdown;
 	}
 
 	/// <summary>
@@ -241,7 +246,8 @@ public class InterClient
 	}
 
 	/// <summary>
-	/// {"character":{...}}: the character's state, bag and map.
+	/// {"character":{...}}: the character's state, bag, map, cell, VIP time and opened features;
+	/// the game starts: the avatar stands on its cell and the HUD shows.
 	/// </summary>
 	private void OnEnterGame(JsonData reply)
 	{
@@ -262,6 +268,16 @@ public class InterClient
 		ReadBag(ghost, c["bag"]);
 		mMap.mName = (string)c["map"];
 		mMainCharacter = ghost;
+		UIMsgReceive.VIPTIME = (int)c["vip"];
+		DisplayMap.mTarget = new DisplayObjectPlayer();
+		DisplayMap.mTarget.mLogicPositionX = (int)c["x"];
+		DisplayMap.mTarget.mLogicPositionY = (int)c["y"];
+		List<string> functions = new List<string>();
+		foreach (JsonData function in c["functions"])
+		{
+			functions.Add((string)function);
+		}
+		Hub.ShowDisplayGround(functions);
 	}
 
 	/// <summary>
@@ -396,6 +412,18 @@ public class InterClient
 	/// </summary>
 	public void ChangeAttackMode(int mode)
 	{
+		JsonData args = new JsonData();
+		args["mode"] = mode;
+		Send("ChangeAttackMode", args);
+	}
+
+	/// <summary>
+	/// {"mode"}: the server set the PK mode; the HUD shows it.
+	/// </summary>
+	private void OnChangeAttackMode(JsonData reply)
+	{
+		mMainCharacter.mAttackMode = (int)reply["mode"];
+		Hub._DisplayGround.ShowAttackMode(mMainCharacter.mAttackMode);
 	}
 
 	/// <summary>
@@ -403,6 +431,55 @@ public class InterClient
 	/// </summary>
 	public void VcoinShopList(int param1, int param2)
 	{
+		JsonData args = new JsonData();
+		args["param1"] = param1;
+		args["param2"] = param2;
+		Send("VcoinShopList", args);
+	}
+
+	/// <summary>
+	/// {"items":[{"id","price"}]}: opens the mall with the list (the mall is not among the
+	/// project's panels, so the hub takes it without one).
+	/// </summary>
+	private void OnVcoinShopList(JsonData reply)
+	{
+		InterSource.Msgparam msg = new InterSource.Msgparam();
+		msg.msgType = UIMsgType.SHOWMALLPANEL;
+		msg.param = reply["items"];
+		Global.mUIReceive.SendMessage("uiToui", msg);
+	}
+
+	/// <summary>
+	/// Push {"level"}: the character reached the level; the HUD's status corner shows it and the
+	/// shortcut bar unlocks what opens by level (guild, ranking).
+	/// </summary>
+	private void OnLevelUp(JsonData reply)
+	{
+		mMainCharacter.mLevel = (int)reply["level"];
+		Hub._DisplayGround._LeftTopController.start();
+		Hub._DisplayGround._ShortcutBarController.UpdateLocalButtonActive();
+	}
+
+	/// <summary>
+	/// Push {"icon"}: a feature opened (技能系统, 翅膀系统...); the shortcut bar announces it.
+	/// </summary>
+	private void OnNewFunction(JsonData reply)
+	{
+		Hub._DisplayGround._ShortcutBarController.ShowNewFunction((string)reply["icon"]);
+	}
+
+	/// <summary>
+	/// Push {"limittime","msg"}: an instance's countdown (limit 0 removes it).
+	/// </summary>
+	private void OnInstanceCountdown(JsonData reply)
+	{
+		Dictionary<object, object> data = new Dictionary<object, object>();
+		data["limittime"] = (int)reply["limittime"];
+		data["msg"] = (string)reply["msg"];
+		InterSource.Msgparam msg = new InterSource.Msgparam();
+		msg.msgType = (int)MessageType.H_INSTANCE_COUNTDOWN;
+		msg.param = data;
+		Global.mUIReceive.SendMessage("uiToui", msg);
 	}
 
 	/// <summary>
