@@ -19,6 +19,10 @@ namespace UnityEngine
 
         public static readonly List<Exception> Errors = new List<Exception>();
 
+        // Set during the Update pass: behaviours enabled then (e.g. by a click that UICamera delivers in its
+        // Update) are updated from the next frame on, as in Unity.
+        static bool sInUpdate;
+
         // The root objects of the scene (not the prefabs registered in Resources).
         public static IEnumerable<GameObject> Roots
         {
@@ -52,7 +56,9 @@ namespace UnityEngine
                 if (Messages.Call(mb, start, null) is IEnumerator routine) StartCoroutine(mb, routine, null);
             }
             RunMessage("FixedUpdate");
+            sInUpdate = true;
             RunMessage("Update");
+            sInUpdate = false;
             RunInvokes();
             RunCoroutines(false);
             RunMessage("LateUpdate");
@@ -63,7 +69,7 @@ namespace UnityEngine
         static void RunMessage(string name)
         {
             foreach (MonoBehaviour mb in sBehaviours.ToArray())
-                if (mb.mStarted && mb.isActiveAndEnabled) Messages.CallMessage(mb, name);
+                if (mb.mStarted && mb.isActiveAndEnabled && !(name == "Update" && mb.mEnabledFrame == Time.frameCount)) Messages.CallMessage(mb, name);
         }
 
         // Destroys every object at once and clears all engine state (Resources, time, input...).
@@ -104,6 +110,7 @@ namespace UnityEngine
             if (on && !mb.mEnabledCalled)
             {
                 mb.mEnabledCalled = true;
+                if (sInUpdate) mb.mEnabledFrame = Time.frameCount;
                 Messages.CallMessage(mb, "OnEnable");
             }
             else if (!on && mb.mEnabledCalled)
