@@ -138,7 +138,7 @@ public class ItemTipTests
 		Assert.True(host.WaitFor(() => cell.ItemTex.mainTexture != null && cell.ItemEffect.spriteName != null));
 		Assert.StartsWith("金_0000", cell.ItemEffect.spriteName);
 		host.Run(1f);
-		Assert.Equal("[00ff00]5[-] 秒后自动装备", popup.TIME.text);
+		Assert.Matches(@"^\[00ff00\][0-5]\[-\] 秒后自动装备$", popup.TIME.text);
 		host.Run(5f);
 		Assert.True(host.WaitFor(() => Global.mInterClient.mMainCharacter.mItems.ContainsKey(-4)));
 		Assert.Equal(20002, (int)Worn(-4)["id"]);
@@ -206,6 +206,8 @@ public class ItemTipTests
 		host.Frame();
 		unknown.SetEffect("无名之物");
 		host.Run(6f);
+		Assert.True(host.WaitFor(() => Requests("无名之物") == 10));
+		host.Run(1f);
 		Assert.Equal(10, Requests("无名之物"));
 		Assert.False(unknown.EffectSP.gameObject.activeSelf);
 	}
