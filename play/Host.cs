@@ -59,6 +59,7 @@ namespace Play
             UIRoot = SceneBuilder.Build(typeof(UIMsgReceive), "UI Root");
             UIRoot.AddComponent<coordinate>();
             Prefabs.ItemTip(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.EveryDay(UIRoot.GetComponent<UIMsgReceive>());
         }
 
         public void Frame() { EngineLoop.Frame(FrameLength); }

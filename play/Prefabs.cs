@@ -86,6 +86,52 @@ namespace Play
             glow.gameObject.SetActive(false);
         }
 
+        // The daily sign-in panel (EveryDay) and its cell and row-line prefabs, made once the hub exists
+        // (the panel's _UIMsgReceive is the hub). The cell (EVERYDayObj) has a collider for its click,
+        // a spinner ring, and its mark at the size the claim tween grows it to; the help button toggles
+        // the help text, which closes on its own click; the close button sends QUITEVERYDAYPANEL.
+        public static void EveryDay(UIMsgReceive hub)
+        {
+            EVERYDayObj cell = SceneBuilder.BuildPrefab<EVERYDayObj>("EveryDayItem");
+            Object.DestroyImmediate(cell.mTarget);
+            cell.mTarget = null;
+            cell.gameObject.AddComponent<BoxCollider>();
+            cell.Loading.AddComponent<UISprite>().spriteName = "yuanl";
+            cell.Loading.SetActive(false);
+            cell.ItemEffect.gameObject.SetActive(false);
+            cell.State.transform.localScale = new Vector3(94, 77, 1);
+
+            EveryDay panel = SceneBuilder.BuildPrefab<EveryDay>("EveryDay");
+            Object.DestroyImmediate(panel._UIMsgReceive.gameObject);
+            Object.DestroyImmediate(panel.ItemPrefab);
+            Object.DestroyImmediate(panel.LinePrefab);
+            panel._UIMsgReceive = hub;
+            panel.ItemPrefab = cell.gameObject;
+            panel.LinePrefab = SceneBuilder.BuildPrefab<UISprite>("Line").gameObject;
+            panel.ItemPanel.AddComponent<UIPanel>();
+            panel.XuanZhong.transform.localScale = new Vector3(70, 70, 1);
+            UILabel help = Child(panel.HelpDesp, "Label").AddComponent<UILabel>();
+            help.text = "每天可签到一次，领取当天的奖励。";
+            Button(panel.HelpDesp, panel, "CloseDesp");
+            Button(Child(panel.gameObject, "HelpButton"), panel, "Help_Click");
+            Child(panel.gameObject, "CloseButton").AddComponent<GamePanelOut>().OutTarget = GamePanelOut.PanelName.QUITEVERYDAYPANEL;
+            Resources.Register(Panel + "EveryDay", panel.gameObject);
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            GameObject child = new GameObject(name);
+            child.transform.parent = parent.transform;
+            return child;
+        }
+
+        static void Button(GameObject go, Component target, string function)
+        {
+            UIButtonMessage button = go.AddComponent<UIButtonMessage>();
+            button.target = target.gameObject;
+            button.functionName = function;
+        }
+
         static void Fonts()
         {
             foreach (string name in new[] { "A750-14", "LiBaoMoney", "QiangHua", "ShouChong" })

@@ -37,6 +37,7 @@ namespace Servers
         void RegisterServices()
         {
             PingService.Register(this);
+            EveryDayService.Register(this);
         }
 
         public static GameServer Start(string dataFile)
