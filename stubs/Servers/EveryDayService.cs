@@ -1,10 +1,12 @@
 // Stand-in for the game server's daily sign-in ("meiriqiandao"): the month's rewards, the number of
 // days signed and whether today is signed, from data/game/everyday.json. Code "100" answers the grid
 // (EveryDay.SetData); the code of today's cell (100 + day) signs today in once, puts the day's reward
-// into the bag and answers "day_count" (EveryDay.ButtonState); any other code is refused with "0_count".
+// into the bag at its first free place and answers "day_count" (EveryDay.ButtonState); any other code is
+// refused with "0_count". The answers are {"cmd":"IconTalk.meiriqiandao","method","msg"}.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace Servers
@@ -41,9 +43,12 @@ namespace Servers
                 return;
             }
             JsonNode reward = data["rewards"][day - 1];
+            JsonArray bag = session.Character["bag"].AsArray();
+            int id = (int)reward["item"];
+            int pos = Enumerable.Range(0, 1000).First(p => bag.All(i => (int)i["pos"] != p));
+            bag.Add(new JsonObject { ["pos"] = pos, ["id"] = id, ["icon"] = (int)session.Server.State["items"][id.ToString()]["icon"], ["count"] = (int)reward["num"], ["flags"] = 0 });
             data["signed"] = day;
             data["signedToday"] = true;
-            // TODO bag
             Answer(session, "ButtonState", day + "_" + day);
         }
 
@@ -65,7 +70,7 @@ namespace Servers
 
         static void Answer(Session session, string method, string msg)
         {
-            session.Send(new JsonObject { ["cmd"] = "meiriqiandao", ["method"] = method, ["msg"] = msg });
+            session.Send(new JsonObject { ["cmd"] = "IconTalk.meiriqiandao", ["method"] = method, ["msg"] = msg });
         }
     }
 }
