@@ -58,8 +58,9 @@ namespace Play
         }
 
         // Starts the server stand-ins and points config at them, then builds the scene's root objects:
-        // the UI camera, the UI root carrying the message hub (with the panel prefabs registered), the
-        // sign-in controller and the SDK bridge with the device behind it; then starts the sign-in.
+        // the UI camera, the game world ("Game"), the UI root carrying the message hub, the prefabs (the
+        // HUD's refer to the hub and the game world, as in the scene), the sign-in controller and the SDK
+        // bridge with the device behind it; then starts the sign-in.
         protected virtual void BuildScene()
         {
             Web = WebServer.Start(WebServer.DefaultDataDir, WebSettings);
@@ -68,12 +69,15 @@ namespace Play
 
             Camera camera = SceneBuilder.Build<Camera>("Camera");
             camera.gameObject.AddComponent<UICamera>();
-            Prefabs.RegisterAll();
+            SceneBuilder.Build(typeof(XmlDataParse), "Game").AddComponent<GameMsgReceive>();
             UIRoot = SceneBuilder.Build(typeof(UIMsgReceive), "UI Root");
             UIRoot.AddComponent<coordinate>();
             Prefabs.ItemTip(UIRoot.GetComponent<UIMsgReceive>());
             Prefabs.EveryDay(UIRoot.GetComponent<UIMsgReceive>());
             UIRoot.GetComponent<UIMsgReceive>().JiaZai.SetActive(false);
+            UIRoot.GetComponent<UIMsgReceive>()._dialogController.SetActive(false);
+            UIRoot.GetComponent<UIMsgReceive>()._dialogControllerSpecial.SetActive(false);
+            Prefabs.RegisterAll();
 
             Game = GameServer.Start(GameServer.DefaultDataFile);
             config.serverIP = GameServer.Host;
@@ -134,20 +138,28 @@ namespace Play
             for (int i = 0; i < frames; i++) Frame();
         }
 
-        // NGUI's press, release and click on the object, then one frame.
+        // NGUI's tap on the object (the finger, the mouse button, goes down and up at its screen
+        // position), then one frame. An object whose collider is off takes no touch.
         public void Click(GameObject go)
         {
-            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Collider collider = go.GetComponent<Collider>();
+            if (collider == null || collider.enabled) UICamera.Click(go);
+            Input.SetMouse(UICamera.lastTouchPosition, true);
+            Input.SetMouse(UICamera.lastTouchPosition, false);
             Frame();
         }
 
+        // NGUI's drag on the object by delta pixels: the finger goes down on it, moves a frame later
+        // and is lifted a frame after that.
         public void Drag(GameObject go, Vector2 delta)
         {
-            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-            go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
-            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            UICamera.Press(go, true);
+            Input.SetMouse(UICamera.lastTouchPosition, true);
+            Frame();
+            UICamera.Move(go, delta);
+            Frame();
+            UICamera.Press(go, false);
+            Input.SetMouse(UICamera.lastTouchPosition, false);
             Frame();
         }
 

@@ -14,7 +14,7 @@ namespace Servers
     {
         public readonly GameServer Server;
         public readonly StreamReader Reader;
-        // The character this session plays, once it has entered the game (state["characters"][n]).
+        // The character that entered the game on this connection (in the server's State).
         public JsonObject Character;
         // Plain UTF-8 text (Chinese names are not \u-escaped).
         static readonly JsonSerializerOptions sJson = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };

@@ -11,15 +11,15 @@ public class EveryDayTests
 	readonly Host host = new Host();
 	EveryDay panel;
 
-	// Signs in, creates the character and opens the panel with the HUD's daily code (the server's
+	// Signs in, creates the character and opens the panel with the HUD's daily button (the server's
 	// data: 3 days signed, today not yet); the grid is up and every icon has arrived.
 	void Open()
 	{
 		host.Start();
 		Assert.True(host.WaitFor(() => host.SignedIn));
 		host.Click(host.Find("UI Root/Windows/CreateCharacter/Create"));
-		Assert.True(host.WaitFor(() => Global.mInterClient.mMainCharacter != null));
-		Assert.Equal("ok", host.Execute("msg SHOWEVERYDAYPANEL"));
+		Assert.True(host.WaitFor(() => host.Find("UI Root/DisplayGround") != null));
+		host.Click(host.Find("UI Root/DisplayGround/_LeftTopController/mActivityButtonList/mEveryDayButton"));
 		panel = host.Find("UI Root/Windows/EveryDay").GetComponent<EveryDay>();
 		Assert.True(host.WaitFor(() => Cells().Length == 28 && Cells().All(c => c.ItemTex.mainTexture != null)));
 	}
@@ -97,7 +97,9 @@ public class EveryDayTests
 	public void ClickingAnotherDayOpensItsItemTipAndSignsNothing()
 	{
 		Open();
-		host.Click(Cell(10).gameObject);
+		// NGUI's click alone: the host's click also lifts the mouse in the next frame, and the tip
+		// closes on a mouse release that comes after it opened (ItemTipPanel.Update).
+		UICamera.Click(Cell(10).gameObject);
 		host.Run(0.1f);
 		ItemTipPanel tip = Global.mUIReceive.GetComponent<UIMsgReceive>().itemTipPanel;
 		Assert.True(tip.gameObject.activeSelf);
