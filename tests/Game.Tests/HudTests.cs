@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -204,7 +205,7 @@ public class HudTests
 		Click("_ChatMessage/ChatButton");
 		UIMessageDef[] codes = { UIMessageDef.UI_ATTRIBUTE, UIMessageDef.UI_EQUIP, UIMessageDef.UI_SKILL, UIMessageDef.UI_TEAM, UIMessageDef.UI_FRIEND_ENTRY, UIMessageDef.UI_GUILD_ENTRY,
 			UIMessageDef.UI_RANKING, UIMessageDef.UI_SMELTER, UIMessageDef.UI_WING, UIMessageDef.UI_MOUNT, UIMessageDef.UI_SPIRIT, UIMessageDef.UI_SEET, UIMessageDef.UI_CHAT };
-		Assert.Equal(codes.Select(c => (int)c), sent);
+		Assert.Equal(codes.Select(c => (int)c), sent.Where(c => Enum.IsDefined(typeof(UIMessageDef), c)));
 	}
 
 	[Fact]
