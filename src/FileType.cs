@@ -1,0 +1,8 @@
+/// <summary>
+/// The tables of WingInfoLoader.
+/// </summary>
+public enum FileType
+{
+	WingRefine,
+	RefiningStoneCompose,
+}
