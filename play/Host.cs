@@ -72,6 +72,8 @@ namespace Play
             UIRoot = SceneBuilder.Build(typeof(UIMsgReceive), "UI Root");
             UIRoot.AddComponent<coordinate>();
             UIRoot.GetComponent<UIMsgReceive>().JiaZai.SetActive(false);
+            Prefabs.ItemTip(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.ChangItemTips(UIRoot.GetComponent<UIMsgReceive>());
 
             Game = GameServer.Start(GameServer.DefaultDataFile);
             config.serverIP = GameServer.Host;

@@ -44,6 +44,8 @@ public class UIMsgReceive : MonoBehaviour
 		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay"),
 		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift"),
 		new Panel(UIMsgType.CREATECHARACTERPANEL, UIMsgType.QUITCREATECHARACTERPANEL, "GameController/Prefab/Panel/CreateCharacter"),
+		new Panel(UIMsgType.ADDCHANGITEMTIPS, UIMsgType.CLOSECHANGITEMTIPS, "GameController/Prefab/Panel/ChangItemTips", "AddChangItemTip", UIMsgType.SHOWCHANGITEM, "Update_RoleIcon"),
+		new Panel(UIMsgType.ADDTASKTIPS, UIMsgType.CLOSETASKTIPS, "GameController/Prefab/Panel/TaskTips", "AddTaskTips"),
 	};
 
 	/// <summary>
@@ -78,6 +80,14 @@ public class UIMsgReceive : MonoBehaviour
 	{
 		get { return GameObject.Find("Login").GetComponent<LoginController>(); }
 	}
+	/// Atlas of the quality glow frames ("蓝_00000" ... "红_00003").
+	/// </summary>
+	public UIAtlas Res_ItemEffect;
+
+	/// <summary>
+	/// The item tooltip, a scene object that the panels showing items open with its Init.
+	/// </summary>
+	public ItemTipPanel itemTipPanel;
 
 	/// <summary>
 	/// Open panels from back to front, with their instances and the prefab's z.
@@ -124,6 +134,10 @@ public class UIMsgReceive : MonoBehaviour
 		{
 			Raise((GameObject)msg.param);
 			return;
+		}
+		if (msg.msgType == UIMsgType.ITEMTIPPANEL_ICONLOAD)
+		{
+			itemTipPanel.UpdataTipIcon((string)msg.param);
 		}
 		foreach (Panel panel in Panels)
 		{
