@@ -74,6 +74,7 @@ namespace Play
             UIRoot.GetComponent<UIMsgReceive>().JiaZai.SetActive(false);
             Prefabs.ItemTip(UIRoot.GetComponent<UIMsgReceive>());
             Prefabs.ChangItemTips(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.Wing(UIRoot.GetComponent<UIMsgReceive>());
 
             Game = GameServer.Start(GameServer.DefaultDataFile);
             config.serverIP = GameServer.Host;

@@ -143,6 +143,143 @@ namespace Play
             Resources.Register(Panel + "CreateCharacter", prefab);
         }
 
+        // The wing panel. Tabs/TabN/N are the tab buttons (ChangePanel with the name N; tabs 2 and 3 hidden
+        // until the refine level allows them), each tab's page holds its parts: the wing and feather lists,
+        // the material slots Materials/0..3 (WingTip N), the one-click dialog, the refine stones and
+        // attributes, the compose list, slots and luck picker. The rows, the list entries and the effect
+        // are prefabs of their own; the tooltip is the hub's.
+        public static void Wing(UIMsgReceive hub)
+        {
+            GameObject prefab = SceneBuilder.BuildPrefab(typeof(Wing), "Wing");
+            Wing wing = prefab.GetComponent<Wing>();
+            prefab.AddComponent<AudioSource>();
+            Object.DestroyImmediate(wing.itemTipPanel.gameObject);
+            wing.itemTipPanel = hub.itemTipPanel;
+            GameObject[] pages = { wing.WingPanel, wing.FeatherPanel, wing.RefiningPanel, wing.CompoundPanel };
+            GameObject tabs = Child(prefab, "Tabs");
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject tab = Child(Child(tabs, "Tab" + i), i.ToString());
+                wing.buttonList.Add(tab.AddComponent<UISprite>());
+                wing.buttonList[i].spriteName = i == 0 ? "biapqian_a" : "biapqian_b";
+                SendName(tab, prefab, "ChangePanel");
+                Button(tab, prefab, "ClickSound");
+                wing.PanelList.Add(pages[i]);
+                pages[i].SetActive(i == 0);
+                if (i >= 2) tab.transform.parent.gameObject.SetActive(false);
+            }
+            tk2dSpriteCollectionData still = new tk2dSpriteCollectionData { name = "default", spriteNames = new[] { "default" } };
+            foreach (tk2dSprite sprite in new[] { wing.TargetWing, wing.TargetWing1, wing.PreRefiningtWing, wing.FastLevelTexture }) sprite.Collection = still;
+
+            // The wing page.
+            Object.DestroyImmediate(wing.Res_WingItem);
+            wing.Res_WingItem = WingRow("WingItem", false);
+            Object.DestroyImmediate(wing.Res_WingLevelUpEffect);
+            wing.Res_WingLevelUpEffect = SceneBuilder.BuildPrefab(typeof(UISprite), "WingLevelUpEffect");
+            wing.WingItemPanel.gameObject.AddComponent<UIPanel>();
+            Under(wing.WingPanel, wing.WingItemPanel, wing.Attacks, wing.Magic, wing.Taoism, wing.Life, wing.AttacksDefense, wing.MagicDefense,
+                wing.TargetName, wing.TargetLevel, wing.LevelName, wing.LevelLevel, wing.WingActivatingStat, wing.TargetWing, wing.TargetWing1,
+                wing.TargetWingLoading, wing.TargetWingLoading1, wing.WingUpSprite.transform, wing.WingDownSprite.transform, wing.LevelUpButton, wing.FastLevel.transform);
+            Under(wing.WingItemPanel.gameObject, wing.SelectSprite, wing.NextWingStat);
+            Button(wing.LevelUpButton.gameObject, prefab, "LevelUp");
+            Component[] materials = { wing.MaterialTexture1, wing.WingMateriallabel1, wing.MaterialTexture2, wing.WingMateriallabel2,
+                wing.MaterialTexture3, wing.WingMateriallabel3, null, wing.WingMateriallabel4 };
+            GameObject slots = Child(wing.WingPanel, "Materials");
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject slot = Child(slots, i.ToString());
+                SendName(slot, prefab, "WingTip");
+                Under(slot, materials[2 * i], materials[2 * i + 1]);
+            }
+            Under(wing.FastLevel, wing.FastLevelTexture, wing.FastLevelTarget, wing.FastLevelYuanBao, wing.FastLevelNeedYuanBao);
+            Button(Child(wing.FastLevel, "LevelUp"), prefab, "YuanBaoLevelUp");
+            Button(Child(wing.FastLevel, "Close"), prefab, "CloseFastLevel");
+            Button(Child(wing.FastLevel, "Recharge"), prefab, "reloads");
+            foreach (Component c in new Component[] { wing.SelectSprite, wing.NextWingStat, wing.TargetWingLoading, wing.TargetWingLoading1, wing.TargetWingLoading2, wing.FastLevelTexture })
+                c.gameObject.SetActive(false);
+            wing.FastLevel.SetActive(false);
+
+            // The feather page.
+            Object.DestroyImmediate(wing.Res_FeatherItem);
+            wing.Res_FeatherItem = WingRow("FeatherItem", true);
+            wing.FeatherItemPanel.gameObject.AddComponent<UIPanel>();
+            Under(wing.FeatherPanel, wing.FeatherItemPanel, wing.SynthesisNumLabel, wing.FeatherMateriallabel1, wing.FeatherMateriallabel2,
+                wing.FeatherMateriallabel3, wing.FeatherMateriallabel4, wing.FeatherMaterialTexture1, wing.FeatherMaterialTexture2,
+                wing.FeatherMaterialTexture3, wing.FeatherMaterialTexture4, wing.FeatherUpSprite.transform, wing.FeatherDownSprite.transform);
+            Under(wing.FeatherItemPanel.gameObject, wing.FeatherSelectSprite);
+            wing.FeatherSelectSprite.gameObject.SetActive(false);
+            Button(Child(wing.FeatherPanel, "Synthesis"), prefab, "Synthesis");
+            Button(Child(wing.FeatherPanel, "SynthesisEX"), prefab, "SynthesisEX");
+
+            // The refine page.
+            SceneBuilder.Fill(wing, "RefineStoneList", 7);
+            SceneBuilder.Fill(wing, "RefineAttrList", 8);
+            foreach (WingRefineStoneItem item in wing.RefineStoneList) SceneBuilder.Build(item);
+            foreach (WingRefineInfoItem item in wing.RefineAttrList) SceneBuilder.Build(item);
+            Under(wing.RefiningPanel, wing.WingRefineHelp.transform, wing.PreRefiningtWing, wing.TargetWingLoading2, wing.WingRefineLevelLabel,
+                wing.WingLevelLabel, wing.WingNameLevelLabel);
+            Under(wing.RefiningPanel, wing.RefineStoneList.ToArray());
+            Under(wing.RefiningPanel, wing.RefineAttrList.ToArray());
+            wing.WingRefineHelp.SetActive(false);
+            Button(Child(wing.RefiningPanel, "Refine"), prefab, "OnClickWingRefine");
+            Button(Child(wing.RefiningPanel, "Help"), prefab, "OnClickWingRefineHelp");
+
+            // The compose page.
+            Object.DestroyImmediate(wing.RefineStoneParentPrefab);
+            wing.RefineStoneParentPrefab = SceneBuilder.BuildPrefab(typeof(RefineStoneItemParant), "RefineStoneParent");
+            Object.DestroyImmediate(wing.RefineStoneItemPrefab.gameObject);
+            wing.RefineStoneItemPrefab = SceneBuilder.BuildPrefab<RefineStoneItem>("RefineStoneItem");
+            wing.RefineStoneItemPrefab.Select.SetActive(false);
+            foreach (WingRefineStoneItem item in new[] { wing.TargetItem, wing.CostItem1, wing.CostItem2, wing.CostItem3 }) SceneBuilder.Build(item);
+            wing.ItemGrid.arrangement = UIGrid.Arrangement.Vertical;
+            wing.ItemGrid.cellHeight = 65;
+            wing.UIGridPanel.clipRange = new Vector4(0f, -240f, 328f, 530f);
+            Under(wing.UIGridPanel.gameObject, wing.ItemGrid);
+            SceneBuilder.Fill(wing, "AllLuckTex", 1);
+            GameObject luck = Child(wing.AllLuckPanel, "Luck1");
+            luck.AddComponent<BoxCollider>();
+            Button(luck, prefab, "UseLuck1");
+            Under(luck, wing.AllLuckTex[0]);
+            Button(Child(wing.AllLuckPanel, "Close"), prefab, "CloseAllLuckPanel");
+            Button(wing.LuckyItemTex.gameObject, prefab, "UnloadLuck");
+            Under(wing.CompoundPanel, wing.ComposeStoneHelp.transform, wing.TargetItem, wing.CostItem1, wing.CostItem2, wing.CostItem3, wing.UIGridPanel,
+                wing.LuckyItemTex, wing.ComposeAddSuccessLabel, wing.AllLuckPanel.transform);
+            foreach (GameObject go in new[] { wing.ComposeStoneHelp, wing.LuckyItemTex.gameObject, wing.AllLuckPanel }) go.SetActive(false);
+            Button(Child(wing.CompoundPanel, "Compose"), prefab, "OnClickCompose");
+            Button(Child(wing.CompoundPanel, "Luck"), prefab, "Luck_Click");
+            Button(Child(wing.CompoundPanel, "Help"), prefab, "OnClickComposeStoneHelp");
+            Resources.Register(Panel + "Wing", prefab);
+        }
+
+        // A row of the wing panel's lists: its icon and, for feathers, its name.
+        static GameObject WingRow(string name, bool label)
+        {
+            WingItem row = SceneBuilder.BuildPrefab<WingItem>(name);
+            Object.DestroyImmediate(row.target);
+            row.target = null;
+            if (!label)
+            {
+                Object.DestroyImmediate(row.ItemLabel.gameObject);
+                row.ItemLabel = null;
+            }
+            return row.gameObject;
+        }
+
+        // Moves the parts (null ones skipped) under parent.
+        static void Under(GameObject parent, params Component[] parts)
+        {
+            foreach (Component c in parts) if (c != null) c.transform.parent = parent.transform;
+        }
+
+        // A button that sends its own name to target's function.
+        static void SendName(GameObject go, GameObject target, string function)
+        {
+            LeftTopSendMsg send = go.AddComponent<LeftTopSendMsg>();
+            send.Target = target;
+            send.FunctionName = function;
+            send.sendMode = LeftTopSendMsg.SendMode.Name;
+        }
+
         static GameObject Child(GameObject parent, string name)
         {
             GameObject child = new GameObject(name);

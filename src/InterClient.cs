@@ -67,6 +67,10 @@ public class InterClient
 		mHandlers["EnterGame"] = OnEnterGame;
 		mHandlers["GetItemDesp"] = OnGetItemDesp;
 		mHandlers["dispatch"] = OnDispatch;
+		mHandlers["Bag"] = OnBag;
+		mHandlers["IconTalk.chibang"] = OnWing;
+		mHandlers["ReqWingRefine"] = OnWingRefine;
+		mHandlers["ReqComposeRefineStone"] = OnComposeRefineStone;
 	}
 
 	/// <summary>
@@ -255,21 +259,44 @@ public class InterClient
 		ghost.mAttackMode = (int)c["attackMode"];
 		ghost.mAllce = (int)c["combat"];
 		ghost.mGuildName = (string)c["guild"];
-		foreach (JsonData entry in c["bag"])
-		{
-			InterItem item = new InterItem();
-			item.mPosition = (int)entry["pos"];
-			item.mTypeID = (int)entry["id"];
-			item.mIconID = (int)entry["icon"];
-			item.mZipNum = (int)entry["count"];
-			item.mItemFlags = (int)entry["flags"];
-			ghost.mItems[item.mPosition] = item;
-		}
+		ReadBag(ghost, c["bag"]);
+		ghost.mWingRefineAttributes = WingRefine(c["wingRefine"]);
 		mMap.mName = (string)c["map"];
 		mMainCharacter = ghost;
 	}
 
+	/// <summary>
+	/// The bag entries [{"pos","id","icon","count","flags"}] in place of the items held.
+	/// </summary>
+	private static void ReadBag(InterGhost ghost, JsonData bag)
+	{
+		lock (ghost.mItems)
+		{
+			ghost.mItems.Clear();
+			foreach (JsonData entry in bag)
+			{
+				InterItem item = new InterItem();
+				item.mPosition = (int)entry["pos"];
+				item.mTypeID = (int)entry["id"];
+				item.mIconID = (int)entry["icon"];
+				item.mZipNum = (int)entry["count"];
+				item.mItemFlags = (int)entry["flags"];
+				ghost.mItems[item.mPosition] = item;
+			}
+		}
+	}
+
 	// ---- items ----
+
+	/// <summary>
+	/// {"gold","vcoin","bag"}: the bag, gold and ingots after the server changed them.
+	/// </summary>
+	private void OnBag(JsonData reply)
+	{
+		mMainCharacter.mGameMoney = (int)reply["gold"];
+		mMainCharacter.mVCoin = (int)reply["vcoin"];
+		ReadBag(mMainCharacter, reply["bag"]);
+	}
 
 	/// <summary>
 	/// Asks for the definition of an item, by type id or (type id 0) by name.
@@ -398,12 +425,70 @@ public class InterClient
 	{
 	}
 
+	// ---- the wing panel ----
+
+	/// <summary>
+	/// {"type","msg"}, the answer of IconTalk("chibang", ...): to the wing panel's RefreshData(type,
+	/// msg) through the hub (WINGPANEL, the type as msgDirection).
+	/// </summary>
+	private void OnWing(JsonData reply)
+	{
+		InterSource.Msgparam msg = new InterSource.Msgparam();
+		msg.msgType = UIMsgType.WINGPANEL;
+		msg.msgDirection = (int)reply["type"];
+		msg.param = (string)reply["msg"];
+		Global.mUIReceive.SendMessage("uiToui", msg);
+	}
+
+	/// <summary>
+	/// {"level","hp","attack","mac","ac","dod","acc","cr","luck"}; a level below 0 while the wing
+	/// cannot be refined.
+	/// </summary>
+	private static WingRefineAttributes WingRefine(JsonData r)
+	{
+		WingRefineAttributes a = new WingRefineAttributes();
+		a.mRefineLevel = (int)r["level"];
+		a.mHP = (int)r["hp"];
+		a.mAttack = (int)r["attack"];
+		a.mMac = (int)r["mac"];
+		a.mAc = (int)r["ac"];
+		a.mDod = (int)r["dod"];
+		a.mAcc = (int)r["acc"];
+		a.mCr = (int)r["cr"];
+		a.mLuck = (int)r["luck"];
+		return a;
+	}
+
 	public void ReqWingRefine()
 	{
+		Send("ReqWingRefine", null);
+	}
+
+	/// <summary>
+	/// {"refine":{...}}: the new refine level and attributes, then MsgDispatch 6405.
+	/// </summary>
+	private void OnWingRefine(JsonData reply)
+	{
+		mMainCharacter.mWingRefineAttributes = WingRefine(reply["refine"]);
+		MsgDispatch.Dispatch(6405, reply);
 	}
 
 	public void ReqComposeRefineStone(int targetItemId, int useLucky)
 	{
+		JsonData args = new JsonData();
+		args["id"] = targetItemId;
+		args["lucky"] = useLucky;
+		Send("ReqComposeRefineStone", args);
+	}
+
+	/// <summary>
+	/// {"result"} (0 not enough stones, 1 made, 2 failed): MsgDispatch 6406 with {"result":int}.
+	/// </summary>
+	private void OnComposeRefineStone(JsonData reply)
+	{
+		Dictionary<object, object> data = new Dictionary<object, object>();
+		data["result"] = (int)reply["result"];
+		MsgDispatch.Dispatch(6406, data);
 	}
 
 	public void OpenMail()

@@ -46,6 +46,7 @@ public class UIMsgReceive : MonoBehaviour
 		new Panel(UIMsgType.CREATECHARACTERPANEL, UIMsgType.QUITCREATECHARACTERPANEL, "GameController/Prefab/Panel/CreateCharacter"),
 		new Panel(UIMsgType.ADDCHANGITEMTIPS, UIMsgType.CLOSECHANGITEMTIPS, "GameController/Prefab/Panel/ChangItemTips", "AddChangItemTip", UIMsgType.SHOWCHANGITEM, "Update_RoleIcon"),
 		new Panel(UIMsgType.ADDTASKTIPS, UIMsgType.CLOSETASKTIPS, "GameController/Prefab/Panel/TaskTips", "AddTaskTips"),
+		new Panel(UIMsgType.SHOWWINGPANEL, UIMsgType.QUITWINGPANEL, "GameController/Prefab/Panel/Wing", null, UIMsgType.WINGPANEL_ICONLOAD, "Update_WingIcon"),
 	};
 
 	/// <summary>
@@ -133,6 +134,18 @@ public class UIMsgReceive : MonoBehaviour
 		if (msg.msgType == UIMsgType.CHANGEUIDEPTH && msg.param is GameObject)
 		{
 			Raise((GameObject)msg.param);
+			return;
+		}
+		if (msg.msgType == UIMsgType.WINGPANEL)
+		{
+			// RefreshData takes two arguments: the kind of data comes as msgDirection.
+			foreach (Panel panel in mOpen)
+			{
+				if (panel.openCode == UIMsgType.SHOWWINGPANEL)
+				{
+					mInstances[panel].GetComponent<Wing>().RefreshData(msg.msgDirection, (string)msg.param);
+				}
+			}
 			return;
 		}
 		if (msg.msgType == UIMsgType.ITEMTIPPANEL_ICONLOAD)

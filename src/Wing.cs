@@ -226,11 +226,11 @@ public class Wing : MonoBehaviour {
 	    //进来锁定翅膀和羽毛
 		int WingType = 0;
 		string TempWingTypeNum = String.Empty;
-		// Builds the wing type IDs 310000 to 310012 from "3100" plus a two-digit index; for
-		// example, i = 5 gives "310005". In the same pass it asks for the feather definitions
+		// Builds the wing type IDs 310001 to 310013 from "3100" plus a two-digit index + 1; for
+		// example, i = 5 gives "310006". In the same pass it asks for the feather definitions
 		// 10846 to 10858 that are not cached yet.
 		for(int i=0;i<13;i++){
-			TempWingTypeNum = (i<10) ? "0"+i.ToString():i.ToString();
+			TempWingTypeNum = (i+1<10) ? "0"+(i+1):(i+1).ToString();
 			int.TryParse("3100"+TempWingTypeNum,out WingType);
 			if(!Global.mInterClient.mItemDesp2.ContainsKey(WingType)){Global.mInterClient.GetItemDesp(WingType,String.Empty);}
             if (!Global.mInterClient.mItemDesp2.ContainsKey(10846 + i)) { Global.mInterClient.GetItemDesp(10846+i, String.Empty); }

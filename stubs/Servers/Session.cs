@@ -14,6 +14,8 @@ namespace Servers
     {
         public readonly GameServer Server;
         public readonly StreamReader Reader;
+        // The character this connection plays, from EnterGame.
+        public JsonObject Character;
         // Plain UTF-8 text (Chinese names are not \u-escaped).
         static readonly JsonSerializerOptions sJson = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         readonly TcpClient mClient;
