@@ -15,6 +15,7 @@ namespace Play
             EquipTips();
             CreateCharacter();
             TaskTips();
+            TitlePanel();
         }
 
         // The item cell (SevenDayItem) that the reward panels' ItemPrefab fields hold: icon, count, a
@@ -278,6 +279,34 @@ namespace Play
             send.Target = target;
             send.FunctionName = function;
             send.sendMode = LeftTopSendMsg.SendMode.Name;
+        }
+
+        // The titles: rows in a clipped, draggable list whose scroll bar the arrows follow, three worn-title
+        // slots, the spinner, and the buttons of the all-bonuses panel.
+        static void TitlePanel()
+        {
+            TitleItem row = SceneBuilder.BuildPrefab<TitleItem>("TitleItem");
+            row.gameObject.AddComponent<UIButtonMessage>().functionName = "OnItemClick";
+            row.gameObject.AddComponent<UIDragPanelContents>();
+            Child(row.gameObject, "Bg").AddComponent<UISprite>().transform.localScale = new Vector3(300, 60, 1);
+
+            TitlePanel panel = SceneBuilder.BuildPrefab<TitlePanel>("TitlePanel");
+            Object.DestroyImmediate(panel.itemPrefab.gameObject);
+            panel.itemPrefab = row;
+            SceneBuilder.Fill(panel, "usedTitleList", 3);
+            panel.itemGrid.arrangement = UIGrid.Arrangement.Vertical;
+            panel.itemGrid.cellHeight = 60;
+            UIDraggablePanel list = Child(panel.gameObject, "ItemPanel").AddComponent<UIDraggablePanel>();
+            list.gameObject.AddComponent<UIPanel>().clipRange = new Vector4(0, -70, 300, 200);
+            list.scale = new Vector3(0, 1, 0);
+            list.verticalScrollBar = panel.itemScrollBar;
+            panel.itemGrid.transform.parent = list.transform;
+            panel.objLoading.AddComponent<AFLoading>();
+            panel.objLoading.SetActive(false);
+            Button(Child(panel.gameObject, "BtnAllAttribute"), panel.gameObject, "OnShowAllAttribute");
+            Button(Child(panel.attributePanel, "BtnClose"), panel.gameObject, "OnHideAllAttribute");
+            panel.attributePanel.SetActive(false);
+            Resources.Register(Panel + "TitlePanel", panel.gameObject);
         }
 
         static GameObject Child(GameObject parent, string name)

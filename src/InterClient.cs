@@ -30,7 +30,8 @@ using LitJson;
 /// - A handler keeps the data here (mMainCharacter, mItemDesp2...) or hands it to the open panel:
 ///       Hub.SendToPanel(UIMsgType.SHOWEMAILPANEL, "GetEmailContent", data);
 /// - A server push for AFEngine.MsgDispatch comes as {"cmd":"dispatch","id":N,"data":{...}} and is
-///   delivered with MsgDispatch.Dispatch(N, data), data being the JsonData.
+///   delivered with MsgDispatch.Dispatch(N, data), data being a Dictionary<object, object> of its
+///   members (numbers as int), as the listeners cast it.
 /// </summary>
 public class InterClient
 {
@@ -70,7 +71,7 @@ public class InterClient
 		mHandlers["Bag"] = OnBag;
 		mHandlers["IconTalk.chibang"] = OnWing;
 		mHandlers["ReqWingRefine"] = OnWingRefine;
-		mHandlers["ReqComposeRefineStone"] = OnComposeRefineStone;
+		mHandlers["Titles"] = OnTitles;
 	}
 
 	/// <summary>
@@ -358,9 +359,44 @@ public class InterClient
 		Send("IconTalk", args);
 	}
 
+	/// <summary>
+	/// The listeners get the data as a Dictionary&lt;object, object&gt; of its members, numbers as int.
+	/// </summary>
 	private void OnDispatch(JsonData reply)
 	{
-		MsgDispatch.Dispatch((int)reply["id"], reply["data"]);
+		Dictionary<object, object> data = new Dictionary<object, object>();
+		foreach (string key in reply["data"].Keys)
+		{
+			JsonData value = reply["data"][key];
+			data[key] = value.IsInt ? (object)(int)value : value;
+		}
+		MsgDispatch.Dispatch((int)reply["id"], data);
+	}
+
+	/// <summary>
+	/// {"titles":{"id":{"state":n}},"used":[ids],"attrs":{"name":n}}: the player's titles (state bit
+	/// 1 worn), the worn ones and the bonuses all of them add. Sent on entering the game and before
+	/// each title push.
+	/// </summary>
+	private void OnTitles(JsonData reply)
+	{
+		mMainCharacter.mTitleDic.Clear();
+		foreach (string id in reply["titles"].Keys)
+		{
+			Dictionary<object, object> title = new Dictionary<object, object>();
+			title["state"] = (int)reply["titles"][id]["state"];
+			mMainCharacter.mTitleDic[int.Parse(id)] = title;
+		}
+		mMainCharacter.mUsedTitles = new short[reply["used"].Count];
+		for (int i = 0; i < reply["used"].Count; i++)
+		{
+			mMainCharacter.mUsedTitles[i] = (short)(int)reply["used"][i];
+		}
+		mMainCharacter.mTitleAttributeDic.Clear();
+		foreach (string name in reply["attrs"].Keys)
+		{
+			mMainCharacter.mTitleAttributeDic[name] = (int)reply["attrs"][name];
+		}
 	}
 
 	// ---- requests of the panels, filled by the issue of each panel ----
@@ -465,12 +501,11 @@ public class InterClient
 	}
 
 	/// <summary>
-	/// {"refine":{...}}: the new refine level and attributes, then MsgDispatch 6405.
+	/// {"refine":{...}}: the new refine level and attributes (the push 6405 follows).
 	/// </summary>
 	private void OnWingRefine(JsonData reply)
 	{
 		mMainCharacter.mWingRefineAttributes = WingRefine(reply["refine"]);
-		MsgDispatch.Dispatch(6405, reply);
 	}
 
 	public void ReqComposeRefineStone(int targetItemId, int useLucky)
@@ -479,16 +514,6 @@ public class InterClient
 		args["id"] = targetItemId;
 		args["lucky"] = useLucky;
 		Send("ReqComposeRefineStone", args);
-	}
-
-	/// <summary>
-	/// {"result"} (0 not enough stones, 1 made, 2 failed): MsgDispatch 6406 with {"result":int}.
-	/// </summary>
-	private void OnComposeRefineStone(JsonData reply)
-	{
-		Dictionary<object, object> data = new Dictionary<object, object>();
-		data["result"] = (int)reply["result"];
-		MsgDispatch.Dispatch(6406, data);
 	}
 
 	public void OpenMail()

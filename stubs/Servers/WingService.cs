@@ -1,9 +1,9 @@
 // Stand-in for the game server's wing features (window "chibang"): the level-up cost table ("100"), the
 // one-click price ("101"), levelling up the worn wing (slot -62) with materials ("1102".."1113") or with
 // ingots (the key of the price), crafting feathers ("1001".."1011", all that can be made with "11001"..),
-// refining the wing (ReqWingRefine) and composing refine stones (ReqComposeRefineStone). The costs are
-// in data/game/wing.json; the refine levels and stone recipes are the tables the web stand-in serves
-// the client. A change sends the bag ("Bag") before the answer.
+// refining the wing (ReqWingRefine, then the push 6405) and composing refine stones (ReqComposeRefineStone,
+// the push 6406). The costs are in data/game/wing.json; the refine levels and stone recipes are the tables
+// the web stand-in serves the client. A change sends the bag ("Bag") before the answer.
 using System;
 using System.IO;
 using System.Linq;
@@ -141,10 +141,12 @@ namespace Servers
             }
             SendBag(session);
             session.Send(new JsonObject { ["cmd"] = "ReqWingRefine", ["refine"] = refine.DeepClone() });
+            session.Send(new JsonObject { ["cmd"] = "dispatch", ["id"] = 6405, ["data"] = new JsonObject { ["level"] = next } });
         }
 
         // {"id","lucky"}: spends the recipe's costs (and one luck item when used) and makes the stone by the
-        // recipe's rate (always with the luck item); result 1 made, 2 failed, 0 not enough stones.
+        // recipe's rate (always with the luck item); pushes 6406 with the result: 1 made, 2 failed, 0 not
+        // enough stones.
         static void Compose(Session session, JsonObject request)
         {
             JsonObject ch = session.Character;
@@ -174,7 +176,7 @@ namespace Servers
                 }
                 SendBag(session);
             }
-            session.Send(new JsonObject { ["cmd"] = "ReqComposeRefineStone", ["result"] = result });
+            session.Send(new JsonObject { ["cmd"] = "dispatch", ["id"] = 6406, ["data"] = new JsonObject { ["result"] = result } });
         }
 
         static void Answer(Session session, int type, string msg)
