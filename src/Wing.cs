@@ -226,7 +226,7 @@ public class Wing : MonoBehaviour {
 	    //进来锁定翅膀和羽毛
 		int WingType = 0;
 		string TempWingTypeNum = String.Empty;
-		// Builds the wing type IDs 310001 to 310013 from "3100" plus a two-digit index + 1; for
+		// Builds the wing type IDs 310001 to 310013 from "3100" plus the two-digit i + 1; for
 		// example, i = 5 gives "310006". In the same pass it asks for the feather definitions
 		// 10846 to 10858 that are not cached yet.
 		for(int i=0;i<13;i++){
@@ -690,7 +690,9 @@ public class Wing : MonoBehaviour {
 		// The first two wings already fit without scrolling.
 		if(TargetWingTypeID > 310003 && TargetWingTypeID < 310029){
 			float T_Type = (TargetWingTypeID-310004)*100;
-			StartCoroutine(MoveWingItems(T_Type));
+			// By name, so the move toward an earlier selection stops instead of pulling against this one.
+			StopCoroutine("MoveWingItems");
+			StartCoroutine("MoveWingItems", T_Type);
 		}
 		#endregion
 		
@@ -1272,7 +1274,7 @@ public class Wing : MonoBehaviour {
 		bool MoveOver = true;
 		// No move if the panel is already within 10 units of the target. Otherwise the SpringPanel
 		// is removed so it does not pull against the steps below.
-		if((WingItemPanel.transform.localPosition.y < target + 10f && WingItemPanel.transform.localPosition.y > target)||
+		if((WingItemPanel.transform.localPosition.y < target + 10f && WingItemPanel.transform.localPosition.y >= target)||
 		(WingItemPanel.transform.localPosition.y > target - 10f && WingItemPanel.transform.localPosition.y < target)){
 			MoveOver = false;
 		}else{
@@ -1293,7 +1295,7 @@ public class Wing : MonoBehaviour {
 				WingItemPanelobj.clipRange-= new Vector4(0f,15f,0f,0f);
 			}
 			
-			if((WingItemPanel.transform.localPosition.y < target + 10f && WingItemPanel.transform.localPosition.y > target)||
+			if((WingItemPanel.transform.localPosition.y < target + 10f && WingItemPanel.transform.localPosition.y >= target)||
 			(WingItemPanel.transform.localPosition.y > target - 10f && WingItemPanel.transform.localPosition.y < target)){
 				MoveOver = false;
 			}
@@ -1382,7 +1384,9 @@ public class Wing : MonoBehaviour {
 		// Scrolls to 80 units for each feather above 10848. For example, 10850 scrolls to 160.
 		if(TargetFeatherTypeID > 10847 && TargetFeatherTypeID < 10856){
 			float T_Type = (TargetFeatherTypeID-10848)*80;
-			StartCoroutine(MoveFeatherItems(T_Type));
+			// By name, so the move toward an earlier selection stops instead of pulling against this one.
+			StopCoroutine("MoveFeatherItems");
+			StartCoroutine("MoveFeatherItems", T_Type);
 		}
 		#endregion
 		lock(Global.mInterClient.mItemDesp2){
@@ -1558,7 +1562,7 @@ public class Wing : MonoBehaviour {
 
 	IEnumerator MoveFeatherItems(float target){
 		bool MoveOver = true;
-		if((FeatherItemPanel.transform.localPosition.y < target + 10f && FeatherItemPanel.transform.localPosition.y > target)||
+		if((FeatherItemPanel.transform.localPosition.y < target + 10f && FeatherItemPanel.transform.localPosition.y >= target)||
 		   (FeatherItemPanel.transform.localPosition.y > target - 10f && FeatherItemPanel.transform.localPosition.y < target)){
 			MoveOver = false;
 		}else{
@@ -1577,7 +1581,7 @@ public class Wing : MonoBehaviour {
 				FeatherItemPanelObj.clipRange-= new Vector4(0f,15f,0f,0f);
 			}
 			
-			if((FeatherItemPanel.transform.localPosition.y < target + 10f && FeatherItemPanel.transform.localPosition.y > target)||
+			if((FeatherItemPanel.transform.localPosition.y < target + 10f && FeatherItemPanel.transform.localPosition.y >= target)||
 			   (FeatherItemPanel.transform.localPosition.y > target - 10f && FeatherItemPanel.transform.localPosition.y < target)){
 				MoveOver = false;
 			}

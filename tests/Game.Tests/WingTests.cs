@@ -186,6 +186,9 @@ public class WingTests
 		Click("FeatherPanel/SynthesisEX");
 		Assert.True(host.WaitFor(() => ServerCount(10848) == 1));
 		Assert.Equal(new[] { "100", "1001", "11002" }, Codes());
+		// The list scrolled toward 10849 and then back to 10848's place, and stays there.
+		host.Run(0.5f);
+		Assert.Equal(0f, wing.FeatherItemPanel.localPosition.y);
 	}
 
 	[Fact]
