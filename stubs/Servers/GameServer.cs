@@ -46,6 +46,7 @@ namespace Servers
             IconTalkService.Register(this);
             WingService.Register(this);
             TitleService.Register(this);
+            HudService.Register(this);
         }
 
         public static GameServer Start(string dataFile)

@@ -312,9 +312,11 @@ public class WingTests
 	public void MaterialTooltipsOpenAndTabsSwitch()
 	{
 		Open();
-		Click("WingPanel/Materials/0");
+		// The NGUI click alone: host.Click's release reaches the tip in the next frame, and the tip
+		// closes on a release that follows its opening (as if the UI camera ran before it).
+		UICamera.Click(host.Find("UI Root/Windows/Wing/WingPanel/Materials/0"));
 		Assert.True(host.WaitFor(() => wing.itemTipPanel.gameObject.activeSelf && wing.itemTipPanel.mLabelTipData_One.text.Contains("飞霞之翼")));
-		Click("WingPanel/Materials/3");
+		UICamera.Click(host.Find("UI Root/Windows/Wing/WingPanel/Materials/3"));
 		Assert.True(host.WaitFor(() => wing.itemTipPanel.mLabelTipData_One.text.Contains("金币")));
 
 		Click("Tabs/Tab2/2");
