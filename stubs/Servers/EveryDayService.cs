@@ -1,8 +1,8 @@
 // Stand-in for the game server's daily sign-in ("meiriqiandao"): the month's rewards, the number of
 // days signed and whether today is signed, from data/game/everyday.json. Code "100" answers the grid
 // (EveryDay.SetData); the code of today's cell (100 + day) signs today in once, puts the day's reward
-// into the bag at its first free place and answers "day_count" (EveryDay.ButtonState); any other code is
-// refused with "0_count". The answers are {"cmd":"IconTalk.meiriqiandao","method","msg"}.
+// into the bag at its first free place, sends the bag ("Bag") and answers "day_count" (EveryDay.ButtonState);
+// any other code is refused with "0_count". The answers are {"cmd":"IconTalk.meiriqiandao","method","msg"}.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,6 +49,7 @@ namespace Servers
             bag.Add(new JsonObject { ["pos"] = pos, ["id"] = id, ["icon"] = (int)session.Server.State["items"][id.ToString()]["icon"], ["count"] = (int)reward["num"], ["flags"] = 0 });
             data["signed"] = day;
             data["signedToday"] = true;
+            session.Send(new JsonObject { ["cmd"] = "Bag", ["gold"] = (int)session.Character["gold"], ["vcoin"] = (int)session.Character["vcoin"], ["bag"] = bag.DeepClone() });
             Answer(session, "ButtonState", day + "_" + day);
         }
 

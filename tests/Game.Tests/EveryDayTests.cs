@@ -72,6 +72,7 @@ public class EveryDayTests
 	public void ClickingTodaySignsInOnce()
 	{
 		Open();
+		int before = Server("characters")[0]["bag"].AsArray().Count;
 		host.Click(Cell(4).gameObject);
 		Assert.True(host.WaitFor(() => Cell(4).State.gameObject.activeSelf));
 		Assert.True(Cell(4).State.transform.localScale.x < 94f);
@@ -83,7 +84,11 @@ public class EveryDayTests
 		Assert.Equal("4", panel.Day.text);
 		Assert.Equal(4, (int)Server("everyday")["signed"]);
 		JsonNode[] bag = Server("characters")[0]["bag"].AsArray().ToArray();
-		Assert.Contains(bag, i => (int)i["id"] == 30001 && (int)i["count"] == 1 && (int)i["pos"] == 2);
+		Assert.Equal(before + 1, bag.Length);
+		Assert.Equal(30001, (int)bag.Last()["id"]);
+		Assert.Equal(1, (int)bag.Last()["count"]);
+		Assert.True((int)bag.Last()["pos"] >= 0);
+		Assert.Equal(30001, Global.mInterClient.mMainCharacter.mItems[(int)bag.Last()["pos"]].mTypeID);
 
 		host.Click(Cell(4).gameObject);
 		host.Run(0.1f);
