@@ -212,6 +212,9 @@ public class UIMsgReceive : MonoBehaviour
 			case UIMsgType.PKCOUNTSTART:
 				msg.param = PKCountSeconds;
 				break;
+			case (int)UIMessageDef.UI_WING:
+				uiToui(new InterSource.Msgparam { msgType = UIMsgType.SHOWWINGPANEL });
+				return;
 			case (int)UIMessageDef.UI_DLG_CLOSE:
 				msg.msgType = UIMsgType.QUITDIALOGPANEL;
 				break;

@@ -206,6 +206,7 @@ public class HudTests
 		UIMessageDef[] codes = { UIMessageDef.UI_ATTRIBUTE, UIMessageDef.UI_EQUIP, UIMessageDef.UI_SKILL, UIMessageDef.UI_TEAM, UIMessageDef.UI_FRIEND_ENTRY, UIMessageDef.UI_GUILD_ENTRY,
 			UIMessageDef.UI_RANKING, UIMessageDef.UI_SMELTER, UIMessageDef.UI_WING, UIMessageDef.UI_MOUNT, UIMessageDef.UI_SPIRIT, UIMessageDef.UI_SEET, UIMessageDef.UI_CHAT };
 		Assert.Equal(codes.Select(c => (int)c), sent.Where(c => Enum.IsDefined(typeof(UIMessageDef), c)));
+		Assert.NotNull(host.Find("UI Root/Windows/Wing"));
 	}
 
 	[Fact]
