@@ -68,14 +68,17 @@ public class InterClient
 		mHandlers["EnterGame"] = OnEnterGame;
 		mHandlers["GetItemDesp"] = OnGetItemDesp;
 		mHandlers["dispatch"] = OnDispatch;
-		mHandlers["Titles"] = OnTitles;
 		mHandlers["Bag"] = OnBag;
 		mHandlers["ChangItem"] = OnChangItem;
+		mHandlers["IconTalk.chibang"] = OnWing;
+		mHandlers["ReqWingRefine"] = OnWingRefine;
+		mHandlers["Titles"] = OnTitles;
 		mHandlers["ChangeAttackMode"] = OnChangeAttackMode;
 		mHandlers["VcoinShopList"] = OnVcoinShopList;
 		mHandlers["LevelUp"] = OnLevelUp;
 		mHandlers["NewFunction"] = OnNewFunction;
 		mHandlers["InstanceCountdown"] = OnInstanceCountdown;
+		mHandlers["IconTalk.meiriqiandao"] = OnEveryDay;
 	}
 
 	/// <summary>
@@ -266,6 +269,7 @@ public class InterClient
 		ghost.mAllce = (int)c["combat"];
 		ghost.mGuildName = (string)c["guild"];
 		ReadBag(ghost, c["bag"]);
+		ghost.mWingRefineAttributes = WingRefine(c["wingRefine"]);
 		mMap.mName = (string)c["map"];
 		mMainCharacter = ghost;
 		UIMsgReceive.VIPTIME = (int)c["vip"];
@@ -281,29 +285,42 @@ public class InterClient
 	}
 
 	/// <summary>
-	/// [{"pos","id","icon","count","flags"}]: the bag and worn items; the definitions not yet known
-	/// are asked for, since the tooltip reads those of the worn items.
+	/// The bag entries [{"pos","id","icon","count","flags"}] in place of the items held; the
+	/// definitions not yet known are asked for, since the tooltip reads those of the worn items.
 	/// </summary>
 	private void ReadBag(InterGhost ghost, JsonData bag)
 	{
-		ghost.mItems.Clear();
-		foreach (JsonData entry in bag)
+		lock (ghost.mItems)
 		{
-			InterItem item = new InterItem();
-			item.mPosition = (int)entry["pos"];
-			item.mTypeID = (int)entry["id"];
-			item.mIconID = (int)entry["icon"];
-			item.mZipNum = (int)entry["count"];
-			item.mItemFlags = (int)entry["flags"];
-			ghost.mItems[item.mPosition] = item;
-			if (!mItemDesp2.ContainsKey(item.mTypeID))
+			ghost.mItems.Clear();
+			foreach (JsonData entry in bag)
 			{
-				GetItemDesp(item.mTypeID, string.Empty);
+				InterItem item = new InterItem();
+				item.mPosition = (int)entry["pos"];
+				item.mTypeID = (int)entry["id"];
+				item.mIconID = (int)entry["icon"];
+				item.mZipNum = (int)entry["count"];
+				item.mItemFlags = (int)entry["flags"];
+				ghost.mItems[item.mPosition] = item;
+				if (!mItemDesp2.ContainsKey(item.mTypeID))
+				{
+					GetItemDesp(item.mTypeID, string.Empty);
+				}
 			}
 		}
 	}
 
 	// ---- items ----
+
+	/// <summary>
+	/// {"gold","vcoin","bag"}: the bag, gold and ingots after the server changed them.
+	/// </summary>
+	private void OnBag(JsonData reply)
+	{
+		mMainCharacter.mGameMoney = (int)reply["gold"];
+		mMainCharacter.mVCoin = (int)reply["vcoin"];
+		ReadBag(mMainCharacter, reply["bag"]);
+	}
 
 	/// <summary>
 	/// Asks for the definition of an item, by type id or (type id 0) by name.
@@ -403,6 +420,15 @@ public class InterClient
 		{
 			mMainCharacter.mTitleAttributeDic[name] = (int)reply["attrs"][name];
 		}
+	}
+
+	/// <summary>
+	/// {"method":"SetData" or "ButtonState","msg"}: the daily sign-in grid, or the answer to a cell's
+	/// claim, for the open sign-in panel.
+	/// </summary>
+	private void OnEveryDay(JsonData reply)
+	{
+		Hub.SendToPanel(UIMsgType.SHOWEVERYDAYPANEL, (string)reply["method"], (string)reply["msg"]);
 	}
 
 	// ---- requests of the panels, filled by the issue of each panel ----
@@ -528,12 +554,59 @@ public class InterClient
 	{
 	}
 
+	// ---- the wing panel ----
+
+	/// <summary>
+	/// {"type","msg"}, the answer of IconTalk("chibang", ...): to the wing panel's RefreshData(type,
+	/// msg) through the hub (WINGPANEL, the type as msgDirection).
+	/// </summary>
+	private void OnWing(JsonData reply)
+	{
+		InterSource.Msgparam msg = new InterSource.Msgparam();
+		msg.msgType = UIMsgType.WINGPANEL;
+		msg.msgDirection = (int)reply["type"];
+		msg.param = (string)reply["msg"];
+		Global.mUIReceive.SendMessage("uiToui", msg);
+	}
+
+	/// <summary>
+	/// {"level","hp","attack","mac","ac","dod","acc","cr","luck"}; a level below 0 while the wing
+	/// cannot be refined.
+	/// </summary>
+	private static WingRefineAttributes WingRefine(JsonData r)
+	{
+		WingRefineAttributes a = new WingRefineAttributes();
+		a.mRefineLevel = (int)r["level"];
+		a.mHP = (int)r["hp"];
+		a.mAttack = (int)r["attack"];
+		a.mMac = (int)r["mac"];
+		a.mAc = (int)r["ac"];
+		a.mDod = (int)r["dod"];
+		a.mAcc = (int)r["acc"];
+		a.mCr = (int)r["cr"];
+		a.mLuck = (int)r["luck"];
+		return a;
+	}
+
 	public void ReqWingRefine()
 	{
+		Send("ReqWingRefine", null);
+	}
+
+	/// <summary>
+	/// {"refine":{...}}: the new refine level and attributes (the push 6405 follows).
+	/// </summary>
+	private void OnWingRefine(JsonData reply)
+	{
+		mMainCharacter.mWingRefineAttributes = WingRefine(reply["refine"]);
 	}
 
 	public void ReqComposeRefineStone(int targetItemId, int useLucky)
 	{
+		JsonData args = new JsonData();
+		args["id"] = targetItemId;
+		args["lucky"] = useLucky;
+		Send("ReqComposeRefineStone", args);
 	}
 
 	public void OpenMail()
@@ -556,7 +629,7 @@ public class InterClient
 	}
 
 	/// <summary>
-	/// Uses or wears the bag item at pos; the server answers with the bag.
+	/// Uses or wears the bag item at pos; the server answers with the bag ("Bag").
 	/// </summary>
 	public void BagUseItem(int pos, int typeId, int count)
 	{
@@ -565,17 +638,6 @@ public class InterClient
 		args["id"] = typeId;
 		args["count"] = count;
 		Send("BagUseItem", args);
-	}
-
-	/// <summary>
-	/// {"bag":[...]}: the bag after a change.
-	/// </summary>
-	private void OnBag(JsonData reply)
-	{
-		lock (mMainCharacter.mItems)
-		{
-			ReadBag(mMainCharacter, reply["bag"]);
-		}
 	}
 
 	/// <summary>

@@ -43,12 +43,13 @@ public class UIMsgReceive : MonoBehaviour
 	private static readonly Panel[] Panels =
 	{
 		new Panel(UIMsgType.ADDEQUIPTIPS, UIMsgType.CLOSEEQUIPTIPS, "GameController/Prefab/Panel/EquipTips", "ShowEquipTips"),
-		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay"),
+		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay", null, UIMsgType.SIGNIN_ICONLOAD, "Update_Icon"),
 		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift"),
 		new Panel(UIMsgType.CREATECHARACTERPANEL, UIMsgType.QUITCREATECHARACTERPANEL, "GameController/Prefab/Panel/CreateCharacter"),
-		new Panel((int)UIMessageDef.UI_ATTRIBUTE, UIMsgType.QUITROLEPANEL, "GameController/Prefab/Panel/TitlePanel"),
 		new Panel(UIMsgType.ADDCHANGITEMTIPS, UIMsgType.CLOSECHANGITEMTIPS, "GameController/Prefab/Panel/ChangItemTips", "AddChangItemTip", UIMsgType.SHOWCHANGITEM, "Update_RoleIcon"),
 		new Panel(UIMsgType.ADDTASKTIPS, UIMsgType.CLOSETASKTIPS, "GameController/Prefab/Panel/TaskTips", "AddTaskTips"),
+		new Panel(UIMsgType.SHOWWINGPANEL, UIMsgType.QUITWINGPANEL, "GameController/Prefab/Panel/Wing", null, UIMsgType.WINGPANEL_ICONLOAD, "Update_WingIcon"),
+		new Panel((int)UIMessageDef.UI_ATTRIBUTE, UIMsgType.QUITROLEPANEL, "GameController/Prefab/Panel/TitlePanel"),
 		new Panel((int)InterMsg.MessageType.H_INSTANCE_COUNTDOWN, UIMsgType.FBCOUNTSTOP, "GameController/Prefab/Panel/FBCOUNTTIME", "setData"),
 		new Panel(UIMsgType.PKCOUNTSTART, UIMsgType.PKCOUNTSTOP, "GameController/Prefab/Panel/PKCOUNTTIME", "setData"),
 	};
@@ -182,6 +183,12 @@ public class UIMsgReceive : MonoBehaviour
 			Raise((GameObject)msg.param);
 			return;
 		}
+		if (msg.msgType == UIMsgType.SHOWEVERYDAYPANEL)
+		{
+			// The sign-in panel's grid comes with the server's answer (a frame later at the soonest,
+			// after the panel's Start).
+			Global.mInterClient.IconTalk("meiriqiandao", string.Empty, "100");
+		}
 		if (msg.msgType == UIMsgType.ITEMTIPPANEL_ICONLOAD)
 		{
 			itemTipPanel.UpdataTipIcon((string)msg.param);
@@ -211,9 +218,22 @@ public class UIMsgReceive : MonoBehaviour
 			case UIMsgType.PKCOUNTSTART:
 				msg.param = PKCountSeconds;
 				break;
+			case (int)UIMessageDef.UI_WING:
+				uiToui(new InterSource.Msgparam { msgType = UIMsgType.SHOWWINGPANEL });
+				return;
 			case (int)UIMessageDef.UI_DLG_CLOSE:
 				msg.msgType = UIMsgType.QUITDIALOGPANEL;
 				break;
+			case UIMsgType.WINGPANEL:
+				// RefreshData takes two arguments: the kind of data comes as msgDirection.
+				foreach (Panel panel in mOpen)
+				{
+					if (panel.openCode == UIMsgType.SHOWWINGPANEL)
+					{
+						mInstances[panel].GetComponent<Wing>().RefreshData(msg.msgDirection, (string)msg.param);
+					}
+				}
+				return;
 		}
 		foreach (Panel panel in Panels)
 		{

@@ -1,5 +1,5 @@
 // Stand-in for the game server's bag: "BagUseItem" wears a bag item (the worn one of its slot goes to the
-// freed bag place) and answers with the bag ({"cmd":"Bag"}); Give puts an item in the bag and, when it is
+// freed bag place) and answers with the bag ({"cmd":"Bag","gold","vcoin","bag"}); Give puts an item in the bag and, when it is
 // equipment better (more combat) than the one worn in its slot, pushes {"cmd":"ChangItem","id"}.
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -68,7 +68,8 @@ namespace Servers
 
         static void SendBag(Session session)
         {
-            session.Send(new JsonObject { ["cmd"] = "Bag", ["bag"] = session.Character["bag"].DeepClone() });
+            JsonObject ch = session.Character;
+            session.Send(new JsonObject { ["cmd"] = "Bag", ["gold"] = (int)ch["gold"], ["vcoin"] = (int)ch["vcoin"], ["bag"] = ch["bag"].DeepClone() });
         }
     }
 }

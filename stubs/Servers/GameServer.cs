@@ -44,9 +44,11 @@ namespace Servers
             LoginService.Register(this);
             ItemService.Register(this);
             IconTalkService.Register(this);
+            WingService.Register(this);
             TitleService.Register(this);
             BagService.Register(this);
             HudService.Register(this);
+            EveryDayService.Register(this);
         }
 
         public static GameServer Start(string dataFile)

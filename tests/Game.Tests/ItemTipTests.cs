@@ -69,7 +69,7 @@ public class ItemTipTests
 		(int, int)[] worn = { (-4, 20001), (-6, 30001), (-8, 40001), (-10, 50001), (-11, 50001), (-12, 60001), (-13, 60001),
 			(-16, 80001), (-18, 90001), (-20, 100001), (-22, 110001), (-24, 120001) };
 		Enter(worn);
-		Assert.True(host.WaitFor(() => Global.mInterClient.mItemDesp2.Count == 13));
+		Assert.True(host.WaitFor(() => worn.All(w => Global.mInterClient.mItemDesp2.ContainsKey(w.Item2))));
 		tip.Init(null, 20002);
 		Assert.True(host.WaitFor(() => tip.mLabelTipData_One.text != ""));
 		Assert.Equal("[ffd700]法师之杖\n[87ba55]战斗力：[ff9900]110[00ff00] +90\n[87ba55]攻击：[ffffff]0[ff0000] -5\n[87ba55]魔法：[ffffff]12[00ff00] +12\n", tip.mLabelTipData_One.text);
