@@ -141,13 +141,12 @@ namespace Play
         }
 
         // NGUI's tap on the object (the finger, the mouse button, goes down and up at its screen
-        // position): one frame, in whose Update the UI camera delivers it, as NGUI does in the frame of
-        // the release (what it opens is updated from the next frame). An object whose collider is off
-        // takes no touch.
+        // position), then one frame; the tap counts as delivered in that frame, the frame of the release,
+        // so what it opens is updated from the frame after. An object whose collider is off takes no touch.
         public void Click(GameObject go)
         {
             Collider collider = go.GetComponent<Collider>();
-            if (collider == null || collider.enabled) UICamera.QueueClick(go);
+            if (collider == null || collider.enabled) EngineLoop.InNextFrame(() => UICamera.Click(go));
             Input.SetMouse(UICamera.lastTouchPosition, true);
             Input.SetMouse(UICamera.lastTouchPosition, false);
             Frame();

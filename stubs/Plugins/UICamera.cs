@@ -1,6 +1,5 @@
 // Stand-in for NGUI's UICamera (2.x): marks a Camera as the UI camera. There is no raycasting: the host
-// delivers touches with the static helpers Click and Drag, which send NGUI's events by SendMessage, or
-// queues a click for the camera's next Update.
+// delivers touches with the static helpers Click and Drag, which send NGUI's events by SendMessage.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -33,22 +32,6 @@ public class UICamera : MonoBehaviour
 	void OnDestroy()
 	{
 		mList.Remove(this);
-	}
-
-	// Taps for the next frame, as NGUI's event camera delivers them in its Update (the frame whose input
-	// holds the release); the host's click queues them.
-	static readonly List<GameObject> sTaps = new List<GameObject>();
-
-	public static void QueueClick(GameObject go)
-	{
-		sTaps.Add(go);
-	}
-
-	void Update()
-	{
-		GameObject[] taps = sTaps.ToArray();
-		sTaps.Clear();
-		foreach (GameObject go in taps) if (go != null) Click(go);
 	}
 
 	// A tap on go: OnPress(true), OnPress(false), OnClick. Nothing happens if go is not active.

@@ -19,9 +19,8 @@ namespace UnityEngine
 
         public static readonly List<Exception> Errors = new List<Exception>();
 
-        // Set during the Update pass: behaviours enabled then (e.g. by a click that UICamera delivers in its
-        // Update) are updated from the next frame on, as in Unity.
-        static bool sInUpdate;
+        // While InNextFrame runs its action: the frame that what it enables counts as enabled in.
+        static int sEnableFrame = -1;
 
         // The root objects of the scene (not the prefabs registered in Resources).
         public static IEnumerable<GameObject> Roots
@@ -56,14 +55,28 @@ namespace UnityEngine
                 if (Messages.Call(mb, start, null) is IEnumerator routine) StartCoroutine(mb, routine, null);
             }
             RunMessage("FixedUpdate");
-            sInUpdate = true;
             RunMessage("Update");
-            sInUpdate = false;
             RunInvokes();
             RunCoroutines(false);
             RunMessage("LateUpdate");
             RunCoroutines(true);
             RunDestroyQueue();
+        }
+
+        // Runs action (between frames) as part of the next frame: what it enables gets its first Update in
+        // the frame after, as in Unity for what is enabled during a frame. The host delivers its clicks so,
+        // since NGUI delivers a click in the frame whose input holds the release.
+        public static void InNextFrame(Action action)
+        {
+            sEnableFrame = Time.frameCount + 1;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                sEnableFrame = -1;
+            }
         }
 
         static void RunMessage(string name)
@@ -110,7 +123,7 @@ namespace UnityEngine
             if (on && !mb.mEnabledCalled)
             {
                 mb.mEnabledCalled = true;
-                if (sInUpdate) mb.mEnabledFrame = Time.frameCount;
+                if (sEnableFrame >= 0) mb.mEnabledFrame = sEnableFrame;
                 Messages.CallMessage(mb, "OnEnable");
             }
             else if (!on && mb.mEnabledCalled)

@@ -7,7 +7,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool mAwoken, mEnabledCalled, mStarted;
-        // The frame in whose Update pass the behaviour was enabled; its first Update is the next frame's.
+        // The frame the behaviour was enabled in (by EngineLoop.InNextFrame); it is not updated in that frame.
         internal int mEnabledFrame = -1;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }

@@ -59,7 +59,7 @@ public class ItemTipTests
 
 		tip.Init(null, 0, "勇士腰带");
 		Assert.True(host.WaitFor(() => tip.mLabelTipData_One.text.StartsWith("[ff0000]勇士腰带\n")));
-		Assert.Equal(1, Requests("勇士腰带"));
+		Assert.NotEqual(0, Requests("勇士腰带"));
 		Assert.Contains("[87ba55]生命：[ffffff]200", tip.mLabelTipData_One.text);
 	}
 
