@@ -37,6 +37,7 @@ namespace Servers
         void RegisterServices()
         {
             PingService.Register(this);
+            TaskService.Register(this);
         }
 
         public static GameServer Start(string dataFile)
