@@ -59,6 +59,9 @@ namespace Play
             UIRoot = SceneBuilder.Build(typeof(UIMsgReceive), "UI Root");
             UIRoot.AddComponent<coordinate>();
             Prefabs.ItemTip(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.Dialog(UIRoot.GetComponent<UIMsgReceive>());
+            SceneBuilder.Build(typeof(XmlDataParse), "Game");
+            DisplayMap.mTarget = SceneBuilder.Build<DisplayObjectPlayer>("Player");
         }
 
         public void Frame() { EngineLoop.Frame(FrameLength); }

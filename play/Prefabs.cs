@@ -13,6 +13,8 @@ namespace Play
         {
             Fonts();
             EquipTips();
+            TaskPanel();
+            TransferPanel();
         }
 
         // The item cell (SevenDayItem) that the reward panels' ItemPrefab fields hold: icon, count, a
@@ -84,6 +86,74 @@ namespace Play
             foreach (Component c in new Component[] { bg, labelPanel, glow, bound }) c.transform.parent = obj.transform;
             label.transform.parent = labelPanel.transform;
             glow.gameObject.SetActive(false);
+        }
+
+        // The task panel (TaskController): the rows (Task, clicked to onBtnDemoClicked) in their
+        // draggable list, the description (NGUIHTML, its links through NGUIDemo), the go and close buttons.
+        static void TaskPanel()
+        {
+            TaskController panel = SceneBuilder.BuildPrefab<TaskController>("TaskPanel");
+            Task row = SceneBuilder.BuildPrefab<Task>();
+            row.gameObject.AddComponent<UIDragPanelContents>();
+            row.gameObject.AddComponent<UIButtonMessage>().functionName = "onBtnDemoClicked";
+            Object.DestroyImmediate(panel.mNameTask);
+            panel.mNameTask = row.gameObject;
+            panel.mTaskList.AddComponent<UIDraggablePanel>();
+            panel.mTaskDescribeList.AddComponent<NGUIHTML>();
+            panel.mTaskDescribeList.AddComponent<NGUIDemo>();
+            panel.mTaskTipsUp.SetActive(false);
+            Button(panel.mGetTaskButton, panel, "GotoGetTask");
+            Button(Child(panel.transform, "CloseButton"), panel, "CloseTask");
+            Resources.Register(Panel + "TaskPanel", panel.gameObject);
+        }
+
+        // The NPC dialog (DialogController): the text (NGUIHTML, its links through NGUIDemo) in its
+        // draggable panel, the reward icons' draggable list, the accept/hand-in button in mTaskPanel and
+        // the close button. The task animations play on the hub's Windows, which outlive the dialog.
+        public static void Dialog(UIMsgReceive hub)
+        {
+            DialogController dialog = SceneBuilder.BuildPrefab<DialogController>("Dialog");
+            Object.DestroyImmediate(dialog.mWindow);
+            dialog.mWindow = hub.Windows.gameObject;
+            dialog.mContent.AddComponent<UIPanel>();
+            dialog.mContent.AddComponent<UIDraggablePanel>();
+            dialog.mHtmlList.AddComponent<NGUIHTML>();
+            dialog.mHtmlList.AddComponent<NGUIDemo>();
+            dialog.mRewardImgList.gameObject.AddComponent<UIPanel>();
+            dialog.mRewardImgList.gameObject.AddComponent<UIDraggablePanel>();
+            Object.DestroyImmediate(dialog.mRewardImgPref.gameObject);
+            dialog.mRewardImgPref = RewardItem();
+            Button(Child(dialog.mTaskPanel.transform, "GetTaskButton"), dialog, "GetTaskButton");
+            Button(Child(dialog.transform, "CloseButton"), dialog, "CloseButtonClicked");
+            Resources.Register(Panel + "Dialog", dialog.gameObject);
+            Resources.Register("GameController/Prefab/TaskAnim/TaskAnim", new GameObject("TaskAnim"));
+            Resources.Register("GameController/Prefab/TaskAnim/TaskFinishAnim", new GameObject("TaskFinishAnim"));
+        }
+
+        // The teleport panel (TransferController): a button a place, named "<index>_Button", and the
+        // close button.
+        static void TransferPanel()
+        {
+            TransferController panel = SceneBuilder.BuildPrefab<TransferController>("TransferPanel");
+            for (int i = 0; i < 20; i++)
+                Button(Child(panel.transform, i + "_Button"), panel, "ClickToFly");
+            Button(Child(panel.transform, "CloseButton"), panel, "CloseUI");
+            Resources.Register(Panel + "TransferPanel", panel.gameObject);
+        }
+
+        static GameObject Child(Transform parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent;
+            return go;
+        }
+
+        // A click on go sends function to target.
+        static void Button(GameObject go, Component target, string function)
+        {
+            UIButtonMessage msg = go.AddComponent<UIButtonMessage>();
+            msg.target = target.gameObject;
+            msg.functionName = function;
         }
 
         static void Fonts()

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Config;
 using System;
 using System.Linq;
 using InterMsg;
-using AFScript;
 using AFEngine;
 
 /// <summary>

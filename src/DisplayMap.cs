@@ -16,4 +16,33 @@ public static class DisplayMap
 	/// Set while the item frame (ShowPanel) shows a medal; its close button then destroys it.
 	/// </summary>
 	public static bool mShowXunzhang;
+
+	/// <summary>
+	/// The player's avatar, and the NPCs of the map by id.
+	/// </summary>
+	public static DisplayObjectPlayer mTarget;
+	public static DisplayLayer mLayerMid = new DisplayLayer();
+
+	/// <summary>
+	/// Set while the player follows a task (mIsDoingTask), when the fly to the task starts
+	/// (mIsDoTask), and once a task animation has been shown.
+	/// </summary>
+	public static bool mIsDoingTask;
+	public static bool mIsDoTask;
+	public static bool mIsShowTaskAnim;
+
+	/// <summary>
+	/// Number of reward icons laid out in the dialog.
+	/// </summary>
+	public static int mDialogImgIndex;
+
+	/// <summary>
+	/// The last link of the dialog's talk_jinru chain.
+	/// </summary>
+	public static string mTmzcState = string.Empty;
+
+	/// <summary>
+	/// Links of the teleport panel: 0 talk_ (from an NPC), 1 itemtalk_ (from an item).
+	/// </summary>
+	public static int mTransferState;
 }

@@ -114,4 +114,12 @@ public class InterClient
 	{
 		// filled by the client-session issue
 	}
+
+	/// <summary>
+	/// Runs an "event:" link of a dialog or panel on the server.
+	/// </summary>
+	public void Talk(string link)
+	{
+		// filled by the client-session issue
+	}
 }

@@ -42,6 +42,9 @@ public class UIMsgReceive : MonoBehaviour
 		new Panel(UIMsgType.ADDEQUIPTIPS, UIMsgType.CLOSEEQUIPTIPS, "GameController/Prefab/Panel/EquipTips", "ShowEquipTips"),
 		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay"),
 		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift"),
+		new Panel(UIMsgType.SHOWTASKPANEL, UIMsgType.QUITTASKPANEL, "GameController/Prefab/Panel/TaskPanel"),
+		new Panel(UIMsgType.SHOWDIALOGPANEL, UIMsgType.QUITDIALOGPANEL, "GameController/Prefab/Panel/Dialog", "StartInsertData", UIMsgType.UPDATEDIALOGUI, "UpdateDialogUI"),
+		new Panel(UIMsgType.SHOWTRANSFERPANEL, UIMsgType.QUITTRANSFERPANEL, "GameController/Prefab/Panel/TransferPanel"),
 	};
 
 	/// <summary>
@@ -68,6 +71,11 @@ public class UIMsgReceive : MonoBehaviour
 	/// The item tooltip, a scene object that the panels showing items open with its Init.
 	/// </summary>
 	public ItemTipPanel itemTipPanel;
+
+	/// <summary>
+	/// VIP time left; above 0 the player is a VIP.
+	/// </summary>
+	public static int VIPTIME;
 
 	/// <summary>
 	/// Open panels from back to front, with their instances and the prefab's z.
