@@ -1,8 +1,8 @@
-// Stand-in for the game server's NPCs and tasks (data/game/tasks.json). "EnterMap" answers the player's
-// position with the NPCs around ("Map") and the task list ("TaskList"). "Talk" runs an "event:" link:
-// talk_<npc id> answers the NPC's dialog (its task to accept or hand in, or its own text), talk_<page>
-// a further page, talk_/itemtalk_<place> moves the player there, acpt_/done_<task id> take or hand in
-// the task (its state 0 -> 1 -> 2) and answer the task list.
+// Stand-in for the game server's NPCs and tasks (data/game/tasks.json). On entering the game the client
+// gets the player's cell with the NPCs around ("Map") and the task list ("TaskList"). "Talk" runs an
+// "event:" link: talk_<npc id> answers the NPC's dialog (its task to accept or hand in, or its own
+// text), talk_<page> a further page, talk_/itemtalk_<place> moves the player there ("Map"),
+// acpt_/done_<task id> take or hand in the task (its state 0 -> 1 -> 2) and answer the task list.
 using System;
 using System.IO;
 using System.Linq;
@@ -14,11 +14,6 @@ namespace Servers
     {
         public static void Register(GameServer s)
         {
-            s.Handlers["EnterMap"] = (session, request) =>
-            {
-                session.Send(Map(Data(s)));
-                session.Send(TaskList(Data(s)));
-            };
             s.Handlers["Talk"] = (session, request) =>
             {
                 JsonObject d = Data(s);
@@ -47,6 +42,12 @@ namespace Servers
                     session.Send(Map(d));
                 }
             };
+        }
+
+        public static void SendWorld(Session session)
+        {
+            session.Send(Map(Data(session.Server)));
+            session.Send(TaskList(Data(session.Server)));
         }
 
         static JsonObject Data(GameServer s)
