@@ -24,6 +24,29 @@ public class DisplayMap
 	public static bool mIsFirstInGame;
 
 	/// <summary>
+	/// The player's avatar on the map; null until the game has started.
+	/// </summary>
+	public static DisplayObjectPlayer mTarget;
+
+	/// <summary>
+	/// Automatic actions that the joystick cancels: auto-fight (0 off), the auto-task walk (the
+	/// shortcut bar's announcement resumes it), the walk across maps, leaving the hook point,
+	/// picking up items (0 off).
+	/// </summary>
+	public static int mAutoFightState;
+	public static bool mIsDoingTask;
+	public static bool mIsDoTask;
+	public static bool mIsCrossAuto;
+	public static bool mIsOutHookPoint;
+	public static int mIsPickUpItem;
+
+	/// <summary>
+	/// Set when the settings changed the UI camera's size; the settings button then restores
+	/// UICameraSize.
+	/// </summary>
+	public static bool ChangeCameraSize;
+	public static float UICameraSize = 1f;
+
 	/// Whether the quality glows (blue, purple, gold, orange, red) are shown; on by default.
 	/// </summary>
 	public static bool mBlueEffectFlag = true;
@@ -38,17 +61,13 @@ public class DisplayMap
 	public static bool mShowXunzhang;
 
 	/// <summary>
-	/// The player's avatar, and the NPCs of the map by id.
+	/// The NPCs of the map by id.
 	/// </summary>
-	public static DisplayObjectPlayer mTarget;
 	public static DisplayLayer mLayerMid = new DisplayLayer();
 
 	/// <summary>
-	/// Set while the player follows a task (mIsDoingTask), when the fly to the task starts
-	/// (mIsDoTask), and once a task animation has been shown.
+	/// Set once a task animation has been shown.
 	/// </summary>
-	public static bool mIsDoingTask;
-	public static bool mIsDoTask;
 	public static bool mIsShowTaskAnim;
 
 	/// <summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,7 +7,8 @@ using UnityEngine;
 /// prefab registered in Resources, under Windows) and hands it the message's param, closes it,
 /// brings it to the front on CHANGEUIDEPTH, and hands the download notices of Global.netload (the
 /// *_ICONLOAD codes, param = the path) to the open panel's icon method, and starts the game session
-/// on U3D_DOLOGIN. Other codes (such as those of screens that are not in the project) are ignored.
+/// on U3D_DOLOGIN. When the game starts it shows the in-game HUD (ShowDisplayGround) and hands the
+/// HUD its codes. Other codes (such as those of screens that are not in the project) are ignored.
 /// </summary>
 public class UIMsgReceive : MonoBehaviour
 {
@@ -44,11 +46,53 @@ public class UIMsgReceive : MonoBehaviour
 		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay"),
 		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift"),
 		new Panel(UIMsgType.SHOWTASKPANEL, UIMsgType.QUITTASKPANEL, "GameController/Prefab/Panel/TaskPanel"),
-		new Panel(UIMsgType.SHOWDIALOGPANEL, UIMsgType.QUITDIALOGPANEL, "GameController/Prefab/Panel/Dialog", "StartInsertData", UIMsgType.UPDATEDIALOGUI, "UpdateDialogUI"),
 		new Panel(UIMsgType.SHOWTRANSFERPANEL, UIMsgType.QUITTRANSFERPANEL, "GameController/Prefab/Panel/TransferPanel"),
 		new Panel(UIMsgType.CREATECHARACTERPANEL, UIMsgType.QUITCREATECHARACTERPANEL, "GameController/Prefab/Panel/CreateCharacter"),
 		new Panel((int)UIMessageDef.UI_ATTRIBUTE, UIMsgType.QUITROLEPANEL, "GameController/Prefab/Panel/TitlePanel"),
+		new Panel((int)InterMsg.MessageType.H_INSTANCE_COUNTDOWN, UIMsgType.FBCOUNTSTOP, "GameController/Prefab/Panel/FBCOUNTTIME", "setData"),
+		new Panel(UIMsgType.PKCOUNTSTART, UIMsgType.PKCOUNTSTOP, "GameController/Prefab/Panel/PKCOUNTTIME", "setData"),
 	};
+
+	/// <summary>
+	/// The in-game HUD's prefab.
+	/// </summary>
+	private const string DisplayGroundPath = "GameController/Prefab/DisplayGround";
+
+	/// <summary>
+	/// The guessing countdown starts the duel countdown (PKCOUNTSTART) with 8 s left: its digits
+	/// count those seconds.
+	/// </summary>
+	private const int PKCountSeconds = 8;
+
+	/// <summary>
+	/// The in-game HUD, once the game has started (ShowDisplayGround).
+	/// </summary>
+	[NonSerialized]
+	public DisplayGround _DisplayGround;
+
+	/// <summary>
+	/// The NPC dialogs (DialogController and the special one): shown by SHOWDIALOGPANEL, hidden by
+	/// QUITDIALOGPANEL and UI_DLG_CLOSE. The shortcut bar closes them before a new feature's
+	/// announcement.
+	/// </summary>
+	public GameObject _dialogController;
+	public GameObject _dialogControllerSpecial;
+
+	/// <summary>
+	/// The HUD's chat corner.
+	/// </summary>
+	public ChatMessage _ChatMessage
+	{
+		get { return _DisplayGround._ChatMessage; }
+	}
+
+	/// <summary>
+	/// The task state, on the "Game" object.
+	/// </summary>
+	public XmlDataParse _xmlDataParse
+	{
+		get { return GameObject.Find("Game").GetComponent<XmlDataParse>(); }
+	}
 
 	/// <summary>
 	/// z distance between stacked panels; the later one is nearer the camera, so in front.
@@ -143,6 +187,44 @@ public class UIMsgReceive : MonoBehaviour
 		{
 			itemTipPanel.UpdataTipIcon((string)msg.param);
 		}
+		switch (msg.msgType)
+		{
+			case UIMsgType.SHORTCUTBAR:
+				_DisplayGround._ShortcutBarController.ShowPanel(msg.msgDirection);
+				return;
+			case UIMsgType.HIDELIFTTOP:
+			case UIMsgType.UNHIDELIFTTOP:
+				_DisplayGround._LeftTopController.HideRolePanel(msg.msgType == UIMsgType.HIDELIFTTOP);
+				return;
+			case UIMsgType.CHANGELETFTOPBG:
+				_DisplayGround._LeftTopController.RebornlevelUp();
+				return;
+			case UIMsgType.SETLEFTACTIVITYLIST:
+				_DisplayGround._LeftTopController.SetButtonStatus((Dictionary<string, bool>)msg.param);
+				return;
+			case UIMsgType.LEFTJOYSTICK:
+			case UIMsgType.RIGHTJOYSTICK:
+				_DisplayGround._GamePanelController.SendMessage("ChangJoystaic", msg.msgType == UIMsgType.LEFTJOYSTICK);
+				return;
+			case UIMsgType.PLAYER_TRANSACTION:
+				_DisplayGround._GamePanelController.ShowTransactionIcon(msg.param);
+				return;
+			case UIMsgType.PKCOUNTSTART:
+				msg.param = PKCountSeconds;
+				break;
+			case UIMsgType.SHOWDIALOGPANEL:
+				_dialogController.SetActive(true);
+				_dialogController.SendMessage("CleanData");
+				_dialogController.SendMessage("StartInsertData");
+				return;
+			case UIMsgType.UPDATEDIALOGUI:
+				_dialogController.SendMessage("UpdateDialogUI");
+				return;
+			case UIMsgType.QUITDIALOGPANEL:
+			case (int)UIMessageDef.UI_DLG_CLOSE:
+				_dialogController.SetActive(false);
+				return;
+		}
 		foreach (Panel panel in Panels)
 		{
 			if (msg.msgType == panel.openCode)
@@ -215,6 +297,37 @@ public class UIMsgReceive : MonoBehaviour
 		{
 			Close(mOpen[mOpen.Count - 1]);
 		}
+	}
+
+	/// <summary>
+	/// Shows the in-game HUD once the game has started, under the UI root behind the panels, and
+	/// starts it: the status corner, the shortcut bar with the features the player has opened, and
+	/// the PK mode.
+	/// </summary>
+	public void ShowDisplayGround(IEnumerable<string> functions)
+	{
+		GameObject prefab = (GameObject)Resources.Load(DisplayGroundPath);
+		GameObject obj = (GameObject)Instantiate(prefab);
+		obj.name = prefab.name;
+		obj.transform.parent = transform;
+		obj.transform.localPosition = prefab.transform.localPosition;
+		obj.transform.localScale = prefab.transform.localScale;
+		_DisplayGround = obj.GetComponent<DisplayGround>();
+		_DisplayGround._LeftTopController.start();
+		_DisplayGround._ShortcutBarController.Init();
+		foreach (string function in functions)
+		{
+			_DisplayGround._ShortcutBarController.ConfirmNewFunction(function);
+		}
+		_DisplayGround.ShowAttackMode(Global.mInterClient.mMainCharacter.mAttackMode);
+	}
+
+	/// <summary>
+	/// The confirmation of a mail trade (the game panel's trade icon); its panel is not among the
+	/// project's files.
+	/// </summary>
+	public void ShowTransactionConfirmPanel(object param)
+	{
 	}
 
 	private void Open(Panel panel, object param)

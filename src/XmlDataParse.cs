@@ -68,6 +68,14 @@ public class XmlDataParse : MonoBehaviour
 	/// </summary>
 	string mButtonLink = string.Empty;
 
+	void Update()
+	{
+		if (DisplayMap.mTarget != null)
+		{
+			DisplayMap.mTarget.GotoStep(Time.deltaTime);
+		}
+	}
+
 	/// <summary>
 	/// Sends a link to the server (which answers with the next dialog, the task list or the move).
 	/// </summary>
@@ -98,6 +106,7 @@ public class XmlDataParse : MonoBehaviour
 	/// </summary>
 	public void StartToGetTask()
 	{
+		DisplayMap.mIsDoingTask = true;
 		GotoTheTarget(TaskLink());
 	}
 
@@ -179,25 +188,25 @@ public class XmlDataParse : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The server's map {"x","y","npcs":[{"id","name","x","y"}]}: the NPCs and the avatar's cell.
+	/// The NPCs of the map, from the server {"npcs":[{"id","x","y"}]}.
 	/// </summary>
 	public void SetMap(JsonData data)
 	{
-		foreach (DisplayObjectPlayer old in DisplayMap.mLayerMid.mObjects.Values)
-		{
-			if (old != null)
-			{
-				Destroy(old.gameObject);
-			}
-		}
-		DisplayMap.mLayerMid.mObjects.Clear();
+		DisplayMap.mLayerMid = new DisplayLayer();
 		foreach (JsonData n in data["npcs"])
 		{
-			DisplayObjectPlayer npc = new GameObject((string)n["name"]).AddComponent<DisplayObjectPlayer>();
+			DisplayObjectPlayer npc = new DisplayObjectPlayer();
 			npc.mLogicPositionX = (int)n["x"];
 			npc.mLogicPositionY = (int)n["y"];
 			DisplayMap.mLayerMid.mObjects[(uint)(int)n["id"]] = npc;
 		}
+	}
+
+	/// <summary>
+	/// The server moved the player {"x","y"}: the avatar stops there.
+	/// </summary>
+	public void MoveTo(JsonData data)
+	{
 		DisplayMap.mTarget.StopGoto();
 		DisplayMap.mTarget.mLogicPositionX = (int)data["x"];
 		DisplayMap.mTarget.mLogicPositionY = (int)data["y"];

@@ -1,7 +1,7 @@
 // Stand-in for the game server's NPCs and tasks (data/game/tasks.json). On entering the game the client
-// gets the player's cell with the NPCs around ("Map") and the task list ("TaskList"). "Talk" runs an
-// "event:" link: talk_<npc id> answers the NPC's dialog (its task to accept or hand in, or its own
-// text), talk_<page> a further page, talk_/itemtalk_<place> moves the player there ("Map"),
+// gets the NPCs around ("Map") and the task list ("TaskList"). "Talk" runs an "event:" link:
+// talk_<npc id> answers the NPC's dialog (its task to accept or hand in, or its own text), talk_<page>
+// a further page, talk_/itemtalk_<place> moves the character there ("Move"),
 // acpt_/done_<task id> take or hand in the task (its state 0 -> 1 -> 2) and answer the task list.
 using System;
 using System.IO;
@@ -37,16 +37,16 @@ namespace Servers
                 }
                 else if (place != null)
                 {
-                    d["x"] = (int)place[0];
-                    d["y"] = (int)place[1];
-                    session.Send(Map(d));
+                    session.Character["x"] = (int)place[0];
+                    session.Character["y"] = (int)place[1];
+                    session.Send(new JsonObject { ["cmd"] = "Move", ["x"] = (int)place[0], ["y"] = (int)place[1] });
                 }
             };
         }
 
         public static void SendWorld(Session session)
         {
-            session.Send(Map(Data(session.Server)));
+            session.Send(new JsonObject { ["cmd"] = "Map", ["npcs"] = Data(session.Server)["npcs"].DeepClone() });
             session.Send(TaskList(Data(session.Server)));
         }
 
@@ -57,11 +57,6 @@ namespace Servers
                 s.State["tasks"] = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "game", "tasks.json")));
             }
             return s.State["tasks"].AsObject();
-        }
-
-        static JsonObject Map(JsonObject d)
-        {
-            return new JsonObject { ["cmd"] = "Map", ["x"] = (int)d["x"], ["y"] = (int)d["y"], ["npcs"] = d["npcs"].DeepClone() };
         }
 
         // The tasks not yet handed in, each with the description of its state.

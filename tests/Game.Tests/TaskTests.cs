@@ -16,6 +16,7 @@ public class TaskTests
 	public TaskTests()
 	{
 		UIMsgReceive.VIPTIME = 0;
+		DisplayMap.mLayerMid = new DisplayLayer();
 		DisplayMap.mTransferState = 0;
 		DisplayMap.mIsShowTaskAnim = false;
 	}
@@ -50,11 +51,16 @@ public class TaskTests
 		return host.Find("UI Root/Windows/TaskPanel").GetComponent<TaskController>();
 	}
 
+	GameObject Dialog
+	{
+		get { return host.Find("UI Root/_dialogController"); }
+	}
+
 	DialogController Talk(int npc)
 	{
 		parser.ParseLinkText("event:talk_" + npc, string.Empty, false, 0);
-		Assert.True(host.WaitFor(() => host.Find("UI Root/Windows/Dialog") != null));
-		return host.Find("UI Root/Windows/Dialog").GetComponent<DialogController>();
+		Assert.True(host.WaitFor(() => Dialog.activeSelf));
+		return Dialog.GetComponent<DialogController>();
 	}
 
 	static string Text(GameObject html)
@@ -102,9 +108,9 @@ public class TaskTests
 
 		host.Click(panel.mGetTaskButton);
 		Assert.Null(host.Find("UI Root/Windows/TaskPanel"));
-		Assert.True(host.WaitFor(() => host.Find("UI Root/Windows/Dialog") != null));
-		Assert.Equal((20, 60), Avatar());
-		Assert.Equal("捕快", host.Find("UI Root/Windows/Dialog/mNpcNameLabel").GetComponent<UILabel>().text);
+		Assert.True(host.WaitFor(() => Dialog.activeSelf));
+		Assert.Equal((116, 84), Avatar());
+		Assert.Equal("捕快", host.Find("UI Root/_dialogController/mNpcNameLabel").GetComponent<UILabel>().text);
 	}
 
 	[Fact]
@@ -125,8 +131,8 @@ public class TaskTests
 		OpenTasks();
 		host.Click(host.Find("UI Root/Windows/TaskPanel/mTaskDescribeList/link0"));
 		Assert.Null(host.Find("UI Root/Windows/TaskPanel"));
-		Assert.True(host.WaitFor(() => host.Find("UI Root/Windows/Dialog") != null));
-		Assert.Equal((32, 28), Avatar());
+		Assert.True(host.WaitFor(() => Dialog.activeSelf));
+		Assert.Equal((122, 78), Avatar());
 		Assert.True(Sent("event:talk_1001"));
 	}
 
@@ -157,15 +163,15 @@ public class TaskTests
 		Global.mInterClient.mMainCharacter.mLevel = 10;
 		TaskController panel = OpenTasks();
 		host.Click(panel.mGetTaskButton);
-		Assert.Equal((32, 28), Avatar());
-		Assert.True(host.WaitFor(() => host.Find("UI Root/Windows/Dialog") != null));
+		Assert.Equal((122, 78), Avatar());
+		Assert.True(host.WaitFor(() => Dialog.activeSelf));
 	}
 
 	[Fact]
 	public void DialogShowsTheNpcAndAcceptingNearItTakesTheTask()
 	{
 		Enter();
-		PutAvatar(37, 30);
+		PutAvatar(127, 80);
 		DialogController dialog = Talk(1001);
 		Assert.Equal("村长", dialog.mNpcNameLabel.text);
 		Assert.Equal("帮我把这封信交给铁匠，他会谢你的。", Text(dialog.mHtmlList));
@@ -176,8 +182,8 @@ public class TaskTests
 		Assert.Equal(130f, icons[1].transform.localPosition.x);
 		Assert.True(host.WaitFor(() => icons.All(i => i.mIcon.mainTexture != null)));
 
-		host.Click(host.Find("UI Root/Windows/Dialog/mTaskPanel/GetTaskButton"));
-		Assert.Null(host.Find("UI Root/Windows/Dialog"));
+		host.Click(host.Find("UI Root/_dialogController/mTaskPanel/GetTaskButton"));
+		Assert.False(Dialog.activeSelf);
 		Assert.NotNull(host.Find("UI Root/Windows/TaskAnim(Clone)"));
 		Assert.True(DisplayMap.mIsShowTaskAnim);
 		Assert.True(host.WaitFor(() => parser.mTaskMap[1].mState == 1));
@@ -191,12 +197,12 @@ public class TaskTests
 		Enter();
 		parser.ParseLinkText("event:acpt_1", string.Empty, false, 0);
 		Assert.True(host.WaitFor(() => parser.mTaskMap[1].mState == 1));
-		PutAvatar(50, 44);
+		PutAvatar(140, 94);
 		DialogController dialog = Talk(1002);
 		Assert.Equal("原来是村长的信，辛苦你了。", Text(dialog.mHtmlList));
 		Assert.Equal("wanchengrw", dialog.mButtonStateImg.spriteName);
 
-		host.Click(host.Find("UI Root/Windows/Dialog/mTaskPanel/GetTaskButton"));
+		host.Click(host.Find("UI Root/_dialogController/mTaskPanel/GetTaskButton"));
 		Assert.NotNull(host.Find("UI Root/Windows/TaskFinishAnim(Clone)"));
 		Assert.True(host.WaitFor(() => parser.mTaskCount == 1));
 		Assert.Equal(2, TaskState(0));
@@ -207,12 +213,12 @@ public class TaskTests
 	public void AcceptingSixCellsAwayIsTooFar()
 	{
 		Enter();
-		PutAvatar(38, 28);
+		PutAvatar(128, 78);
 		Talk(1001);
-		host.Click(host.Find("UI Root/Windows/Dialog/mTaskPanel/GetTaskButton"));
+		host.Click(host.Find("UI Root/_dialogController/mTaskPanel/GetTaskButton"));
 		host.Run(0.5f);
 		Assert.Equal("距离太远了！", host.Find("UI Root/TipsLabel/Label").GetComponent<UILabel>().text);
-		Assert.Null(host.Find("UI Root/Windows/Dialog"));
+		Assert.False(Dialog.activeSelf);
 		Assert.Null(host.Find("UI Root/Windows/TaskAnim(Clone)"));
 		Assert.False(Sent("event:acpt_1"));
 		Assert.Equal(0, TaskState(0));
@@ -225,17 +231,17 @@ public class TaskTests
 		DialogController dialog = Talk(1002);
 		Assert.Equal("好铁才能打好剑。打听村外的事", Text(dialog.mHtmlList));
 		Assert.False(dialog.mTaskPanel.activeSelf);
-		GameObject link = host.Find("UI Root/Windows/Dialog/mHtmlList/link0");
+		GameObject link = host.Find("UI Root/_dialogController/mHtmlList/link0");
 		Assert.Equal("打听村外的事", link.GetComponent<UILabel>().text);
 		Assert.Equal("event:talk_story", link.GetComponent<NGUILinkText>().linkText);
 
 		host.Click(link);
 		Assert.True(host.WaitFor(() => Text(dialog.mHtmlList).StartsWith("十年前")));
-		Assert.Equal("event:talk_1002", host.Find("UI Root/Windows/Dialog/mHtmlList/link0").GetComponent<NGUILinkText>().linkText);
+		Assert.Equal("event:talk_1002", host.Find("UI Root/_dialogController/mHtmlList/link0").GetComponent<NGUILinkText>().linkText);
 
 		DisplayMap.mIsDoingTask = true;
-		host.Click(host.Find("UI Root/Windows/Dialog/CloseButton"));
-		Assert.Null(host.Find("UI Root/Windows/Dialog"));
+		host.Click(host.Find("UI Root/_dialogController/CloseButton"));
+		Assert.False(Dialog.activeSelf);
 		Assert.False(DisplayMap.mIsDoingTask);
 	}
 
@@ -244,7 +250,9 @@ public class TaskTests
 	{
 		Enter();
 		DialogController dialog = Talk(1001);
-		host.Click(dialog.mRewardImgList.GetChild(0).gameObject);
+		// The click without the host's mouse release, which the open tip would take for a click outside it.
+		UICamera.Click(dialog.mRewardImgList.GetChild(0).gameObject);
+		host.Frame();
 		ItemTipPanel tip = Global.mUIReceive.GetComponent<UIMsgReceive>().itemTipPanel;
 		Assert.True(tip.gameObject.activeSelf);
 		Assert.True(host.WaitFor(() => Global.mInterClient.mItemDesp2.ContainsKey(20001)));
@@ -259,14 +267,14 @@ public class TaskTests
 		host.Frame();
 		host.Click(host.Find("UI Root/Windows/TransferPanel/1_Button"));
 		Assert.Null(host.Find("UI Root/Windows/TransferPanel"));
-		Assert.True(host.WaitFor(() => Avatar() == (120, 80)));
+		Assert.True(host.WaitFor(() => Avatar() == (200, 150)));
 		Assert.True(Sent("event:talk_bqwc"));
 
 		DisplayMap.mTransferState = 1;
 		Send(UIMsgType.SHOWTRANSFERPANEL);
 		host.Frame();
 		host.Click(host.Find("UI Root/Windows/TransferPanel/0_Button"));
-		Assert.True(host.WaitFor(() => Avatar() == (30, 30)));
+		Assert.True(host.WaitFor(() => Avatar() == (120, 80)));
 		Assert.True(Sent("event:itemtalk_xhc"));
 	}
 
@@ -286,7 +294,7 @@ public class TaskTests
 
 		row.SendMessage("Goto");
 		host.Frame();
-		Assert.True(host.WaitFor(() => Avatar() == (200, 150)));
+		Assert.True(host.WaitFor(() => Avatar() == (160, 60)));
 
 		HdItem low = SceneBuilder.Build<HdItem>();
 		low.mTaskLevelLab.gameObject.SetActive(false);
