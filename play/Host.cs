@@ -72,12 +72,14 @@ namespace Play
             SceneBuilder.Build(typeof(XmlDataParse), "Game").AddComponent<GameMsgReceive>();
             UIRoot = SceneBuilder.Build(typeof(UIMsgReceive), "UI Root");
             UIRoot.AddComponent<coordinate>();
-            Prefabs.ItemTip(UIRoot.GetComponent<UIMsgReceive>());
             UIRoot.GetComponent<UIMsgReceive>().JiaZai.SetActive(false);
             UIRoot.GetComponent<UIMsgReceive>()._dialogController.SetActive(false);
             UIRoot.GetComponent<UIMsgReceive>()._dialogControllerSpecial.SetActive(false);
-            Prefabs.Dialog(UIRoot.GetComponent<UIMsgReceive>());
             Prefabs.RegisterAll();
+            Prefabs.ItemTip(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.ChangItemTips(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.Wing(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.Dialog(UIRoot.GetComponent<UIMsgReceive>());
 
             Game = GameServer.Start(GameServer.DefaultDataFile);
             config.serverIP = GameServer.Host;

@@ -48,6 +48,9 @@ public class UIMsgReceive : MonoBehaviour
 		new Panel(UIMsgType.SHOWTASKPANEL, UIMsgType.QUITTASKPANEL, "GameController/Prefab/Panel/TaskPanel"),
 		new Panel(UIMsgType.SHOWTRANSFERPANEL, UIMsgType.QUITTRANSFERPANEL, "GameController/Prefab/Panel/TransferPanel"),
 		new Panel(UIMsgType.CREATECHARACTERPANEL, UIMsgType.QUITCREATECHARACTERPANEL, "GameController/Prefab/Panel/CreateCharacter"),
+		new Panel(UIMsgType.ADDCHANGITEMTIPS, UIMsgType.CLOSECHANGITEMTIPS, "GameController/Prefab/Panel/ChangItemTips", "AddChangItemTip", UIMsgType.SHOWCHANGITEM, "Update_RoleIcon"),
+		new Panel(UIMsgType.ADDTASKTIPS, UIMsgType.CLOSETASKTIPS, "GameController/Prefab/Panel/TaskTips", "AddTaskTips"),
+		new Panel(UIMsgType.SHOWWINGPANEL, UIMsgType.QUITWINGPANEL, "GameController/Prefab/Panel/Wing", null, UIMsgType.WINGPANEL_ICONLOAD, "Update_WingIcon"),
 		new Panel((int)UIMessageDef.UI_ATTRIBUTE, UIMsgType.QUITROLEPANEL, "GameController/Prefab/Panel/TitlePanel"),
 		new Panel((int)InterMsg.MessageType.H_INSTANCE_COUNTDOWN, UIMsgType.FBCOUNTSTOP, "GameController/Prefab/Panel/FBCOUNTTIME", "setData"),
 		new Panel(UIMsgType.PKCOUNTSTART, UIMsgType.PKCOUNTSTOP, "GameController/Prefab/Panel/PKCOUNTTIME", "setData"),
@@ -110,16 +113,6 @@ public class UIMsgReceive : MonoBehaviour
 	public UIAtlas ItemAtlas;
 
 	/// <summary>
-	/// Atlas of the quality glow frames ("蓝_00000" ... "红_00003").
-	/// </summary>
-	public UIAtlas Res_ItemEffect;
-
-	/// <summary>
-	/// The item tooltip, a scene object that the panels showing items open with its Init.
-	/// </summary>
-	public ItemTipPanel itemTipPanel;
-
-	/// <summary>
 	/// The loading spinner, shown while a request is on its way.
 	/// </summary>
 	public GameObject JiaZai;
@@ -136,6 +129,16 @@ public class UIMsgReceive : MonoBehaviour
 	{
 		get { return GameObject.Find("Login").GetComponent<LoginController>(); }
 	}
+
+	/// <summary>
+	/// Atlas of the quality glow frames ("蓝_00000" ... "红_00003").
+	/// </summary>
+	public UIAtlas Res_ItemEffect;
+
+	/// <summary>
+	/// The item tooltip, a scene object that the panels showing items open with its Init.
+	/// </summary>
+	public ItemTipPanel itemTipPanel;
 
 	/// <summary>
 	/// Open panels from back to front, with their instances and the prefab's z.
@@ -223,6 +226,19 @@ public class UIMsgReceive : MonoBehaviour
 			case UIMsgType.QUITDIALOGPANEL:
 			case (int)UIMessageDef.UI_DLG_CLOSE:
 				_dialogController.SetActive(false);
+				return;
+			case (int)UIMessageDef.UI_WING:
+				uiToui(new InterSource.Msgparam { msgType = UIMsgType.SHOWWINGPANEL });
+				return;
+			case UIMsgType.WINGPANEL:
+				// RefreshData takes two arguments: the kind of data comes as msgDirection.
+				foreach (Panel panel in mOpen)
+				{
+					if (panel.openCode == UIMsgType.SHOWWINGPANEL)
+					{
+						mInstances[panel].GetComponent<Wing>().RefreshData(msg.msgDirection, (string)msg.param);
+					}
+				}
 				return;
 		}
 		foreach (Panel panel in Panels)
