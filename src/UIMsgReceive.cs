@@ -43,7 +43,7 @@ public class UIMsgReceive : MonoBehaviour
 	private static readonly Panel[] Panels =
 	{
 		new Panel(UIMsgType.ADDEQUIPTIPS, UIMsgType.CLOSEEQUIPTIPS, "GameController/Prefab/Panel/EquipTips", "ShowEquipTips"),
-		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay"),
+		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay", null, UIMsgType.SIGNIN_ICONLOAD, "Update_Icon"),
 		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift"),
 		new Panel(UIMsgType.SHOWTASKPANEL, UIMsgType.QUITTASKPANEL, "GameController/Prefab/Panel/TaskPanel"),
 		new Panel(UIMsgType.SHOWTRANSFERPANEL, UIMsgType.QUITTRANSFERPANEL, "GameController/Prefab/Panel/TransferPanel"),
@@ -185,6 +185,12 @@ public class UIMsgReceive : MonoBehaviour
 		{
 			Raise((GameObject)msg.param);
 			return;
+		}
+		if (msg.msgType == UIMsgType.SHOWEVERYDAYPANEL)
+		{
+			// The sign-in panel's grid comes with the server's answer (a frame later at the soonest,
+			// after the panel's Start).
+			Global.mInterClient.IconTalk("meiriqiandao", string.Empty, "100");
 		}
 		if (msg.msgType == UIMsgType.ITEMTIPPANEL_ICONLOAD)
 		{

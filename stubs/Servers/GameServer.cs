@@ -48,6 +48,7 @@ namespace Servers
             TitleService.Register(this);
             HudService.Register(this);
             TaskService.Register(this);
+            EveryDayService.Register(this);
         }
 
         public static GameServer Start(string dataFile)
