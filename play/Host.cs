@@ -120,7 +120,7 @@ namespace Play
         // Runs frames until done() holds, for at most `seconds` of real time, since the game server's
         // answers arrive on their own thread; then one more frame, so that what opened has started.
         // Returns done().
-        public bool WaitFor(Func<bool> done, float seconds = 5f)
+        public bool WaitFor(Func<bool> done, float seconds = 20f)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (!done())
