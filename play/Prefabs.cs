@@ -13,6 +13,7 @@ namespace Play
         {
             Fonts();
             EquipTips();
+            AchieveSystem();
         }
 
         // The item cell (SevenDayItem) that the reward panels' ItemPrefab fields hold: icon, count, a
@@ -90,6 +91,46 @@ namespace Play
         {
             foreach (string name in new[] { "A750-14", "LiBaoMoney", "QiangHua", "ShouChong" })
                 Resources.Register("GameController/Font/" + name, new UIFont { name = name });
+        }
+
+        // The achievement window: the tab strip (a dragged, clipped panel holding the highlight), the row
+        // list, four milestone labels; the tab and row prefabs (a tab scrolls the strip when dragged and
+        // selects itself when clicked; a row's button claims) with the item cell in the rows.
+        static void AchieveSystem()
+        {
+            AchieveSystem sys = SceneBuilder.BuildPrefab<AchieveSystem>();
+            sys.TopTran.gameObject.AddComponent<UIPanel>();
+            sys.TopTran.gameObject.AddComponent<UIDraggablePanel>();
+            sys.CenterTran.gameObject.AddComponent<UIPanel>();
+            sys.TopSelected.parent = sys.TopTran;
+            SceneBuilder.Fill(sys, "AllCountLabel", 4);
+            AchieveTop top = SceneBuilder.BuildPrefab<AchieveTop>("TopObj");
+            top.gameObject.AddComponent<UIButtonMessage>().functionName = "ClickButton";
+            top.gameObject.AddComponent<UIDragPanelContents>();
+            AchieveCenter row = SceneBuilder.BuildPrefab<AchieveCenter>("CenterObj");
+            row.ButtonBG.gameObject.AddComponent<BoxCollider>();
+            UIButtonMessage claim = row.ButtonBG.gameObject.AddComponent<UIButtonMessage>();
+            claim.target = row.gameObject;
+            claim.functionName = "ClickButton";
+            Object.DestroyImmediate(row.ItemPrefab);
+            row.ItemPrefab = SevenDayItem();
+            Object.DestroyImmediate(sys.TopObj);
+            Object.DestroyImmediate(sys.CenterObj);
+            sys.TopObj = top.gameObject;
+            sys.CenterObj = row.gameObject;
+            Resources.Register(Panel + "AchieveSystem", sys.gameObject);
+        }
+
+        // The achievement pop-up, hidden until a tip shows: its body (mObj) claims when clicked.
+        public static AchieveTip AchieveTip(Transform parent)
+        {
+            AchieveTip tip = SceneBuilder.BuildPrefab<AchieveTip>();
+            UIButtonMessage claim = tip.mObj.AddComponent<UIButtonMessage>();
+            claim.target = tip.gameObject;
+            claim.functionName = "ClickButton";
+            Object.DestroyImmediate(tip.ItemPrefab);
+            tip.ItemPrefab = SevenDayItem();
+            return tip;
         }
 
         static void EquipTips()

@@ -42,6 +42,7 @@ public class UIMsgReceive : MonoBehaviour
 		new Panel(UIMsgType.ADDEQUIPTIPS, UIMsgType.CLOSEEQUIPTIPS, "GameController/Prefab/Panel/EquipTips", "ShowEquipTips"),
 		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay"),
 		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift"),
+		new Panel(UIMsgType.SHOWSUCCESSPANEL, UIMsgType.QUITSUCCESSPANEL, "GameController/Prefab/Panel/AchieveSystem"),
 	};
 
 	/// <summary>
