@@ -13,6 +13,7 @@ namespace Play
         {
             Fonts();
             EquipTips();
+            CreateCharacter();
             AchieveSystem();
         }
 
@@ -93,9 +94,9 @@ namespace Play
                 Resources.Register("GameController/Font/" + name, new UIFont { name = name });
         }
 
-        // The achievement window: the tab strip (a dragged, clipped panel holding the highlight), the row
-        // list, four milestone labels; the tab and row prefabs (a tab scrolls the strip when dragged and
-        // selects itself when clicked; a row's button claims) with the item cell in the rows.
+        // The achievement window: the tab strip (a dragged, clipped panel that holds the highlight), the row
+        // list and four milestone labels; the tab and row prefabs (a tab selects itself when clicked and
+        // scrolls the strip when dragged; a row's button claims), the rows with the item cell.
         static void AchieveSystem()
         {
             AchieveSystem sys = SceneBuilder.BuildPrefab<AchieveSystem>();
@@ -105,13 +106,11 @@ namespace Play
             sys.TopSelected.parent = sys.TopTran;
             SceneBuilder.Fill(sys, "AllCountLabel", 4);
             AchieveTop top = SceneBuilder.BuildPrefab<AchieveTop>("TopObj");
-            top.gameObject.AddComponent<UIButtonMessage>().functionName = "ClickButton";
+            Button(top.gameObject, null, "ClickButton");
             top.gameObject.AddComponent<UIDragPanelContents>();
             AchieveCenter row = SceneBuilder.BuildPrefab<AchieveCenter>("CenterObj");
             row.ButtonBG.gameObject.AddComponent<BoxCollider>();
-            UIButtonMessage claim = row.ButtonBG.gameObject.AddComponent<UIButtonMessage>();
-            claim.target = row.gameObject;
-            claim.functionName = "ClickButton";
+            Button(row.ButtonBG.gameObject, row.gameObject, "ClickButton");
             Object.DestroyImmediate(row.ItemPrefab);
             row.ItemPrefab = SevenDayItem();
             Object.DestroyImmediate(sys.TopObj);
@@ -121,21 +120,64 @@ namespace Play
             Resources.Register(Panel + "AchieveSystem", sys.gameObject);
         }
 
-        // The achievement pop-up, hidden until a tip shows: its body (mObj) claims when clicked.
-        public static AchieveTip AchieveTip(Transform parent)
+        // The achievement pop-up, a scene object under parent: its body (mObj, hidden until a tip shows)
+        // holds the texts and the item, and claims when clicked.
+        public static void AchieveTip(Transform parent)
         {
-            AchieveTip tip = SceneBuilder.BuildPrefab<AchieveTip>();
-            UIButtonMessage claim = tip.mObj.AddComponent<UIButtonMessage>();
-            claim.target = tip.gameObject;
-            claim.functionName = "ClickButton";
+            AchieveTip tip = SceneBuilder.Build<AchieveTip>();
+            tip.transform.parent = parent;
+            foreach (Component c in new Component[] { tip.mName, tip.mLabel1, tip.mLabel2, tip.ItemTran }) c.transform.parent = tip.mObj.transform;
+            Button(tip.mObj, tip.gameObject, "ClickButton");
             Object.DestroyImmediate(tip.ItemPrefab);
             tip.ItemPrefab = SevenDayItem();
-            return tip;
         }
 
         static void EquipTips()
         {
             Resources.Register(Panel + "EquipTips", SceneBuilder.BuildPrefab(typeof(EquipTips), "EquipTips"));
+        }
+
+        // The job buttons and the halos start with the male warrior chosen; the gender panels, the dice, the
+        // create button and the failure tip's close button send their messages to the panel.
+        static void CreateCharacter()
+        {
+            GameObject prefab = SceneBuilder.BuildPrefab(typeof(CreateCharacter), "CreateCharacter");
+            CreateCharacter panel = prefab.GetComponent<CreateCharacter>();
+            SceneBuilder.Fill(panel, "mSelectJob", 3);
+            SceneBuilder.Fill(panel, "mSelectSex", 2);
+            SceneBuilder.Fill(panel, "mHalos", 2);
+            SceneBuilder.Fill(panel, "mWingSpList", 4);
+            string[] jobs = { "zhanshi", "fashi_1", "daoshi_1" };
+            string[] jobFunctions = { "SelectJobZhanshi", "SelectJobFashi", "SelectJobDaoshi" };
+            for (int i = 0; i < 3; i++)
+            {
+                panel.mSelectJob[i].spriteName = jobs[i];
+                Button(panel.mSelectJob[i].gameObject, prefab, jobFunctions[i]);
+            }
+            panel.mHalos[1].SetActive(false);
+            Button(panel.mNanPanel, prefab, "SelectSexNan");
+            Button(panel.mNvPanel, prefab, "SelectSexNv");
+            Button(Child(prefab, "Dice"), prefab, "SetRandomName");
+            Button(Child(prefab, "Create"), prefab, "GotoCreateCharacter");
+            panel.mTipsTextLab.transform.parent = panel.mFailCreateTips.transform;
+            Button(Child(panel.mFailCreateTips, "Close"), prefab, "QuitNameExist");
+            panel.mFailCreateTips.SetActive(false);
+            Resources.Register(Panel + "CreateCharacter", prefab);
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            GameObject child = new GameObject(name);
+            child.transform.parent = parent.transform;
+            return child;
+        }
+
+        // An NGUI button that sends function to target when clicked.
+        static void Button(GameObject go, GameObject target, string function)
+        {
+            UIButtonMessage button = go.AddComponent<UIButtonMessage>();
+            button.target = target;
+            button.functionName = function;
         }
     }
 }

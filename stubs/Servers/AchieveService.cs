@@ -1,71 +1,98 @@
-// Stand-in for the game server's achievements: the player's progress per achievement (data/game/achieve.json:
-// need, reward items, state bits 1 completed / 2 claimed, exp), completing one when its need is met and
-// giving a completed one's reward on ReqAchGift. Each change is pushed as message 6144.
+// Stand-in for the game server's achievements (data/game/achieve.json): per achievement its need, its
+// reward items and the player's progress, the state bits (1 completed, 2 claimed) and exp. The client gets
+// the progress as {"cmd":"AchList"} on entering the game and each change as the push 6144
+// {"id","state","exp","flag","showflag"}; "ReqAchGift" {"id"} gives a completed achievement's reward.
+using System;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace Servers
 {
     public static class AchieveService
     {
-        public const int Change = 6144;
+        // MSG_ROLE_INFO.GATE_ACHIEVEMENT_CHANGE
+        public const int ChangePush = 6144;
 
-        public static void Register(GameServer server)
+        public static void Register(GameServer s)
         {
-            server.Handlers["ReqAchGift"] = (session, request) =>
+            s.Handlers["ReqAchGift"] = ReqAchGift;
+        }
+
+        static JsonObject Data(GameServer s)
+        {
+            if (s.State["achieve"] == null)
             {
-                JsonObject ach = List(server)[(string)request["id"]]?.AsObject();
-                int state = ach == null ? 0 : (int)ach["state"];
-                if ((state & 3) != 1)
+                s.State["achieve"] = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "game", "achieve.json")));
+            }
+            return s.State["achieve"].AsObject();
+        }
+
+        // {"list":{"id":{"state","exp"}}}, sent when the character enters the game.
+        public static void SendList(Session session)
+        {
+            JsonObject list = new JsonObject();
+            foreach (var ach in Data(session.Server))
+            {
+                list[ach.Key] = new JsonObject { ["state"] = (int)ach.Value["state"], ["exp"] = (int)ach.Value["exp"] };
+            }
+            session.Send(new JsonObject { ["cmd"] = "AchList", ["list"] = list });
+        }
+
+        // A completed, unclaimed achievement: its items go into the character's bag, it is marked claimed and
+        // the change is pushed. Any other id is not answered.
+        static void ReqAchGift(Session session, JsonObject request)
+        {
+            GameServer s = session.Server;
+            JsonNode ach = Data(s)[request["id"].ToString()];
+            if (ach == null || ((int)ach["state"] & 3) != 1)
+            {
+                return;
+            }
+            JsonArray bag = s.State["characters"][0]["bag"].AsArray();
+            foreach (JsonNode item in ach["items"].AsArray())
+            {
+                int pos = 0;
+                while (bag.Any(b => (int)b["pos"] == pos))
                 {
-                    return;
+                    pos++;
                 }
-                foreach (JsonNode item in ach["items"].AsArray())
+                int id = (int)item["id"];
+                bag.Add(new JsonObject { ["pos"] = pos, ["id"] = id, ["icon"] = (int)s.State["items"][id.ToString()]["icon"], ["count"] = (int)item["count"], ["flags"] = 1 });
+            }
+            ach["state"] = (int)ach["state"] | 2;
+            Push(session, (int)request["id"], 2, 0);
+        }
+
+        // The player's progress in an achievement reaches exp (the server's scripts do this; tests call it).
+        // Meeting its need completes it, and the client pops up its tip (showflag 1).
+        public static void Progress(GameServer s, int id, int exp)
+        {
+            lock (s.Lock)
+            {
+                JsonNode ach = Data(s)[id.ToString()];
+                ach["exp"] = exp;
+                bool completed = ((int)ach["state"] & 1) == 0 && exp >= (int)ach["need"];
+                if (completed)
                 {
-                    // TODO bag
+                    ach["state"] = (int)ach["state"] | 1;
                 }
-                ach["state"] = state | 2;
-                Push(server, session, (string)request["id"], 2, 0);
-            };
-        }
-
-        // The player's achievements by id, loaded on first use.
-        public static JsonObject List(GameServer server)
-        {
-            if (server.State["achieve"] == null)
-            {
-                server.State["achieve"] = JsonNode.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(GameServer.DefaultDataFile), "achieve.json")));
-            }
-            return server.State["achieve"].AsObject();
-        }
-
-        // The player's progress in an achievement reaches exp (what the game's events would do): it is
-        // completed once exp meets its need, which pops up its tip on the client (showflag 1).
-        public static void Progress(GameServer server, int id, int exp)
-        {
-            JsonObject ach = List(server)[id.ToString()].AsObject();
-            ach["exp"] = exp;
-            int state = (int)ach["state"];
-            bool done = (state & 1) == 0 && exp >= (int)ach["need"];
-            if (done)
-            {
-                ach["state"] = state | 1;
-            }
-            foreach (Session session in server.Sessions.ToArray())
-            {
-                Push(server, session, id.ToString(), done ? 1 : 0, done ? 1 : 0);
+                lock (s.Sessions)
+                {
+                    foreach (Session session in s.Sessions)
+                    {
+                        Push(session, id, completed ? 1 : 0, completed ? 1 : 0);
+                    }
+                }
             }
         }
 
-        static void Push(GameServer server, Session session, string id, int flag, int showflag)
+        // flag: the bit that changed (1 completed, 2 claimed; 0 progress only).
+        static void Push(Session session, int id, int flag, int showflag)
         {
-            JsonObject ach = List(server)[id].AsObject();
-            session.Send(new JsonObject
-            {
-                ["cmd"] = "dispatch",
-                ["id"] = Change,
-                ["data"] = new JsonObject { ["id"] = int.Parse(id), ["state"] = (int)ach["state"], ["exp"] = (int)ach["exp"], ["flag"] = flag, ["showflag"] = showflag },
-            });
+            JsonNode ach = Data(session.Server)[id.ToString()];
+            JsonObject data = new JsonObject { ["id"] = id, ["state"] = (int)ach["state"], ["exp"] = (int)ach["exp"], ["flag"] = flag, ["showflag"] = showflag };
+            session.Send(new JsonObject { ["cmd"] = "dispatch", ["id"] = ChangePush, ["data"] = data });
         }
     }
 }
