@@ -30,7 +30,8 @@ using LitJson;
 /// - A handler keeps the data here (mMainCharacter, mItemDesp2...) or hands it to the open panel:
 ///       Hub.SendToPanel(UIMsgType.SHOWEMAILPANEL, "GetEmailContent", data);
 /// - A server push for AFEngine.MsgDispatch comes as {"cmd":"dispatch","id":N,"data":{...}} and is
-///   delivered with MsgDispatch.Dispatch(N, data), data being the JsonData.
+///   delivered with MsgDispatch.Dispatch(N, data), data being a Dictionary<object, object> of its
+///   members (numbers as int), as the listeners cast it.
 /// </summary>
 public class InterClient
 {
@@ -67,6 +68,12 @@ public class InterClient
 		mHandlers["EnterGame"] = OnEnterGame;
 		mHandlers["GetItemDesp"] = OnGetItemDesp;
 		mHandlers["dispatch"] = OnDispatch;
+		mHandlers["Titles"] = OnTitles;
+		mHandlers["ChangeAttackMode"] = OnChangeAttackMode;
+		mHandlers["VcoinShopList"] = OnVcoinShopList;
+		mHandlers["LevelUp"] = OnLevelUp;
+		mHandlers["NewFunction"] = OnNewFunction;
+		mHandlers["InstanceCountdown"] = OnInstanceCountdown;
 		mHandlers["AchList"] = OnAchList;
 	}
 
@@ -238,7 +245,8 @@ public class InterClient
 	}
 
 	/// <summary>
-	/// {"character":{...}}: the character's state, bag and map.
+	/// {"character":{...}}: the character's state, bag, map, cell, VIP time and opened features;
+	/// the game starts: the avatar stands on its cell and the HUD shows.
 	/// </summary>
 	private void OnEnterGame(JsonData reply)
 	{
@@ -268,6 +276,16 @@ public class InterClient
 		}
 		mMap.mName = (string)c["map"];
 		mMainCharacter = ghost;
+		UIMsgReceive.VIPTIME = (int)c["vip"];
+		DisplayMap.mTarget = new DisplayObjectPlayer();
+		DisplayMap.mTarget.mLogicPositionX = (int)c["x"];
+		DisplayMap.mTarget.mLogicPositionY = (int)c["y"];
+		List<string> functions = new List<string>();
+		foreach (JsonData function in c["functions"])
+		{
+			functions.Add((string)function);
+		}
+		Hub.ShowDisplayGround(functions);
 	}
 
 	// ---- items ----
@@ -332,16 +350,49 @@ public class InterClient
 		Send("IconTalk", args);
 	}
 
+	/// <summary>
+	/// The listeners get the data as a Dictionary&lt;object, object&gt; of its members, numbers as int.
+	/// </summary>
 	private void OnDispatch(JsonData reply)
 	{
-		int id = (int)reply["id"];
-		MsgDispatch.Dispatch(id, id == (int)MSG_ROLE_INFO.GATE_ACHIEVEMENT_CHANGE ? AchieveChange(reply["data"]) : reply["data"]);
+		Dictionary<object, object> data = new Dictionary<object, object>();
+		foreach (string key in reply["data"].Keys)
+		{
+			JsonData value = reply["data"][key];
+			data[key] = value.IsInt ? (object)(int)value : value;
+		}
+		MsgDispatch.Dispatch((int)reply["id"], data);
 	}
 
-	// ---- achievements ----
+	/// <summary>
+	/// {"titles":{"id":{"state":n}},"used":[ids],"attrs":{"name":n}}: the player's titles (state bit
+	/// 1 worn), the worn ones and the bonuses all of them add. Sent on entering the game and before
+	/// each title push.
+	/// </summary>
+	private void OnTitles(JsonData reply)
+	{
+		mMainCharacter.mTitleDic.Clear();
+		foreach (string id in reply["titles"].Keys)
+		{
+			Dictionary<object, object> title = new Dictionary<object, object>();
+			title["state"] = (int)reply["titles"][id]["state"];
+			mMainCharacter.mTitleDic[int.Parse(id)] = title;
+		}
+		mMainCharacter.mUsedTitles = new short[reply["used"].Count];
+		for (int i = 0; i < reply["used"].Count; i++)
+		{
+			mMainCharacter.mUsedTitles[i] = (short)(int)reply["used"][i];
+		}
+		mMainCharacter.mTitleAttributeDic.Clear();
+		foreach (string name in reply["attrs"].Keys)
+		{
+			mMainCharacter.mTitleAttributeDic[name] = (int)reply["attrs"][name];
+		}
+	}
 
 	/// <summary>
-	/// {"list":{"id":{"state","exp"}}}: the character's achievements, sent after entering the game.
+	/// {"list":{"id":{"state","exp"}}}: the character's achievements (bit 1 of state completed, 2
+	/// claimed), sent on entering the game and, for the changed one, before each achievement push.
 	/// </summary>
 	private void OnAchList(JsonData reply)
 	{
@@ -355,24 +406,6 @@ public class InterClient
 		}
 	}
 
-	/// <summary>
-	/// The push of an achievement's change {"id","state","exp","flag","showflag"}: kept in mAchList,
-	/// then handed to the listeners as the Dictionary&lt;object, object&gt; of ints they read.
-	/// </summary>
-	private Dictionary<object, object> AchieveChange(JsonData data)
-	{
-		Dictionary<object, object> change = new Dictionary<object, object>();
-		foreach (string key in data.Keys)
-		{
-			change[key] = (int)data[key];
-		}
-		lock (mMainCharacter.mAchList)
-		{
-			mMainCharacter.mAchList[(int)change["id"]] = new Dictionary<object, object> { { "state", change["state"] }, { "exp", change["exp"] } };
-		}
-		return change;
-	}
-
 	// ---- requests of the panels, filled by the issue of each panel ----
 
 	/// <summary>
@@ -380,6 +413,18 @@ public class InterClient
 	/// </summary>
 	public void ChangeAttackMode(int mode)
 	{
+		JsonData args = new JsonData();
+		args["mode"] = mode;
+		Send("ChangeAttackMode", args);
+	}
+
+	/// <summary>
+	/// {"mode"}: the server set the PK mode; the HUD shows it.
+	/// </summary>
+	private void OnChangeAttackMode(JsonData reply)
+	{
+		mMainCharacter.mAttackMode = (int)reply["mode"];
+		Hub._DisplayGround.ShowAttackMode(mMainCharacter.mAttackMode);
 	}
 
 	/// <summary>
@@ -387,6 +432,55 @@ public class InterClient
 	/// </summary>
 	public void VcoinShopList(int param1, int param2)
 	{
+		JsonData args = new JsonData();
+		args["param1"] = param1;
+		args["param2"] = param2;
+		Send("VcoinShopList", args);
+	}
+
+	/// <summary>
+	/// {"items":[{"id","price"}]}: opens the mall with the list (the mall is not among the
+	/// project's panels, so the hub takes it without one).
+	/// </summary>
+	private void OnVcoinShopList(JsonData reply)
+	{
+		InterSource.Msgparam msg = new InterSource.Msgparam();
+		msg.msgType = UIMsgType.SHOWMALLPANEL;
+		msg.param = reply["items"];
+		Global.mUIReceive.SendMessage("uiToui", msg);
+	}
+
+	/// <summary>
+	/// Push {"level"}: the character reached the level; the HUD's status corner shows it and the
+	/// shortcut bar unlocks what opens by level (guild, ranking).
+	/// </summary>
+	private void OnLevelUp(JsonData reply)
+	{
+		mMainCharacter.mLevel = (int)reply["level"];
+		Hub._DisplayGround._LeftTopController.start();
+		Hub._DisplayGround._ShortcutBarController.UpdateLocalButtonActive();
+	}
+
+	/// <summary>
+	/// Push {"icon"}: a feature opened (技能系统, 翅膀系统...); the shortcut bar announces it.
+	/// </summary>
+	private void OnNewFunction(JsonData reply)
+	{
+		Hub._DisplayGround._ShortcutBarController.ShowNewFunction((string)reply["icon"]);
+	}
+
+	/// <summary>
+	/// Push {"limittime","msg"}: an instance's countdown (limit 0 removes it).
+	/// </summary>
+	private void OnInstanceCountdown(JsonData reply)
+	{
+		Dictionary<object, object> data = new Dictionary<object, object>();
+		data["limittime"] = (int)reply["limittime"];
+		data["msg"] = (string)reply["msg"];
+		InterSource.Msgparam msg = new InterSource.Msgparam();
+		msg.msgType = (int)MessageType.H_INSTANCE_COUNTDOWN;
+		msg.param = data;
+		Global.mUIReceive.SendMessage("uiToui", msg);
 	}
 
 	/// <summary>

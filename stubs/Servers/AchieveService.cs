@@ -1,7 +1,7 @@
 // Stand-in for the game server's achievements (data/game/achieve.json): per achievement its need, its
 // reward items and the player's progress, the state bits (1 completed, 2 claimed) and exp. The client gets
-// the progress as {"cmd":"AchList"} on entering the game and each change as the push 6144
-// {"id","state","exp","flag","showflag"}; "ReqAchGift" {"id"} gives a completed achievement's reward.
+// the progress as {"cmd":"AchList"} on entering the game and, for the changed achievement, before each push
+// 6144 {"id","state","flag","showflag"}; "ReqAchGift" {"id"} gives a completed achievement's reward.
 using System;
 using System.IO;
 using System.Linq;
@@ -19,7 +19,8 @@ namespace Servers
             s.Handlers["ReqAchGift"] = ReqAchGift;
         }
 
-        static JsonObject Data(GameServer s)
+        // The achievements by id, loaded on first use.
+        public static JsonObject Data(GameServer s)
         {
             if (s.State["achieve"] == null)
             {
@@ -28,13 +29,16 @@ namespace Servers
             return s.State["achieve"].AsObject();
         }
 
-        // {"list":{"id":{"state","exp"}}}, sent when the character enters the game.
-        public static void SendList(Session session)
+        // {"list":{"id":{"state","exp"}}} of all achievements, or of the one id.
+        public static void SendList(Session session, string id = null)
         {
             JsonObject list = new JsonObject();
             foreach (var ach in Data(session.Server))
             {
-                list[ach.Key] = new JsonObject { ["state"] = (int)ach.Value["state"], ["exp"] = (int)ach.Value["exp"] };
+                if (id == null || ach.Key == id)
+                {
+                    list[ach.Key] = new JsonObject { ["state"] = (int)ach.Value["state"], ["exp"] = (int)ach.Value["exp"] };
+                }
             }
             session.Send(new JsonObject { ["cmd"] = "AchList", ["list"] = list });
         }
@@ -49,7 +53,7 @@ namespace Servers
             {
                 return;
             }
-            JsonArray bag = s.State["characters"][0]["bag"].AsArray();
+            JsonArray bag = session.Character["bag"].AsArray();
             foreach (JsonNode item in ach["items"].AsArray())
             {
                 int pos = 0;
@@ -87,11 +91,11 @@ namespace Servers
             }
         }
 
-        // flag: the bit that changed (1 completed, 2 claimed; 0 progress only).
+        // The progress, then the push; flag is the bit that changed (1 completed, 2 claimed; 0 progress only).
         static void Push(Session session, int id, int flag, int showflag)
         {
-            JsonNode ach = Data(session.Server)[id.ToString()];
-            JsonObject data = new JsonObject { ["id"] = id, ["state"] = (int)ach["state"], ["exp"] = (int)ach["exp"], ["flag"] = flag, ["showflag"] = showflag };
+            SendList(session, id.ToString());
+            JsonObject data = new JsonObject { ["id"] = id, ["state"] = (int)Data(session.Server)[id.ToString()]["state"], ["flag"] = flag, ["showflag"] = showflag };
             session.Send(new JsonObject { ["cmd"] = "dispatch", ["id"] = ChangePush, ["data"] = data });
         }
     }

@@ -44,6 +44,8 @@ namespace Servers
             LoginService.Register(this);
             ItemService.Register(this);
             IconTalkService.Register(this);
+            TitleService.Register(this);
+            HudService.Register(this);
             AchieveService.Register(this);
         }
 

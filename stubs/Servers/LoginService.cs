@@ -1,6 +1,7 @@
 // Stand-in for the game server's sign-in and characters: "Login" checks the account's uid and session,
 // "CreateCharacter" checks a new character's name and stores the character (from the data file's
-// "newCharacter" template), "EnterGame" answers the character's state, bag and map (then its achievements).
+// "newCharacter" template), "EnterGame" answers the character's state, bag and map, then its titles and
+// achievements.
 using System.Linq;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -65,7 +66,9 @@ namespace Servers
         {
             string name = (string)request["name"];
             JsonNode character = Characters(session.Server.State).First(c => (string)c["name"] == name);
+            session.Character = character.AsObject();
             session.Send(new JsonObject { ["cmd"] = "EnterGame", ["character"] = character.DeepClone() });
+            TitleService.SendTitles(session);
             AchieveService.SendList(session);
         }
 

@@ -20,7 +20,7 @@ public class AchieveTests
 
 	AchieveTip Tip
 	{
-		get { return host.Find("UI Root/AchieveTip").GetComponent<AchieveTip>(); }
+		get { return host.Find("UI Root/DisplayGround/AchieveTip").GetComponent<AchieveTip>(); }
 	}
 
 	void SignIn()
