@@ -24,6 +24,25 @@ public class DisplayMap
 	public static bool mIsFirstInGame;
 
 	/// <summary>
+	/// Loads the sprite animations of the resource server (the wing previews).
+	/// </summary>
+	public static InterSource.NetLoaderAnimation mAnimLoader = new InterSource.NetLoaderAnimation();
+
+	/// <summary>
+	/// Whether the quality glows (blue, purple, gold, orange, red) are shown; on by default.
+	/// </summary>
+	public static bool mBlueEffectFlag = true;
+	public static bool mPurpleEffectFlag = true;
+	public static bool mGoldenEffectFlag = true;
+	public static bool mOrangeEffectFlag = true;
+	public static bool mRedEffectFlag = true;
+
+	/// <summary>
+	/// Set while the item frame (ShowPanel) shows a medal; its close button then destroys it.
+	/// </summary>
+	public static bool mShowXunzhang;
+
+	/// <summary>
 	/// The player's avatar on the map; null until the game has started.
 	/// </summary>
 	public static DisplayObjectPlayer mTarget;
@@ -46,18 +65,4 @@ public class DisplayMap
 	/// </summary>
 	public static bool ChangeCameraSize;
 	public static float UICameraSize = 1f;
-
-	/// <summary>
-	/// Whether the quality glows (blue, purple, gold, orange, red) are shown; on by default.
-	/// </summary>
-	public static bool mBlueEffectFlag = true;
-	public static bool mPurpleEffectFlag = true;
-	public static bool mGoldenEffectFlag = true;
-	public static bool mOrangeEffectFlag = true;
-	public static bool mRedEffectFlag = true;
-
-	/// <summary>
-	/// Set while the item frame (ShowPanel) shows a medal; its close button then destroys it.
-	/// </summary>
-	public static bool mShowXunzhang;
 }

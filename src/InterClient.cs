@@ -68,6 +68,9 @@ public class InterClient
 		mHandlers["EnterGame"] = OnEnterGame;
 		mHandlers["GetItemDesp"] = OnGetItemDesp;
 		mHandlers["dispatch"] = OnDispatch;
+		mHandlers["Bag"] = OnBag;
+		mHandlers["IconTalk.chibang"] = OnWing;
+		mHandlers["ReqWingRefine"] = OnWingRefine;
 		mHandlers["Titles"] = OnTitles;
 		mHandlers["ChangeAttackMode"] = OnChangeAttackMode;
 		mHandlers["VcoinShopList"] = OnVcoinShopList;
@@ -264,16 +267,8 @@ public class InterClient
 		ghost.mAttackMode = (int)c["attackMode"];
 		ghost.mAllce = (int)c["combat"];
 		ghost.mGuildName = (string)c["guild"];
-		foreach (JsonData entry in c["bag"])
-		{
-			InterItem item = new InterItem();
-			item.mPosition = (int)entry["pos"];
-			item.mTypeID = (int)entry["id"];
-			item.mIconID = (int)entry["icon"];
-			item.mZipNum = (int)entry["count"];
-			item.mItemFlags = (int)entry["flags"];
-			ghost.mItems[item.mPosition] = item;
-		}
+		ReadBag(ghost, c["bag"]);
+		ghost.mWingRefineAttributes = WingRefine(c["wingRefine"]);
 		mMap.mName = (string)c["map"];
 		mMainCharacter = ghost;
 		UIMsgReceive.VIPTIME = (int)c["vip"];
@@ -288,7 +283,38 @@ public class InterClient
 		Hub.ShowDisplayGround(functions);
 	}
 
+	/// <summary>
+	/// The bag entries [{"pos","id","icon","count","flags"}] in place of the items held.
+	/// </summary>
+	private static void ReadBag(InterGhost ghost, JsonData bag)
+	{
+		lock (ghost.mItems)
+		{
+			ghost.mItems.Clear();
+			foreach (JsonData entry in bag)
+			{
+				InterItem item = new InterItem();
+				item.mPosition = (int)entry["pos"];
+				item.mTypeID = (int)entry["id"];
+				item.mIconID = (int)entry["icon"];
+				item.mZipNum = (int)entry["count"];
+				item.mItemFlags = (int)entry["flags"];
+				ghost.mItems[item.mPosition] = item;
+			}
+		}
+	}
+
 	// ---- items ----
+
+	/// <summary>
+	/// {"gold","vcoin","bag"}: the bag, gold and ingots after the server changed them.
+	/// </summary>
+	private void OnBag(JsonData reply)
+	{
+		mMainCharacter.mGameMoney = (int)reply["gold"];
+		mMainCharacter.mVCoin = (int)reply["vcoin"];
+		ReadBag(mMainCharacter, reply["bag"]);
+	}
 
 	/// <summary>
 	/// Asks for the definition of an item, by type id or (type id 0) by name.
@@ -484,11 +510,42 @@ public class InterClient
 	}
 
 	/// <summary>
-	/// The tooltip text of an item, compared with another one.
+	/// The tooltip text of an item, in the server's markup (&lt;font color='#..'&gt;, &lt;br&gt;) with the
+	/// colour keys of coordinate.I_Color: the name in its quality colour, then the fields of its
+	/// definition, each with its difference to the other item (green more, red less) when one is
+	/// given. The flags, value, job and target add nothing here.
 	/// </summary>
 	public string ItemTip(InterItem item, InterItemDef itemDef, InterItem otherItem, InterItemDef otherDef, bool flag1, bool flag2, bool flag3, int value, int job, int targetId)
 	{
-		return string.Empty;
+		string[] qualityColors = { "ffffff", "00a2ff", "c000ff", "ffd700", "ff8000", "ff0000" };
+		string[] names = { "战斗力", "攻击", "魔法", "道术", "生命", "防御", "魔御" };
+		int[] mine = TipFields(itemDef);
+		int[] other = otherDef != null ? TipFields(otherDef) : null;
+		string tip = TipFont(qualityColors[itemDef.mQuality], itemDef.mName) + "<br>";
+		for (int i = 0; i < names.Length; i++)
+		{
+			if (mine[i] == 0 && (other == null || other[i] == 0))
+			{
+				continue;
+			}
+			tip += TipFont("i_domain_base", names[i] + "：") + TipFont(i == 0 ? "i_power" : "i_value_base", mine[i].ToString());
+			if (other != null && mine[i] != other[i])
+			{
+				tip += mine[i] > other[i] ? TipFont("i_need_ok", " +" + (mine[i] - other[i])) : TipFont("i_need_fail", " -" + (other[i] - mine[i]));
+			}
+			tip += "<br>";
+		}
+		return tip;
+	}
+
+	private static int[] TipFields(InterItemDef def)
+	{
+		return new int[] { def.mComatEffectiveness, def.mDCMax, def.mMCMax, def.mSCMax, def.mMaxHp, def.mACMax, def.mMACMax };
+	}
+
+	private static string TipFont(string color, string text)
+	{
+		return "<font color='#" + color + "'>" + text + "</font>";
 	}
 
 	/// <summary>
@@ -501,12 +558,59 @@ public class InterClient
 		Send("ReqAchGift", args);
 	}
 
+	// ---- the wing panel ----
+
+	/// <summary>
+	/// {"type","msg"}, the answer of IconTalk("chibang", ...): to the wing panel's RefreshData(type,
+	/// msg) through the hub (WINGPANEL, the type as msgDirection).
+	/// </summary>
+	private void OnWing(JsonData reply)
+	{
+		InterSource.Msgparam msg = new InterSource.Msgparam();
+		msg.msgType = UIMsgType.WINGPANEL;
+		msg.msgDirection = (int)reply["type"];
+		msg.param = (string)reply["msg"];
+		Global.mUIReceive.SendMessage("uiToui", msg);
+	}
+
+	/// <summary>
+	/// {"level","hp","attack","mac","ac","dod","acc","cr","luck"}; a level below 0 while the wing
+	/// cannot be refined.
+	/// </summary>
+	private static WingRefineAttributes WingRefine(JsonData r)
+	{
+		WingRefineAttributes a = new WingRefineAttributes();
+		a.mRefineLevel = (int)r["level"];
+		a.mHP = (int)r["hp"];
+		a.mAttack = (int)r["attack"];
+		a.mMac = (int)r["mac"];
+		a.mAc = (int)r["ac"];
+		a.mDod = (int)r["dod"];
+		a.mAcc = (int)r["acc"];
+		a.mCr = (int)r["cr"];
+		a.mLuck = (int)r["luck"];
+		return a;
+	}
+
 	public void ReqWingRefine()
 	{
+		Send("ReqWingRefine", null);
+	}
+
+	/// <summary>
+	/// {"refine":{...}}: the new refine level and attributes (the push 6405 follows).
+	/// </summary>
+	private void OnWingRefine(JsonData reply)
+	{
+		mMainCharacter.mWingRefineAttributes = WingRefine(reply["refine"]);
 	}
 
 	public void ReqComposeRefineStone(int targetItemId, int useLucky)
 	{
+		JsonData args = new JsonData();
+		args["id"] = targetItemId;
+		args["lucky"] = useLucky;
+		Send("ReqComposeRefineStone", args);
 	}
 
 	public void OpenMail()

@@ -46,6 +46,9 @@ public class UIMsgReceive : MonoBehaviour
 		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay"),
 		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift"),
 		new Panel(UIMsgType.CREATECHARACTERPANEL, UIMsgType.QUITCREATECHARACTERPANEL, "GameController/Prefab/Panel/CreateCharacter"),
+		new Panel(UIMsgType.ADDCHANGITEMTIPS, UIMsgType.CLOSECHANGITEMTIPS, "GameController/Prefab/Panel/ChangItemTips", "AddChangItemTip", UIMsgType.SHOWCHANGITEM, "Update_RoleIcon"),
+		new Panel(UIMsgType.ADDTASKTIPS, UIMsgType.CLOSETASKTIPS, "GameController/Prefab/Panel/TaskTips", "AddTaskTips"),
+		new Panel(UIMsgType.SHOWWINGPANEL, UIMsgType.QUITWINGPANEL, "GameController/Prefab/Panel/Wing", null, UIMsgType.WINGPANEL_ICONLOAD, "Update_WingIcon"),
 		new Panel((int)UIMessageDef.UI_ATTRIBUTE, UIMsgType.QUITROLEPANEL, "GameController/Prefab/Panel/TitlePanel"),
 		new Panel((int)InterMsg.MessageType.H_INSTANCE_COUNTDOWN, UIMsgType.FBCOUNTSTOP, "GameController/Prefab/Panel/FBCOUNTTIME", "setData"),
 		new Panel(UIMsgType.PKCOUNTSTART, UIMsgType.PKCOUNTSTOP, "GameController/Prefab/Panel/PKCOUNTTIME", "setData"),
@@ -108,16 +111,6 @@ public class UIMsgReceive : MonoBehaviour
 	public UIAtlas ItemAtlas;
 
 	/// <summary>
-	/// Atlas of the quality glow frames ("蓝_00000" ... "红_00003").
-	/// </summary>
-	public UIAtlas Res_ItemEffect;
-
-	/// <summary>
-	/// The item tooltip, a scene object that the panels showing items open with its Init.
-	/// </summary>
-	public ItemTipPanel itemTipPanel;
-
-	/// <summary>
 	/// The loading spinner, shown while a request is on its way.
 	/// </summary>
 	public GameObject JiaZai;
@@ -134,6 +127,16 @@ public class UIMsgReceive : MonoBehaviour
 	{
 		get { return GameObject.Find("Login").GetComponent<LoginController>(); }
 	}
+
+	/// <summary>
+	/// Atlas of the quality glow frames ("蓝_00000" ... "红_00003").
+	/// </summary>
+	public UIAtlas Res_ItemEffect;
+
+	/// <summary>
+	/// The item tooltip, a scene object that the panels showing items open with its Init.
+	/// </summary>
+	public ItemTipPanel itemTipPanel;
 
 	/// <summary>
 	/// Open panels from back to front, with their instances and the prefab's z.
@@ -210,9 +213,22 @@ public class UIMsgReceive : MonoBehaviour
 			case UIMsgType.PKCOUNTSTART:
 				msg.param = PKCountSeconds;
 				break;
+			case (int)UIMessageDef.UI_WING:
+				uiToui(new InterSource.Msgparam { msgType = UIMsgType.SHOWWINGPANEL });
+				return;
 			case (int)UIMessageDef.UI_DLG_CLOSE:
 				msg.msgType = UIMsgType.QUITDIALOGPANEL;
 				break;
+			case UIMsgType.WINGPANEL:
+				// RefreshData takes two arguments: the kind of data comes as msgDirection.
+				foreach (Panel panel in mOpen)
+				{
+					if (panel.openCode == UIMsgType.SHOWWINGPANEL)
+					{
+						mInstances[panel].GetComponent<Wing>().RefreshData(msg.msgDirection, (string)msg.param);
+					}
+				}
+				return;
 		}
 		foreach (Panel panel in Panels)
 		{

@@ -44,6 +44,7 @@ namespace Servers
             LoginService.Register(this);
             ItemService.Register(this);
             IconTalkService.Register(this);
+            WingService.Register(this);
             TitleService.Register(this);
             HudService.Register(this);
             AchieveService.Register(this);
