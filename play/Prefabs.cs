@@ -20,6 +20,7 @@ namespace Play
             OtherPanel();
             NewFunctionPanel();
             Countdowns();
+            AchieveSystem();
         }
 
         // The item cell (SevenDayItem) that the reward panels' ItemPrefab fields hold: icon, count, a
@@ -147,14 +148,53 @@ namespace Play
             Resources.Register(Panel + "ChangItemTips", tips.gameObject);
         }
 
+        // The achievement window: the tab strip (a dragged, clipped panel that holds the highlight), the row
+        // list and four milestone labels; the tab and row prefabs (a tab selects itself when clicked and
+        // scrolls the strip when dragged; a row's button claims), the rows with the item cell.
+        static void AchieveSystem()
+        {
+            AchieveSystem sys = SceneBuilder.BuildPrefab<AchieveSystem>();
+            sys.TopTran.gameObject.AddComponent<UIPanel>();
+            sys.TopTran.gameObject.AddComponent<UIDraggablePanel>();
+            sys.CenterTran.gameObject.AddComponent<UIPanel>();
+            sys.TopSelected.parent = sys.TopTran;
+            SceneBuilder.Fill(sys, "AllCountLabel", 4);
+            AchieveTop top = SceneBuilder.BuildPrefab<AchieveTop>("TopObj");
+            Button(top.gameObject, null, "ClickButton");
+            top.gameObject.AddComponent<UIDragPanelContents>();
+            AchieveCenter row = SceneBuilder.BuildPrefab<AchieveCenter>("CenterObj");
+            row.ButtonBG.gameObject.AddComponent<BoxCollider>();
+            Button(row.ButtonBG.gameObject, row.gameObject, "ClickButton");
+            Object.DestroyImmediate(row.ItemPrefab);
+            row.ItemPrefab = SevenDayItem();
+            Object.DestroyImmediate(sys.TopObj);
+            Object.DestroyImmediate(sys.CenterObj);
+            sys.TopObj = top.gameObject;
+            sys.CenterObj = row.gameObject;
+            Resources.Register(Panel + "AchieveSystem", sys.gameObject);
+        }
+
+        // The achievement pop-up on the HUD: its body (mObj, hidden until a tip shows) holds the texts and
+        // the item, and claims when clicked.
+        static void AchieveTip(GameObject hud)
+        {
+            AchieveTip tip = Child(hud, "AchieveTip").AddComponent<AchieveTip>();
+            SceneBuilder.Build(tip);
+            foreach (Component c in new Component[] { tip.mName, tip.mLabel1, tip.mLabel2, tip.ItemTran }) c.transform.parent = tip.mObj.transform;
+            Button(tip.mObj, tip.gameObject, "ClickButton");
+            Object.DestroyImmediate(tip.ItemPrefab);
+            tip.ItemPrefab = SevenDayItem();
+        }
+
         static void EquipTips()
         {
             Resources.Register(Panel + "EquipTips", SceneBuilder.BuildPrefab(typeof(EquipTips), "EquipTips"));
         }
 
         // The in-game HUD that the hub shows when the game starts: the status corner, the shortcut bar,
-        // the game panel with the joystick and the skill wheel, and the chat corner. Its scripts refer
-        // to the hub and to the game world's GameMsgReceive, so it is registered after they are built.
+        // the game panel with the joystick and the skill wheel, the chat corner and the achievement pop-up.
+        // Its scripts refer to the hub and to the game world's GameMsgReceive, so it is registered after
+        // they are built.
         static void Hud()
         {
             UIMsgReceive hub = Global.mUIReceive.GetComponent<UIMsgReceive>();
@@ -165,6 +205,7 @@ namespace Play
             ShortcutBar(ground._ShortcutBarController, hub, panel);
             SceneBuilder.Build(ground._ChatMessage);
             ground._ChatMessage.ChatButton.AddComponent<ShortcutSendMsg>().mKey = "Chat";
+            AchieveTip(hud);
             Resources.Register("GameController/Prefab/DisplayGround", hud);
         }
 

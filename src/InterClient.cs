@@ -78,6 +78,7 @@ public class InterClient
 		mHandlers["NewFunction"] = OnNewFunction;
 		mHandlers["InstanceCountdown"] = OnInstanceCountdown;
 		mHandlers["IconTalk.meiriqiandao"] = OnEveryDay;
+		mHandlers["AchList"] = OnAchList;
 	}
 
 	/// <summary>
@@ -425,6 +426,22 @@ public class InterClient
 		Hub.SendToPanel(UIMsgType.SHOWEVERYDAYPANEL, (string)reply["method"], (string)reply["msg"]);
 	}
 
+	/// <summary>
+	/// {"list":{"id":{"state","exp"}}}: the character's achievements (bit 1 of state completed, 2
+	/// claimed), sent on entering the game and, for the changed one, before each achievement push.
+	/// </summary>
+	private void OnAchList(JsonData reply)
+	{
+		lock (mMainCharacter.mAchList)
+		{
+			foreach (string id in reply["list"].Keys)
+			{
+				JsonData ach = reply["list"][id];
+				mMainCharacter.mAchList[int.Parse(id)] = new Dictionary<object, object> { { "state", (int)ach["state"] }, { "exp", (int)ach["exp"] } };
+			}
+		}
+	}
+
 	// ---- requests of the panels, filled by the issue of each panel ----
 
 	/// <summary>
@@ -542,10 +559,13 @@ public class InterClient
 	}
 
 	/// <summary>
-	/// Claims the reward of an achievement.
+	/// Claims the reward of a completed achievement; the server answers with the change (push 6144).
 	/// </summary>
 	public void ReqAchGift(int achId)
 	{
+		JsonData args = new JsonData();
+		args["id"] = achId;
+		Send("ReqAchGift", args);
 	}
 
 	// ---- the wing panel ----

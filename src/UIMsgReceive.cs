@@ -52,6 +52,7 @@ public class UIMsgReceive : MonoBehaviour
 		new Panel((int)UIMessageDef.UI_ATTRIBUTE, UIMsgType.QUITROLEPANEL, "GameController/Prefab/Panel/TitlePanel"),
 		new Panel((int)InterMsg.MessageType.H_INSTANCE_COUNTDOWN, UIMsgType.FBCOUNTSTOP, "GameController/Prefab/Panel/FBCOUNTTIME", "setData"),
 		new Panel(UIMsgType.PKCOUNTSTART, UIMsgType.PKCOUNTSTOP, "GameController/Prefab/Panel/PKCOUNTTIME", "setData"),
+		new Panel(UIMsgType.SHOWSUCCESSPANEL, UIMsgType.QUITSUCCESSPANEL, "GameController/Prefab/Panel/AchieveSystem"),
 	};
 
 	/// <summary>
