@@ -71,6 +71,7 @@ namespace Play
             Prefabs.RegisterAll();
             UIRoot = SceneBuilder.Build(typeof(UIMsgReceive), "UI Root");
             UIRoot.AddComponent<coordinate>();
+            Prefabs.ItemTip(UIRoot.GetComponent<UIMsgReceive>());
             UIRoot.GetComponent<UIMsgReceive>().JiaZai.SetActive(false);
 
             Game = GameServer.Start(GameServer.DefaultDataFile);

@@ -1,7 +1,7 @@
 /// <summary>
-/// The client's state of the game world and of the connection.
+/// The client's state of the game world and of the connection, and the player's display settings.
 /// </summary>
-public class DisplayMap
+public static class DisplayMap
 {
 	/// <summary>
 	/// The area (区) chosen on the server list, the prefix of character names ("【1区】").
@@ -22,4 +22,18 @@ public class DisplayMap
 	/// The character is new: its first time in the game.
 	/// </summary>
 	public static bool mIsFirstInGame;
+
+	/// <summary>
+	/// Whether the quality glows (blue, purple, gold, orange, red) are shown; on by default.
+	/// </summary>
+	public static bool mBlueEffectFlag = true;
+	public static bool mPurpleEffectFlag = true;
+	public static bool mGoldenEffectFlag = true;
+	public static bool mOrangeEffectFlag = true;
+	public static bool mRedEffectFlag = true;
+
+	/// <summary>
+	/// Set while the item frame (ShowPanel) shows a medal; its close button then destroys it.
+	/// </summary>
+	public static bool mShowXunzhang;
 }
