@@ -2,6 +2,7 @@
 // (frames of a fixed length), builds the scene, and carries out the commands of Program (one a line):
 // click, drag, key, msg, wait, show, quit. Tests use it the same way.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
@@ -30,6 +31,8 @@ namespace Play
         // The SDK bridge, which the device answers with SendMessage, and the sign-in controller ("Login").
         public Recieve Recieve { get; private set; }
         public LoginController Login { get; private set; }
+        // The orders of the charges that billing answered unpaid, by cpid.
+        public readonly List<string> UnpaidOrders = new List<string>();
 
         // Keeps the game's files (PlayerPrefs, downloads) in a fresh temp folder unless a folder is given.
         public Host() : this(null) { }
@@ -72,6 +75,8 @@ namespace Play
             UIRoot = SceneBuilder.Build(typeof(UIMsgReceive), "UI Root");
             UIRoot.AddComponent<coordinate>();
             Prefabs.ItemTip(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.ChongZhi(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.JYGift(UIRoot.GetComponent<UIMsgReceive>());
             UIRoot.GetComponent<UIMsgReceive>().JiaZai.SetActive(false);
 
             Game = GameServer.Start(GameServer.DefaultDataFile);
@@ -85,7 +90,8 @@ namespace Play
         }
 
         // The device and SDK stand-in: signing in answers U3D_Login with the account (and opens its session
-        // at the sign-in endpoint when it is the endpoint's account); signing out ends that session.
+        // at the sign-in endpoint when it is the endpoint's account); signing out ends that session; a
+        // charge is left unpaid.
         object Device(string className, string method, object[] args)
         {
             if (method == "A_Login")
@@ -94,6 +100,8 @@ namespace Play
                 Recieve.gameObject.SendMessage("U3D_Login", Account.Uid + "\n" + Account.Session);
             }
             if (method == "A_Logout") WebSettings.Session = null;
+            // A charge (cpid, zoneId, uid, name, cash, ...): billing answers unpaid; no ingots are credited.
+            if (method == "A_ChargeCoin") UnpaidOrders.Add((string)args[0]);
             return null;
         }
 

@@ -155,6 +155,63 @@ namespace Play
             Resources.Register(Panel + "TitlePanel", panel.gameObject);
         }
 
+        // The recharge panel (ChongZhi), made once the hub exists (its _UIMsgReceive and the tiles'): the
+        // tab buttons; the tile (CZPrefab) with a collider for its click; eight tier boxes; the bonus badge
+        // (ZengSong); the gift tab (CZLB), whose claim button and stamp sit with the claimable rewards; the
+        // item cells; the ring template's holder, hidden; the spinner's two rings in Loading.
+        public static void ChongZhi(UIMsgReceive hub)
+        {
+            CZPrefab tile = SceneBuilder.BuildPrefab<CZPrefab>("CZPrefab");
+            Object.DestroyImmediate(tile._UIMsgReceive.gameObject);
+            tile.gameObject.AddComponent<BoxCollider>();
+
+            CZLB gifts = SceneBuilder.BuildPrefab<CZLB>("CZLB");
+            foreach (Component c in new Component[] { gifts.TopItem, gifts.LQButton.transform, gifts.YLQ.transform }) c.transform.parent = gifts.TopItemAndButton.transform;
+            gifts.LQButtonBG.transform.parent = gifts.LQButton.transform;
+            gifts.LQButton.AddComponent<BoxCollider>();
+            Button(gifts.LQButton, gifts.gameObject, "Lingqu");
+            gifts.YLQ.transform.localScale = new Vector3(158, 99, 1);
+
+            ChongZhi panel = SceneBuilder.BuildPrefab<ChongZhi>("ChongZhi");
+            foreach (GameObject part in new[] { panel._UIMsgReceive.gameObject, panel.CZPrefab, panel.ZENGSONG, panel.CZLB, panel.ItemPrefab, panel.ItemRing }) Object.DestroyImmediate(part);
+            panel._UIMsgReceive = hub;
+            panel.CZPrefab = tile.gameObject;
+            for (int i = 0; i < 8; i++) panel.BOX.Add(SceneBuilder.BuildPrefab<UISprite>("BOX" + i).gameObject);
+            panel.ZENGSONG = SceneBuilder.BuildPrefab<ZengSong>("ZENGSONG").gameObject;
+            panel.CZLB = gifts.gameObject;
+            panel.ItemPrefab = SevenDayItem();
+            panel.ItemRing = SevenDayItem();
+            panel.RingItem.gameObject.SetActive(false);
+            panel.Round.transform.parent = panel.Loading.transform;
+            panel.ShaLou.transform.parent = panel.Loading.transform;
+            Button(panel.ChongZhiBG.gameObject, panel.gameObject, "chongzhi_click");
+            Button(panel.LiBaoBG.gameObject, panel.gameObject, "libao_click");
+            Resources.Register(Panel + "ChongZhi", panel.gameObject);
+        }
+
+        // The JY packs (JYGift), made once the hub exists (its _UIMsgReceive): three rows with their
+        // preset claim ids, item rows, claim buttons (a collider and the row's handler) with their
+        // backgrounds, and stamps; the close button sends QUITJYPANEL.
+        public static void JYGift(UIMsgReceive hub)
+        {
+            JYGift panel = SceneBuilder.BuildPrefab<JYGift>("JYGift");
+            Object.DestroyImmediate(panel._UIMsgReceive.gameObject);
+            Object.DestroyImmediate(panel.ItemPrefab);
+            panel._UIMsgReceive = hub;
+            panel.ItemPrefab = SevenDayItem();
+            panel.ButtonMSG.AddRange(new[] { "1", "2", "3" });
+            foreach (string field in new[] { "ItemPanel", "LQButton", "LQButtonBG", "YLQ" }) SceneBuilder.Fill(panel, field, 3);
+            string[] claims = { "shouchuang", "meiri", "shouchong" };
+            for (int i = 0; i < 3; i++)
+            {
+                panel.LQButton[i].AddComponent<BoxCollider>();
+                Button(panel.LQButton[i], panel.gameObject, claims[i]);
+                panel.LQButtonBG[i].transform.parent = panel.LQButton[i].transform;
+            }
+            Child(panel.gameObject, "CloseButton").AddComponent<GamePanelOut>().OutTarget = GamePanelOut.PanelName.QUITJYPANEL;
+            Resources.Register(Panel + "JYGift", panel.gameObject);
+        }
+
         static GameObject Child(GameObject parent, string name)
         {
             GameObject child = new GameObject(name);

@@ -69,6 +69,9 @@ public class InterClient
 		mHandlers["GetItemDesp"] = OnGetItemDesp;
 		mHandlers["dispatch"] = OnDispatch;
 		mHandlers["Titles"] = OnTitles;
+		mHandlers["IconTalk.chongzhi"] = OnRecharge;
+		mHandlers["IconTalk.jfdh"] = OnRecharge;
+		mHandlers["IconTalk.jyhl"] = OnJYGift;
 	}
 
 	/// <summary>
@@ -371,6 +374,27 @@ public class InterClient
 		{
 			mMainCharacter.mTitleAttributeDic[name] = (int)reply["attrs"][name];
 		}
+	}
+
+	// ---- recharge: tiers, cumulative-recharge gifts, JY packs ----
+
+	/// <summary>
+	/// {"method","msg"}: data for the recharge panel's method, in the string it parses: Init
+	/// "#cash_ingots#?" (the exchange ratio) and InitRing "itemId_typeId:owner?" when the panel opens
+	/// (IconTalk "chongzhi"); Gift "claimable:next?" and, after a claim, SetBT (IconTalk "jfdh").
+	/// </summary>
+	private void OnRecharge(JsonData reply)
+	{
+		Hub.SendToPanel(UIMsgType.OPENCHONGZHIPANEL, (string)reply["method"], (string)reply["msg"]);
+	}
+
+	/// <summary>
+	/// {"method","msg"} (IconTalk "jyhl"): SetDate "items#state_id;...?" (the packs) when the panel
+	/// opens, ButtonDate "index?" after a claim.
+	/// </summary>
+	private void OnJYGift(JsonData reply)
+	{
+		Hub.SendToPanel(UIMsgType.SHOWJYPANEL, (string)reply["method"], (string)reply["msg"]);
 	}
 
 	// ---- requests of the panels, filled by the issue of each panel ----

@@ -12,7 +12,8 @@ public class UIMsgReceive : MonoBehaviour
 {
 	/// <summary>
 	/// One panel prefab and its codes: openCode instantiates it once and sends msg.param to its
-	/// dataMethod, closeCode destroys it, iconCode sends the downloaded path to its iconMethod.
+	/// dataMethod, closeCode destroys it, iconCode sends the downloaded path to its iconMethod. A
+	/// panel with a talk asks the game server for its data when it opens (IconTalk(talk, "", "100")).
 	/// </summary>
 	private class Panel
 	{
@@ -22,8 +23,9 @@ public class UIMsgReceive : MonoBehaviour
 		public string dataMethod;
 		public int iconCode;
 		public string iconMethod;
+		public string talk;
 
-		public Panel(int openCode, int closeCode, string path, string dataMethod = null, int iconCode = -1, string iconMethod = null)
+		public Panel(int openCode, int closeCode, string path, string dataMethod = null, int iconCode = -1, string iconMethod = null, string talk = null)
 		{
 			this.openCode = openCode;
 			this.closeCode = closeCode;
@@ -31,6 +33,7 @@ public class UIMsgReceive : MonoBehaviour
 			this.dataMethod = dataMethod;
 			this.iconCode = iconCode;
 			this.iconMethod = iconMethod;
+			this.talk = talk;
 		}
 	}
 
@@ -42,7 +45,8 @@ public class UIMsgReceive : MonoBehaviour
 	{
 		new Panel(UIMsgType.ADDEQUIPTIPS, UIMsgType.CLOSEEQUIPTIPS, "GameController/Prefab/Panel/EquipTips", "ShowEquipTips"),
 		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay"),
-		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift"),
+		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift", null, UIMsgType.JYGIFT_ICONLOAD, "Update_Icon", "jyhl"),
+		new Panel(UIMsgType.OPENCHONGZHIPANEL, UIMsgType.CLOSECHONGZHIPANEL, "GameController/Prefab/Panel/ChongZhi", null, UIMsgType.CHONGZHI_ICONLOAD, "Update_Icon", "chongzhi"),
 		new Panel(UIMsgType.CREATECHARACTERPANEL, UIMsgType.QUITCREATECHARACTERPANEL, "GameController/Prefab/Panel/CreateCharacter"),
 		new Panel((int)UIMessageDef.UI_ATTRIBUTE, UIMsgType.QUITROLEPANEL, "GameController/Prefab/Panel/TitlePanel"),
 	};
@@ -228,6 +232,10 @@ public class UIMsgReceive : MonoBehaviour
 			mBaseZ[panel] = prefab.transform.localPosition.z;
 			mOpen.Add(panel);
 			Restack();
+			if (panel.talk != null)
+			{
+				Global.mInterClient.IconTalk(panel.talk, string.Empty, "100");
+			}
 		}
 		if (panel.dataMethod != null)
 		{

@@ -45,6 +45,7 @@ namespace Servers
             ItemService.Register(this);
             IconTalkService.Register(this);
             TitleService.Register(this);
+            RechargeService.Register(this);
         }
 
         public static GameServer Start(string dataFile)

@@ -14,6 +14,8 @@ namespace Servers
     {
         public readonly GameServer Server;
         public readonly StreamReader Reader;
+        // The character that entered the game on this connection (in the server's State).
+        public JsonObject Character;
         // Plain UTF-8 text (Chinese names are not \u-escaped).
         static readonly JsonSerializerOptions sJson = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         readonly TcpClient mClient;
