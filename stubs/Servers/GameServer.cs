@@ -45,6 +45,7 @@ namespace Servers
             ItemService.Register(this);
             IconTalkService.Register(this);
             TitleService.Register(this);
+            HudService.Register(this);
             RechargeService.Register(this);
         }
 

@@ -122,7 +122,8 @@ public class RechargeTests
 		Assert.Equal(new[] { "100" }, Codes("jfdh"));
 
 		Assert.True(host.WaitFor(() => tab.GetComponentsInChildren<SevenDayItem>().All(c => c.ItemTex.mainTexture != null)));
-		host.Click(tab.TopItem.Find("二级羽毛").gameObject);
+		// The NGUI click alone, as the wing tests do: host.Click's release would close the tip a frame later.
+		UICamera.Click(tab.TopItem.Find("二级羽毛").gameObject);
 		Assert.True(host.WaitFor(() => Hub.itemTipPanel.gameObject.activeSelf && ("" + Hub.itemTipPanel.ItemEffect_One.spriteName).StartsWith("紫")));
 	}
 
