@@ -1,7 +1,7 @@
 /// <summary>
-/// The client's state of the game world and of the connection, and the player's display settings.
+/// The client's state of the game world and of the connection.
 /// </summary>
-public static class DisplayMap
+public class DisplayMap
 {
 	/// <summary>
 	/// The area (区) chosen on the server list, the prefix of character names ("【1区】").
@@ -22,6 +22,11 @@ public static class DisplayMap
 	/// The character is new: its first time in the game.
 	/// </summary>
 	public static bool mIsFirstInGame;
+
+	/// <summary>
+	/// Loads the sprite animations of the resource server (the wing previews).
+	/// </summary>
+	public static InterSource.NetLoaderAnimation mAnimLoader = new InterSource.NetLoaderAnimation();
 
 	/// <summary>
 	/// Whether the quality glows (blue, purple, gold, orange, red) are shown; on by default.

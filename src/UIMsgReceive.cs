@@ -50,6 +50,9 @@ public class UIMsgReceive : MonoBehaviour
 		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift", null, UIMsgType.JYGIFT_ICONLOAD, "Update_Icon", "jyhl"),
 		new Panel(UIMsgType.OPENCHONGZHIPANEL, UIMsgType.CLOSECHONGZHIPANEL, "GameController/Prefab/Panel/ChongZhi", null, UIMsgType.CHONGZHI_ICONLOAD, "Update_Icon", "chongzhi"),
 		new Panel(UIMsgType.CREATECHARACTERPANEL, UIMsgType.QUITCREATECHARACTERPANEL, "GameController/Prefab/Panel/CreateCharacter"),
+		new Panel(UIMsgType.ADDCHANGITEMTIPS, UIMsgType.CLOSECHANGITEMTIPS, "GameController/Prefab/Panel/ChangItemTips", "AddChangItemTip", UIMsgType.SHOWCHANGITEM, "Update_RoleIcon"),
+		new Panel(UIMsgType.ADDTASKTIPS, UIMsgType.CLOSETASKTIPS, "GameController/Prefab/Panel/TaskTips", "AddTaskTips"),
+		new Panel(UIMsgType.SHOWWINGPANEL, UIMsgType.QUITWINGPANEL, "GameController/Prefab/Panel/Wing", null, UIMsgType.WINGPANEL_ICONLOAD, "Update_WingIcon"),
 		new Panel((int)UIMessageDef.UI_ATTRIBUTE, UIMsgType.QUITROLEPANEL, "GameController/Prefab/Panel/TitlePanel"),
 		new Panel((int)InterMsg.MessageType.H_INSTANCE_COUNTDOWN, UIMsgType.FBCOUNTSTOP, "GameController/Prefab/Panel/FBCOUNTTIME", "setData"),
 		new Panel(UIMsgType.PKCOUNTSTART, UIMsgType.PKCOUNTSTOP, "GameController/Prefab/Panel/PKCOUNTTIME", "setData"),
@@ -213,9 +216,22 @@ public class UIMsgReceive : MonoBehaviour
 			case UIMsgType.PKCOUNTSTART:
 				msg.param = PKCountSeconds;
 				break;
+			case (int)UIMessageDef.UI_WING:
+				uiToui(new InterSource.Msgparam { msgType = UIMsgType.SHOWWINGPANEL });
+				return;
 			case (int)UIMessageDef.UI_DLG_CLOSE:
 				msg.msgType = UIMsgType.QUITDIALOGPANEL;
 				break;
+			case UIMsgType.WINGPANEL:
+				// RefreshData takes two arguments: the kind of data comes as msgDirection.
+				foreach (Panel panel in mOpen)
+				{
+					if (panel.openCode == UIMsgType.SHOWWINGPANEL)
+					{
+						mInstances[panel].GetComponent<Wing>().RefreshData(msg.msgDirection, (string)msg.param);
+					}
+				}
+				return;
 		}
 		foreach (Panel panel in Panels)
 		{
