@@ -82,6 +82,7 @@ namespace Play
             Prefabs.ItemTip(UIRoot.GetComponent<UIMsgReceive>());
             Prefabs.ChangItemTips(UIRoot.GetComponent<UIMsgReceive>());
             Prefabs.Wing(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.EveryDay(UIRoot.GetComponent<UIMsgReceive>());
             Prefabs.ChongZhi(UIRoot.GetComponent<UIMsgReceive>());
             Prefabs.JYGift(UIRoot.GetComponent<UIMsgReceive>());
 

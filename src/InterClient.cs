@@ -77,6 +77,7 @@ public class InterClient
 		mHandlers["LevelUp"] = OnLevelUp;
 		mHandlers["NewFunction"] = OnNewFunction;
 		mHandlers["InstanceCountdown"] = OnInstanceCountdown;
+		mHandlers["IconTalk.meiriqiandao"] = OnEveryDay;
 		mHandlers["IconTalk.chongzhi"] = OnRecharge;
 		mHandlers["IconTalk.jfdh"] = OnRecharge;
 		mHandlers["IconTalk.jyhl"] = OnJYGift;
@@ -416,6 +417,15 @@ public class InterClient
 		{
 			mMainCharacter.mTitleAttributeDic[name] = (int)reply["attrs"][name];
 		}
+	}
+
+	/// <summary>
+	/// {"method":"SetData" or "ButtonState","msg"}: the daily sign-in grid, or the answer to a cell's
+	/// claim, for the open sign-in panel.
+	/// </summary>
+	private void OnEveryDay(JsonData reply)
+	{
+		Hub.SendToPanel(UIMsgType.SHOWEVERYDAYPANEL, (string)reply["method"], (string)reply["msg"]);
 	}
 
 	// ---- recharge: tiers, cumulative-recharge gifts, JY packs ----

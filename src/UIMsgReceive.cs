@@ -46,7 +46,7 @@ public class UIMsgReceive : MonoBehaviour
 	private static readonly Panel[] Panels =
 	{
 		new Panel(UIMsgType.ADDEQUIPTIPS, UIMsgType.CLOSEEQUIPTIPS, "GameController/Prefab/Panel/EquipTips", "ShowEquipTips"),
-		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay"),
+		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay", null, UIMsgType.SIGNIN_ICONLOAD, "Update_Icon"),
 		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift", null, UIMsgType.JYGIFT_ICONLOAD, "Update_Icon", "jyhl"),
 		new Panel(UIMsgType.OPENCHONGZHIPANEL, UIMsgType.CLOSECHONGZHIPANEL, "GameController/Prefab/Panel/ChongZhi", null, UIMsgType.CHONGZHI_ICONLOAD, "Update_Icon", "chongzhi"),
 		new Panel(UIMsgType.CREATECHARACTERPANEL, UIMsgType.QUITCREATECHARACTERPANEL, "GameController/Prefab/Panel/CreateCharacter"),
@@ -186,6 +186,12 @@ public class UIMsgReceive : MonoBehaviour
 		{
 			Raise((GameObject)msg.param);
 			return;
+		}
+		if (msg.msgType == UIMsgType.SHOWEVERYDAYPANEL)
+		{
+			// The sign-in panel's grid comes with the server's answer (a frame later at the soonest,
+			// after the panel's Start).
+			Global.mInterClient.IconTalk("meiriqiandao", string.Empty, "100");
 		}
 		if (msg.msgType == UIMsgType.ITEMTIPPANEL_ICONLOAD)
 		{

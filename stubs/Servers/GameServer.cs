@@ -47,6 +47,7 @@ namespace Servers
             WingService.Register(this);
             TitleService.Register(this);
             HudService.Register(this);
+            EveryDayService.Register(this);
             RechargeService.Register(this);
         }
 

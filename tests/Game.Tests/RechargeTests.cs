@@ -15,8 +15,8 @@ public class RechargeTests
 	const string Tab = Root + "RightPanel/CZLB(Clone)/";
 	readonly Host host = new Host();
 
-	// Enters the game, lets change alter the server's recharge data, and opens the panel as the HUD's
-	// recharge button does; returns once the tiers are up.
+	// Enters the game, lets change alter the server's recharge data, and opens the panel with the
+	// HUD's recharge button; returns once the tiers are up.
 	void Open(Action<JsonObject> change = null)
 	{
 		InGame.Enter(host);
@@ -24,7 +24,7 @@ public class RechargeTests
 		{
 			lock (host.Game.Lock) change(RechargeService.Data(host.Game));
 		}
-		host.Execute("msg OPENCHONGZHIPANEL");
+		host.Click(host.Find("UI Root/DisplayGround/_LeftTopController/ChongZhiButton"));
 		Assert.True(host.WaitFor(() => host.Find(Root + "RightPanel/CZPrefab7") != null));
 	}
 
