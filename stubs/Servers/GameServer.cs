@@ -49,6 +49,7 @@ namespace Servers
             HudService.Register(this);
             EveryDayService.Register(this);
             AchieveService.Register(this);
+            RechargeService.Register(this);
         }
 
         public static GameServer Start(string dataFile)
