@@ -72,6 +72,7 @@ namespace Play
             UIRoot = SceneBuilder.Build(typeof(UIMsgReceive), "UI Root");
             UIRoot.AddComponent<coordinate>();
             UIRoot.GetComponent<UIMsgReceive>().JiaZai.SetActive(false);
+            Prefabs.ItemTip(UIRoot.GetComponent<UIMsgReceive>());
 
             Game = GameServer.Start(GameServer.DefaultDataFile);
             config.serverIP = GameServer.Host;
