@@ -73,6 +73,8 @@ namespace Play
             UIRoot.AddComponent<coordinate>();
             UIRoot.GetComponent<UIMsgReceive>().JiaZai.SetActive(false);
             Prefabs.ItemTip(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.StatusCorner(UIRoot.GetComponent<UIMsgReceive>());
+            SceneBuilder.Build(typeof(XmlDataParse), "Game");
 
             Game = GameServer.Start(GameServer.DefaultDataFile);
             config.serverIP = GameServer.Host;

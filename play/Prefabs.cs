@@ -14,6 +14,7 @@ namespace Play
             Fonts();
             EquipTips();
             CreateCharacter();
+            Email();
         }
 
         // The item cell (SevenDayItem) that the reward panels' ItemPrefab fields hold: icon, count, a
@@ -124,6 +125,50 @@ namespace Play
             Button(Child(panel.mFailCreateTips, "Close"), prefab, "QuitNameExist");
             panel.mFailCreateTips.SetActive(false);
             Resources.Register(Panel + "CreateCharacter", prefab);
+        }
+
+        // The mailbox: the rows (unread or read backgrounds, the attachment icon) in a clipped list that drags
+        // when it is longer than the clip, with the selection bar among them and the arrows beside; the content
+        // (title, text and attachment icons in a clipped panel, the claim button and the claimed stamp).
+        static void Email()
+        {
+            EmailItem row = SceneBuilder.BuildPrefab<EmailItem>("EmailItem");
+            SceneBuilder.Fill(row, "mItemBgSpList", 3);
+            row.mItemBgSpList[2].transform.localScale = new Vector3(480, 56, 1);
+            row.gameObject.AddComponent<UIButtonMessage>().functionName = "ClickEmail";
+            row.gameObject.AddComponent<UIDragPanelContents>();
+
+            EmailController panel = SceneBuilder.BuildPrefab<EmailController>("Email");
+            Object.DestroyImmediate(panel.mItem.gameObject);
+            panel.mItem = row;
+            Object.DestroyImmediate(panel.mEmailRewardItem.gameObject);
+            panel.mEmailRewardItem = RewardItem();
+            Object.DestroyImmediate(panel.mEmailListDragPanl.gameObject);
+            panel.mEmailListDragPanl = panel.mEmailListUIPanel.gameObject.AddComponent<UIDraggablePanel>();
+            panel.mEmailListDragPanl.scale = new Vector3(0, 1, 0);
+            panel.mEmailListDragPanl.verticalScrollBar = panel.mScrollBar;
+            panel.mEmailListTran.parent = panel.mEmailListUIPanel.transform;
+            panel.mSelect.transform.parent = panel.mEmailListTran;
+            Object.DestroyImmediate(panel.mContentDragPanel.gameObject);
+            panel.mContentDragPanel = panel.mContentUIPanel.gameObject.AddComponent<UIDraggablePanel>();
+            foreach (Component c in new Component[] { panel.mEmailContentLab, panel.mRewardTran }) c.transform.parent = panel.mContentUIPanel.transform;
+            foreach (Component c in new Component[] { panel.mEmailContentTitleLab, panel.mContentUIPanel, panel.mContentBoxCol, panel.mScrollBg.transform, panel.mLingquButton.transform, panel.mYiLingquButton })
+                c.transform.parent = panel.mEmailContentPanel.transform;
+            Button(panel.mLingquButton, panel.gameObject, "Lingqu");
+            Resources.Register(Panel + "Email", panel.gameObject);
+        }
+
+        // The HUD's status corner as the mail panel reaches it, through the skill wheel: the mail button, which
+        // opens the mailbox, with the unread count on it, in the activity buttons' grid.
+        public static void StatusCorner(UIMsgReceive hub)
+        {
+            SceneBuilder.Build(hub.Rotary);
+            LeftTopController left = hub.Rotary._LeftTopController;
+            left._UIMsgReceive = hub;
+            SceneBuilder.Build(left);
+            Button(left.mEmailGo, left.gameObject, "OpenEmail");
+            left.mEmailNumLab.transform.parent = left.mEmailGo.transform;
+            left.mEmailGo.transform.parent = left.mActivityButtonList.transform;
         }
 
         static GameObject Child(GameObject parent, string name)

@@ -24,6 +24,11 @@ public class DisplayMap
 	public static bool mIsFirstInGame;
 
 	/// <summary>
+	/// The player's avatar on the map; null until the game has started.
+	/// </summary>
+	public static DisplayObjectPlayer mTarget;
+
+	/// <summary>
 	/// Whether the quality glows (blue, purple, gold, orange, red) are shown; on by default.
 	/// </summary>
 	public static bool mBlueEffectFlag = true;

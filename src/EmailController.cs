@@ -205,8 +205,8 @@ public class EmailController:MonoBehaviour
                 temp = mEmailDataList[j];
                 if (mEmailDataList[j].State == 0 && mEmailDataList[i].State != 0)
                 {
-                    mEmailDataList[j] = mEmailDataList[j - 1];
-                    mEmailDataList[j - 1] = temp;
+                    mEmailDataList.RemoveAt(j);
+                    mEmailDataList.Insert(i, temp);
                 }
 
             }

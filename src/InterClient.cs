@@ -66,6 +66,12 @@ public class InterClient
 		mHandlers["CreateCharacter"] = OnCreateCharacter;
 		mHandlers["EnterGame"] = OnEnterGame;
 		mHandlers["GetItemDesp"] = OnGetItemDesp;
+		mHandlers["OpenMail"] = OnOpenMail;
+		mHandlers["GetMailTitle"] = OnGetMailTitle;
+		mHandlers["GetMailData"] = OnGetMailData;
+		mHandlers["GetMailItem"] = OnGetMailItem;
+		mHandlers["AddEmail"] = OnAddEmail;
+		mHandlers["DeleteEmail"] = OnDeleteEmail;
 		mHandlers["dispatch"] = OnDispatch;
 	}
 
@@ -83,6 +89,7 @@ public class InterClient
 	public void Connect()
 	{
 		mClient = new TcpClient(config.serverIP, config.serverPort);
+		mClient.NoDelay = true;
 		NetworkStream stream = mClient.GetStream();
 		mReader = new StreamReader(stream, new UTF8Encoding(false));
 		mWriter = new StreamWriter(stream, new UTF8Encoding(false));
@@ -316,6 +323,139 @@ public class InterClient
 		return LoginController.JsonDataContainsKey(stats, key) ? (int)stats[key] : 0;
 	}
 
+	// ---- mail ----
+
+	/// <summary>
+	/// Asks for the player's mail list.
+	/// </summary>
+	public void OpenMail()
+	{
+		Send("OpenMail", null);
+	}
+
+	/// <summary>
+	/// {"mails":[{"index","mailtime","content_type","istate"}]}, to the mail panel's LoadEmail.
+	/// </summary>
+	private void OnOpenMail(JsonData reply)
+	{
+		List<Dictionary<string, int>> mails = new List<Dictionary<string, int>>();
+		foreach (JsonData mail in reply["mails"])
+		{
+			mails.Add(IntFields(mail));
+		}
+		Hub.SendToPanel(UIMsgType.SHOWEMAILPANEL, "LoadEmail", mails);
+	}
+
+	public void GetMailTitle(int index)
+	{
+		Send("GetMailTitle", MailIndex(index));
+	}
+
+	/// <summary>
+	/// {"index","istate","strTitle"} (istate 100: no such mail), to GetEmailTitle.
+	/// </summary>
+	private void OnGetMailTitle(JsonData reply)
+	{
+		Dictionary<string, object> title = new Dictionary<string, object>();
+		title["index"] = (int)reply["index"];
+		title["istate"] = (int)reply["istate"];
+		title["strTitle"] = (string)reply["strTitle"];
+		Hub.SendToPanel(UIMsgType.SHOWEMAILPANEL, "GetEmailTitle", title);
+	}
+
+	/// <summary>
+	/// Reads a mail (the server marks it read).
+	/// </summary>
+	public void GetMailData(int index)
+	{
+		Send("GetMailData", MailIndex(index));
+	}
+
+	/// <summary>
+	/// {"index","istate","strContent","items":[{"type_id","num"}]} (istate 100: no such mail), to
+	/// GetEmailContent.
+	/// </summary>
+	private void OnGetMailData(JsonData reply)
+	{
+		List<Dictionary<string, int>> items = new List<Dictionary<string, int>>();
+		foreach (JsonData item in reply["items"])
+		{
+			items.Add(IntFields(item));
+		}
+		Dictionary<string, object> content = new Dictionary<string, object>();
+		content["index"] = (int)reply["index"];
+		content["istate"] = (int)reply["istate"];
+		content["strContent"] = (string)reply["strContent"];
+		content["items"] = items;
+		Hub.SendToPanel(UIMsgType.SHOWEMAILPANEL, "GetEmailContent", content);
+	}
+
+	/// <summary>
+	/// Claims the attachment of a mail.
+	/// </summary>
+	public void GetMailItem(int index)
+	{
+		Send("GetMailItem", MailIndex(index));
+	}
+
+	/// <summary>
+	/// {"openstate" (100 claimed),"index","mailnewstate"}, to SuccessLingqu.
+	/// </summary>
+	private void OnGetMailItem(JsonData reply)
+	{
+		Hub.SendToPanel(UIMsgType.SHOWEMAILPANEL, "SuccessLingqu", IntFields(reply));
+	}
+
+	/// <summary>
+	/// Push of a new mail {"index","content_type","strTitle"}, to AddEmail.
+	/// </summary>
+	private void OnAddEmail(JsonData reply)
+	{
+		Dictionary<string, object> mail = new Dictionary<string, object>();
+		mail["index"] = (int)reply["index"];
+		mail["content_type"] = (int)reply["content_type"];
+		mail["strTitle"] = (string)reply["strTitle"];
+		Hub.SendToPanel(UIMsgType.SHOWEMAILPANEL, "AddEmail", mail);
+	}
+
+	/// <summary>
+	/// Push of deleted mail {"index":[indexes]}, to DeleteEmail.
+	/// </summary>
+	private void OnDeleteEmail(JsonData reply)
+	{
+		List<int> indexes = new List<int>();
+		foreach (JsonData index in reply["index"])
+		{
+			indexes.Add((int)index);
+		}
+		Dictionary<string, object> deleted = new Dictionary<string, object>();
+		deleted["index"] = indexes;
+		Hub.SendToPanel(UIMsgType.SHOWEMAILPANEL, "DeleteEmail", deleted);
+	}
+
+	private static JsonData MailIndex(int index)
+	{
+		JsonData args = new JsonData();
+		args["index"] = index;
+		return args;
+	}
+
+	/// <summary>
+	/// The number fields of a JSON object, by key.
+	/// </summary>
+	private static Dictionary<string, int> IntFields(JsonData data)
+	{
+		Dictionary<string, int> fields = new Dictionary<string, int>();
+		foreach (string key in data.Keys)
+		{
+			if (data[key].IsInt)
+			{
+				fields[key] = (int)data[key];
+			}
+		}
+		return fields;
+	}
+
 	// ---- feature commands and pushes ----
 
 	/// <summary>
@@ -375,24 +515,6 @@ public class InterClient
 	{
 	}
 
-	public void OpenMail()
-	{
-	}
-
-	public void GetMailTitle(int index)
-	{
-	}
-
-	/// <summary>
-	/// Claims the attachment of a mail.
-	/// </summary>
-	public void GetMailItem(int index)
-	{
-	}
-
-	public void GetMailData(int index)
-	{
-	}
 
 	/// <summary>
 	/// Uses or wears the bag item at pos.

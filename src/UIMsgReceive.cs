@@ -44,6 +44,7 @@ public class UIMsgReceive : MonoBehaviour
 		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay"),
 		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift"),
 		new Panel(UIMsgType.CREATECHARACTERPANEL, UIMsgType.QUITCREATECHARACTERPANEL, "GameController/Prefab/Panel/CreateCharacter"),
+		new Panel(UIMsgType.SHOWEMAILPANEL, UIMsgType.QUITEMAILPANEL, "GameController/Prefab/Panel/Email"),
 	};
 
 	/// <summary>
@@ -90,6 +91,25 @@ public class UIMsgReceive : MonoBehaviour
 	public ItemTipPanel itemTipPanel;
 
 	/// <summary>
+	/// The HUD's skill wheel, through which the mail panel reaches the status corner (its unread
+	/// mail count).
+	/// </summary>
+	public RotaryContrillers Rotary;
+
+	/// <summary>
+	/// The little map, which the mail panel tells that the activity list changed.
+	/// </summary>
+	public LittleMap littleMap;
+
+	/// <summary>
+	/// The task state, on the "Game" object.
+	/// </summary>
+	public XmlDataParse _xmlDataParse
+	{
+		get { return GameObject.Find("Game").GetComponent<XmlDataParse>(); }
+	}
+
+	/// <summary>
 	/// Open panels from back to front, with their instances and the prefab's z.
 	/// </summary>
 	private List<Panel> mOpen = new List<Panel>();
@@ -133,6 +153,11 @@ public class UIMsgReceive : MonoBehaviour
 		if (msg.msgType == UIMsgType.CHANGEUIDEPTH && msg.param is GameObject)
 		{
 			Raise((GameObject)msg.param);
+			return;
+		}
+		if (msg.msgType == UIMsgType.SETLEFTACTIVITYLIST)
+		{
+			Rotary._LeftTopController.SetButtonStatus((Dictionary<string, bool>)msg.param);
 			return;
 		}
 		if (msg.msgType == UIMsgType.ITEMTIPPANEL_ICONLOAD)

@@ -44,6 +44,7 @@ namespace Servers
             LoginService.Register(this);
             ItemService.Register(this);
             IconTalkService.Register(this);
+            MailService.Register(this);
         }
 
         public static GameServer Start(string dataFile)

@@ -65,6 +65,7 @@ namespace Servers
         {
             string name = (string)request["name"];
             JsonNode character = Characters(session.Server.State).First(c => (string)c["name"] == name);
+            session.Character = character.AsObject();
             session.Send(new JsonObject { ["cmd"] = "EnterGame", ["character"] = character.DeepClone() });
         }
 

@@ -14,6 +14,8 @@ namespace Servers
     {
         public readonly GameServer Server;
         public readonly StreamReader Reader;
+        // The character that entered the game on this connection (in the server's State).
+        public JsonObject Character;
         // Plain UTF-8 text (Chinese names are not \u-escaped).
         static readonly JsonSerializerOptions sJson = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         readonly TcpClient mClient;
@@ -23,6 +25,8 @@ namespace Servers
         {
             Server = server;
             mClient = client;
+            // Each line goes out at once (no Nagle delay), so the host's frames see the answers.
+            client.NoDelay = true;
             NetworkStream stream = client.GetStream();
             Reader = new StreamReader(stream, new UTF8Encoding(false));
             mWriter = new StreamWriter(stream, new UTF8Encoding(false));
