@@ -14,6 +14,12 @@ namespace Play
             Fonts();
             EquipTips();
             CreateCharacter();
+            TaskTips();
+            TitlePanel();
+            Hud();
+            OtherPanel();
+            NewFunctionPanel();
+            Countdowns();
             Email();
         }
 
@@ -94,9 +100,178 @@ namespace Play
                 Resources.Register("GameController/Font/" + name, new UIFont { name = name });
         }
 
+        static void TaskTips()
+        {
+            Resources.Register(Panel + "TaskTips", SceneBuilder.BuildPrefab(typeof(TaskTips), "TaskTips"));
+        }
+
+        // The better-equipment popup; it shows the item in a SevenDayItem cell and reaches the hub.
+        public static void ChangItemTips(UIMsgReceive hub)
+        {
+            ChangItemTips tips = SceneBuilder.BuildPrefab<ChangItemTips>();
+            Object.DestroyImmediate(tips._UIMsgReceive.gameObject);
+            Object.DestroyImmediate(tips.ItemPrefab);
+            tips._UIMsgReceive = hub;
+            tips.ItemPrefab = SevenDayItem();
+            Resources.Register(Panel + "ChangItemTips", tips.gameObject);
+        }
+
         static void EquipTips()
         {
             Resources.Register(Panel + "EquipTips", SceneBuilder.BuildPrefab(typeof(EquipTips), "EquipTips"));
+        }
+
+        // The in-game HUD that the hub shows when the game starts: the status corner, the shortcut bar,
+        // the game panel with the joystick and the skill wheel, and the chat corner. Its scripts refer
+        // to the hub and to the game world's GameMsgReceive, so it is registered after they are built.
+        static void Hud()
+        {
+            UIMsgReceive hub = Global.mUIReceive.GetComponent<UIMsgReceive>();
+            GameObject hud = SceneBuilder.BuildPrefab(typeof(DisplayGround), "DisplayGround");
+            DisplayGround ground = hud.GetComponent<DisplayGround>();
+            LeftTop(ground._LeftTopController, hub);
+            GamePanelController panel = GamePanel(ground._GamePanelController);
+            ShortcutBar(ground._ShortcutBarController, hub, panel);
+            SceneBuilder.Build(ground._ChatMessage);
+            ground._ChatMessage.ChatButton.AddComponent<ShortcutSendMsg>().mKey = "Chat";
+            Resources.Register("GameController/Prefab/DisplayGround", hud);
+        }
+
+        static void LeftTop(LeftTopController left, UIMsgReceive hub)
+        {
+            left._UIMsgReceive = hub;
+            SceneBuilder.Build(left);
+            Button(left.VipButtonBg.gameObject, left.gameObject, "Vip_Click");
+            Button(Child(left.gameObject, "ChongZhiButton"), left.gameObject, "ChongZhi_Click");
+            Button(left.Portrait.gameObject, left.gameObject, "Portrait_Click");
+            Button(left.PeaceMode.gameObject, left.gameObject, "ShowModePanel");
+            Button(left.mEmailGo, left.gameObject, "OpenEmail");
+            Button(left.mEveryDayButton, left.gameObject, "OpenEveyDay");
+            left.mEmailGo.transform.parent = left.mActivityButtonList.transform;
+            left.mEveryDayButton.transform.parent = left.mActivityButtonList.transform;
+        }
+
+        // The game panel: the screen-edge anchors, the joystick (bottom left) and the skill wheel
+        // (bottom right), the low-life strips and the mail-trade icon.
+        static GamePanelController GamePanel(GamePanelController panel)
+        {
+            SceneBuilder.Build(panel);
+            panel.LeftAnchor.localPosition = new Vector3(-Screen.width / 2, 0, 0);
+            panel.RightAnchor.localPosition = new Vector3(Screen.width / 2, 0, 0);
+            panel.TopAnchor.localPosition = new Vector3(0, Screen.height / 2, 0);
+            panel.DownAnchor.localPosition = new Vector3(0, -Screen.height / 2, 0);
+            panel.JoystickAnchor.side = UIAnchor.Side.BottomLeft;
+            panel.rotaryAnchor.side = UIAnchor.Side.BottomRight;
+            panel.Joystick.transform.parent = panel.JoystickAnchor.transform;
+            panel.Joystick.transform.localPosition = new Vector3(194, 0, 0);
+            panel._rotaryContrillers.transform.parent = panel.rotaryAnchor.transform;
+            panel._rotaryContrillers.transform.localPosition = new Vector3(-194, 0, 0);
+            foreach (GameObject strip in new[] { panel.mLessLifeWarnBgL, panel.mLessLifeWarnBgR, panel.mLessLifeWarnBgT, panel.mLessLifeWarnBgB })
+                strip.transform.parent = panel.mLessLifeWarnUIPanel.transform;
+            Button(panel.mTransactionIcon, panel.gameObject, "OnTransactionClick");
+            panel.mTransactionIcon.SetActive(false);
+
+            UIJoystick joystick = panel.Joystick.AddComponent<UIJoystick>();
+            joystick._UIMsgReceive = Global.mUIReceive.GetComponent<UIMsgReceive>();
+            joystick._GameMsgReceive = GameObject.Find("Game").GetComponent<GameMsgReceive>();
+            joystick.radius = 60;
+            SceneBuilder.Build(joystick);
+            panel.Joystick.AddComponent<BoxCollider>();
+            return panel;
+        }
+
+        // The shortcut bar: eleven feature buttons on its Items (slid down while shut), the mall and
+        // settings buttons, the next-feature tip, and the announcement's background and particles.
+        static void ShortcutBar(ShortcutBarController bar, UIMsgReceive hub, GamePanelController panel)
+        {
+            bar._UiMsgReceive = hub;
+            bar.gameController = bar.transform.parent.gameObject;
+            bar.RotaryPanel = panel.rotaryAnchor;
+            bar.mJoystickAnchor = panel.JoystickAnchor;
+            bar.mJoystickCollider = panel.Joystick.GetComponent<BoxCollider>();
+            bar.Items = Child(bar.gameObject, "Items");
+            bar.Items.transform.localPosition = new Vector3(0, -178, 0);
+            string[] keys = { "Role", "Equip", "Skill", "Team", "Friends", "Guild", "Ranking", "Furnace", "Wing", "Mount", "Spirit" };
+            for (int i = 0; i < keys.Length; i++) bar.ItemButton.Add(BarButton(bar.Items, (i + 1) + "." + keys[i] + "Button", keys[i]));
+            bar.Item_AttributeButton = bar.ItemButton[0];
+            bar.Item_SkillButton = bar.ItemButton[2];
+            bar.Item_GuildButton = bar.ItemButton[5];
+            bar.Item_RankingButton = bar.ItemButton[6];
+            bar.Item_FurnaceButton = bar.ItemButton[7];
+            bar.Item_WingButton = bar.ItemButton[8];
+            bar.Item_MountButton = bar.ItemButton[9];
+            bar.Item_SpiritButton = bar.ItemButton[10];
+            SceneBuilder.Build(bar);
+            Object.DestroyImmediate(bar.NewFunctionEffectPanel.gameObject);
+            bar.NewFunctionEffectPanel = null;
+            bar.gameObject.AddComponent<AudioSource>();
+            bar.ShortcutBarTag.localScale = new Vector3(32, 32, 1);
+            BarButton(bar.gameObject, "MallButton", "Mall");
+            BarButton(bar.gameObject, "SetButton", "Set");
+
+            SceneBuilder.Build(bar.NewFunctionTip);
+            foreach (string name in new[] { "Icon_Sprite", "IconName", "Icon_Bg" }) Child(bar.NewFunctionTip.Icon, name).AddComponent<UISprite>();
+            Button(bar.NewFunctionBg, bar.gameObject, "Click_NewFunctionEffect");
+            bar.NewFunctionBg.SetActive(false);
+        }
+
+        // A shortcut button with its icon, background and lock; the lock tells at which level the
+        // feature opens.
+        static ShortcutSendMsg BarButton(GameObject parent, string name, string key)
+        {
+            GameObject go = Child(parent, name);
+            go.AddComponent<BoxCollider>();
+            ShortcutSendMsg button = go.AddComponent<ShortcutSendMsg>();
+            button.mKey = key;
+            SceneBuilder.Build(button);
+            button.ItemIconForeground.gameObject.AddComponent<ShortcutStatAlert>().ItemName = key;
+            button.ItemIconForeground.gameObject.SetActive(false);
+            return button;
+        }
+
+        // The PK mode chooser that the status corner opens: six buttons that send their names to
+        // modeButton.
+        static void OtherPanel()
+        {
+            GameObject prefab = SceneBuilder.BuildPrefab(typeof(LeftTopOther), "OtherPanel");
+            LeftTopOther other = prefab.GetComponent<LeftTopOther>();
+            ModeButton(other.AllButton, "0.AllButton");
+            ModeButton(other.Evilutton, "1.EvilButton");
+            ModeButton(other.CampButton, "2.CampButton");
+            ModeButton(other.Guildutton, "3.GuildButton");
+            ModeButton(other.TeamButton, "4.TeamButton");
+            ModeButton(other.PeaceButton, "5.PeaceButton");
+            Resources.Register("GameController/Prefab/LeftTop/Prefab/OtherPanel", prefab);
+        }
+
+        static void ModeButton(LeftTopSendMsg button, string name)
+        {
+            button.name = name;
+            button.sendMode = LeftTopSendMsg.SendMode.Name;
+            button.FunctionName = "modeButton";
+        }
+
+        // The announcement panel of a new feature, hidden until an announcement.
+        static void NewFunctionPanel()
+        {
+            GameObject prefab = SceneBuilder.BuildPrefab(typeof(NewFunctionEffect), "NewFunctionEffect");
+            prefab.SetActive(false);
+            Resources.Register("NewFunction/NewFunctionEffect", prefab);
+        }
+
+        // The instance countdown (with the floor banner it shows on the tower map) and the duel's digits.
+        static void Countdowns()
+        {
+            GameObject instance = SceneBuilder.BuildPrefab(typeof(FBCOUNTTIME), "FBCOUNTTIME");
+            FBCOUNTTIME countdown = instance.GetComponent<FBCOUNTTIME>();
+            Object.DestroyImmediate(countdown.Res_Time);
+            Object.DestroyImmediate(countdown.TimeAnchor);
+            countdown.Res_Time = SceneBuilder.BuildPrefab(typeof(ShenShiZhiTaLevel), "Res_Time");
+            Resources.Register(Panel + "FBCOUNTTIME", instance);
+
+            GameObject duel = SceneBuilder.BuildPrefab(typeof(PKCOUNTTIME), "PKCOUNTTIME");
+            duel.GetComponent<PKCOUNTTIME>().rightAnchor.side = UIAnchor.Side.Right;
+            Resources.Register(Panel + "PKCOUNTTIME", duel);
         }
 
         // The job buttons and the halos start with the male warrior chosen; the gender panels, the dice, the
@@ -125,6 +300,171 @@ namespace Play
             Button(Child(panel.mFailCreateTips, "Close"), prefab, "QuitNameExist");
             panel.mFailCreateTips.SetActive(false);
             Resources.Register(Panel + "CreateCharacter", prefab);
+        }
+
+        // The wing panel. Tabs/TabN/N are the tab buttons (ChangePanel with the name N; tabs 2 and 3 hidden
+        // until the refine level allows them), each tab's page holds its parts: the wing and feather lists,
+        // the material slots Materials/0..3 (WingTip N), the one-click dialog, the refine stones and
+        // attributes, the compose list, slots and luck picker. The rows, the list entries and the effect
+        // are prefabs of their own; the tooltip is the hub's.
+        public static void Wing(UIMsgReceive hub)
+        {
+            GameObject prefab = SceneBuilder.BuildPrefab(typeof(Wing), "Wing");
+            Wing wing = prefab.GetComponent<Wing>();
+            prefab.AddComponent<AudioSource>();
+            Object.DestroyImmediate(wing.itemTipPanel.gameObject);
+            wing.itemTipPanel = hub.itemTipPanel;
+            GameObject[] pages = { wing.WingPanel, wing.FeatherPanel, wing.RefiningPanel, wing.CompoundPanel };
+            GameObject tabs = Child(prefab, "Tabs");
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject tab = Child(Child(tabs, "Tab" + i), i.ToString());
+                wing.buttonList.Add(tab.AddComponent<UISprite>());
+                wing.buttonList[i].spriteName = i == 0 ? "biapqian_a" : "biapqian_b";
+                SendName(tab, prefab, "ChangePanel");
+                Button(tab, prefab, "ClickSound");
+                wing.PanelList.Add(pages[i]);
+                pages[i].SetActive(i == 0);
+                if (i >= 2) tab.transform.parent.gameObject.SetActive(false);
+            }
+            tk2dSpriteCollectionData still = new tk2dSpriteCollectionData { name = "default", spriteNames = new[] { "default" } };
+            foreach (tk2dSprite sprite in new[] { wing.TargetWing, wing.TargetWing1, wing.PreRefiningtWing, wing.FastLevelTexture }) sprite.Collection = still;
+
+            // The wing page.
+            Object.DestroyImmediate(wing.Res_WingItem);
+            wing.Res_WingItem = WingRow("WingItem", false);
+            Object.DestroyImmediate(wing.Res_WingLevelUpEffect);
+            wing.Res_WingLevelUpEffect = SceneBuilder.BuildPrefab(typeof(UISprite), "WingLevelUpEffect");
+            wing.WingItemPanel.gameObject.AddComponent<UIPanel>();
+            Under(wing.WingPanel, wing.WingItemPanel, wing.Attacks, wing.Magic, wing.Taoism, wing.Life, wing.AttacksDefense, wing.MagicDefense,
+                wing.TargetName, wing.TargetLevel, wing.LevelName, wing.LevelLevel, wing.WingActivatingStat, wing.TargetWing, wing.TargetWing1,
+                wing.TargetWingLoading, wing.TargetWingLoading1, wing.WingUpSprite.transform, wing.WingDownSprite.transform, wing.LevelUpButton, wing.FastLevel.transform);
+            Under(wing.WingItemPanel.gameObject, wing.SelectSprite, wing.NextWingStat);
+            Button(wing.LevelUpButton.gameObject, prefab, "LevelUp");
+            Component[] materials = { wing.MaterialTexture1, wing.WingMateriallabel1, wing.MaterialTexture2, wing.WingMateriallabel2,
+                wing.MaterialTexture3, wing.WingMateriallabel3, null, wing.WingMateriallabel4 };
+            GameObject slots = Child(wing.WingPanel, "Materials");
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject slot = Child(slots, i.ToString());
+                SendName(slot, prefab, "WingTip");
+                Under(slot, materials[2 * i], materials[2 * i + 1]);
+            }
+            Under(wing.FastLevel, wing.FastLevelTexture, wing.FastLevelTarget, wing.FastLevelYuanBao, wing.FastLevelNeedYuanBao);
+            Button(Child(wing.FastLevel, "LevelUp"), prefab, "YuanBaoLevelUp");
+            Button(Child(wing.FastLevel, "Close"), prefab, "CloseFastLevel");
+            Button(Child(wing.FastLevel, "Recharge"), prefab, "reloads");
+            foreach (Component c in new Component[] { wing.SelectSprite, wing.NextWingStat, wing.TargetWingLoading, wing.TargetWingLoading1, wing.TargetWingLoading2, wing.FastLevelTexture })
+                c.gameObject.SetActive(false);
+            wing.FastLevel.SetActive(false);
+
+            // The feather page.
+            Object.DestroyImmediate(wing.Res_FeatherItem);
+            wing.Res_FeatherItem = WingRow("FeatherItem", true);
+            wing.FeatherItemPanel.gameObject.AddComponent<UIPanel>();
+            Under(wing.FeatherPanel, wing.FeatherItemPanel, wing.SynthesisNumLabel, wing.FeatherMateriallabel1, wing.FeatherMateriallabel2,
+                wing.FeatherMateriallabel3, wing.FeatherMateriallabel4, wing.FeatherMaterialTexture1, wing.FeatherMaterialTexture2,
+                wing.FeatherMaterialTexture3, wing.FeatherMaterialTexture4, wing.FeatherUpSprite.transform, wing.FeatherDownSprite.transform);
+            Under(wing.FeatherItemPanel.gameObject, wing.FeatherSelectSprite);
+            wing.FeatherSelectSprite.gameObject.SetActive(false);
+            Button(Child(wing.FeatherPanel, "Synthesis"), prefab, "Synthesis");
+            Button(Child(wing.FeatherPanel, "SynthesisEX"), prefab, "SynthesisEX");
+
+            // The refine page.
+            SceneBuilder.Fill(wing, "RefineStoneList", 7);
+            SceneBuilder.Fill(wing, "RefineAttrList", 8);
+            foreach (WingRefineStoneItem item in wing.RefineStoneList) SceneBuilder.Build(item);
+            foreach (WingRefineInfoItem item in wing.RefineAttrList) SceneBuilder.Build(item);
+            Under(wing.RefiningPanel, wing.WingRefineHelp.transform, wing.PreRefiningtWing, wing.TargetWingLoading2, wing.WingRefineLevelLabel,
+                wing.WingLevelLabel, wing.WingNameLevelLabel);
+            Under(wing.RefiningPanel, wing.RefineStoneList.ToArray());
+            Under(wing.RefiningPanel, wing.RefineAttrList.ToArray());
+            wing.WingRefineHelp.SetActive(false);
+            Button(Child(wing.RefiningPanel, "Refine"), prefab, "OnClickWingRefine");
+            Button(Child(wing.RefiningPanel, "Help"), prefab, "OnClickWingRefineHelp");
+
+            // The compose page.
+            Object.DestroyImmediate(wing.RefineStoneParentPrefab);
+            wing.RefineStoneParentPrefab = SceneBuilder.BuildPrefab(typeof(RefineStoneItemParant), "RefineStoneParent");
+            Object.DestroyImmediate(wing.RefineStoneItemPrefab.gameObject);
+            wing.RefineStoneItemPrefab = SceneBuilder.BuildPrefab<RefineStoneItem>("RefineStoneItem");
+            wing.RefineStoneItemPrefab.Select.SetActive(false);
+            foreach (WingRefineStoneItem item in new[] { wing.TargetItem, wing.CostItem1, wing.CostItem2, wing.CostItem3 }) SceneBuilder.Build(item);
+            wing.ItemGrid.arrangement = UIGrid.Arrangement.Vertical;
+            wing.ItemGrid.cellHeight = 65;
+            wing.UIGridPanel.clipRange = new Vector4(0f, -240f, 328f, 530f);
+            Under(wing.UIGridPanel.gameObject, wing.ItemGrid);
+            SceneBuilder.Fill(wing, "AllLuckTex", 1);
+            GameObject luck = Child(wing.AllLuckPanel, "Luck1");
+            luck.AddComponent<BoxCollider>();
+            Button(luck, prefab, "UseLuck1");
+            Under(luck, wing.AllLuckTex[0]);
+            Button(Child(wing.AllLuckPanel, "Close"), prefab, "CloseAllLuckPanel");
+            Button(wing.LuckyItemTex.gameObject, prefab, "UnloadLuck");
+            Under(wing.CompoundPanel, wing.ComposeStoneHelp.transform, wing.TargetItem, wing.CostItem1, wing.CostItem2, wing.CostItem3, wing.UIGridPanel,
+                wing.LuckyItemTex, wing.ComposeAddSuccessLabel, wing.AllLuckPanel.transform);
+            foreach (GameObject go in new[] { wing.ComposeStoneHelp, wing.LuckyItemTex.gameObject, wing.AllLuckPanel }) go.SetActive(false);
+            Button(Child(wing.CompoundPanel, "Compose"), prefab, "OnClickCompose");
+            Button(Child(wing.CompoundPanel, "Luck"), prefab, "Luck_Click");
+            Button(Child(wing.CompoundPanel, "Help"), prefab, "OnClickComposeStoneHelp");
+            Resources.Register(Panel + "Wing", prefab);
+        }
+
+        // A row of the wing panel's lists: its icon and, for feathers, its name.
+        static GameObject WingRow(string name, bool label)
+        {
+            WingItem row = SceneBuilder.BuildPrefab<WingItem>(name);
+            Object.DestroyImmediate(row.target);
+            row.target = null;
+            if (!label)
+            {
+                Object.DestroyImmediate(row.ItemLabel.gameObject);
+                row.ItemLabel = null;
+            }
+            return row.gameObject;
+        }
+
+        // Moves the parts (null ones skipped) under parent.
+        static void Under(GameObject parent, params Component[] parts)
+        {
+            foreach (Component c in parts) if (c != null) c.transform.parent = parent.transform;
+        }
+
+        // A button that sends its own name to target's function.
+        static void SendName(GameObject go, GameObject target, string function)
+        {
+            LeftTopSendMsg send = go.AddComponent<LeftTopSendMsg>();
+            send.Target = target;
+            send.FunctionName = function;
+            send.sendMode = LeftTopSendMsg.SendMode.Name;
+        }
+
+        // The titles: rows in a clipped, draggable list whose scroll bar the arrows follow, three worn-title
+        // slots, the spinner, and the buttons of the all-bonuses panel.
+        static void TitlePanel()
+        {
+            TitleItem row = SceneBuilder.BuildPrefab<TitleItem>("TitleItem");
+            row.gameObject.AddComponent<UIButtonMessage>().functionName = "OnItemClick";
+            row.gameObject.AddComponent<UIDragPanelContents>();
+            Child(row.gameObject, "Bg").AddComponent<UISprite>().transform.localScale = new Vector3(300, 60, 1);
+
+            TitlePanel panel = SceneBuilder.BuildPrefab<TitlePanel>("TitlePanel");
+            Object.DestroyImmediate(panel.itemPrefab.gameObject);
+            panel.itemPrefab = row;
+            SceneBuilder.Fill(panel, "usedTitleList", 3);
+            panel.itemGrid.arrangement = UIGrid.Arrangement.Vertical;
+            panel.itemGrid.cellHeight = 60;
+            UIDraggablePanel list = Child(panel.gameObject, "ItemPanel").AddComponent<UIDraggablePanel>();
+            list.gameObject.AddComponent<UIPanel>().clipRange = new Vector4(0, -70, 300, 200);
+            list.scale = new Vector3(0, 1, 0);
+            list.verticalScrollBar = panel.itemScrollBar;
+            panel.itemGrid.transform.parent = list.transform;
+            panel.objLoading.AddComponent<AFLoading>();
+            panel.objLoading.SetActive(false);
+            Button(Child(panel.gameObject, "BtnAllAttribute"), panel.gameObject, "OnShowAllAttribute");
+            Button(Child(panel.attributePanel, "BtnClose"), panel.gameObject, "OnHideAllAttribute");
+            panel.attributePanel.SetActive(false);
+            Resources.Register(Panel + "TitlePanel", panel.gameObject);
         }
 
         // The mailbox: the rows (unread or read backgrounds, the attachment icon) in a clipped list that drags
@@ -156,19 +496,6 @@ namespace Play
                 c.transform.parent = panel.mEmailContentPanel.transform;
             Button(panel.mLingquButton, panel.gameObject, "Lingqu");
             Resources.Register(Panel + "Email", panel.gameObject);
-        }
-
-        // The HUD's status corner as the mail panel reaches it, through the skill wheel: the mail button, which
-        // opens the mailbox, with the unread count on it, in the activity buttons' grid.
-        public static void StatusCorner(UIMsgReceive hub)
-        {
-            SceneBuilder.Build(hub.Rotary);
-            LeftTopController left = hub.Rotary._LeftTopController;
-            left._UIMsgReceive = hub;
-            SceneBuilder.Build(left);
-            Button(left.mEmailGo, left.gameObject, "OpenEmail");
-            left.mEmailNumLab.transform.parent = left.mEmailGo.transform;
-            left.mEmailGo.transform.parent = left.mActivityButtonList.transform;
         }
 
         static GameObject Child(GameObject parent, string name)

@@ -30,7 +30,8 @@ using LitJson;
 /// - A handler keeps the data here (mMainCharacter, mItemDesp2...) or hands it to the open panel:
 ///       Hub.SendToPanel(UIMsgType.SHOWEMAILPANEL, "GetEmailContent", data);
 /// - A server push for AFEngine.MsgDispatch comes as {"cmd":"dispatch","id":N,"data":{...}} and is
-///   delivered with MsgDispatch.Dispatch(N, data), data being the JsonData.
+///   delivered with MsgDispatch.Dispatch(N, data), data being a Dictionary<object, object> of its
+///   members (numbers as int), as the listeners cast it.
 /// </summary>
 public class InterClient
 {
@@ -73,6 +74,15 @@ public class InterClient
 		mHandlers["AddEmail"] = OnAddEmail;
 		mHandlers["DeleteEmail"] = OnDeleteEmail;
 		mHandlers["dispatch"] = OnDispatch;
+		mHandlers["Bag"] = OnBag;
+		mHandlers["IconTalk.chibang"] = OnWing;
+		mHandlers["ReqWingRefine"] = OnWingRefine;
+		mHandlers["Titles"] = OnTitles;
+		mHandlers["ChangeAttackMode"] = OnChangeAttackMode;
+		mHandlers["VcoinShopList"] = OnVcoinShopList;
+		mHandlers["LevelUp"] = OnLevelUp;
+		mHandlers["NewFunction"] = OnNewFunction;
+		mHandlers["InstanceCountdown"] = OnInstanceCountdown;
 	}
 
 	/// <summary>
@@ -244,7 +254,8 @@ public class InterClient
 	}
 
 	/// <summary>
-	/// {"character":{...}}: the character's state, bag and map.
+	/// {"character":{...}}: the character's state, bag, map, cell, VIP time and opened features;
+	/// the game starts: the avatar stands on its cell and the HUD shows.
 	/// </summary>
 	private void OnEnterGame(JsonData reply)
 	{
@@ -262,21 +273,54 @@ public class InterClient
 		ghost.mAttackMode = (int)c["attackMode"];
 		ghost.mAllce = (int)c["combat"];
 		ghost.mGuildName = (string)c["guild"];
-		foreach (JsonData entry in c["bag"])
-		{
-			InterItem item = new InterItem();
-			item.mPosition = (int)entry["pos"];
-			item.mTypeID = (int)entry["id"];
-			item.mIconID = (int)entry["icon"];
-			item.mZipNum = (int)entry["count"];
-			item.mItemFlags = (int)entry["flags"];
-			ghost.mItems[item.mPosition] = item;
-		}
+		ReadBag(ghost, c["bag"]);
+		ghost.mWingRefineAttributes = WingRefine(c["wingRefine"]);
 		mMap.mName = (string)c["map"];
 		mMainCharacter = ghost;
+		UIMsgReceive.VIPTIME = (int)c["vip"];
+		DisplayMap.mTarget = new DisplayObjectPlayer();
+		DisplayMap.mTarget.mLogicPositionX = (int)c["x"];
+		DisplayMap.mTarget.mLogicPositionY = (int)c["y"];
+		List<string> functions = new List<string>();
+		foreach (JsonData function in c["functions"])
+		{
+			functions.Add((string)function);
+		}
+		Hub.ShowDisplayGround(functions);
+	}
+
+	/// <summary>
+	/// The bag entries [{"pos","id","icon","count","flags"}] in place of the items held.
+	/// </summary>
+	private static void ReadBag(InterGhost ghost, JsonData bag)
+	{
+		lock (ghost.mItems)
+		{
+			ghost.mItems.Clear();
+			foreach (JsonData entry in bag)
+			{
+				InterItem item = new InterItem();
+				item.mPosition = (int)entry["pos"];
+				item.mTypeID = (int)entry["id"];
+				item.mIconID = (int)entry["icon"];
+				item.mZipNum = (int)entry["count"];
+				item.mItemFlags = (int)entry["flags"];
+				ghost.mItems[item.mPosition] = item;
+			}
+		}
 	}
 
 	// ---- items ----
+
+	/// <summary>
+	/// {"gold","vcoin","bag"}: the bag, gold and ingots after the server changed them.
+	/// </summary>
+	private void OnBag(JsonData reply)
+	{
+		mMainCharacter.mGameMoney = (int)reply["gold"];
+		mMainCharacter.mVCoin = (int)reply["vcoin"];
+		ReadBag(mMainCharacter, reply["bag"]);
+	}
 
 	/// <summary>
 	/// Asks for the definition of an item, by type id or (type id 0) by name.
@@ -471,9 +515,44 @@ public class InterClient
 		Send("IconTalk", args);
 	}
 
+	/// <summary>
+	/// The listeners get the data as a Dictionary&lt;object, object&gt; of its members, numbers as int.
+	/// </summary>
 	private void OnDispatch(JsonData reply)
 	{
-		MsgDispatch.Dispatch((int)reply["id"], reply["data"]);
+		Dictionary<object, object> data = new Dictionary<object, object>();
+		foreach (string key in reply["data"].Keys)
+		{
+			JsonData value = reply["data"][key];
+			data[key] = value.IsInt ? (object)(int)value : value;
+		}
+		MsgDispatch.Dispatch((int)reply["id"], data);
+	}
+
+	/// <summary>
+	/// {"titles":{"id":{"state":n}},"used":[ids],"attrs":{"name":n}}: the player's titles (state bit
+	/// 1 worn), the worn ones and the bonuses all of them add. Sent on entering the game and before
+	/// each title push.
+	/// </summary>
+	private void OnTitles(JsonData reply)
+	{
+		mMainCharacter.mTitleDic.Clear();
+		foreach (string id in reply["titles"].Keys)
+		{
+			Dictionary<object, object> title = new Dictionary<object, object>();
+			title["state"] = (int)reply["titles"][id]["state"];
+			mMainCharacter.mTitleDic[int.Parse(id)] = title;
+		}
+		mMainCharacter.mUsedTitles = new short[reply["used"].Count];
+		for (int i = 0; i < reply["used"].Count; i++)
+		{
+			mMainCharacter.mUsedTitles[i] = (short)(int)reply["used"][i];
+		}
+		mMainCharacter.mTitleAttributeDic.Clear();
+		foreach (string name in reply["attrs"].Keys)
+		{
+			mMainCharacter.mTitleAttributeDic[name] = (int)reply["attrs"][name];
+		}
 	}
 
 	// ---- requests of the panels, filled by the issue of each panel ----
@@ -483,6 +562,18 @@ public class InterClient
 	/// </summary>
 	public void ChangeAttackMode(int mode)
 	{
+		JsonData args = new JsonData();
+		args["mode"] = mode;
+		Send("ChangeAttackMode", args);
+	}
+
+	/// <summary>
+	/// {"mode"}: the server set the PK mode; the HUD shows it.
+	/// </summary>
+	private void OnChangeAttackMode(JsonData reply)
+	{
+		mMainCharacter.mAttackMode = (int)reply["mode"];
+		Hub._DisplayGround.ShowAttackMode(mMainCharacter.mAttackMode);
 	}
 
 	/// <summary>
@@ -490,14 +581,94 @@ public class InterClient
 	/// </summary>
 	public void VcoinShopList(int param1, int param2)
 	{
+		JsonData args = new JsonData();
+		args["param1"] = param1;
+		args["param2"] = param2;
+		Send("VcoinShopList", args);
 	}
 
 	/// <summary>
-	/// The tooltip text of an item, compared with another one.
+	/// {"items":[{"id","price"}]}: opens the mall with the list (the mall is not among the
+	/// project's panels, so the hub takes it without one).
+	/// </summary>
+	private void OnVcoinShopList(JsonData reply)
+	{
+		InterSource.Msgparam msg = new InterSource.Msgparam();
+		msg.msgType = UIMsgType.SHOWMALLPANEL;
+		msg.param = reply["items"];
+		Global.mUIReceive.SendMessage("uiToui", msg);
+	}
+
+	/// <summary>
+	/// Push {"level"}: the character reached the level; the HUD's status corner shows it and the
+	/// shortcut bar unlocks what opens by level (guild, ranking).
+	/// </summary>
+	private void OnLevelUp(JsonData reply)
+	{
+		mMainCharacter.mLevel = (int)reply["level"];
+		Hub._DisplayGround._LeftTopController.start();
+		Hub._DisplayGround._ShortcutBarController.UpdateLocalButtonActive();
+	}
+
+	/// <summary>
+	/// Push {"icon"}: a feature opened (技能系统, 翅膀系统...); the shortcut bar announces it.
+	/// </summary>
+	private void OnNewFunction(JsonData reply)
+	{
+		Hub._DisplayGround._ShortcutBarController.ShowNewFunction((string)reply["icon"]);
+	}
+
+	/// <summary>
+	/// Push {"limittime","msg"}: an instance's countdown (limit 0 removes it).
+	/// </summary>
+	private void OnInstanceCountdown(JsonData reply)
+	{
+		Dictionary<object, object> data = new Dictionary<object, object>();
+		data["limittime"] = (int)reply["limittime"];
+		data["msg"] = (string)reply["msg"];
+		InterSource.Msgparam msg = new InterSource.Msgparam();
+		msg.msgType = (int)MessageType.H_INSTANCE_COUNTDOWN;
+		msg.param = data;
+		Global.mUIReceive.SendMessage("uiToui", msg);
+	}
+
+	/// <summary>
+	/// The tooltip text of an item, in the server's markup (&lt;font color='#..'&gt;, &lt;br&gt;) with the
+	/// colour keys of coordinate.I_Color: the name in its quality colour, then the fields of its
+	/// definition, each with its difference to the other item (green more, red less) when one is
+	/// given. The flags, value, job and target add nothing here.
 	/// </summary>
 	public string ItemTip(InterItem item, InterItemDef itemDef, InterItem otherItem, InterItemDef otherDef, bool flag1, bool flag2, bool flag3, int value, int job, int targetId)
 	{
-		return string.Empty;
+		string[] qualityColors = { "ffffff", "00a2ff", "c000ff", "ffd700", "ff8000", "ff0000" };
+		string[] names = { "战斗力", "攻击", "魔法", "道术", "生命", "防御", "魔御" };
+		int[] mine = TipFields(itemDef);
+		int[] other = otherDef != null ? TipFields(otherDef) : null;
+		string tip = TipFont(qualityColors[itemDef.mQuality], itemDef.mName) + "<br>";
+		for (int i = 0; i < names.Length; i++)
+		{
+			if (mine[i] == 0 && (other == null || other[i] == 0))
+			{
+				continue;
+			}
+			tip += TipFont("i_domain_base", names[i] + "：") + TipFont(i == 0 ? "i_power" : "i_value_base", mine[i].ToString());
+			if (other != null && mine[i] != other[i])
+			{
+				tip += mine[i] > other[i] ? TipFont("i_need_ok", " +" + (mine[i] - other[i])) : TipFont("i_need_fail", " -" + (other[i] - mine[i]));
+			}
+			tip += "<br>";
+		}
+		return tip;
+	}
+
+	private static int[] TipFields(InterItemDef def)
+	{
+		return new int[] { def.mComatEffectiveness, def.mDCMax, def.mMCMax, def.mSCMax, def.mMaxHp, def.mACMax, def.mMACMax };
+	}
+
+	private static string TipFont(string color, string text)
+	{
+		return "<font color='#" + color + "'>" + text + "</font>";
 	}
 
 	/// <summary>
@@ -507,12 +678,59 @@ public class InterClient
 	{
 	}
 
+	// ---- the wing panel ----
+
+	/// <summary>
+	/// {"type","msg"}, the answer of IconTalk("chibang", ...): to the wing panel's RefreshData(type,
+	/// msg) through the hub (WINGPANEL, the type as msgDirection).
+	/// </summary>
+	private void OnWing(JsonData reply)
+	{
+		InterSource.Msgparam msg = new InterSource.Msgparam();
+		msg.msgType = UIMsgType.WINGPANEL;
+		msg.msgDirection = (int)reply["type"];
+		msg.param = (string)reply["msg"];
+		Global.mUIReceive.SendMessage("uiToui", msg);
+	}
+
+	/// <summary>
+	/// {"level","hp","attack","mac","ac","dod","acc","cr","luck"}; a level below 0 while the wing
+	/// cannot be refined.
+	/// </summary>
+	private static WingRefineAttributes WingRefine(JsonData r)
+	{
+		WingRefineAttributes a = new WingRefineAttributes();
+		a.mRefineLevel = (int)r["level"];
+		a.mHP = (int)r["hp"];
+		a.mAttack = (int)r["attack"];
+		a.mMac = (int)r["mac"];
+		a.mAc = (int)r["ac"];
+		a.mDod = (int)r["dod"];
+		a.mAcc = (int)r["acc"];
+		a.mCr = (int)r["cr"];
+		a.mLuck = (int)r["luck"];
+		return a;
+	}
+
 	public void ReqWingRefine()
 	{
+		Send("ReqWingRefine", null);
+	}
+
+	/// <summary>
+	/// {"refine":{...}}: the new refine level and attributes (the push 6405 follows).
+	/// </summary>
+	private void OnWingRefine(JsonData reply)
+	{
+		mMainCharacter.mWingRefineAttributes = WingRefine(reply["refine"]);
 	}
 
 	public void ReqComposeRefineStone(int targetItemId, int useLucky)
 	{
+		JsonData args = new JsonData();
+		args["id"] = targetItemId;
+		args["lucky"] = useLucky;
+		Send("ReqComposeRefineStone", args);
 	}
 
 

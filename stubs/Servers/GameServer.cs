@@ -44,6 +44,9 @@ namespace Servers
             LoginService.Register(this);
             ItemService.Register(this);
             IconTalkService.Register(this);
+            WingService.Register(this);
+            TitleService.Register(this);
+            HudService.Register(this);
             MailService.Register(this);
         }
 

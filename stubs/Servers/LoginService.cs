@@ -1,6 +1,6 @@
 // Stand-in for the game server's sign-in and characters: "Login" checks the account's uid and session,
 // "CreateCharacter" checks a new character's name and stores the character (from the data file's
-// "newCharacter" template), "EnterGame" answers the character's state, bag and map.
+// "newCharacter" template), "EnterGame" answers the character's state, bag and map, then its titles.
 using System.Linq;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -67,6 +67,7 @@ namespace Servers
             JsonNode character = Characters(session.Server.State).First(c => (string)c["name"] == name);
             session.Character = character.AsObject();
             session.Send(new JsonObject { ["cmd"] = "EnterGame", ["character"] = character.DeepClone() });
+            TitleService.SendTitles(session);
         }
 
         static JsonNode[] Characters(JsonObject state)

@@ -1,7 +1,7 @@
 // Stand-in for the game server's mail: the player's mailbox (data/game/mail.json, loaded into State["mail"] on first
 // use). "OpenMail" lists it, "GetMailTitle" answers a title, "GetMailData" answers the text and the attachments and
-// marks the mail read, "GetMailItem" moves an attachment mail's items into the character's bag once; a mail that is
-// not there answers istate 100. Send and Delete push a new mail and deleted mail to the client (tests and tools
+// marks the mail read, "GetMailItem" moves an attachment mail's items into the character's bag once (the bag, "Bag",
+// goes before the answer); a mail that is not there answers istate 100. Send and Delete push a new mail and deleted mail to the client (tests and tools
 // start them).
 using System;
 using System.IO;
@@ -53,8 +53,9 @@ namespace Servers
                 bool claim = mail != null && (int)mail["content_type"] == 1 && (int)mail["istate"] != Claimed;
                 if (claim)
                 {
-                    foreach (JsonNode item in mail["items"].AsArray()) AddToBag(session, (int)item["type_id"], (int)item["num"]);
+                    foreach (JsonNode item in mail["items"].AsArray()) WingService.Give(session.Character, (int)item["type_id"], (int)item["num"]);
                     mail["istate"] = Claimed;
+                    WingService.SendBag(session);
                 }
                 session.Send(new JsonObject
                 {
@@ -103,15 +104,6 @@ namespace Servers
         static JsonNode Find(GameServer s, int index)
         {
             return Mails(s).FirstOrDefault(m => (int)m["index"] == index);
-        }
-
-        // A new stack in the character's bag, at the first position after the others.
-        static void AddToBag(Session session, int id, int count)
-        {
-            JsonArray bag = session.Character["bag"].AsArray();
-            int pos = bag.Select(b => (int)b["pos"]).Where(p => p >= 0).DefaultIfEmpty(-1).Max() + 1;
-            JsonNode def = session.Server.State["items"][id.ToString()];
-            bag.Add(new JsonObject { ["pos"] = pos, ["id"] = id, ["icon"] = (int)def["icon"], ["count"] = count, ["flags"] = 1 });
         }
     }
 }

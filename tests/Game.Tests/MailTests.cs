@@ -18,7 +18,7 @@ public class MailTests
 	EmailController Panel { get { return host.Find("UI Root/Windows/Email").GetComponent<EmailController>(); } }
 	Session Session { get { lock (host.Game.Sessions) return host.Game.Sessions[0]; } }
 
-	// In the game, with the two unread mails counted on the HUD's mail button (as the game does on entering).
+	// In the game, with the HUD's mail button counting the two unread mails (nothing in the project sets the count).
 	public MailTests()
 	{
 		InGame.Enter(host);
@@ -49,6 +49,12 @@ public class MailTests
 
 	List<JsonNode> Mails() { lock (host.Game.Lock) return MailService.Mails(host.Game).ToList(); }
 	int State(int index) { lock (host.Game.Lock) return (int)Mails().Single(m => (int)m["index"] == index)["istate"]; }
+
+	// How many of the item the client's bag holds.
+	static int BagCount(int id)
+	{
+		return Global.mInterClient.mMainCharacter.mItems.Values.Where(i => i.mTypeID == id).Sum(i => i.mZipNum);
+	}
 
 	int Requests(string cmd)
 	{
@@ -107,8 +113,9 @@ public class MailTests
 		Assert.True(host.WaitFor(() => icons.All(i => i.mIcon.mainTexture != null)));
 		Assert.Equal(new[] { "二级羽毛", "青铜剑" }, icons.Select(i => i.mName));
 		Assert.Equal(new[] { "2", "1" }, icons.Select(i => i.mNum.text));
-		host.Click(icons[1].gameObject);
-		Assert.True(Hub.itemTipPanel.gameObject.activeSelf);
+		// The NGUI click alone (host.Click's release would close the tip in the next frame, as in WingTests).
+		UICamera.Click(icons[1].gameObject);
+		Assert.True(host.WaitFor(() => Hub.itemTipPanel.gameObject.activeSelf && Hub.itemTipPanel.mLabelTipData_One.text.Contains("青铜剑")));
 
 		Read(2);
 		Assert.Equal("0", LeftTop.mEmailNumLab.text);
@@ -126,12 +133,9 @@ public class MailTests
 		Assert.False(Panel.mLingquButton.activeSelf);
 		Assert.False(Row(3).mGiftState.activeSelf);
 		Assert.Equal(2, State(3));
-		lock (host.Game.Lock)
-		{
-			JsonArray bag = Session.Character["bag"].AsArray();
-			Assert.Contains(bag, b => (int)b["id"] == 10848 && (int)b["count"] == 2 && (int)b["pos"] == 2);
-			Assert.Contains(bag, b => (int)b["id"] == 20001 && (int)b["count"] == 1 && (int)b["pos"] == 3);
-		}
+		Assert.Equal(2, BagCount(10848));
+		Assert.Equal(1, BagCount(20001));
+		lock (host.Game.Lock) Assert.Contains(Session.Character["bag"].AsArray(), b => (int)b["id"] == 20001 && (int)b["count"] == 1);
 
 		Panel.SendMessage("Lingqu");
 		host.Execute("msg QUITEMAILPANEL");
