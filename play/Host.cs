@@ -79,6 +79,7 @@ namespace Play
             Prefabs.ItemTip(UIRoot.GetComponent<UIMsgReceive>());
             Prefabs.ChangItemTips(UIRoot.GetComponent<UIMsgReceive>());
             Prefabs.Wing(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.EveryDay(UIRoot.GetComponent<UIMsgReceive>());
 
             Game = GameServer.Start(GameServer.DefaultDataFile);
             config.serverIP = GameServer.Host;
