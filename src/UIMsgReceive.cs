@@ -57,6 +57,7 @@ public class UIMsgReceive : MonoBehaviour
 		new Panel((int)InterMsg.MessageType.H_INSTANCE_COUNTDOWN, UIMsgType.FBCOUNTSTOP, "GameController/Prefab/Panel/FBCOUNTTIME", "setData"),
 		new Panel(UIMsgType.PKCOUNTSTART, UIMsgType.PKCOUNTSTOP, "GameController/Prefab/Panel/PKCOUNTTIME", "setData"),
 		new Panel(UIMsgType.SHOWSUCCESSPANEL, UIMsgType.QUITSUCCESSPANEL, "GameController/Prefab/Panel/AchieveSystem"),
+		new Panel(UIMsgType.SHOWEMAILPANEL, UIMsgType.QUITEMAILPANEL, "GameController/Prefab/Panel/Email"),
 	};
 
 	/// <summary>
@@ -141,6 +142,19 @@ public class UIMsgReceive : MonoBehaviour
 	/// The item tooltip, a scene object that the panels showing items open with its Init.
 	/// </summary>
 	public ItemTipPanel itemTipPanel;
+
+	/// <summary>
+	/// The HUD as the mail panel reaches it (its status corner holds the unread mail count).
+	/// </summary>
+	public DisplayGround Rotary
+	{
+		get { return _DisplayGround; }
+	}
+
+	/// <summary>
+	/// The little map, which the mail panel tells that the activity list changed.
+	/// </summary>
+	public LittleMap littleMap;
 
 	/// <summary>
 	/// Open panels from back to front, with their instances and the prefab's z.

@@ -29,4 +29,12 @@ public class XmlDataParse : MonoBehaviour
 		DisplayMap.mIsDoingTask = true;
 		mIsGetTask = true;
 	}
+
+	/// <summary>
+	/// Opens the tooltip of the item of that name.
+	/// </summary>
+	public void ShowItemTips(string itemName)
+	{
+		Global.mUIReceive.GetComponent<UIMsgReceive>().itemTipPanel.Init(null, 0, itemName);
+	}
 }

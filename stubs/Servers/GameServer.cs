@@ -50,6 +50,7 @@ namespace Servers
             EveryDayService.Register(this);
             AchieveService.Register(this);
             RechargeService.Register(this);
+            MailService.Register(this);
         }
 
         public static GameServer Start(string dataFile)

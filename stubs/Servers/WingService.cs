@@ -184,7 +184,7 @@ namespace Servers
             session.Send(new JsonObject { ["cmd"] = "IconTalk.chibang", ["type"] = type, ["msg"] = msg });
         }
 
-        static void SendBag(Session session)
+        internal static void SendBag(Session session)
         {
             JsonObject ch = session.Character;
             session.Send(new JsonObject { ["cmd"] = "Bag", ["gold"] = (int)ch["gold"], ["vcoin"] = (int)ch["vcoin"], ["bag"] = ch["bag"].DeepClone() });
@@ -225,7 +225,7 @@ namespace Servers
         }
 
         // Onto the item's stack in the bag, or into the first free bag position.
-        static void Give(JsonObject ch, int id, int count)
+        internal static void Give(JsonObject ch, int id, int count)
         {
             JsonArray bag = ch["bag"].AsArray();
             JsonNode stack = bag.FirstOrDefault(e => (int)e["pos"] >= 0 && (int)e["id"] == id);
