@@ -67,6 +67,12 @@ public class InterClient
 		mHandlers["CreateCharacter"] = OnCreateCharacter;
 		mHandlers["EnterGame"] = OnEnterGame;
 		mHandlers["GetItemDesp"] = OnGetItemDesp;
+		mHandlers["OpenMail"] = OnOpenMail;
+		mHandlers["GetMailTitle"] = OnGetMailTitle;
+		mHandlers["GetMailData"] = OnGetMailData;
+		mHandlers["GetMailItem"] = OnGetMailItem;
+		mHandlers["AddEmail"] = OnAddEmail;
+		mHandlers["DeleteEmail"] = OnDeleteEmail;
 		mHandlers["dispatch"] = OnDispatch;
 		mHandlers["Bag"] = OnBag;
 		mHandlers["IconTalk.chibang"] = OnWing;
@@ -82,6 +88,10 @@ public class InterClient
 		mHandlers["TaskList"] = reply => Parser.SetTaskList(reply);
 		mHandlers["Dialog"] = reply => Parser.SetDialog(reply);
 		mHandlers["IconTalk.meiriqiandao"] = OnEveryDay;
+		mHandlers["AchList"] = OnAchList;
+		mHandlers["IconTalk.chongzhi"] = OnRecharge;
+		mHandlers["IconTalk.jfdh"] = OnRecharge;
+		mHandlers["IconTalk.jyhl"] = OnJYGift;
 	}
 
 	/// <summary>
@@ -106,6 +116,7 @@ public class InterClient
 	public void Connect()
 	{
 		mClient = new TcpClient(config.serverIP, config.serverPort);
+		mClient.NoDelay = true;
 		NetworkStream stream = mClient.GetStream();
 		mReader = new StreamReader(stream, new UTF8Encoding(false));
 		mWriter = new StreamWriter(stream, new UTF8Encoding(false));
@@ -373,6 +384,139 @@ public class InterClient
 		return LoginController.JsonDataContainsKey(stats, key) ? (int)stats[key] : 0;
 	}
 
+	// ---- mail ----
+
+	/// <summary>
+	/// Asks for the player's mail list.
+	/// </summary>
+	public void OpenMail()
+	{
+		Send("OpenMail", null);
+	}
+
+	/// <summary>
+	/// {"mails":[{"index","mailtime","content_type","istate"}]}, to the mail panel's LoadEmail.
+	/// </summary>
+	private void OnOpenMail(JsonData reply)
+	{
+		List<Dictionary<string, int>> mails = new List<Dictionary<string, int>>();
+		foreach (JsonData mail in reply["mails"])
+		{
+			mails.Add(IntFields(mail));
+		}
+		Hub.SendToPanel(UIMsgType.SHOWEMAILPANEL, "LoadEmail", mails);
+	}
+
+	public void GetMailTitle(int index)
+	{
+		Send("GetMailTitle", MailIndex(index));
+	}
+
+	/// <summary>
+	/// {"index","istate","strTitle"} (istate 100: no such mail), to GetEmailTitle.
+	/// </summary>
+	private void OnGetMailTitle(JsonData reply)
+	{
+		Dictionary<string, object> title = new Dictionary<string, object>();
+		title["index"] = (int)reply["index"];
+		title["istate"] = (int)reply["istate"];
+		title["strTitle"] = (string)reply["strTitle"];
+		Hub.SendToPanel(UIMsgType.SHOWEMAILPANEL, "GetEmailTitle", title);
+	}
+
+	/// <summary>
+	/// Reads a mail (the server marks it read).
+	/// </summary>
+	public void GetMailData(int index)
+	{
+		Send("GetMailData", MailIndex(index));
+	}
+
+	/// <summary>
+	/// {"index","istate","strContent","items":[{"type_id","num"}]} (istate 100: no such mail), to
+	/// GetEmailContent.
+	/// </summary>
+	private void OnGetMailData(JsonData reply)
+	{
+		List<Dictionary<string, int>> items = new List<Dictionary<string, int>>();
+		foreach (JsonData item in reply["items"])
+		{
+			items.Add(IntFields(item));
+		}
+		Dictionary<string, object> content = new Dictionary<string, object>();
+		content["index"] = (int)reply["index"];
+		content["istate"] = (int)reply["istate"];
+		content["strContent"] = (string)reply["strContent"];
+		content["items"] = items;
+		Hub.SendToPanel(UIMsgType.SHOWEMAILPANEL, "GetEmailContent", content);
+	}
+
+	/// <summary>
+	/// Claims the attachment of a mail.
+	/// </summary>
+	public void GetMailItem(int index)
+	{
+		Send("GetMailItem", MailIndex(index));
+	}
+
+	/// <summary>
+	/// {"openstate" (100 claimed),"index","mailnewstate"}, to SuccessLingqu.
+	/// </summary>
+	private void OnGetMailItem(JsonData reply)
+	{
+		Hub.SendToPanel(UIMsgType.SHOWEMAILPANEL, "SuccessLingqu", IntFields(reply));
+	}
+
+	/// <summary>
+	/// Push of a new mail {"index","content_type","strTitle"}, to AddEmail.
+	/// </summary>
+	private void OnAddEmail(JsonData reply)
+	{
+		Dictionary<string, object> mail = new Dictionary<string, object>();
+		mail["index"] = (int)reply["index"];
+		mail["content_type"] = (int)reply["content_type"];
+		mail["strTitle"] = (string)reply["strTitle"];
+		Hub.SendToPanel(UIMsgType.SHOWEMAILPANEL, "AddEmail", mail);
+	}
+
+	/// <summary>
+	/// Push of deleted mail {"index":[indexes]}, to DeleteEmail.
+	/// </summary>
+	private void OnDeleteEmail(JsonData reply)
+	{
+		List<int> indexes = new List<int>();
+		foreach (JsonData index in reply["index"])
+		{
+			indexes.Add((int)index);
+		}
+		Dictionary<string, object> deleted = new Dictionary<string, object>();
+		deleted["index"] = indexes;
+		Hub.SendToPanel(UIMsgType.SHOWEMAILPANEL, "DeleteEmail", deleted);
+	}
+
+	private static JsonData MailIndex(int index)
+	{
+		JsonData args = new JsonData();
+		args["index"] = index;
+		return args;
+	}
+
+	/// <summary>
+	/// The number fields of a JSON object, by key.
+	/// </summary>
+	private static Dictionary<string, int> IntFields(JsonData data)
+	{
+		Dictionary<string, int> fields = new Dictionary<string, int>();
+		foreach (string key in data.Keys)
+		{
+			if (data[key].IsInt)
+			{
+				fields[key] = (int)data[key];
+			}
+		}
+		return fields;
+	}
+
 	// ---- feature commands and pushes ----
 
 	/// <summary>
@@ -435,6 +579,43 @@ public class InterClient
 	private void OnEveryDay(JsonData reply)
 	{
 		Hub.SendToPanel(UIMsgType.SHOWEVERYDAYPANEL, (string)reply["method"], (string)reply["msg"]);
+	}
+
+	/// <summary>
+	/// {"list":{"id":{"state","exp"}}}: the character's achievements (bit 1 of state completed, 2
+	/// claimed), sent on entering the game and, for the changed one, before each achievement push.
+	/// </summary>
+	private void OnAchList(JsonData reply)
+	{
+		lock (mMainCharacter.mAchList)
+		{
+			foreach (string id in reply["list"].Keys)
+			{
+				JsonData ach = reply["list"][id];
+				mMainCharacter.mAchList[int.Parse(id)] = new Dictionary<object, object> { { "state", (int)ach["state"] }, { "exp", (int)ach["exp"] } };
+			}
+		}
+	}
+
+	// ---- recharge: tiers, cumulative-recharge gifts, JY packs ----
+
+	/// <summary>
+	/// {"method","msg"}: data for the recharge panel's method, in the string it parses: Init
+	/// "#cash_ingots#?" (the exchange ratio) and InitRing "itemId_typeId:owner?" when the panel opens
+	/// (IconTalk "chongzhi"); Gift "claimable:next?" and, after a claim, SetBT (IconTalk "jfdh").
+	/// </summary>
+	private void OnRecharge(JsonData reply)
+	{
+		Hub.SendToPanel(UIMsgType.OPENCHONGZHIPANEL, (string)reply["method"], (string)reply["msg"]);
+	}
+
+	/// <summary>
+	/// {"method","msg"} (IconTalk "jyhl"): SetDate "items#state_id;...?" (the packs) when the panel
+	/// opens, ButtonDate "index?" after a claim.
+	/// </summary>
+	private void OnJYGift(JsonData reply)
+	{
+		Hub.SendToPanel(UIMsgType.SHOWJYPANEL, (string)reply["method"], (string)reply["msg"]);
 	}
 
 	// ---- requests of the panels, filled by the issue of each panel ----
@@ -554,10 +735,13 @@ public class InterClient
 	}
 
 	/// <summary>
-	/// Claims the reward of an achievement.
+	/// Claims the reward of a completed achievement; the server answers with the change (push 6144).
 	/// </summary>
 	public void ReqAchGift(int achId)
 	{
+		JsonData args = new JsonData();
+		args["id"] = achId;
+		Send("ReqAchGift", args);
 	}
 
 	// ---- the wing panel ----
@@ -615,24 +799,6 @@ public class InterClient
 		Send("ReqComposeRefineStone", args);
 	}
 
-	public void OpenMail()
-	{
-	}
-
-	public void GetMailTitle(int index)
-	{
-	}
-
-	/// <summary>
-	/// Claims the attachment of a mail.
-	/// </summary>
-	public void GetMailItem(int index)
-	{
-	}
-
-	public void GetMailData(int index)
-	{
-	}
 
 	/// <summary>
 	/// Uses or wears the bag item at pos.

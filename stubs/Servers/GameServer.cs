@@ -49,6 +49,9 @@ namespace Servers
             HudService.Register(this);
             TaskService.Register(this);
             EveryDayService.Register(this);
+            AchieveService.Register(this);
+            RechargeService.Register(this);
+            MailService.Register(this);
         }
 
         public static GameServer Start(string dataFile)

@@ -25,6 +25,8 @@ namespace Servers
         {
             Server = server;
             mClient = client;
+            // Each line goes out at once (no Nagle delay), so the host's frames see the answers.
+            client.NoDelay = true;
             NetworkStream stream = client.GetStream();
             Reader = new StreamReader(stream, new UTF8Encoding(false));
             mWriter = new StreamWriter(stream, new UTF8Encoding(false));
