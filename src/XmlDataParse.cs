@@ -45,8 +45,8 @@ public class XmlDataParse : MonoBehaviour
 
 	/// <summary>
 	/// The dialog: the NPC's id and name, its HTML, the button ("acpt" to accept a task, "done" to
-	/// hand it in, else none), the reward icons ("url_info_name"), and the links the dialog's button
-	/// follows when it has no acpt/done text.
+	/// hand it in, else none), the reward icons ("url_info_name"), the links the dialog's button
+	/// would follow without acpt/done text (the server sends none) and the special dialog's tips.
 	/// </summary>
 	public int mCurNpcID;
 	public string mTalkNPCName = string.Empty;
@@ -77,13 +77,17 @@ public class XmlDataParse : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sends a link to the server (which answers with the next dialog, the task list or the move).
+	/// Sends a link to the server (which answers with the next dialog, the task list or the move);
+	/// the label text and the other arguments are not needed for that.
 	/// </summary>
 	public void ParseLinkText(string link, string labelText, bool isItem, int index)
 	{
 		Global.mInterClient.Talk(link);
 	}
 
+	/// <summary>
+	/// Walks the avatar to the NPC of the link and talks to it there.
+	/// </summary>
 	public void GotoTheTarget(string link)
 	{
 		DisplayObjectPlayer npc = LinkNpc(link);
@@ -124,6 +128,9 @@ public class XmlDataParse : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Opens the tooltip of the item of that name.
+	/// </summary>
 	public void ShowItemTips(string itemName)
 	{
 		Global.mUIReceive.GetComponent<UIMsgReceive>().itemTipPanel.Init(null, 0, itemName);
