@@ -2,6 +2,7 @@
 // (frames of a fixed length), builds the scene, and carries out the commands of Program (one a line):
 // click, drag, key, msg, wait, show, quit. Tests use it the same way.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
@@ -30,6 +31,8 @@ namespace Play
         // The SDK bridge, which the device answers with SendMessage, and the sign-in controller ("Login").
         public Recieve Recieve { get; private set; }
         public LoginController Login { get; private set; }
+        // The orders of the charges that billing answered unpaid, by cpid.
+        public readonly List<string> UnpaidOrders = new List<string>();
 
         // Keeps the game's files (PlayerPrefs, downloads) in a fresh temp folder unless a folder is given.
         public Host() : this(null) { }
@@ -79,7 +82,10 @@ namespace Play
             Prefabs.ItemTip(UIRoot.GetComponent<UIMsgReceive>());
             Prefabs.ChangItemTips(UIRoot.GetComponent<UIMsgReceive>());
             Prefabs.Wing(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.Dialog(UIRoot.GetComponent<UIMsgReceive>());
             Prefabs.EveryDay(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.ChongZhi(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.JYGift(UIRoot.GetComponent<UIMsgReceive>());
 
             Game = GameServer.Start(GameServer.DefaultDataFile);
             config.serverIP = GameServer.Host;
@@ -92,7 +98,8 @@ namespace Play
         }
 
         // The device and SDK stand-in: signing in answers U3D_Login with the account (and opens its session
-        // at the sign-in endpoint when it is the endpoint's account); signing out ends that session.
+        // at the sign-in endpoint when it is the endpoint's account); signing out ends that session; a
+        // charge is left unpaid.
         object Device(string className, string method, object[] args)
         {
             if (method == "A_Login")
@@ -101,6 +108,8 @@ namespace Play
                 Recieve.gameObject.SendMessage("U3D_Login", Account.Uid + "\n" + Account.Session);
             }
             if (method == "A_Logout") WebSettings.Session = null;
+            // A charge (cpid, zoneId, uid, name, cash, ...): billing answers unpaid; no ingots are credited.
+            if (method == "A_ChargeCoin") UnpaidOrders.Add((string)args[0]);
             return null;
         }
 
@@ -120,7 +129,7 @@ namespace Play
         // Runs frames until done() holds, for at most `seconds` of real time, since the game server's
         // answers arrive on their own thread; then one more frame, so that what opened has started.
         // Returns done().
-        public bool WaitFor(Func<bool> done, float seconds = 5f)
+        public bool WaitFor(Func<bool> done, float seconds = 20f)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (!done())

@@ -13,6 +13,8 @@ namespace Play
         {
             Fonts();
             EquipTips();
+            TaskPanel();
+            TransferPanel();
             CreateCharacter();
             TaskTips();
             TitlePanel();
@@ -20,6 +22,8 @@ namespace Play
             OtherPanel();
             NewFunctionPanel();
             Countdowns();
+            AchieveSystem();
+            Email();
         }
 
         // The item cell (SevenDayItem) that the reward panels' ItemPrefab fields hold: icon, count, a
@@ -92,6 +96,58 @@ namespace Play
             glow.gameObject.SetActive(false);
         }
 
+        // The task panel (TaskController): the rows (Task, clicked to onBtnDemoClicked) in their
+        // draggable list, the description (NGUIHTML, its links through NGUIDemo), the go and close buttons.
+        static void TaskPanel()
+        {
+            TaskController panel = SceneBuilder.BuildPrefab<TaskController>("TaskPanel");
+            Task row = SceneBuilder.BuildPrefab<Task>();
+            row.gameObject.AddComponent<UIDragPanelContents>();
+            row.gameObject.AddComponent<UIButtonMessage>().functionName = "onBtnDemoClicked";
+            Object.DestroyImmediate(panel.mNameTask);
+            panel.mNameTask = row.gameObject;
+            panel.mTaskList.AddComponent<UIDraggablePanel>();
+            panel.mTaskDescribeList.AddComponent<NGUIHTML>();
+            panel.mTaskDescribeList.AddComponent<NGUIDemo>();
+            panel.mTaskTipsUp.SetActive(false);
+            Button(panel.mGetTaskButton, panel.gameObject, "GotoGetTask");
+            Button(Child(panel.gameObject, "CloseButton"), panel.gameObject, "CloseTask");
+            Resources.Register(Panel + "TaskPanel", panel.gameObject);
+        }
+
+        // The NPC dialog (DialogController) on the hub's _dialogController, which the hub shows and
+        // hides: the text (NGUIHTML, its links through NGUIDemo) in its draggable panel, the reward icons'
+        // draggable list, the accept/hand-in button in mTaskPanel and the close button. The task
+        // animations play on the hub's Windows.
+        public static void Dialog(UIMsgReceive hub)
+        {
+            DialogController dialog = hub._dialogController.AddComponent<DialogController>();
+            dialog.mWindow = hub.Windows.gameObject;
+            dialog.mRewardImgPref = RewardItem();
+            SceneBuilder.Build(dialog);
+            dialog.mContent.AddComponent<UIPanel>();
+            dialog.mContent.AddComponent<UIDraggablePanel>();
+            dialog.mHtmlList.AddComponent<NGUIHTML>();
+            dialog.mHtmlList.AddComponent<NGUIDemo>();
+            dialog.mRewardImgList.gameObject.AddComponent<UIPanel>();
+            dialog.mRewardImgList.gameObject.AddComponent<UIDraggablePanel>();
+            Button(Child(dialog.mTaskPanel, "GetTaskButton"), dialog.gameObject, "GetTaskButton");
+            Button(Child(dialog.gameObject, "CloseButton"), dialog.gameObject, "CloseButtonClicked");
+            Resources.Register("GameController/Prefab/TaskAnim/TaskAnim", new GameObject("TaskAnim"));
+            Resources.Register("GameController/Prefab/TaskAnim/TaskFinishAnim", new GameObject("TaskFinishAnim"));
+        }
+
+        // The teleport panel (TransferController): a button a place, named "<index>_Button", and the
+        // close button.
+        static void TransferPanel()
+        {
+            TransferController panel = SceneBuilder.BuildPrefab<TransferController>("TransferPanel");
+            for (int i = 0; i < 20; i++)
+                Button(Child(panel.gameObject, i + "_Button"), panel.gameObject, "ClickToFly");
+            Button(Child(panel.gameObject, "CloseButton"), panel.gameObject, "CloseUI");
+            Resources.Register(Panel + "TransferPanel", panel.gameObject);
+        }
+
         // The daily sign-in panel (EveryDay) and its cell and row-line prefabs, made once the hub exists
         // (the panel's _UIMsgReceive is the hub). The cell (EVERYDayObj) has a collider for its click,
         // a spinner ring, and its mark at the size the claim tween grows it to; the help button toggles
@@ -149,14 +205,53 @@ namespace Play
             Resources.Register(Panel + "ChangItemTips", tips.gameObject);
         }
 
+        // The achievement window: the tab strip (a dragged, clipped panel that holds the highlight), the row
+        // list and four milestone labels; the tab and row prefabs (a tab selects itself when clicked and
+        // scrolls the strip when dragged; a row's button claims), the rows with the item cell.
+        static void AchieveSystem()
+        {
+            AchieveSystem sys = SceneBuilder.BuildPrefab<AchieveSystem>();
+            sys.TopTran.gameObject.AddComponent<UIPanel>();
+            sys.TopTran.gameObject.AddComponent<UIDraggablePanel>();
+            sys.CenterTran.gameObject.AddComponent<UIPanel>();
+            sys.TopSelected.parent = sys.TopTran;
+            SceneBuilder.Fill(sys, "AllCountLabel", 4);
+            AchieveTop top = SceneBuilder.BuildPrefab<AchieveTop>("TopObj");
+            Button(top.gameObject, null, "ClickButton");
+            top.gameObject.AddComponent<UIDragPanelContents>();
+            AchieveCenter row = SceneBuilder.BuildPrefab<AchieveCenter>("CenterObj");
+            row.ButtonBG.gameObject.AddComponent<BoxCollider>();
+            Button(row.ButtonBG.gameObject, row.gameObject, "ClickButton");
+            Object.DestroyImmediate(row.ItemPrefab);
+            row.ItemPrefab = SevenDayItem();
+            Object.DestroyImmediate(sys.TopObj);
+            Object.DestroyImmediate(sys.CenterObj);
+            sys.TopObj = top.gameObject;
+            sys.CenterObj = row.gameObject;
+            Resources.Register(Panel + "AchieveSystem", sys.gameObject);
+        }
+
+        // The achievement pop-up on the HUD: its body (mObj, hidden until a tip shows) holds the texts and
+        // the item, and claims when clicked.
+        static void AchieveTip(GameObject hud)
+        {
+            AchieveTip tip = Child(hud, "AchieveTip").AddComponent<AchieveTip>();
+            SceneBuilder.Build(tip);
+            foreach (Component c in new Component[] { tip.mName, tip.mLabel1, tip.mLabel2, tip.ItemTran }) c.transform.parent = tip.mObj.transform;
+            Button(tip.mObj, tip.gameObject, "ClickButton");
+            Object.DestroyImmediate(tip.ItemPrefab);
+            tip.ItemPrefab = SevenDayItem();
+        }
+
         static void EquipTips()
         {
             Resources.Register(Panel + "EquipTips", SceneBuilder.BuildPrefab(typeof(EquipTips), "EquipTips"));
         }
 
         // The in-game HUD that the hub shows when the game starts: the status corner, the shortcut bar,
-        // the game panel with the joystick and the skill wheel, and the chat corner. Its scripts refer
-        // to the hub and to the game world's GameMsgReceive, so it is registered after they are built.
+        // the game panel with the joystick and the skill wheel, the chat corner and the achievement pop-up.
+        // Its scripts refer to the hub and to the game world's GameMsgReceive, so it is registered after
+        // they are built.
         static void Hud()
         {
             UIMsgReceive hub = Global.mUIReceive.GetComponent<UIMsgReceive>();
@@ -167,6 +262,7 @@ namespace Play
             ShortcutBar(ground._ShortcutBarController, hub, panel);
             SceneBuilder.Build(ground._ChatMessage);
             ground._ChatMessage.ChatButton.AddComponent<ShortcutSendMsg>().mKey = "Chat";
+            AchieveTip(hud);
             Resources.Register("GameController/Prefab/DisplayGround", hud);
         }
 
@@ -498,6 +594,94 @@ namespace Play
             Button(Child(panel.attributePanel, "BtnClose"), panel.gameObject, "OnHideAllAttribute");
             panel.attributePanel.SetActive(false);
             Resources.Register(Panel + "TitlePanel", panel.gameObject);
+        }
+
+        // The recharge panel (ChongZhi), made once the hub exists (its _UIMsgReceive and the tiles'): the
+        // tab buttons; the tile (CZPrefab) with a collider for its click; eight tier boxes; the bonus badge
+        // (ZengSong); the gift tab (CZLB), whose claim button and stamp sit with the claimable rewards; the
+        // item cells; the ring template's holder, hidden; the spinner's two rings in Loading.
+        public static void ChongZhi(UIMsgReceive hub)
+        {
+            CZPrefab tile = SceneBuilder.BuildPrefab<CZPrefab>("CZPrefab");
+            Object.DestroyImmediate(tile._UIMsgReceive.gameObject);
+            tile.gameObject.AddComponent<BoxCollider>();
+
+            CZLB gifts = SceneBuilder.BuildPrefab<CZLB>("CZLB");
+            foreach (Component c in new Component[] { gifts.TopItem, gifts.LQButton.transform, gifts.YLQ.transform }) c.transform.parent = gifts.TopItemAndButton.transform;
+            gifts.LQButtonBG.transform.parent = gifts.LQButton.transform;
+            gifts.LQButton.AddComponent<BoxCollider>();
+            Button(gifts.LQButton, gifts.gameObject, "Lingqu");
+            gifts.YLQ.transform.localScale = new Vector3(158, 99, 1);
+
+            ChongZhi panel = SceneBuilder.BuildPrefab<ChongZhi>("ChongZhi");
+            foreach (GameObject part in new[] { panel._UIMsgReceive.gameObject, panel.CZPrefab, panel.ZENGSONG, panel.CZLB, panel.ItemPrefab, panel.ItemRing }) Object.DestroyImmediate(part);
+            panel._UIMsgReceive = hub;
+            panel.CZPrefab = tile.gameObject;
+            for (int i = 0; i < 8; i++) panel.BOX.Add(SceneBuilder.BuildPrefab<UISprite>("BOX" + i).gameObject);
+            panel.ZENGSONG = SceneBuilder.BuildPrefab<ZengSong>("ZENGSONG").gameObject;
+            panel.CZLB = gifts.gameObject;
+            panel.ItemPrefab = SevenDayItem();
+            panel.ItemRing = SevenDayItem();
+            panel.RingItem.gameObject.SetActive(false);
+            panel.Round.transform.parent = panel.Loading.transform;
+            panel.ShaLou.transform.parent = panel.Loading.transform;
+            Button(panel.ChongZhiBG.gameObject, panel.gameObject, "chongzhi_click");
+            Button(panel.LiBaoBG.gameObject, panel.gameObject, "libao_click");
+            Resources.Register(Panel + "ChongZhi", panel.gameObject);
+        }
+
+        // The JY packs (JYGift), made once the hub exists (its _UIMsgReceive): three rows with their
+        // preset claim ids, item rows, claim buttons (a collider and the row's handler) with their
+        // backgrounds, and stamps; the close button sends QUITJYPANEL.
+        public static void JYGift(UIMsgReceive hub)
+        {
+            JYGift panel = SceneBuilder.BuildPrefab<JYGift>("JYGift");
+            Object.DestroyImmediate(panel._UIMsgReceive.gameObject);
+            Object.DestroyImmediate(panel.ItemPrefab);
+            panel._UIMsgReceive = hub;
+            panel.ItemPrefab = SevenDayItem();
+            panel.ButtonMSG.AddRange(new[] { "1", "2", "3" });
+            foreach (string field in new[] { "ItemPanel", "LQButton", "LQButtonBG", "YLQ" }) SceneBuilder.Fill(panel, field, 3);
+            string[] claims = { "shouchuang", "meiri", "shouchong" };
+            for (int i = 0; i < 3; i++)
+            {
+                panel.LQButton[i].AddComponent<BoxCollider>();
+                Button(panel.LQButton[i], panel.gameObject, claims[i]);
+                panel.LQButtonBG[i].transform.parent = panel.LQButton[i].transform;
+            }
+            Child(panel.gameObject, "CloseButton").AddComponent<GamePanelOut>().OutTarget = GamePanelOut.PanelName.QUITJYPANEL;
+            Resources.Register(Panel + "JYGift", panel.gameObject);
+        }
+
+        // The mailbox: the rows (unread or read backgrounds, the attachment icon) in a clipped list that drags
+        // when it is longer than the clip, with the selection bar among them and the arrows beside; the content
+        // (title, text and attachment icons in a clipped panel, the claim button and the claimed stamp).
+        static void Email()
+        {
+            EmailItem row = SceneBuilder.BuildPrefab<EmailItem>("EmailItem");
+            SceneBuilder.Fill(row, "mItemBgSpList", 3);
+            row.mItemBgSpList[2].transform.localScale = new Vector3(480, 56, 1);
+            row.gameObject.AddComponent<UIButtonMessage>().functionName = "ClickEmail";
+            row.gameObject.AddComponent<UIDragPanelContents>();
+
+            EmailController panel = SceneBuilder.BuildPrefab<EmailController>("Email");
+            Object.DestroyImmediate(panel.mItem.gameObject);
+            panel.mItem = row;
+            Object.DestroyImmediate(panel.mEmailRewardItem.gameObject);
+            panel.mEmailRewardItem = RewardItem();
+            Object.DestroyImmediate(panel.mEmailListDragPanl.gameObject);
+            panel.mEmailListDragPanl = panel.mEmailListUIPanel.gameObject.AddComponent<UIDraggablePanel>();
+            panel.mEmailListDragPanl.scale = new Vector3(0, 1, 0);
+            panel.mEmailListDragPanl.verticalScrollBar = panel.mScrollBar;
+            panel.mEmailListTran.parent = panel.mEmailListUIPanel.transform;
+            panel.mSelect.transform.parent = panel.mEmailListTran;
+            Object.DestroyImmediate(panel.mContentDragPanel.gameObject);
+            panel.mContentDragPanel = panel.mContentUIPanel.gameObject.AddComponent<UIDraggablePanel>();
+            foreach (Component c in new Component[] { panel.mEmailContentLab, panel.mRewardTran }) c.transform.parent = panel.mContentUIPanel.transform;
+            foreach (Component c in new Component[] { panel.mEmailContentTitleLab, panel.mContentUIPanel, panel.mContentBoxCol, panel.mScrollBg.transform, panel.mLingquButton.transform, panel.mYiLingquButton })
+                c.transform.parent = panel.mEmailContentPanel.transform;
+            Button(panel.mLingquButton, panel.gameObject, "Lingqu");
+            Resources.Register(Panel + "Email", panel.gameObject);
         }
 
         static GameObject Child(GameObject parent, string name)

@@ -65,4 +65,29 @@ public class DisplayMap
 	/// </summary>
 	public static bool ChangeCameraSize;
 	public static float UICameraSize = 1f;
+
+	/// <summary>
+	/// The NPCs of the map by id.
+	/// </summary>
+	public static DisplayLayer mLayerMid = new DisplayLayer();
+
+	/// <summary>
+	/// Set once a task animation has been shown.
+	/// </summary>
+	public static bool mIsShowTaskAnim;
+
+	/// <summary>
+	/// Number of reward icons laid out in the dialog.
+	/// </summary>
+	public static int mDialogImgIndex;
+
+	/// <summary>
+	/// The last link of the dialog's talk_jinru chain.
+	/// </summary>
+	public static string mTmzcState = string.Empty;
+
+	/// <summary>
+	/// Links of the teleport panel: 0 talk_ (from an NPC), 1 itemtalk_ (from an item).
+	/// </summary>
+	public static int mTransferState;
 }

@@ -1,6 +1,10 @@
+using System;
+
 /// <summary>
-/// A character on the map (DisplayMap.mTarget is the player's avatar): its cell, its walk and what
-/// it attacks.
+/// A character on the map (DisplayMap.mTarget is the player's avatar, DisplayMap.mLayerMid holds
+/// the NPCs): its cell, its walk and what it attacks. Goto walks it to a cell, a cell every
+/// GameMsgReceive.StepTime (XmlDataParse steps it), and then runs the arrival action; StopGoto and
+/// StopMove end that walk.
 /// </summary>
 public class DisplayObjectPlayer
 {
@@ -30,8 +34,52 @@ public class DisplayObjectPlayer
 	/// </summary>
 	public DisplayObjectPlayer AttackTarget;
 
+	private int mGotoX;
+	private int mGotoY;
+	private Action mArrived;
+	private float mGotoWait;
+
 	public void StopMove()
 	{
 		mMoveDir = -1;
+		mArrived = null;
+	}
+
+	public void Goto(int x, int y, Action arrived)
+	{
+		mGotoX = x;
+		mGotoY = y;
+		mArrived = arrived;
+		mGotoWait = 0;
+	}
+
+	public void StopGoto()
+	{
+		mArrived = null;
+	}
+
+	/// <summary>
+	/// One frame of the walk that Goto started.
+	/// </summary>
+	public void GotoStep(float deltaTime)
+	{
+		if (mArrived == null)
+		{
+			return;
+		}
+		mGotoWait -= deltaTime;
+		if (mGotoWait > 0)
+		{
+			return;
+		}
+		mGotoWait = GameMsgReceive.StepTime;
+		mLogicPositionX += Math.Sign(mGotoX - mLogicPositionX);
+		mLogicPositionY += Math.Sign(mGotoY - mLogicPositionY);
+		if (mLogicPositionX == mGotoX && mLogicPositionY == mGotoY)
+		{
+			Action arrived = mArrived;
+			mArrived = null;
+			arrived();
+		}
 	}
 }

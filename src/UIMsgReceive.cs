@@ -14,7 +14,8 @@ public class UIMsgReceive : MonoBehaviour
 {
 	/// <summary>
 	/// One panel prefab and its codes: openCode instantiates it once and sends msg.param to its
-	/// dataMethod, closeCode destroys it, iconCode sends the downloaded path to its iconMethod.
+	/// dataMethod, closeCode destroys it, iconCode sends the downloaded path to its iconMethod. A
+	/// panel with a talk asks the game server for its data when it opens (IconTalk(talk, "", "100")).
 	/// </summary>
 	private class Panel
 	{
@@ -24,8 +25,9 @@ public class UIMsgReceive : MonoBehaviour
 		public string dataMethod;
 		public int iconCode;
 		public string iconMethod;
+		public string talk;
 
-		public Panel(int openCode, int closeCode, string path, string dataMethod = null, int iconCode = -1, string iconMethod = null)
+		public Panel(int openCode, int closeCode, string path, string dataMethod = null, int iconCode = -1, string iconMethod = null, string talk = null)
 		{
 			this.openCode = openCode;
 			this.closeCode = closeCode;
@@ -33,6 +35,7 @@ public class UIMsgReceive : MonoBehaviour
 			this.dataMethod = dataMethod;
 			this.iconCode = iconCode;
 			this.iconMethod = iconMethod;
+			this.talk = talk;
 		}
 	}
 
@@ -44,7 +47,10 @@ public class UIMsgReceive : MonoBehaviour
 	{
 		new Panel(UIMsgType.ADDEQUIPTIPS, UIMsgType.CLOSEEQUIPTIPS, "GameController/Prefab/Panel/EquipTips", "ShowEquipTips"),
 		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay", null, UIMsgType.SIGNIN_ICONLOAD, "Update_Icon"),
-		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift"),
+		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift", null, UIMsgType.JYGIFT_ICONLOAD, "Update_Icon", "jyhl"),
+		new Panel(UIMsgType.OPENCHONGZHIPANEL, UIMsgType.CLOSECHONGZHIPANEL, "GameController/Prefab/Panel/ChongZhi", null, UIMsgType.CHONGZHI_ICONLOAD, "Update_Icon", "chongzhi"),
+		new Panel(UIMsgType.SHOWTASKPANEL, UIMsgType.QUITTASKPANEL, "GameController/Prefab/Panel/TaskPanel"),
+		new Panel(UIMsgType.SHOWTRANSFERPANEL, UIMsgType.QUITTRANSFERPANEL, "GameController/Prefab/Panel/TransferPanel"),
 		new Panel(UIMsgType.CREATECHARACTERPANEL, UIMsgType.QUITCREATECHARACTERPANEL, "GameController/Prefab/Panel/CreateCharacter"),
 		new Panel(UIMsgType.ADDCHANGITEMTIPS, UIMsgType.CLOSECHANGITEMTIPS, "GameController/Prefab/Panel/ChangItemTips", "AddChangItemTip", UIMsgType.SHOWCHANGITEM, "Update_RoleIcon"),
 		new Panel(UIMsgType.ADDTASKTIPS, UIMsgType.CLOSETASKTIPS, "GameController/Prefab/Panel/TaskTips", "AddTaskTips"),
@@ -52,6 +58,8 @@ public class UIMsgReceive : MonoBehaviour
 		new Panel((int)UIMessageDef.UI_ATTRIBUTE, UIMsgType.QUITROLEPANEL, "GameController/Prefab/Panel/TitlePanel"),
 		new Panel((int)InterMsg.MessageType.H_INSTANCE_COUNTDOWN, UIMsgType.FBCOUNTSTOP, "GameController/Prefab/Panel/FBCOUNTTIME", "setData"),
 		new Panel(UIMsgType.PKCOUNTSTART, UIMsgType.PKCOUNTSTOP, "GameController/Prefab/Panel/PKCOUNTTIME", "setData"),
+		new Panel(UIMsgType.SHOWSUCCESSPANEL, UIMsgType.QUITSUCCESSPANEL, "GameController/Prefab/Panel/AchieveSystem"),
+		new Panel(UIMsgType.SHOWEMAILPANEL, UIMsgType.QUITEMAILPANEL, "GameController/Prefab/Panel/Email"),
 	};
 
 	/// <summary>
@@ -72,8 +80,9 @@ public class UIMsgReceive : MonoBehaviour
 	public DisplayGround _DisplayGround;
 
 	/// <summary>
-	/// The NPC dialogs (the task issues give them their scripts): active while shown. The shortcut
-	/// bar closes them before a new feature's announcement.
+	/// The NPC dialogs (DialogController and the special one): shown by SHOWDIALOGPANEL, hidden by
+	/// QUITDIALOGPANEL and UI_DLG_CLOSE. The shortcut bar closes them before a new feature's
+	/// announcement.
 	/// </summary>
 	public GameObject _dialogController;
 	public GameObject _dialogControllerSpecial;
@@ -136,6 +145,19 @@ public class UIMsgReceive : MonoBehaviour
 	/// The item tooltip, a scene object that the panels showing items open with its Init.
 	/// </summary>
 	public ItemTipPanel itemTipPanel;
+
+	/// <summary>
+	/// The HUD as the mail panel reaches it (its status corner holds the unread mail count).
+	/// </summary>
+	public DisplayGround Rotary
+	{
+		get { return _DisplayGround; }
+	}
+
+	/// <summary>
+	/// The little map, which the mail panel tells that the activity list changed.
+	/// </summary>
+	public LittleMap littleMap;
 
 	/// <summary>
 	/// Open panels from back to front, with their instances and the prefab's z.
@@ -218,12 +240,21 @@ public class UIMsgReceive : MonoBehaviour
 			case UIMsgType.PKCOUNTSTART:
 				msg.param = PKCountSeconds;
 				break;
+			case UIMsgType.SHOWDIALOGPANEL:
+				_dialogController.SetActive(true);
+				_dialogController.SendMessage("CleanData");
+				_dialogController.SendMessage("StartInsertData");
+				return;
+			case UIMsgType.UPDATEDIALOGUI:
+				_dialogController.SendMessage("UpdateDialogUI");
+				return;
+			case UIMsgType.QUITDIALOGPANEL:
+			case (int)UIMessageDef.UI_DLG_CLOSE:
+				_dialogController.SetActive(false);
+				return;
 			case (int)UIMessageDef.UI_WING:
 				uiToui(new InterSource.Msgparam { msgType = UIMsgType.SHOWWINGPANEL });
 				return;
-			case (int)UIMessageDef.UI_DLG_CLOSE:
-				msg.msgType = UIMsgType.QUITDIALOGPANEL;
-				break;
 			case UIMsgType.WINGPANEL:
 				// RefreshData takes two arguments: the kind of data comes as msgDirection.
 				foreach (Panel panel in mOpen)
@@ -354,6 +385,10 @@ public class UIMsgReceive : MonoBehaviour
 			mBaseZ[panel] = prefab.transform.localPosition.z;
 			mOpen.Add(panel);
 			Restack();
+			if (panel.talk != null)
+			{
+				Global.mInterClient.IconTalk(panel.talk, string.Empty, "100");
+			}
 		}
 		if (panel.dataMethod != null)
 		{

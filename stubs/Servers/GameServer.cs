@@ -48,7 +48,11 @@ namespace Servers
             TitleService.Register(this);
             BagService.Register(this);
             HudService.Register(this);
+            TaskService.Register(this);
             EveryDayService.Register(this);
+            AchieveService.Register(this);
+            RechargeService.Register(this);
+            MailService.Register(this);
         }
 
         public static GameServer Start(string dataFile)
