@@ -49,7 +49,7 @@ public class TitleTests
 		Assert.Equal(new[] { true, false, false, false, false, false }, Rows().Select(r => r.objUsed.activeSelf));
 		Assert.Equal(new[] { false, false, true, true, true, true }, Rows().Select(r => r.objNotHas.activeSelf));
 		Assert.Equal(-60f, Rows()[1].transform.localPosition.y);
-		Assert.True(host.WaitFor(() => panel.textureTitle.mainTexture != null));
+		Assert.True(host.WaitFor(() => panel.textureTitle.mainTexture != null && panel.usedTitleList[0].mainTexture != null));
 		Assert.Equal(new[] { true, false, false }, panel.usedTitleList.Select(t => t.gameObject.activeSelf));
 		Assert.NotNull(panel.usedTitleList[0].mainTexture);
 		Assert.True(Rows()[0].selectLight.activeSelf);
