@@ -1,6 +1,7 @@
 // The prefabs and assets that Unity would load from the project's Resources folder: built here with
 // SceneBuilder (which infers the parts from each script's fields) and registered under their paths.
 // Each prefab adds only what the builder cannot infer.
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Play
@@ -239,6 +240,88 @@ namespace Play
             Button(Child(panel.attributePanel, "BtnClose"), panel.gameObject, "OnHideAllAttribute");
             panel.attributePanel.SetActive(false);
             Resources.Register(Panel + "TitlePanel", panel.gameObject);
+        }
+
+        // The special NPC dialog (DialogControllerSpecial) on the hub's _dialogControllerSpecial, which the
+        // hub shows and hides; as a scene object it refers to the parser on "Game" and to the hub. The text
+        // (NGUIHTML, its links through NGUIDemo) in its clipped, draggable panel; the bottom buttons and
+        // each layout's panel with its lists, a button being an NGUILinkText object (named by its index,
+        // which the choice handlers read) holding its label or mark; the quantity picker; the shortage
+        // tips with their buttons; the close button and the background, whose touch raises the dialog.
+        public static void DialogSpecial(UIMsgReceive hub)
+        {
+            GameObject go = hub._dialogControllerSpecial;
+            DialogControllerSpecial d = go.AddComponent<DialogControllerSpecial>();
+            d._xmlDataParse = GameObject.Find("Game").GetComponent<XmlDataParse>();
+            d.uiMsgRec = hub;
+            d.mWindow = hub.Windows.gameObject;
+            d.mContent = Child(go, "mContent");
+            d.mContent.AddComponent<UIPanel>();
+            d.mUIDragPanel = d.mContent.AddComponent<UIDraggablePanel>();
+            d.mHtmlList = Child(d.mContent, "mHtmlList");
+            d.mHtml = d.mHtmlList.AddComponent<NGUIHTML>();
+            d.mNguiDemo = d.mHtmlList.AddComponent<NGUIDemo>();
+            SceneBuilder.Build(d);
+
+            d.mButtonList = LinkButtons<UILabel>(go, "mButtonList", 3, go, "ClickButton");
+            d.mFreeButton.transform.parent = d.mWlzbPanel.transform;
+            Button(d.mFreeButton.gameObject, go, "ClickButton");
+            d.mMobaiButtonList = LinkButtons<UILabel>(d.mWlzbPanel, "mMobaiButtonList", 3, go, "ClickMobai").ConvertAll(l => l.transform.parent.gameObject);
+            d.mMobaiJingyan = Labels(d.mWlzbPanel, "mMobaiJingyan", 3);
+            d.mSczbButtonLabList = LinkButtons<UILabel>(d.mSczbButtonPanel, "mSczbButtonLabList", 4, go, "ClickButton");
+            d.mXycmSelectList = LinkButtons<UISprite>(d.mXycmSelectPanel, "mXycmSelectList", 5, go, "ClickXycmSelect").ConvertAll(s => s.gameObject);
+            d.mZbhcLabList = LinkButtons<UILabel>(d.mZbhcPanel, "mZbhcButtonList", 3, go, "ClickButton");
+            d.mZbhcButtonList = d.mZbhcLabList.ConvertAll(l => l.transform.parent.gameObject);
+            d.mZbhcSelectBgList = LinkButtons<UISprite>(d.mZbhcSelectPanel, "mZbhcSelectBgList", 10, go, "ClickHechengSelect").ConvertAll(s => s.gameObject);
+            d.mHuishouBtnLabList = LinkButtons<UILabel>(d.mZbhsPanel, "mHuishouBtnLabList", 5, go, "ClickButton");
+            d.mHuishouLabList = Labels(d.mZbhsPanel, "mHuishouLabList", 10);
+            d.mDjhcSpList = LinkButtons<UISprite>(d.mDjhcPanel, "mDjhcSpList", 3, go, "ClickDjhcJob");
+            d.mDjhcJobList = d.mDjhcSpList.ConvertAll(s => Child(s.transform.parent.gameObject, "UILabel").AddComponent<UILabel>());
+            d.mDhszButtonLabList = LinkButtons<UILabel>(d.mDhszPanel, "mDhszButtonLabList", 6, go, "ClickButton");
+            d.mDhszTipsLabList = Labels(d.mDhszPanel, "mDhszTipsLabList", 2);
+            d.mDhszWxNumLabList = Labels(d.mDhszPanel, "mDhszWxNumLabList", 2);
+            d.mJyhyButtonLabList = LinkButtons<UILabel>(d.mJyhyPanel, "mJyhyButtonLabList", 4, go, "ClickButton");
+
+            d.buyLabel = Labels(d.mBuyPanel, "buyLabel", 4).ToArray();
+            d.mSlider.transform.parent = d.mBuyPanel.transform;
+            d.mSlider.eventReceiver = go;
+            SceneBuilder.Build(d.mSlider);
+            d.mSlider.foreground.localScale = new Vector3(300, 20, 1);
+            Button(Child(d.mBuyPanel, "Plus"), go, "Plus");
+            Button(Child(d.mBuyPanel, "Minus"), go, "Minus");
+            Button(Child(d.mBuyPanel, "BuyButton"), go, "BuyItem");
+            Button(Child(d.mBuyPanel, "CancelButton"), go, "CancleButton_Click");
+            Button(Child(d.mNotEnoughGoldTips, "BuyGoldButton"), go, "BuyGold");
+            Button(Child(d.mNotEnoughGoldTips, "CancelButton"), go, "CancelBuyGold");
+            Button(Child(d.mNotEnoughYuanbaoTips, "ChongzhiButton"), go, "Chongzhi");
+            Button(Child(d.mNotEnoughYuanbaoTips, "CancelButton"), go, "CancelBuyYuanbao");
+            Button(Child(go, "CloseButton"), go, "CloseButtonClicked");
+            Button(Child(go, "Background"), go, "OtherClick");
+        }
+
+        // count buttons under a new object list of parent, named "0".., each an NGUILinkText sending
+        // function to target, with a child T (its label or its mark).
+        static List<T> LinkButtons<T>(GameObject parent, string list, int count, GameObject target, string function) where T : Component
+        {
+            GameObject holder = Child(parent, list);
+            List<T> parts = new List<T>();
+            for (int i = 0; i < count; i++)
+            {
+                GameObject button = Child(holder, i.ToString());
+                button.AddComponent<NGUILinkText>();
+                Button(button, target, function);
+                parts.Add(Child(button, typeof(T).Name).AddComponent<T>());
+            }
+            return parts;
+        }
+
+        // count labels under a new object list of parent, named "0"..
+        static List<UILabel> Labels(GameObject parent, string list, int count)
+        {
+            GameObject holder = Child(parent, list);
+            List<UILabel> labels = new List<UILabel>();
+            for (int i = 0; i < count; i++) labels.Add(Child(holder, i.ToString()).AddComponent<UILabel>());
+            return labels;
         }
 
         static GameObject Child(GameObject parent, string name)
