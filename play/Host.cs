@@ -76,6 +76,10 @@ namespace Play
             UIRoot.GetComponent<UIMsgReceive>()._dialogController.SetActive(false);
             UIRoot.GetComponent<UIMsgReceive>()._dialogControllerSpecial.SetActive(false);
             Prefabs.RegisterAll();
+            Prefabs.ItemTip(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.ChangItemTips(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.Wing(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.Dialog(UIRoot.GetComponent<UIMsgReceive>());
 
             Game = GameServer.Start(GameServer.DefaultDataFile);
             config.serverIP = GameServer.Host;

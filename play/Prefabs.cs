@@ -14,7 +14,10 @@ namespace Play
         {
             Fonts();
             EquipTips();
+            TaskPanel();
+            TransferPanel();
             CreateCharacter();
+            TaskTips();
             TitlePanel();
             Hud();
             OtherPanel();
@@ -22,10 +25,149 @@ namespace Play
             Countdowns();
         }
 
+        // The item cell (SevenDayItem) that the reward panels' ItemPrefab fields hold: icon, count, a
+        // spinner ring and the glow, the last two hidden until the cell turns them on.
+        public static GameObject SevenDayItem()
+        {
+            SevenDayItem item = SceneBuilder.BuildPrefab<SevenDayItem>();
+            item.Loading.AddComponent<UISprite>().spriteName = "yuanl";
+            item.Loading.SetActive(false);
+            item.ItemEffect.gameObject.SetActive(false);
+            return item.gameObject;
+        }
+
+        // A reward icon (RewardItem): its click sends ShowItemTips to the panel that sets the target.
+        public static RewardItem RewardItem()
+        {
+            RewardItem item = SceneBuilder.BuildPrefab<RewardItem>();
+            item.gameObject.AddComponent<UIButtonMessage>().functionName = "ShowItemTips";
+            return item;
+        }
+
+        // The item tooltip (UIMsgReceive.itemTipPanel), hidden until a panel opens it: three frames,
+        // each in its panel object with its text, glow and bound mark; the action buttons in their
+        // grid; the screen's edge anchors (TopAnchor ... as the item frame finds them by name).
+        public static void ItemTip(UIMsgReceive hub)
+        {
+            ItemTipPanel tip = hub.itemTipPanel;
+            tip._UiMsgReceive = hub;
+            tip.TopAnchor = Anchor(hub, "TopAnchor", 0, 320);
+            tip.DownAnchor = Anchor(hub, "DownAnchor", 0, -320);
+            tip.LeftAnchor = Anchor(hub, "LeftAnchor", -480, 0);
+            tip.RightAnchor = Anchor(hub, "RightAnchor", 480, 0);
+            SceneBuilder.Build(tip);
+            TipFrame(tip, tip.mTip_Obj_One, tip.mTip_BG_One, tip.mTip_LabeL_Panel_One, tip.mLabelTipData_One, tip.ItemEffect_One, tip.Binding_Sprite_Main);
+            TipFrame(tip, tip.mTip_Obj_Two, tip.mTip_BG_Two, tip.mTip_LabeL_Panel_Two, tip.mLabelTipData_Two, tip.ItemEffect_Two, tip.Binding_Sprite_One);
+            TipFrame(tip, tip.mTip_Obj_Three, tip.mTip_BG_Three, tip.mTip_LabeL_Panel_Three, tip.mLabelTipData_Three, tip.ItemEffect_Three, tip.Binding_Sprite_Two);
+            SceneBuilder.Fill(tip, "ButtonArr", 3);
+            string[] names = { "UseButton", "EquipButton", "SendButton" };
+            for (int i = 0; i < names.Length; i++)
+            {
+                tip.ButtonArr[i].name = names[i];
+                tip.ButtonArr[i].transform.parent = tip.ButtonGrid.transform;
+                tip.ButtonArr[i].gameObject.SetActive(false);
+            }
+            tip.gameObject.SetActive(false);
+        }
+
+        static Transform Anchor(UIMsgReceive hub, string name, float x, float y)
+        {
+            GameObject anchor = new GameObject(name);
+            anchor.transform.parent = hub.transform;
+            anchor.transform.localPosition = new Vector3(x, y, 0);
+            return anchor.transform;
+        }
+
+        static void TipFrame(ItemTipPanel tip, GameObject obj, ExplanationBG bg, UIPanel labelPanel, UILabel label, UISprite glow, UITexture bound)
+        {
+            bg.Label = label;
+            bg.DownAnchor = tip.DownAnchor;
+            bg.RightAnchor = tip.RightAnchor;
+            bg.DatePanel = tip.gameObject;
+            bg.Panel = tip.Windows_BG;
+            bg.mPanelObj = obj;
+            SceneBuilder.Build(bg);
+            Object.DestroyImmediate(bg.littlePanel);
+            bg.littlePanel = null;
+            bg.ItemIcon.gameObject.SetActive(false);
+            bg.gameObject.AddComponent<UIPanel>();
+            foreach (Component c in new Component[] { bg, labelPanel, glow, bound }) c.transform.parent = obj.transform;
+            label.transform.parent = labelPanel.transform;
+            glow.gameObject.SetActive(false);
+        }
+
+        // The task panel (TaskController): the rows (Task, clicked to onBtnDemoClicked) in their
+        // draggable list, the description (NGUIHTML, its links through NGUIDemo), the go and close buttons.
+        static void TaskPanel()
+        {
+            TaskController panel = SceneBuilder.BuildPrefab<TaskController>("TaskPanel");
+            Task row = SceneBuilder.BuildPrefab<Task>();
+            row.gameObject.AddComponent<UIDragPanelContents>();
+            row.gameObject.AddComponent<UIButtonMessage>().functionName = "onBtnDemoClicked";
+            Object.DestroyImmediate(panel.mNameTask);
+            panel.mNameTask = row.gameObject;
+            panel.mTaskList.AddComponent<UIDraggablePanel>();
+            panel.mTaskDescribeList.AddComponent<NGUIHTML>();
+            panel.mTaskDescribeList.AddComponent<NGUIDemo>();
+            panel.mTaskTipsUp.SetActive(false);
+            Button(panel.mGetTaskButton, panel.gameObject, "GotoGetTask");
+            Button(Child(panel.gameObject, "CloseButton"), panel.gameObject, "CloseTask");
+            Resources.Register(Panel + "TaskPanel", panel.gameObject);
+        }
+
+        // The NPC dialog (DialogController) on the hub's _dialogController, which the hub shows and
+        // hides: the text (NGUIHTML, its links through NGUIDemo) in its draggable panel, the reward icons'
+        // draggable list, the accept/hand-in button in mTaskPanel and the close button. The task
+        // animations play on the hub's Windows.
+        public static void Dialog(UIMsgReceive hub)
+        {
+            DialogController dialog = hub._dialogController.AddComponent<DialogController>();
+            dialog.mWindow = hub.Windows.gameObject;
+            dialog.mRewardImgPref = RewardItem();
+            SceneBuilder.Build(dialog);
+            dialog.mContent.AddComponent<UIPanel>();
+            dialog.mContent.AddComponent<UIDraggablePanel>();
+            dialog.mHtmlList.AddComponent<NGUIHTML>();
+            dialog.mHtmlList.AddComponent<NGUIDemo>();
+            dialog.mRewardImgList.gameObject.AddComponent<UIPanel>();
+            dialog.mRewardImgList.gameObject.AddComponent<UIDraggablePanel>();
+            Button(Child(dialog.mTaskPanel, "GetTaskButton"), dialog.gameObject, "GetTaskButton");
+            Button(Child(dialog.gameObject, "CloseButton"), dialog.gameObject, "CloseButtonClicked");
+            Resources.Register("GameController/Prefab/TaskAnim/TaskAnim", new GameObject("TaskAnim"));
+            Resources.Register("GameController/Prefab/TaskAnim/TaskFinishAnim", new GameObject("TaskFinishAnim"));
+        }
+
+        // The teleport panel (TransferController): a button a place, named "<index>_Button", and the
+        // close button.
+        static void TransferPanel()
+        {
+            TransferController panel = SceneBuilder.BuildPrefab<TransferController>("TransferPanel");
+            for (int i = 0; i < 20; i++)
+                Button(Child(panel.gameObject, i + "_Button"), panel.gameObject, "ClickToFly");
+            Button(Child(panel.gameObject, "CloseButton"), panel.gameObject, "CloseUI");
+            Resources.Register(Panel + "TransferPanel", panel.gameObject);
+        }
+
         static void Fonts()
         {
             foreach (string name in new[] { "A750-14", "LiBaoMoney", "QiangHua", "ShouChong" })
                 Resources.Register("GameController/Font/" + name, new UIFont { name = name });
+        }
+
+        static void TaskTips()
+        {
+            Resources.Register(Panel + "TaskTips", SceneBuilder.BuildPrefab(typeof(TaskTips), "TaskTips"));
+        }
+
+        // The better-equipment popup; it shows the item in a SevenDayItem cell and reaches the hub.
+        public static void ChangItemTips(UIMsgReceive hub)
+        {
+            ChangItemTips tips = SceneBuilder.BuildPrefab<ChangItemTips>();
+            Object.DestroyImmediate(tips._UIMsgReceive.gameObject);
+            Object.DestroyImmediate(tips.ItemPrefab);
+            tips._UIMsgReceive = hub;
+            tips.ItemPrefab = SevenDayItem();
+            Resources.Register(Panel + "ChangItemTips", tips.gameObject);
         }
 
         static void EquipTips()
@@ -212,6 +354,143 @@ namespace Play
             Button(Child(panel.mFailCreateTips, "Close"), prefab, "QuitNameExist");
             panel.mFailCreateTips.SetActive(false);
             Resources.Register(Panel + "CreateCharacter", prefab);
+        }
+
+        // The wing panel. Tabs/TabN/N are the tab buttons (ChangePanel with the name N; tabs 2 and 3 hidden
+        // until the refine level allows them), each tab's page holds its parts: the wing and feather lists,
+        // the material slots Materials/0..3 (WingTip N), the one-click dialog, the refine stones and
+        // attributes, the compose list, slots and luck picker. The rows, the list entries and the effect
+        // are prefabs of their own; the tooltip is the hub's.
+        public static void Wing(UIMsgReceive hub)
+        {
+            GameObject prefab = SceneBuilder.BuildPrefab(typeof(Wing), "Wing");
+            Wing wing = prefab.GetComponent<Wing>();
+            prefab.AddComponent<AudioSource>();
+            Object.DestroyImmediate(wing.itemTipPanel.gameObject);
+            wing.itemTipPanel = hub.itemTipPanel;
+            GameObject[] pages = { wing.WingPanel, wing.FeatherPanel, wing.RefiningPanel, wing.CompoundPanel };
+            GameObject tabs = Child(prefab, "Tabs");
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject tab = Child(Child(tabs, "Tab" + i), i.ToString());
+                wing.buttonList.Add(tab.AddComponent<UISprite>());
+                wing.buttonList[i].spriteName = i == 0 ? "biapqian_a" : "biapqian_b";
+                SendName(tab, prefab, "ChangePanel");
+                Button(tab, prefab, "ClickSound");
+                wing.PanelList.Add(pages[i]);
+                pages[i].SetActive(i == 0);
+                if (i >= 2) tab.transform.parent.gameObject.SetActive(false);
+            }
+            tk2dSpriteCollectionData still = new tk2dSpriteCollectionData { name = "default", spriteNames = new[] { "default" } };
+            foreach (tk2dSprite sprite in new[] { wing.TargetWing, wing.TargetWing1, wing.PreRefiningtWing, wing.FastLevelTexture }) sprite.Collection = still;
+
+            // The wing page.
+            Object.DestroyImmediate(wing.Res_WingItem);
+            wing.Res_WingItem = WingRow("WingItem", false);
+            Object.DestroyImmediate(wing.Res_WingLevelUpEffect);
+            wing.Res_WingLevelUpEffect = SceneBuilder.BuildPrefab(typeof(UISprite), "WingLevelUpEffect");
+            wing.WingItemPanel.gameObject.AddComponent<UIPanel>();
+            Under(wing.WingPanel, wing.WingItemPanel, wing.Attacks, wing.Magic, wing.Taoism, wing.Life, wing.AttacksDefense, wing.MagicDefense,
+                wing.TargetName, wing.TargetLevel, wing.LevelName, wing.LevelLevel, wing.WingActivatingStat, wing.TargetWing, wing.TargetWing1,
+                wing.TargetWingLoading, wing.TargetWingLoading1, wing.WingUpSprite.transform, wing.WingDownSprite.transform, wing.LevelUpButton, wing.FastLevel.transform);
+            Under(wing.WingItemPanel.gameObject, wing.SelectSprite, wing.NextWingStat);
+            Button(wing.LevelUpButton.gameObject, prefab, "LevelUp");
+            Component[] materials = { wing.MaterialTexture1, wing.WingMateriallabel1, wing.MaterialTexture2, wing.WingMateriallabel2,
+                wing.MaterialTexture3, wing.WingMateriallabel3, null, wing.WingMateriallabel4 };
+            GameObject slots = Child(wing.WingPanel, "Materials");
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject slot = Child(slots, i.ToString());
+                SendName(slot, prefab, "WingTip");
+                Under(slot, materials[2 * i], materials[2 * i + 1]);
+            }
+            Under(wing.FastLevel, wing.FastLevelTexture, wing.FastLevelTarget, wing.FastLevelYuanBao, wing.FastLevelNeedYuanBao);
+            Button(Child(wing.FastLevel, "LevelUp"), prefab, "YuanBaoLevelUp");
+            Button(Child(wing.FastLevel, "Close"), prefab, "CloseFastLevel");
+            Button(Child(wing.FastLevel, "Recharge"), prefab, "reloads");
+            foreach (Component c in new Component[] { wing.SelectSprite, wing.NextWingStat, wing.TargetWingLoading, wing.TargetWingLoading1, wing.TargetWingLoading2, wing.FastLevelTexture })
+                c.gameObject.SetActive(false);
+            wing.FastLevel.SetActive(false);
+
+            // The feather page.
+            Object.DestroyImmediate(wing.Res_FeatherItem);
+            wing.Res_FeatherItem = WingRow("FeatherItem", true);
+            wing.FeatherItemPanel.gameObject.AddComponent<UIPanel>();
+            Under(wing.FeatherPanel, wing.FeatherItemPanel, wing.SynthesisNumLabel, wing.FeatherMateriallabel1, wing.FeatherMateriallabel2,
+                wing.FeatherMateriallabel3, wing.FeatherMateriallabel4, wing.FeatherMaterialTexture1, wing.FeatherMaterialTexture2,
+                wing.FeatherMaterialTexture3, wing.FeatherMaterialTexture4, wing.FeatherUpSprite.transform, wing.FeatherDownSprite.transform);
+            Under(wing.FeatherItemPanel.gameObject, wing.FeatherSelectSprite);
+            wing.FeatherSelectSprite.gameObject.SetActive(false);
+            Button(Child(wing.FeatherPanel, "Synthesis"), prefab, "Synthesis");
+            Button(Child(wing.FeatherPanel, "SynthesisEX"), prefab, "SynthesisEX");
+
+            // The refine page.
+            SceneBuilder.Fill(wing, "RefineStoneList", 7);
+            SceneBuilder.Fill(wing, "RefineAttrList", 8);
+            foreach (WingRefineStoneItem item in wing.RefineStoneList) SceneBuilder.Build(item);
+            foreach (WingRefineInfoItem item in wing.RefineAttrList) SceneBuilder.Build(item);
+            Under(wing.RefiningPanel, wing.WingRefineHelp.transform, wing.PreRefiningtWing, wing.TargetWingLoading2, wing.WingRefineLevelLabel,
+                wing.WingLevelLabel, wing.WingNameLevelLabel);
+            Under(wing.RefiningPanel, wing.RefineStoneList.ToArray());
+            Under(wing.RefiningPanel, wing.RefineAttrList.ToArray());
+            wing.WingRefineHelp.SetActive(false);
+            Button(Child(wing.RefiningPanel, "Refine"), prefab, "OnClickWingRefine");
+            Button(Child(wing.RefiningPanel, "Help"), prefab, "OnClickWingRefineHelp");
+
+            // The compose page.
+            Object.DestroyImmediate(wing.RefineStoneParentPrefab);
+            wing.RefineStoneParentPrefab = SceneBuilder.BuildPrefab(typeof(RefineStoneItemParant), "RefineStoneParent");
+            Object.DestroyImmediate(wing.RefineStoneItemPrefab.gameObject);
+            wing.RefineStoneItemPrefab = SceneBuilder.BuildPrefab<RefineStoneItem>("RefineStoneItem");
+            wing.RefineStoneItemPrefab.Select.SetActive(false);
+            foreach (WingRefineStoneItem item in new[] { wing.TargetItem, wing.CostItem1, wing.CostItem2, wing.CostItem3 }) SceneBuilder.Build(item);
+            wing.ItemGrid.arrangement = UIGrid.Arrangement.Vertical;
+            wing.ItemGrid.cellHeight = 65;
+            wing.UIGridPanel.clipRange = new Vector4(0f, -240f, 328f, 530f);
+            Under(wing.UIGridPanel.gameObject, wing.ItemGrid);
+            SceneBuilder.Fill(wing, "AllLuckTex", 1);
+            GameObject luck = Child(wing.AllLuckPanel, "Luck1");
+            luck.AddComponent<BoxCollider>();
+            Button(luck, prefab, "UseLuck1");
+            Under(luck, wing.AllLuckTex[0]);
+            Button(Child(wing.AllLuckPanel, "Close"), prefab, "CloseAllLuckPanel");
+            Button(wing.LuckyItemTex.gameObject, prefab, "UnloadLuck");
+            Under(wing.CompoundPanel, wing.ComposeStoneHelp.transform, wing.TargetItem, wing.CostItem1, wing.CostItem2, wing.CostItem3, wing.UIGridPanel,
+                wing.LuckyItemTex, wing.ComposeAddSuccessLabel, wing.AllLuckPanel.transform);
+            foreach (GameObject go in new[] { wing.ComposeStoneHelp, wing.LuckyItemTex.gameObject, wing.AllLuckPanel }) go.SetActive(false);
+            Button(Child(wing.CompoundPanel, "Compose"), prefab, "OnClickCompose");
+            Button(Child(wing.CompoundPanel, "Luck"), prefab, "Luck_Click");
+            Button(Child(wing.CompoundPanel, "Help"), prefab, "OnClickComposeStoneHelp");
+            Resources.Register(Panel + "Wing", prefab);
+        }
+
+        // A row of the wing panel's lists: its icon and, for feathers, its name.
+        static GameObject WingRow(string name, bool label)
+        {
+            WingItem row = SceneBuilder.BuildPrefab<WingItem>(name);
+            Object.DestroyImmediate(row.target);
+            row.target = null;
+            if (!label)
+            {
+                Object.DestroyImmediate(row.ItemLabel.gameObject);
+                row.ItemLabel = null;
+            }
+            return row.gameObject;
+        }
+
+        // Moves the parts (null ones skipped) under parent.
+        static void Under(GameObject parent, params Component[] parts)
+        {
+            foreach (Component c in parts) if (c != null) c.transform.parent = parent.transform;
+        }
+
+        // A button that sends its own name to target's function.
+        static void SendName(GameObject go, GameObject target, string function)
+        {
+            LeftTopSendMsg send = go.AddComponent<LeftTopSendMsg>();
+            send.Target = target;
+            send.FunctionName = function;
+            send.sendMode = LeftTopSendMsg.SendMode.Name;
         }
 
         // The titles: rows in a clipped, draggable list whose scroll bar the arrows follow, three worn-title

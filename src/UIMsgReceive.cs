@@ -45,7 +45,12 @@ public class UIMsgReceive : MonoBehaviour
 		new Panel(UIMsgType.ADDEQUIPTIPS, UIMsgType.CLOSEEQUIPTIPS, "GameController/Prefab/Panel/EquipTips", "ShowEquipTips"),
 		new Panel(UIMsgType.SHOWEVERYDAYPANEL, UIMsgType.QUITEVERYDAYPANEL, "GameController/Prefab/Panel/EveryDay"),
 		new Panel(UIMsgType.SHOWJYPANEL, UIMsgType.QUITJYPANEL, "GameController/Prefab/Panel/JYGift"),
+		new Panel(UIMsgType.SHOWTASKPANEL, UIMsgType.QUITTASKPANEL, "GameController/Prefab/Panel/TaskPanel"),
+		new Panel(UIMsgType.SHOWTRANSFERPANEL, UIMsgType.QUITTRANSFERPANEL, "GameController/Prefab/Panel/TransferPanel"),
 		new Panel(UIMsgType.CREATECHARACTERPANEL, UIMsgType.QUITCREATECHARACTERPANEL, "GameController/Prefab/Panel/CreateCharacter"),
+		new Panel(UIMsgType.ADDCHANGITEMTIPS, UIMsgType.CLOSECHANGITEMTIPS, "GameController/Prefab/Panel/ChangItemTips", "AddChangItemTip", UIMsgType.SHOWCHANGITEM, "Update_RoleIcon"),
+		new Panel(UIMsgType.ADDTASKTIPS, UIMsgType.CLOSETASKTIPS, "GameController/Prefab/Panel/TaskTips", "AddTaskTips"),
+		new Panel(UIMsgType.SHOWWINGPANEL, UIMsgType.QUITWINGPANEL, "GameController/Prefab/Panel/Wing", null, UIMsgType.WINGPANEL_ICONLOAD, "Update_WingIcon"),
 		new Panel((int)UIMessageDef.UI_ATTRIBUTE, UIMsgType.QUITROLEPANEL, "GameController/Prefab/Panel/TitlePanel"),
 		new Panel((int)InterMsg.MessageType.H_INSTANCE_COUNTDOWN, UIMsgType.FBCOUNTSTOP, "GameController/Prefab/Panel/FBCOUNTTIME", "setData"),
 		new Panel(UIMsgType.PKCOUNTSTART, UIMsgType.PKCOUNTSTOP, "GameController/Prefab/Panel/PKCOUNTTIME", "setData"),
@@ -69,8 +74,9 @@ public class UIMsgReceive : MonoBehaviour
 	public DisplayGround _DisplayGround;
 
 	/// <summary>
-	/// The NPC dialogs (the task issues give them their scripts): active while shown. The shortcut
-	/// bar closes them before a new feature's announcement.
+	/// The NPC dialogs (DialogController and the special one): shown by SHOWDIALOGPANEL, hidden by
+	/// QUITDIALOGPANEL and UI_DLG_CLOSE. The shortcut bar closes them before a new feature's
+	/// announcement.
 	/// </summary>
 	public GameObject _dialogController;
 	public GameObject _dialogControllerSpecial;
@@ -125,6 +131,16 @@ public class UIMsgReceive : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Atlas of the quality glow frames ("蓝_00000" ... "红_00003").
+	/// </summary>
+	public UIAtlas Res_ItemEffect;
+
+	/// <summary>
+	/// The item tooltip, a scene object that the panels showing items open with its Init.
+	/// </summary>
+	public ItemTipPanel itemTipPanel;
+
+	/// <summary>
 	/// Open panels from back to front, with their instances and the prefab's z.
 	/// </summary>
 	private List<Panel> mOpen = new List<Panel>();
@@ -170,6 +186,10 @@ public class UIMsgReceive : MonoBehaviour
 			Raise((GameObject)msg.param);
 			return;
 		}
+		if (msg.msgType == UIMsgType.ITEMTIPPANEL_ICONLOAD)
+		{
+			itemTipPanel.UpdataTipIcon((string)msg.param);
+		}
 		switch (msg.msgType)
 		{
 			case UIMsgType.SHORTCUTBAR:
@@ -195,9 +215,31 @@ public class UIMsgReceive : MonoBehaviour
 			case UIMsgType.PKCOUNTSTART:
 				msg.param = PKCountSeconds;
 				break;
+			case UIMsgType.SHOWDIALOGPANEL:
+				_dialogController.SetActive(true);
+				_dialogController.SendMessage("CleanData");
+				_dialogController.SendMessage("StartInsertData");
+				return;
+			case UIMsgType.UPDATEDIALOGUI:
+				_dialogController.SendMessage("UpdateDialogUI");
+				return;
+			case UIMsgType.QUITDIALOGPANEL:
 			case (int)UIMessageDef.UI_DLG_CLOSE:
-				msg.msgType = UIMsgType.QUITDIALOGPANEL;
-				break;
+				_dialogController.SetActive(false);
+				return;
+			case (int)UIMessageDef.UI_WING:
+				uiToui(new InterSource.Msgparam { msgType = UIMsgType.SHOWWINGPANEL });
+				return;
+			case UIMsgType.WINGPANEL:
+				// RefreshData takes two arguments: the kind of data comes as msgDirection.
+				foreach (Panel panel in mOpen)
+				{
+					if (panel.openCode == UIMsgType.SHOWWINGPANEL)
+					{
+						mInstances[panel].GetComponent<Wing>().RefreshData(msg.msgDirection, (string)msg.param);
+					}
+				}
+				return;
 		}
 		foreach (Panel panel in Panels)
 		{

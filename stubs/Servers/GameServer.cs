@@ -44,8 +44,10 @@ namespace Servers
             LoginService.Register(this);
             ItemService.Register(this);
             IconTalkService.Register(this);
+            WingService.Register(this);
             TitleService.Register(this);
             HudService.Register(this);
+            TaskService.Register(this);
         }
 
         public static GameServer Start(string dataFile)
