@@ -80,6 +80,7 @@ namespace Play
             Prefabs.ChangItemTips(UIRoot.GetComponent<UIMsgReceive>());
             Prefabs.Wing(UIRoot.GetComponent<UIMsgReceive>());
             Prefabs.Dialog(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.DialogSpecial(UIRoot.GetComponent<UIMsgReceive>());
 
             Game = GameServer.Start(GameServer.DefaultDataFile);
             config.serverIP = GameServer.Host;

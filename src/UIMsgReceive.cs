@@ -74,9 +74,10 @@ public class UIMsgReceive : MonoBehaviour
 	public DisplayGround _DisplayGround;
 
 	/// <summary>
-	/// The NPC dialogs (DialogController and the special one): shown by SHOWDIALOGPANEL, hidden by
-	/// QUITDIALOGPANEL and UI_DLG_CLOSE. The shortcut bar closes them before a new feature's
-	/// announcement.
+	/// The NPC dialogs (DialogController and the special one): one is shown by SHOWDIALOGPANEL (the
+	/// special one when its param is true, for the NPCs the server marks so, and by
+	/// UI_SPECIALDLG_DIALOG), both are hidden by QUITDIALOGPANEL and UI_DLG_CLOSE. The shortcut bar
+	/// closes them before a new feature's announcement.
 	/// </summary>
 	public GameObject _dialogController;
 	public GameObject _dialogControllerSpecial;
@@ -216,9 +217,19 @@ public class UIMsgReceive : MonoBehaviour
 				msg.param = PKCountSeconds;
 				break;
 			case UIMsgType.SHOWDIALOGPANEL:
+				if (true.Equals(msg.param))
+				{
+					goto case (int)UIMessageDef.UI_SPECIALDLG_DIALOG;
+				}
+				_dialogControllerSpecial.SetActive(false);
 				_dialogController.SetActive(true);
 				_dialogController.SendMessage("CleanData");
 				_dialogController.SendMessage("StartInsertData");
+				return;
+			case (int)UIMessageDef.UI_SPECIALDLG_DIALOG:
+				_dialogController.SetActive(false);
+				_dialogControllerSpecial.SetActive(true);
+				_dialogControllerSpecial.SendMessage("StartInsertData");
 				return;
 			case UIMsgType.UPDATEDIALOGUI:
 				_dialogController.SendMessage("UpdateDialogUI");
@@ -226,6 +237,7 @@ public class UIMsgReceive : MonoBehaviour
 			case UIMsgType.QUITDIALOGPANEL:
 			case (int)UIMessageDef.UI_DLG_CLOSE:
 				_dialogController.SetActive(false);
+				_dialogControllerSpecial.SetActive(false);
 				return;
 			case (int)UIMessageDef.UI_WING:
 				uiToui(new InterSource.Msgparam { msgType = UIMsgType.SHOWWINGPANEL });
@@ -377,12 +389,25 @@ public class UIMsgReceive : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Brings to the front the open panel that is target or holds it.
+	/// Brings to the front the open panel that is target or holds it; an NPC dialog (beside Windows)
+	/// goes PanelStepZ in front of the front panel.
 	/// </summary>
 	private void Raise(GameObject target)
 	{
 		for (Transform t = target.transform; t != null; t = t.parent)
 		{
+			if (t.gameObject == _dialogController || t.gameObject == _dialogControllerSpecial)
+			{
+				float front = 0f;
+				foreach (Panel panel in mOpen)
+				{
+					front = Mathf.Min(front, mInstances[panel].transform.localPosition.z);
+				}
+				Vector3 pos = t.localPosition;
+				pos.z = Windows.localPosition.z + front - PanelStepZ;
+				t.localPosition = pos;
+				return;
+			}
 			foreach (Panel panel in mOpen)
 			{
 				if (mInstances[panel] == t.gameObject)

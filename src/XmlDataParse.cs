@@ -168,7 +168,9 @@ public class XmlDataParse : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The server's dialog {"npc","name","html","button","link","rewards":[...]}: stored and shown.
+	/// The server's dialog {"npc","name","html","button","link","rewards":[...]}: stored and shown; a
+	/// special NPC's dialog also has "special" (shown in the special dialog) and "tips" (the exchange
+	/// NPC's tips).
 	/// </summary>
 	public void SetDialog(JsonData data)
 	{
@@ -182,8 +184,17 @@ public class XmlDataParse : MonoBehaviour
 		{
 			mRewardImgUrlList.Add((string)url);
 		}
+		mDhszTextList.Clear();
+		if (data.ContainsKey("tips"))
+		{
+			foreach (JsonData tip in data["tips"])
+			{
+				mDhszTextList.Add((string)tip);
+			}
+		}
 		InterSource.Msgparam msg = new InterSource.Msgparam();
 		msg.msgType = UIMsgType.SHOWDIALOGPANEL;
+		msg.param = data.ContainsKey("special");
 		Global.mUIReceive.SendMessage("uiToui", msg);
 	}
 

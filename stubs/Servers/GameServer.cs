@@ -48,6 +48,7 @@ namespace Servers
             TitleService.Register(this);
             HudService.Register(this);
             TaskService.Register(this);
+            SpecialNpcService.Register(this);
         }
 
         public static GameServer Start(string dataFile)
