@@ -48,6 +48,10 @@ namespace Servers
             TitleService.Register(this);
             HudService.Register(this);
             TaskService.Register(this);
+            EveryDayService.Register(this);
+            AchieveService.Register(this);
+            RechargeService.Register(this);
+            MailService.Register(this);
             SpecialNpcService.Register(this);
         }
 

@@ -1,7 +1,7 @@
 // Stand-in for the game server's sign-in and characters: "Login" checks the account's uid and session,
 // "CreateCharacter" checks a new character's name and stores the character (from the data file's
 // "newCharacter" template), "EnterGame" answers the character's state, bag and map, then its titles,
-// the NPCs around and its tasks.
+// achievements, the NPCs around and its tasks.
 using System.Linq;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -69,6 +69,7 @@ namespace Servers
             session.Character = character.AsObject();
             session.Send(new JsonObject { ["cmd"] = "EnterGame", ["character"] = character.DeepClone() });
             TitleService.SendTitles(session);
+            AchieveService.SendList(session);
             TaskService.SendWorld(session);
         }
 

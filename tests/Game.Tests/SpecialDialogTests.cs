@@ -211,7 +211,7 @@ public class SpecialDialogTests
 		Click("mWlzbPanel/mMobaiButtonList/2");
 		Assert.True(Shown("mNotEnoughYuanbaoTips"));
 		Click("mNotEnoughYuanbaoTips/ChongzhiButton");
-		Assert.Contains(UIMsgType.OPENCHONGZHIPANEL, codes);
+		Assert.True(host.WaitFor(() => host.Find("UI Root/Windows/ChongZhi") != null));
 		Click("mNotEnoughYuanbaoTips/CancelButton");
 		Assert.False(Shown("mNotEnoughYuanbaoTips"));
 		Assert.DoesNotContain(Received("Talk", "link"), l => l.StartsWith("event:talk_mobai"));

@@ -1,0 +1,102 @@
+// Stand-in for the game server's achievements (data/game/achieve.json): per achievement its need, its
+// reward items and the player's progress, the state bits (1 completed, 2 claimed) and exp. The client gets
+// the progress as {"cmd":"AchList"} on entering the game and, for the changed achievement, before each push
+// 6144 {"id","state","flag","showflag"}; "ReqAchGift" {"id"} gives a completed achievement's reward.
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace Servers
+{
+    public static class AchieveService
+    {
+        // MSG_ROLE_INFO.GATE_ACHIEVEMENT_CHANGE
+        public const int ChangePush = 6144;
+
+        public static void Register(GameServer s)
+        {
+            s.Handlers["ReqAchGift"] = ReqAchGift;
+        }
+
+        // The achievements by id, loaded on first use.
+        public static JsonObject Data(GameServer s)
+        {
+            if (s.State["achieve"] == null)
+            {
+                s.State["achieve"] = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "game", "achieve.json")));
+            }
+            return s.State["achieve"].AsObject();
+        }
+
+        // {"list":{"id":{"state","exp"}}} of all achievements, or of the one id.
+        public static void SendList(Session session, string id = null)
+        {
+            JsonObject list = new JsonObject();
+            foreach (var ach in Data(session.Server))
+            {
+                if (id == null || ach.Key == id)
+                {
+                    list[ach.Key] = new JsonObject { ["state"] = (int)ach.Value["state"], ["exp"] = (int)ach.Value["exp"] };
+                }
+            }
+            session.Send(new JsonObject { ["cmd"] = "AchList", ["list"] = list });
+        }
+
+        // A completed, unclaimed achievement: its items go into the character's bag, it is marked claimed and
+        // the change is pushed. Any other id is not answered.
+        static void ReqAchGift(Session session, JsonObject request)
+        {
+            GameServer s = session.Server;
+            JsonNode ach = Data(s)[request["id"].ToString()];
+            if (ach == null || ((int)ach["state"] & 3) != 1)
+            {
+                return;
+            }
+            JsonArray bag = session.Character["bag"].AsArray();
+            foreach (JsonNode item in ach["items"].AsArray())
+            {
+                int pos = 0;
+                while (bag.Any(b => (int)b["pos"] == pos))
+                {
+                    pos++;
+                }
+                int id = (int)item["id"];
+                bag.Add(new JsonObject { ["pos"] = pos, ["id"] = id, ["icon"] = (int)s.State["items"][id.ToString()]["icon"], ["count"] = (int)item["count"], ["flags"] = 1 });
+            }
+            ach["state"] = (int)ach["state"] | 2;
+            Push(session, (int)request["id"], 2, 0);
+        }
+
+        // The player's progress in an achievement reaches exp (the server's scripts do this; tests call it).
+        // Meeting its need completes it, and the client pops up its tip (showflag 1).
+        public static void Progress(GameServer s, int id, int exp)
+        {
+            lock (s.Lock)
+            {
+                JsonNode ach = Data(s)[id.ToString()];
+                ach["exp"] = exp;
+                bool completed = ((int)ach["state"] & 1) == 0 && exp >= (int)ach["need"];
+                if (completed)
+                {
+                    ach["state"] = (int)ach["state"] | 1;
+                }
+                lock (s.Sessions)
+                {
+                    foreach (Session session in s.Sessions)
+                    {
+                        Push(session, id, completed ? 1 : 0, completed ? 1 : 0);
+                    }
+                }
+            }
+        }
+
+        // The progress, then the push; flag is the bit that changed (1 completed, 2 claimed; 0 progress only).
+        static void Push(Session session, int id, int flag, int showflag)
+        {
+            SendList(session, id.ToString());
+            JsonObject data = new JsonObject { ["id"] = id, ["state"] = (int)Data(session.Server)[id.ToString()]["state"], ["flag"] = flag, ["showflag"] = showflag };
+            session.Send(new JsonObject { ["cmd"] = "dispatch", ["id"] = ChangePush, ["data"] = data });
+        }
+    }
+}
