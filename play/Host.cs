@@ -86,6 +86,7 @@ namespace Play
             Prefabs.EveryDay(UIRoot.GetComponent<UIMsgReceive>());
             Prefabs.ChongZhi(UIRoot.GetComponent<UIMsgReceive>());
             Prefabs.JYGift(UIRoot.GetComponent<UIMsgReceive>());
+            Prefabs.DialogSpecial(UIRoot.GetComponent<UIMsgReceive>());
 
             Game = GameServer.Start(GameServer.DefaultDataFile);
             config.serverIP = GameServer.Host;

@@ -53,6 +53,7 @@ namespace Servers
             AchieveService.Register(this);
             RechargeService.Register(this);
             MailService.Register(this);
+            SpecialNpcService.Register(this);
         }
 
         public static GameServer Start(string dataFile)
