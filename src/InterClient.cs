@@ -88,11 +88,11 @@ public class InterClient
 		mHandlers["Move"] = reply => Parser.MoveTo(reply);
 		mHandlers["TaskList"] = reply => Parser.SetTaskList(reply);
 		mHandlers["Dialog"] = reply => Parser.SetDialog(reply);
-		mHandlers["IconTalk.meiriqiandao"] = OnEveryDay;
+		mHandlers["IconTalk.meiriqiandao"] = ToPanel(UIMsgType.SHOWEVERYDAYPANEL);
 		mHandlers["AchList"] = OnAchList;
-		mHandlers["IconTalk.chongzhi"] = OnRecharge;
-		mHandlers["IconTalk.jfdh"] = OnRecharge;
-		mHandlers["IconTalk.jyhl"] = OnJYGift;
+		mHandlers["IconTalk.chongzhi"] = ToPanel(UIMsgType.OPENCHONGZHIPANEL);
+		mHandlers["IconTalk.jfdh"] = ToPanel(UIMsgType.OPENCHONGZHIPANEL);
+		mHandlers["IconTalk.jyhl"] = ToPanel(UIMsgType.SHOWJYPANEL);
 	}
 
 	/// <summary>
@@ -579,12 +579,15 @@ public class InterClient
 	}
 
 	/// <summary>
-	/// {"method":"SetData" or "ButtonState","msg"}: the daily sign-in grid, or the answer to a cell's
-	/// claim, for the open sign-in panel.
+	/// {"method","msg"}: the server's answer for a method of the open panel, in the string that method
+	/// parses: the daily sign-in's SetData (the grid) or ButtonState (a cell's claim); the recharge
+	/// panel's Init "#cash_ingots#?" (the exchange ratio) and InitRing "itemId_typeId:owner?" when it
+	/// opens (IconTalk "chongzhi"), Gift "claimable:next?" and, after a claim, SetBT (IconTalk "jfdh");
+	/// the JY packs' SetDate "items#state_id;...?" when they open and ButtonDate "index?" after a claim.
 	/// </summary>
-	private void OnEveryDay(JsonData reply)
+	private static Action<JsonData> ToPanel(int openCode)
 	{
-		Hub.SendToPanel(UIMsgType.SHOWEVERYDAYPANEL, (string)reply["method"], (string)reply["msg"]);
+		return reply => Hub.SendToPanel(openCode, (string)reply["method"], (string)reply["msg"]);
 	}
 
 	/// <summary>
@@ -601,27 +604,6 @@ public class InterClient
 				mMainCharacter.mAchList[int.Parse(id)] = new Dictionary<object, object> { { "state", (int)ach["state"] }, { "exp", (int)ach["exp"] } };
 			}
 		}
-	}
-
-	// ---- recharge: tiers, cumulative-recharge gifts, JY packs ----
-
-	/// <summary>
-	/// {"method","msg"}: data for the recharge panel's method, in the string it parses: Init
-	/// "#cash_ingots#?" (the exchange ratio) and InitRing "itemId_typeId:owner?" when the panel opens
-	/// (IconTalk "chongzhi"); Gift "claimable:next?" and, after a claim, SetBT (IconTalk "jfdh").
-	/// </summary>
-	private void OnRecharge(JsonData reply)
-	{
-		Hub.SendToPanel(UIMsgType.OPENCHONGZHIPANEL, (string)reply["method"], (string)reply["msg"]);
-	}
-
-	/// <summary>
-	/// {"method","msg"} (IconTalk "jyhl"): SetDate "items#state_id;...?" (the packs) when the panel
-	/// opens, ButtonDate "index?" after a claim.
-	/// </summary>
-	private void OnJYGift(JsonData reply)
-	{
-		Hub.SendToPanel(UIMsgType.SHOWJYPANEL, (string)reply["method"], (string)reply["msg"]);
 	}
 
 	// ---- requests of the panels, filled by the issue of each panel ----
