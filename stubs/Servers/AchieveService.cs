@@ -3,7 +3,6 @@
 // the progress as {"cmd":"AchList"} on entering the game and, for the changed achievement, before each push
 // 6144 {"id","state","flag","showflag"}; "ReqAchGift" {"id"} gives a completed achievement's reward.
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -22,11 +21,7 @@ namespace Servers
         // The achievements by id, loaded on first use.
         public static JsonObject Data(GameServer s)
         {
-            if (s.State["achieve"] == null)
-            {
-                s.State["achieve"] = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "game", "achieve.json")));
-            }
-            return s.State["achieve"].AsObject();
+            return s.Feature("achieve");
         }
 
         // {"list":{"id":{"state","exp"}}} of all achievements, or of the one id.

@@ -5,7 +5,6 @@
 // any other code is refused with "0_count". The answers are {"cmd":"IconTalk.meiriqiandao","method","msg"}.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -20,11 +19,7 @@ namespace Servers
 
         static JsonObject Data(GameServer s)
         {
-            if (s.State["everyday"] == null)
-            {
-                s.State["everyday"] = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "game", "everyday.json")));
-            }
-            return s.State["everyday"].AsObject();
+            return s.Feature("everyday");
         }
 
         static void Talk(Session session, string code)

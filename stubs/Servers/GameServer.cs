@@ -33,6 +33,16 @@ namespace Servers
         int mHandling;
         internal long mLastSend;
 
+        // A feature's data: State[name], loaded from data/game/<name>.json beside the player's file on first use.
+        public JsonObject Feature(string name)
+        {
+            if (State[name] == null)
+            {
+                State[name] = JsonNode.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(DefaultDataFile), name + ".json")));
+            }
+            return State[name].AsObject();
+        }
+
         public GameServer()
         {
             RegisterServices();

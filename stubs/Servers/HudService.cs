@@ -1,7 +1,6 @@
 // Stand-in for the game server's side of the in-game HUD: the PK mode (stored on the character), the
 // ingot shop list (data/game/hud.json), and the pushes of game events that have no request in the
 // project (a level-up, a feature opening, an instance countdown), which tests and tools start.
-using System.IO;
 using System.Text.Json.Nodes;
 
 namespace Servers
@@ -49,9 +48,7 @@ namespace Servers
 
         static JsonObject Hud(GameServer s)
         {
-            if (s.State["hud"] == null)
-                s.State["hud"] = JsonNode.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(GameServer.DefaultDataFile), "hud.json")));
-            return s.State["hud"].AsObject();
+            return s.Feature("hud");
         }
     }
 }

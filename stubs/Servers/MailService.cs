@@ -4,7 +4,6 @@
 // goes before the answer); a mail that is not there answers istate 100. Send and Delete push a new mail and deleted mail to the client (tests and tools
 // start them).
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -96,9 +95,7 @@ namespace Servers
 
         public static JsonArray Mails(GameServer s)
         {
-            if (s.State["mail"] == null)
-                s.State["mail"] = JsonNode.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(GameServer.DefaultDataFile), "mail.json")));
-            return s.State["mail"]["mails"].AsArray();
+            return s.Feature("mail")["mails"].AsArray();
         }
 
         static JsonNode Find(GameServer s, int index)

@@ -10,7 +10,6 @@
 //   it is E, answered by ButtonDate with its index.
 // Rewards are "name_id_count"; nothing here credits ingots (charges are never paid).
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -60,11 +59,7 @@ namespace Servers
         // The feature's data, loaded on first use (tests change it through this too, under s.Lock).
         public static JsonObject Data(GameServer s)
         {
-            if (s.State["recharge"] == null)
-            {
-                s.State["recharge"] = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "game", "recharge.json")));
-            }
-            return s.State["recharge"].AsObject();
+            return s.Feature("recharge");
         }
 
         static string Gift(JsonObject data)

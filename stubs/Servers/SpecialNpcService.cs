@@ -4,7 +4,6 @@
 // answered with that page as its NPC's dialog, marked "special" and carrying the NPC's tips. Other links
 // go on to the tasks' Talk.
 using System;
-using System.IO;
 using System.Text.Json.Nodes;
 
 namespace Servers
@@ -36,11 +35,7 @@ namespace Servers
 
         static JsonObject Data(GameServer s)
         {
-            if (s.State["specialnpc"] == null)
-            {
-                s.State["specialnpc"] = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "game", "specialnpc.json")));
-            }
-            return s.State["specialnpc"].AsObject();
+            return s.Feature("specialnpc");
         }
     }
 }

@@ -4,7 +4,6 @@
 // a further page, talk_/itemtalk_<place> moves the character there ("Move"),
 // acpt_/done_<task id> take or hand in the task (its state 0 -> 1 -> 2) and answer the task list.
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -52,11 +51,7 @@ namespace Servers
 
         static JsonObject Data(GameServer s)
         {
-            if (s.State["tasks"] == null)
-            {
-                s.State["tasks"] = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "game", "tasks.json")));
-            }
-            return s.State["tasks"].AsObject();
+            return s.Feature("tasks");
         }
 
         // The tasks not yet handed in, each with the description of its state.

@@ -3,7 +3,6 @@
 // game and before each push to AFEngine.MsgDispatch: TITLEMORE (the worn titles) when the title window
 // opens (IconTalk "TitleWindow") or the worn ones change, TITLE {"newtitle": id} for a new title.
 using System;
-using System.IO;
 using System.Text.Json.Nodes;
 
 namespace Servers
@@ -21,11 +20,7 @@ namespace Servers
 
         static JsonObject Data(GameServer s)
         {
-            if (s.State["title"] == null)
-            {
-                s.State["title"] = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "game", "title.json")));
-            }
-            return s.State["title"].AsObject();
+            return s.Feature("title");
         }
 
         // {"titles":{"id":{"state":n}},"used":[worn ids],"attrs":{name: the sum over the owned titles}}
