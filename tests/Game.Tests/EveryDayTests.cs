@@ -15,9 +15,7 @@ public class EveryDayTests
 	// data: 3 days signed, today not yet); the grid is up and every icon has arrived.
 	void Open()
 	{
-		host.Start();
-		Assert.True(host.WaitFor(() => host.SignedIn));
-		host.Click(host.Find("UI Root/Windows/CreateCharacter/Create"));
+		InGame.Enter(host);
 		Assert.True(host.WaitFor(() => host.Find("UI Root/DisplayGround") != null));
 		host.Click(host.Find("UI Root/DisplayGround/_LeftTopController/mActivityButtonList/mEveryDayButton"));
 		panel = host.Find("UI Root/Windows/EveryDay").GetComponent<EveryDay>();

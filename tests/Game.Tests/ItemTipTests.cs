@@ -18,14 +18,11 @@ public class ItemTipTests
 	// clothes (布衣 at -14); its bag holds two bound potions at 0 and 1.
 	void Enter(params (int pos, int id)[] worn)
 	{
-		host.Start();
-		Assert.True(host.WaitFor(() => host.SignedIn));
-		lock (host.Game.Lock)
+		InGame.Enter(host, character =>
 		{
 			foreach (var w in worn)
-				host.Game.State["newCharacter"]["bag"].AsArray().Add(new JsonObject { ["pos"] = w.pos, ["id"] = w.id, ["icon"] = w.id, ["count"] = 1, ["flags"] = 0 });
-		}
-		host.Click(host.Find("UI Root/Windows/CreateCharacter/Create"));
+				character["bag"].AsArray().Add(new JsonObject { ["pos"] = w.pos, ["id"] = w.id, ["icon"] = w.id, ["count"] = 1, ["flags"] = 0 });
+		});
 		Assert.True(host.WaitFor(() => Global.mInterClient.mMainCharacter != null && Global.mInterClient.mItemDesp2.ContainsKey(70001)));
 		tip = host.UIRoot.GetComponent<UIMsgReceive>().itemTipPanel;
 	}

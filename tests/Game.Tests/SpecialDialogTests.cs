@@ -33,12 +33,11 @@ public class SpecialDialogTests
 	// Signs in, creates a character from the server's template with these changes, and enters the game.
 	void Enter(JsonObject changes = null)
 	{
-		host.Start();
-		Assert.True(host.WaitFor(() => host.SignedIn));
-		lock (host.Game.Lock)
+		InGame.Enter(host, character =>
+		{
 			foreach (KeyValuePair<string, JsonNode> change in changes ?? new JsonObject())
-				host.Game.State["newCharacter"][change.Key] = change.Value.DeepClone();
-		host.Click(host.Find("UI Root/Windows/CreateCharacter/Create"));
+				character[change.Key] = change.Value.DeepClone();
+		});
 		Assert.True(host.WaitFor(() => Hub._DisplayGround != null));
 		parser = host.Find("Game").GetComponent<XmlDataParse>();
 		host.UIRoot.AddComponent<Spy>().Codes = codes;

@@ -27,11 +27,7 @@ public class WingTests
 	// opens the panel with the shortcut bar's code and waits for the wing table.
 	void Open(System.Action<JsonObject> edit = null)
 	{
-		host.Start();
-		Assert.True(host.WaitFor(() => host.SignedIn));
-		if (edit != null) lock (host.Game.Lock) edit(host.Game.State["newCharacter"].AsObject());
-		host.Click(host.Find("UI Root/Windows/CreateCharacter/Create"));
-		Assert.True(host.WaitFor(() => Global.mInterClient.mMainCharacter != null));
+		InGame.Enter(host, edit);
 		Assert.Equal("ok", host.Execute("msg SHOWWINGPANEL"));
 		wing = host.Find("UI Root/Windows/Wing").GetComponent<Wing>();
 		Assert.True(host.WaitFor(() => wing.SelectSprite.gameObject.activeSelf));
