@@ -1,13 +1,16 @@
 // The console host: plays Unity's part for the scripts. It owns the engine stand-in's player loop
 // (frames of a fixed length), builds the scene, and carries out the commands of Program (one a line):
-// click, drag, key, msg, wait, show, quit. Tests use it the same way.
+// click, drag, key, type, msg, server, wait, show, quit. Tests use it the same way.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Servers;
 using UnityEngine;
@@ -192,6 +195,8 @@ namespace Play
                     case "click": return ClickCommand(rest);
                     case "drag": return DragCommand(rest);
                     case "key": return KeyCommand(rest);
+                    case "type": return TypeCommand(rest);
+                    case "server": return ServerCommand(rest);
                     case "msg":
                         {
                             int s = rest.IndexOf(' ');
@@ -244,6 +249,47 @@ namespace Play
             return "ok";
         }
 
+        // Typing into a name field: TEXT (after the first PATH that names an object with a label) becomes the label's text.
+        string TypeCommand(string args)
+        {
+            for (int space = args.IndexOf(' '); space > 0; space = args.IndexOf(' ', space + 1))
+            {
+                GameObject go = Find(args.Substring(0, space));
+                if (go == null || go.GetComponent<UILabel>() == null) continue;
+                go.GetComponent<UILabel>().text = args.Substring(space + 1);
+                return "ok";
+            }
+            return "usage: type PATH TEXT (PATH an object with a label)";
+        }
+
+        // A game event that no request starts: the game server stand-in does it for the player in the game.
+        string ServerCommand(string args)
+        {
+            string[] a = args.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            Session player;
+            lock (Game.Sessions) player = Game.Sessions.FirstOrDefault(s => s.Character != null);
+            if (a.Length < 2) return "usage: server EVENT ARGS";
+            if (player == null) return "no player in the game";
+            string rest = a.Length > 2 ? a[2] : "";
+            switch (a[0])
+            {
+                case "levelup": HudService.LevelUp(player, int.Parse(a[1])); break;
+                case "function": HudService.OpenFunction(player, a[1]); break;
+                case "countdown": HudService.Countdown(player, int.Parse(a[1]), rest); break;
+                case "mail":
+                    MailService.Send(player, new JsonObject { ["strTitle"] = a[1], ["strContent"] = rest, ["content_type"] = 0, ["items"] = new JsonArray() });
+                    break;
+                case "deletemail": MailService.Delete(player, int.Parse(a[1])); break;
+                case "achieve": AchieveService.Progress(Game, int.Parse(a[1]), int.Parse(rest)); break;
+                case "title": TitleService.Grant(Game, int.Parse(a[1])); break;
+                case "wear": TitleService.Wear(Game, int.Parse(a[1])); break;
+                case "give": BagService.Give(player, int.Parse(a[1])); break;
+                default: return "unknown event: " + a[0];
+            }
+            Frame();
+            return "ok";
+        }
+
         // Sends uiToui to the UI's message hub: CODE is a number (0x.. too) or a UIMsgType name.
         protected virtual string Msg(string code, string param)
         {
@@ -265,28 +311,26 @@ namespace Play
 
         // ---- objects ----
 
-        // An object by its '/'-separated path of names from a root object; inactive objects too.
+        // An object by its '/'-separated path of names from a root object; inactive objects too. A name that
+        // ends in #N is the Nth object of that name under its parent (#1 the first).
         public GameObject Find(string path)
         {
             string[] parts = path.Trim().Trim('/').Split('/');
             if (parts[0].Length == 0) return null;
-            foreach (GameObject root in EngineLoop.Roots)
-            {
-                if (root.name != parts[0]) continue;
-                Transform found = Descend(root.transform, parts, 1);
-                if (found != null) return found.gameObject;
-            }
-            return null;
+            Transform found = Descend(EngineLoop.Roots.Select(r => r.transform), parts, 0);
+            return found == null ? null : found.gameObject;
         }
 
-        static Transform Descend(Transform t, string[] parts, int i)
+        static Transform Descend(IEnumerable<Transform> children, string[] parts, int i)
         {
-            if (i == parts.Length) return t;
-            foreach (Transform child in t)
+            Match nth = Regex.Match(parts[i], @"^(.*)#(\d+)$");
+            string name = nth.Success ? nth.Groups[1].Value : parts[i];
+            int n = 0;
+            foreach (Transform child in children)
             {
-                if (child.name != parts[i]) continue;
-                Transform found = Descend(child, parts, i + 1);
-                if (found != null) return found;
+                if (child.name != name || nth.Success && ++n != int.Parse(nth.Groups[2].Value)) continue;
+                Transform found = i + 1 == parts.Length ? child : Descend(child.Cast<Transform>(), parts, i + 1);
+                if (found != null || nth.Success) return found;
             }
             return null;
         }
@@ -320,19 +364,22 @@ namespace Play
         }
 
         // Read by property name, so the host needs no NGUI types: a label's text, a sprite's name, and
-        // the texture of a component that has neither.
+        // the texture (its name and size) of a component that has neither; an alpha below 1.
         static void Describe(StringBuilder sb, Component c)
         {
             Type t = c.GetType();
             PropertyInfo text = Property(t, "text", typeof(string));
             PropertyInfo sprite = Property(t, "spriteName", typeof(string));
+            PropertyInfo alpha = Property(t, "alpha", typeof(float));
             if (text != null) sb.Append(" text=\"").Append(Escape(Read(text, c) as string)).Append('"');
             if (sprite != null) sb.Append(" sprite=").Append(Read(sprite, c) as string ?? "none");
-            if (text != null || sprite != null) return;
             PropertyInfo texture = Property(t, "mainTexture", typeof(Texture)) ?? Property(t, "texture", typeof(Texture));
-            if (texture == null) return;
-            Texture tex = Read(texture, c) as Texture;
-            sb.Append(" texture=").Append(tex != null ? tex.width + "x" + tex.height : "none");
+            if (text == null && sprite == null && texture != null)
+            {
+                Texture tex = Read(texture, c) as Texture;
+                sb.Append(" texture=").Append(tex == null ? "none" : (string.IsNullOrEmpty(tex.name) ? "" : tex.name + " ") + tex.width + "x" + tex.height);
+            }
+            if (alpha != null && Read(alpha, c) is float a && a < 1f) sb.Append(" alpha=").Append(a.ToString("0.##", CultureInfo.InvariantCulture));
         }
 
         static PropertyInfo Property(Type t, string name, Type type)

@@ -36,13 +36,14 @@ namespace Servers
             session.Send(reply);
         }
 
-        // {"name","job","sex","extra"} -> {"result":0} (created), 103 (name taken) or 101 (illegal characters).
+        // {"name","job","sex","extra"} -> {"result":0} (created), 103 (name taken, by the account or by the other
+        // players' characters of "otherNames") or 101 (illegal characters).
         static void CreateCharacter(Session session, JsonObject request)
         {
             JsonObject state = session.Server.State;
             string name = (string)request["name"];
             int result = 0;
-            if (Characters(state).Any(c => (string)c["name"] == name))
+            if (Characters(state).Any(c => (string)c["name"] == name) || state["otherNames"].AsArray().Any(n => (string)n == name))
             {
                 result = NameTaken;
             }
