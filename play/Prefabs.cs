@@ -46,8 +46,9 @@ namespace Play
             return item;
         }
 
-        // The item tooltip (UIMsgReceive.itemTipPanel), hidden until a panel opens it: three frames,
-        // each in its panel object with its text, glow and bound mark; the action buttons in their
+        // The item tooltip (UIMsgReceive.itemTipPanel), hidden until a panel opens it: three frames 400
+        // wide, each in its panel object with its text, glow and bound mark, a press on its background
+        // (CubeBg) marking a click on the tip (Tip_Click); the action buttons in their
         // grid; the screen's edge anchors (TopAnchor ... as the item frame finds them by name).
         public static void ItemTip(UIMsgReceive hub)
         {
@@ -87,7 +88,10 @@ namespace Play
             bg.DatePanel = tip.gameObject;
             bg.Panel = tip.Windows_BG;
             bg.mPanelObj = obj;
+            bg.width = 400;
             SceneBuilder.Build(bg);
+            Button(bg.CubeBg, tip.gameObject, "Tip_Click");
+            bg.CubeBg.GetComponent<UIButtonMessage>().trigger = UIButtonMessage.Trigger.OnPress;
             Object.DestroyImmediate(bg.littlePanel);
             bg.littlePanel = null;
             bg.ItemIcon.gameObject.SetActive(false);
@@ -208,7 +212,7 @@ namespace Play
 
         // The achievement window: the tab strip (a dragged, clipped panel that holds the highlight), the row
         // list and four milestone labels; the tab and row prefabs (a tab selects itself when clicked and
-        // scrolls the strip when dragged; a row's button claims), the rows with the item cell.
+        // scrolls the strip when dragged; a row's button claims), the rows with the item cell; the close button.
         static void AchieveSystem()
         {
             AchieveSystem sys = SceneBuilder.BuildPrefab<AchieveSystem>();
@@ -229,6 +233,7 @@ namespace Play
             Object.DestroyImmediate(sys.CenterObj);
             sys.TopObj = top.gameObject;
             sys.CenterObj = row.gameObject;
+            CloseButton(sys.gameObject);
             Resources.Register(Panel + "AchieveSystem", sys.gameObject);
         }
 
@@ -436,7 +441,7 @@ namespace Play
         // until the refine level allows them), each tab's page holds its parts: the wing and feather lists,
         // the material slots Materials/0..3 (WingTip N), the one-click dialog, the refine stones and
         // attributes, the compose list, slots and luck picker. The rows, the list entries and the effect
-        // are prefabs of their own; the tooltip is the hub's.
+        // are prefabs of their own; the tooltip is the hub's; the close button.
         public static void Wing(UIMsgReceive hub)
         {
             GameObject prefab = SceneBuilder.BuildPrefab(typeof(Wing), "Wing");
@@ -537,6 +542,7 @@ namespace Play
             Button(Child(wing.CompoundPanel, "Compose"), prefab, "OnClickCompose");
             Button(Child(wing.CompoundPanel, "Luck"), prefab, "Luck_Click");
             Button(Child(wing.CompoundPanel, "Help"), prefab, "OnClickComposeStoneHelp");
+            CloseButton(prefab);
             Resources.Register(Panel + "Wing", prefab);
         }
 
@@ -570,7 +576,7 @@ namespace Play
         }
 
         // The titles: rows in a clipped, draggable list whose scroll bar the arrows follow, three worn-title
-        // slots, the spinner, and the buttons of the all-bonuses panel.
+        // slots, the spinner, the buttons of the all-bonuses panel and the close button.
         static void TitlePanel()
         {
             TitleItem row = SceneBuilder.BuildPrefab<TitleItem>("TitleItem");
@@ -594,13 +600,14 @@ namespace Play
             Button(Child(panel.gameObject, "BtnAllAttribute"), panel.gameObject, "OnShowAllAttribute");
             Button(Child(panel.attributePanel, "BtnClose"), panel.gameObject, "OnHideAllAttribute");
             panel.attributePanel.SetActive(false);
+            CloseButton(panel.gameObject);
             Resources.Register(Panel + "TitlePanel", panel.gameObject);
         }
 
         // The recharge panel (ChongZhi), made once the hub exists (its _UIMsgReceive and the tiles'): the
         // tab buttons; the tile (CZPrefab) with a collider for its click; eight tier boxes; the bonus badge
         // (ZengSong); the gift tab (CZLB), whose claim button and stamp sit with the claimable rewards; the
-        // item cells; the ring template's holder, hidden; the spinner's two rings in Loading.
+        // item cells; the ring template's holder, hidden; the spinner's two rings in Loading; the close button.
         public static void ChongZhi(UIMsgReceive hub)
         {
             CZPrefab tile = SceneBuilder.BuildPrefab<CZPrefab>("CZPrefab");
@@ -628,6 +635,7 @@ namespace Play
             panel.ShaLou.transform.parent = panel.Loading.transform;
             Button(panel.ChongZhiBG.gameObject, panel.gameObject, "chongzhi_click");
             Button(panel.LiBaoBG.gameObject, panel.gameObject, "libao_click");
+            CloseButton(panel.gameObject);
             Resources.Register(Panel + "ChongZhi", panel.gameObject);
         }
 
@@ -656,7 +664,7 @@ namespace Play
 
         // The mailbox: the rows (unread or read backgrounds, the attachment icon) in a clipped list that drags
         // when it is longer than the clip, with the selection bar among them and the arrows beside; the content
-        // (title, text and attachment icons in a clipped panel, the claim button and the claimed stamp).
+        // (title, text and attachment icons in a clipped panel, the claim button and the claimed stamp); the close button.
         static void Email()
         {
             EmailItem row = SceneBuilder.BuildPrefab<EmailItem>("EmailItem");
@@ -682,6 +690,7 @@ namespace Play
             foreach (Component c in new Component[] { panel.mEmailContentTitleLab, panel.mContentUIPanel, panel.mContentBoxCol, panel.mScrollBg.transform, panel.mLingquButton.transform, panel.mYiLingquButton })
                 c.transform.parent = panel.mEmailContentPanel.transform;
             Button(panel.mLingquButton, panel.gameObject, "Lingqu");
+            CloseButton(panel.gameObject);
             Resources.Register(Panel + "Email", panel.gameObject);
         }
 
@@ -772,6 +781,13 @@ namespace Play
             GameObject child = new GameObject(name);
             child.transform.parent = parent.transform;
             return child;
+        }
+
+        // The close button of a panel that has no close code of its own: GamePanelOut's default target
+        // (QUITOTHERPANEL) has the hub close it.
+        static void CloseButton(GameObject panel)
+        {
+            Child(panel, "CloseButton").AddComponent<GamePanelOut>()._UIMSG = Global.mUIReceive.GetComponent<UIMsgReceive>();
         }
 
         // An NGUI button that sends function to target when clicked.

@@ -340,15 +340,17 @@ public class UIMsgReceive : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Closes the panel in front. gc_clean is the flag of the close messages; nothing here uses
-	/// it.
+	/// Closes the panel whose close button was touched (the one holding UICamera.hoveredObject), else
+	/// the panel in front. gc_clean is the flag of the close messages; nothing here uses it.
 	/// </summary>
 	public void PanelOut(bool gc_clean)
 	{
 		mOpen.RemoveAll(p => mInstances[p] == null);
 		if (mOpen.Count > 0)
 		{
-			Close(mOpen[mOpen.Count - 1]);
+			GameObject touched = UICamera.hoveredObject;
+			Panel panel = mOpen.FindLast(p => touched != null && touched.transform.IsChildOf(mInstances[p].transform));
+			Close(panel ?? mOpen[mOpen.Count - 1]);
 		}
 	}
 

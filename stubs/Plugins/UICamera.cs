@@ -13,6 +13,9 @@ public class UICamera : MonoBehaviour
 	// Screen position of the last touch.
 	public static Vector2 lastTouchPosition;
 
+	// The object that the last touch went down on.
+	public static GameObject hoveredObject;
+
 	// The Camera of the first enabled UICamera, or null.
 	public static Camera mainCamera
 	{
@@ -70,10 +73,11 @@ public class UICamera : MonoBehaviour
 		go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
 	}
 
-	// Sets currentCamera and returns go's screen position (through the camera, or in pixels from the
+	// Sets hoveredObject and currentCamera and returns go's screen position (through the camera, or in pixels from the
 	// screen centre without one).
 	static Vector2 Touch(GameObject go)
 	{
+		hoveredObject = go;
 		currentCamera = mainCamera;
 		Vector3 p = go.transform.position;
 		if (currentCamera != null) return currentCamera.WorldToScreenPoint(p);

@@ -89,6 +89,8 @@ public class AchieveTests
 		Assert.Equal(2f / 6, Window.ProgressBar.fillAmount);
 		Assert.Equal(new[] { "0", "2", "4", "6" }, Window.AllCountLabel.Select(l => l.text));
 		Assert.Equal(new[] { Color.yellow, Color.yellow, Color.gray, Color.gray }, Window.AllCountLabel.Select(l => l.color));
+		host.Click(host.Find("UI Root/Windows/AchieveSystem/CloseButton"));
+		Assert.Null(host.Find("UI Root/Windows/AchieveSystem"));
 	}
 
 	[Fact]

@@ -103,13 +103,15 @@ public class ItemTipTests
 	}
 
 	[Fact]
-	public void ClickOutsideClosesTheTipAndActionButtonsCallTheirTarget()
+	public void ClickOnTheFrameKeepsTheTipClickOutsideClosesItAndActionButtonsCallTheirTarget()
 	{
 		Enter();
 		Target target = new GameObject("Target").AddComponent<Target>();
 		tip.Init(null, 10001);
 		tip.InitButton(new Dictionary<string, string> { { "UseButton", "UseItem" } }, target.gameObject);
 		host.Run(0.3f);
+		host.Click(tip.mTip_BG_One.CubeBg);
+		Assert.True(tip.gameObject.activeSelf);
 		Assert.True(host.Find("UI Root/itemTipPanel/ButtonGrid/UseButton").activeSelf);
 		Assert.False(host.Find("UI Root/itemTipPanel/ButtonGrid/SendButton").activeSelf);
 		host.Click(host.Find("UI Root/itemTipPanel/ButtonGrid/UseButton"));

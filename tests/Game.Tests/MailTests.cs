@@ -62,7 +62,7 @@ public class MailTests
 	}
 
 	[Fact]
-	public void MailButtonOpensTheListUnreadFirstThenNewestWithMarks()
+	public void MailButtonOpensTheListUnreadFirstThenNewestWithMarksAndCloseButtonClosesIt()
 	{
 		Open();
 		List<EmailItem> rows = Rows();
@@ -74,6 +74,12 @@ public class MailTests
 		Assert.False(Panel.mEmailListDragPanl.enabled);
 		Assert.False(Panel.JiantouDown.gameObject.activeSelf);
 		Assert.False(Panel.mEmailContentPanel.activeSelf);
+
+		// Its close button closes it, and not the recharge panel opened in front of it.
+		host.Click(host.Find("UI Root/DisplayGround/_LeftTopController/ChongZhiButton"));
+		host.Click(host.Find("UI Root/Windows/Email/CloseButton"));
+		Assert.Null(host.Find("UI Root/Windows/Email"));
+		Assert.NotNull(host.Find("UI Root/Windows/ChongZhi"));
 	}
 
 	[Fact]

@@ -71,7 +71,7 @@ public class RechargeTests
 		Assert.False(host.Find(Root + "Loading").activeSelf);
 		Assert.Equal(new[] { "100" }, Codes("chongzhi"));
 
-		host.Execute("msg CLOSECHONGZHIPANEL");
+		host.Click(host.Find(Root + "CloseButton"));
 		Assert.Null(host.Find("UI Root/Windows/ChongZhi"));
 	}
 

@@ -58,6 +58,8 @@ public class TitleTests
 		lock (host.Game.Received) talk = host.Game.Received.Select(l => JsonNode.Parse(l)).Single(r => (string)r["cmd"] == "IconTalk");
 		Assert.Equal("TitleWindow", (string)talk["window"]);
 		Assert.Equal("100", (string)talk["code"]);
+		host.Click(host.Find("UI Root/Windows/TitlePanel/CloseButton"));
+		Assert.Null(host.Find("UI Root/Windows/TitlePanel"));
 	}
 
 	[Fact]

@@ -98,6 +98,8 @@ public class WingTests
 		Assert.Equal("in/310005", wing.TargetWing.Collection.name);
 		Assert.Contains(wing.TargetWing.CurrentSpriteName, Enumerable.Range(1, 14).Select(i => i.ToString()));
 		Assert.False(wing.TargetWingLoading.gameObject.activeSelf);
+		Click("CloseButton");
+		Assert.Null(host.Find("UI Root/Windows/Wing"));
 	}
 
 	[Fact]
