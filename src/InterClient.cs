@@ -83,6 +83,7 @@ public class InterClient
 		mHandlers["VcoinShopList"] = OnVcoinShopList;
 		mHandlers["LevelUp"] = OnLevelUp;
 		mHandlers["NewFunction"] = OnNewFunction;
+		mHandlers["NextFunction"] = OnNextFunction;
 		mHandlers["InstanceCountdown"] = OnInstanceCountdown;
 		mHandlers["Map"] = reply => Parser.SetMap(reply);
 		mHandlers["Move"] = reply => Parser.MoveTo(reply);
@@ -272,8 +273,8 @@ public class InterClient
 	}
 
 	/// <summary>
-	/// {"character":{...}}: the character's state, bag, map, cell, VIP time and opened features;
-	/// the game starts: the avatar stands on its cell and the HUD shows.
+	/// {"character":{...},"unreadMail":n}: the character's state, bag, map, cell, VIP time and opened
+	/// features; the game starts: the avatar stands on its cell and the HUD shows, with its unread mail count.
 	/// </summary>
 	private void OnEnterGame(JsonData reply)
 	{
@@ -305,6 +306,17 @@ public class InterClient
 			functions.Add((string)function);
 		}
 		Hub.ShowDisplayGround(functions);
+		SetUnreadMail((int)reply["unreadMail"]);
+	}
+
+	/// <summary>
+	/// The HUD's count of unread mail; its mail button shows while there is unread mail.
+	/// </summary>
+	private static void SetUnreadMail(int count)
+	{
+		LeftTopController left = Hub._DisplayGround._LeftTopController;
+		left.mEmailNumLab.text = count.ToString();
+		left.SetButtonStatus(new Dictionary<string, bool> { { "EMail", count > 0 } });
 	}
 
 	/// <summary>
@@ -474,10 +486,14 @@ public class InterClient
 	}
 
 	/// <summary>
-	/// Push of a new mail {"index","content_type","strTitle"}, to AddEmail.
+	/// Push of a new mail {"index","content_type","strTitle"}, to AddEmail; the HUD counts one more
+	/// unread mail.
 	/// </summary>
 	private void OnAddEmail(JsonData reply)
 	{
+		int unread;
+		int.TryParse(Hub._DisplayGround._LeftTopController.mEmailNumLab.text, out unread);
+		SetUnreadMail(unread + 1);
 		Dictionary<string, object> mail = new Dictionary<string, object>();
 		mail["index"] = (int)reply["index"];
 		mail["content_type"] = (int)reply["content_type"];
@@ -667,6 +683,15 @@ public class InterClient
 	private void OnNewFunction(JsonData reply)
 	{
 		Hub._DisplayGround._ShortcutBarController.ShowNewFunction((string)reply["icon"]);
+	}
+
+	/// <summary>
+	/// {"icon","msg","detail"}: the next feature to open (on entering the game and after each feature
+	/// opens); the shortcut bar's tip shows it.
+	/// </summary>
+	private void OnNextFunction(JsonData reply)
+	{
+		Hub._DisplayGround._ShortcutBarController.ReadyNewFunction((string)reply["icon"], (string)reply["msg"], (string)reply["detail"]);
 	}
 
 	/// <summary>

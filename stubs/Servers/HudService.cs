@@ -1,6 +1,9 @@
 // Stand-in for the game server's side of the in-game HUD: the PK mode (stored on the character), the
-// ingot shop list (data/game/hud.json), and the pushes of game events that have no request in the
-// project (a level-up, a feature opening, an instance countdown), which tests and tools start.
+// ingot shop list and the features in the order they open (data/game/hud.json), the next feature to
+// open (on entering the game and after each feature opens), and the pushes of game events that have
+// no request in the project (a level-up, a feature opening, an instance countdown), which tests and
+// tools start.
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace Servers
@@ -37,6 +40,18 @@ namespace Servers
             {
                 session.Character["functions"].AsArray().Add(icon);
                 session.Send(new JsonObject { ["cmd"] = "NewFunction", ["icon"] = icon });
+                SendNextFunction(session);
+            }
+        }
+
+        // {"icon","msg","detail"} of the first feature the character has not opened; nothing once all are open.
+        public static void SendNextFunction(Session session)
+        {
+            JsonArray opened = session.Character["functions"].AsArray();
+            JsonNode next = Hud(session.Server)["functions"].AsArray().FirstOrDefault(f => opened.All(o => (string)o != (string)f["icon"]));
+            if (next != null)
+            {
+                session.Send(new JsonObject { ["cmd"] = "NextFunction", ["icon"] = (string)next["icon"], ["msg"] = (string)next["msg"], ["detail"] = (string)next["detail"] });
             }
         }
 

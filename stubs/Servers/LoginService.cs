@@ -1,7 +1,7 @@
 // Stand-in for the game server's sign-in and characters: "Login" checks the account's uid and session,
 // "CreateCharacter" checks a new character's name and stores the character (from the data file's
-// "newCharacter" template), "EnterGame" answers the character's state, bag and map, then its titles,
-// achievements, the NPCs around and its tasks.
+// "newCharacter" template), "EnterGame" answers the character's state, bag, map and unread mail count, then
+// its titles, achievements, the NPCs around, its tasks and the next feature to open.
 using System.Linq;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -62,16 +62,18 @@ namespace Servers
             session.Send(new JsonObject { ["cmd"] = "CreateCharacter", ["result"] = result });
         }
 
-        // {"name"} -> {"character":{...}}.
+        // {"name"} -> {"character":{...},"unreadMail":n}.
         static void EnterGame(Session session, JsonObject request)
         {
             string name = (string)request["name"];
             JsonNode character = Characters(session.Server.State).First(c => (string)c["name"] == name);
             session.Character = character.AsObject();
-            session.Send(new JsonObject { ["cmd"] = "EnterGame", ["character"] = character.DeepClone() });
+            int unread = MailService.Mails(session.Server).Count(m => (int)m["istate"] == MailService.Unread);
+            session.Send(new JsonObject { ["cmd"] = "EnterGame", ["character"] = character.DeepClone(), ["unreadMail"] = unread });
             TitleService.SendTitles(session);
             AchieveService.SendList(session);
             TaskService.SendWorld(session);
+            HudService.SendNextFunction(session);
         }
 
         static JsonNode[] Characters(JsonObject state)

@@ -188,6 +188,26 @@ public class HudTests
 	}
 
 	[Fact]
+	public void TipShowsTheNextFeatureOnEnteringAndAfterEachOpens()
+	{
+		Enter();
+		Assert.True(host.WaitFor(() => Sprite("_ShortcutBarController/NewFunctionTip/Icon/Icon_Sprite") == "技能系统"));
+		Assert.Equal("6级开启技能", Bar.NewFunctionTip.Msg.text);
+		Assert.Equal("学习技能，战斗更轻松", Bar.NewFunctionTip.MsgDetail.text);
+		HudService.OpenFunction(Session, "技能系统");
+		Assert.True(host.WaitFor(() => Bar.NewFunctionTip.Msg.text == "9级开启强化"));
+		Assert.Equal("技能系统", Sprite("NewFunctionEffect(Clone)/Icon(Clone)/Icon_Sprite"));
+		Assert.Equal("装备强化", Sprite("_ShortcutBarController/NewFunctionTip/Icon/IconName"));
+	}
+
+	[Fact]
+	public void CharacterOfLevel45EntersWithGuildAndRankingUnlocked()
+	{
+		Enter(new JsonObject { ["level"] = 45 });
+		Assert.True(host.WaitFor(() => Unlocked("6.GuildButton") && Unlocked("7.RankingButton")));
+	}
+
+	[Fact]
 	public void MallAsksForTheShopListAtMostOnceInTwoSecondsAndOtherButtonsSendTheirCodes()
 	{
 		Enter(new JsonObject { ["level"] = 40, ["functions"] = new JsonArray("技能系统", "翅膀系统", "装备强化", "元神系统", "坐骑系统") });

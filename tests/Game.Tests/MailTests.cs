@@ -18,11 +18,10 @@ public class MailTests
 	EmailController Panel { get { return host.Find("UI Root/Windows/Email").GetComponent<EmailController>(); } }
 	Session Session { get { lock (host.Game.Sessions) return host.Game.Sessions[0]; } }
 
-	// In the game, with the HUD's mail button counting the two unread mails (nothing in the project sets the count).
+	// In the game.
 	public MailTests()
 	{
 		InGame.Enter(host);
-		LeftTop.mEmailNumLab.text = "2";
 	}
 
 	// The HUD's mail button opens the mailbox; its rows are laid out.
@@ -103,6 +102,7 @@ public class MailTests
 	[Fact]
 	public void ClickingAMailShowsItMarksItReadAndLowersTheUnreadCount()
 	{
+		Assert.Equal("2", LeftTop.mEmailNumLab.text);
 		Open();
 		Read(3);
 		Assert.Equal("升级奖励", Panel.mEmailContentTitleLab.text);
@@ -165,11 +165,12 @@ public class MailTests
 	}
 
 	[Fact]
-	public void NewMailAppearsAtTheTop()
+	public void NewMailAppearsAtTheTopAndRaisesTheUnreadCount()
 	{
 		Open();
 		MailService.Send(Session, new JsonObject { ["strTitle"] = "活动奖励", ["strContent"] = "请查收。", ["content_type"] = 1, ["items"] = new JsonArray(new JsonObject { ["type_id"] = 10001, ["num"] = 3 }) });
 		Assert.True(host.WaitFor(() => Rows().Count == 6));
+		Assert.Equal("3", LeftTop.mEmailNumLab.text);
 		Assert.Equal(new[] { 6, 3, 2, 5, 4, 1 }, Rows().Select(r => r.mIndex));
 		Assert.Equal(-325f, Rows()[5].transform.localPosition.y);
 		Assert.Equal("活动奖励", Rows()[0].mTitleLab.text);
