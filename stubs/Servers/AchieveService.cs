@@ -38,8 +38,8 @@ namespace Servers
             session.Send(new JsonObject { ["cmd"] = "AchList", ["list"] = list });
         }
 
-        // A completed, unclaimed achievement: its items go into the character's bag, it is marked claimed and
-        // the change is pushed. Any other id is not answered.
+        // A completed, unclaimed achievement: its items go into the character's bag (which is sent), it is marked
+        // claimed and the change is pushed. Any other id is not answered.
         static void ReqAchGift(Session session, JsonObject request)
         {
             GameServer s = session.Server;
@@ -48,16 +48,9 @@ namespace Servers
             {
                 return;
             }
-            JsonArray bag = session.Character["bag"].AsArray();
             foreach (JsonNode item in ach["items"].AsArray())
             {
-                int pos = 0;
-                while (bag.Any(b => (int)b["pos"] == pos))
-                {
-                    pos++;
-                }
-                int id = (int)item["id"];
-                bag.Add(new JsonObject { ["pos"] = pos, ["id"] = id, ["icon"] = (int)s.State["items"][id.ToString()]["icon"], ["count"] = (int)item["count"], ["flags"] = 1 });
+                BagService.Give(session, (int)item["id"], (int)item["count"], 1);
             }
             ach["state"] = (int)ach["state"] | 2;
             Push(session, (int)request["id"], 2, 0);

@@ -1,6 +1,7 @@
 // Stand-in for the game server's bag: "BagUseItem" wears a bag item (the worn one of its slot goes to the
-// freed bag place) and answers with the bag ({"cmd":"Bag","gold","vcoin","bag"}); Give puts an item in the bag and, when it is
-// equipment better (more combat) than the one worn in its slot, pushes {"cmd":"ChangItem","id"}.
+// freed bag place) and answers with the bag ({"cmd":"Bag","gold","vcoin","bag"}); Give (an event, or a claim's reward) puts an
+// item in the bag, sends the bag and, when it is equipment better (more combat) than the one worn in its slot, pushes
+// {"cmd":"ChangItem","id"}.
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -28,8 +29,8 @@ namespace Servers
             SendBag(session);
         }
 
-        // The item enters the bag at its first free place (the server's scripts do this; tests call it).
-        public static void Give(Session session, int id)
+        // count of the item (flags 1: bound) enter the bag at its first free place (the server's scripts and the claims do this).
+        public static void Give(Session session, int id, int count = 1, int flags = 0)
         {
             GameServer s = session.Server;
             lock (s.Lock)
@@ -37,7 +38,7 @@ namespace Servers
                 JsonArray bag = session.Character["bag"].AsArray();
                 JsonNode def = s.State["items"][id.ToString()];
                 int pos = Enumerable.Range(0, 1000).First(p => bag.All(i => (int)i["pos"] != p));
-                bag.Add(new JsonObject { ["pos"] = pos, ["id"] = id, ["icon"] = (int)def["icon"], ["count"] = 1, ["flags"] = 0 });
+                bag.Add(new JsonObject { ["pos"] = pos, ["id"] = id, ["icon"] = (int)def["icon"], ["count"] = count, ["flags"] = flags });
                 SendBag(session);
                 int slot = Slot(bag, id);
                 JsonNode worn = bag.FirstOrDefault(i => (int)i["pos"] == slot);

@@ -38,13 +38,9 @@ namespace Servers
                 return;
             }
             JsonNode reward = data["rewards"][day - 1];
-            JsonArray bag = session.Character["bag"].AsArray();
-            int id = (int)reward["item"];
-            int pos = Enumerable.Range(0, 1000).First(p => bag.All(i => (int)i["pos"] != p));
-            bag.Add(new JsonObject { ["pos"] = pos, ["id"] = id, ["icon"] = (int)session.Server.State["items"][id.ToString()]["icon"], ["count"] = (int)reward["num"], ["flags"] = 0 });
             data["signed"] = day;
             data["signedToday"] = true;
-            session.Send(new JsonObject { ["cmd"] = "Bag", ["gold"] = (int)session.Character["gold"], ["vcoin"] = (int)session.Character["vcoin"], ["bag"] = bag.DeepClone() });
+            BagService.Give(session, (int)reward["item"], (int)reward["num"]);
             Answer(session, "ButtonState", day + "_" + day);
         }
 

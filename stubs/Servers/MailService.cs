@@ -52,9 +52,8 @@ namespace Servers
                 bool claim = mail != null && (int)mail["content_type"] == 1 && (int)mail["istate"] != Claimed;
                 if (claim)
                 {
-                    foreach (JsonNode item in mail["items"].AsArray()) WingService.Give(session.Character, (int)item["type_id"], (int)item["num"]);
+                    foreach (JsonNode item in mail["items"].AsArray()) BagService.Give(session, (int)item["type_id"], (int)item["num"], 1);
                     mail["istate"] = Claimed;
-                    WingService.SendBag(session);
                 }
                 session.Send(new JsonObject
                 {

@@ -5,7 +5,7 @@
 // - IconTalk "chongzhi" (the recharge panel opens): Init "#cash_ingots#", InitRing "id_type:owner".
 // - IconTalk "jfdh" "100": Gift "total_n_n_state_amount_[rewards]:m_amount_needed_[rewards]" for the
 //   first tier not claimed (else the last) and the tier after it ("0_0" when there is none);
-//   code n claims tier n when it is E: its items go to the bag, it becomes O, the answer is SetBT.
+//   code n claims tier n when it is E: its items go to the bag ("Bag"), it becomes O, the answer is SetBT.
 // - IconTalk "jyhl" "100": SetDate "name_id_count:...#state_id;..."; code id claims that pack when
 //   it is E, answered by ButtonDate with its index.
 // Rewards are "name_id_count"; nothing here credits ingots (charges are never paid).
@@ -88,20 +88,16 @@ namespace Servers
             return (string)item["name"] + "_" + (int)item["id"] + "_" + (int)item["count"];
         }
 
-        // A claimable (E) tier or pack: its items go into the player's bag, and it becomes claimed (O).
+        // A claimable (E) tier or pack: its items go into the player's bag (which is sent), and it becomes claimed (O).
         static bool Claim(Session session, JsonNode entry)
         {
             if ((string)entry["state"] != "E")
             {
                 return false;
             }
-            JsonArray bag = session.Character["bag"].AsArray();
             foreach (JsonNode item in entry["items"].AsArray())
             {
-                int id = (int)item["id"];
-                int pos = bag.Select(b => (int)b["pos"]).Where(p => p >= 0).DefaultIfEmpty(-1).Max() + 1;
-                bag.Add(new JsonObject { ["pos"] = pos, ["id"] = id, ["icon"] = (int)session.Server.State["items"][id.ToString()]["icon"],
-                                         ["count"] = (int)item["count"], ["flags"] = 1 });
+                BagService.Give(session, (int)item["id"], (int)item["count"], 1);
             }
             entry["state"] = "O";
             return true;

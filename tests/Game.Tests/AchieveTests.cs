@@ -76,7 +76,7 @@ public class AchieveTests
 		Assert.Equal(new[] { "初出茅庐", "小有所成", "独步天下" }, rows.Select(r => r.mName.text));
 		Assert.Equal("[fecb41]成就：[-]角色等级达到[ffffff]10[-]/10级", rows[0].mLabel1.text);
 		Assert.Equal("[fecb41]成就：[-]角色等级达到[ff0000]12[-]/30级", rows[1].mLabel1.text);
-		Assert.Equal("[fecb41]奖励：[-]魔法药(小)x5 一级羽毛x1", rows[1].mLabel2.text);
+		Assert.Equal("[fecb41]奖励：[-]魔法药(小)x5 二级羽毛x1", rows[1].mLabel2.text);
 		Assert.Equal("[fecb41]奖励：[-]无", rows[2].mLabel2.text);
 		Assert.Equal(new[] { "anniu", "huianniu", "huianniu" }, rows.Select(r => r.ButtonBG.spriteName));
 		Assert.Equal(new[] { true, false, false }, rows.Select(r => r.ButtonBG.GetComponent<BoxCollider>().enabled));
@@ -128,6 +128,7 @@ public class AchieveTests
 		lock (host.Game.Received) Assert.Contains(host.Game.Received, l => l == "{\"cmd\":\"ReqAchGift\",\"id\":101}");
 		Assert.Equal(3, (int)Ach(101)["state"]);
 		lock (host.Game.Lock) Assert.Equal(2, host.Game.State["characters"][0]["bag"].AsArray().Count(b => (int)b["id"] == 10001 && (int)b["count"] == 5));
+		Assert.Equal(2, Global.mInterClient.mMainCharacter.mItems.Values.Count(i => i.mTypeID == 10001 && i.mZipNum == 5));
 		Assert.False(Window.AllCenterObj[0].ButtonBG.GetComponent<BoxCollider>().enabled);
 		Assert.Equal("[ff0000]2[-] / 6", Window.mLevelLabel.text);
 

@@ -97,6 +97,16 @@ public class EveryDayTests
 	}
 
 	[Fact]
+	public void ClaimingBetterEquipmentShowsThePopupWhichEquipsItAfterItsCountdown()
+	{
+		Open();
+		host.Click(Cell(4).gameObject);
+		Assert.True(host.WaitFor(() => host.Find("UI Root/Windows/ChangItemTips")?.GetComponent<ChangItemTips>().NAME.text == "灵符项链"));
+		host.Run(6f);
+		Assert.True(host.WaitFor(() => Global.mInterClient.mMainCharacter.mItems.TryGetValue(-6, out var worn) && worn.mTypeID == 30001));
+	}
+
+	[Fact]
 	public void ClickingAnotherDayOpensItsItemTipAndSignsNothing()
 	{
 		Open();

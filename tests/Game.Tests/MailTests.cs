@@ -117,7 +117,7 @@ public class MailTests
 
 		RewardItem[] icons = Panel.mRewardTran.GetComponentsInChildren<RewardItem>();
 		Assert.True(host.WaitFor(() => icons.All(i => i.mIcon.mainTexture != null)));
-		Assert.Equal(new[] { "二级羽毛", "青铜剑" }, icons.Select(i => i.mName));
+		Assert.Equal(new[] { "三级羽毛", "青铜剑" }, icons.Select(i => i.mName));
 		Assert.Equal(new[] { "2", "1" }, icons.Select(i => i.mNum.text));
 		// The NGUI click alone (host.Click's release would close the tip in the next frame, as in WingTests).
 		UICamera.Click(icons[1].gameObject);

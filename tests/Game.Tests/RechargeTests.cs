@@ -109,12 +109,12 @@ public class RechargeTests
 		CZLB tab = OpenGifts();
 		Assert.Equal("leichonglibao", host.Find(Root + "RightTitle").GetComponent<UISprite>().spriteName);
 		Assert.Equal("250", tab.LeiJi.text);
-		Assert.Equal(new[] { "魔法药(小)×5W", "二级羽毛×5" }, Cells(tab.TopItem));
+		Assert.Equal(new[] { "魔法药(小)×5W", "三级羽毛×5" }, Cells(tab.TopItem));
 		Assert.Equal("lingqu_a", tab.LQButtonBG.spriteName);
 		Assert.True(tab.LQButton.collider.enabled);
 		Assert.False(tab.YLQ.activeSelf);
 		Assert.Equal("250", tab.Needed1.text);
-		Assert.Equal(new[] { "一级羽毛×2E5000W" }, Cells(tab.CenterItem));
+		Assert.Equal(new[] { "二级羽毛×2E5000W" }, Cells(tab.CenterItem));
 		Assert.Equal("全服首个累计充值￥       万的玩家可获得", tab.BottomTip1.text);
 		Assert.Equal("10", tab.BottomTip2.text);
 		Assert.NotNull(tab.RingItem.GetComponentInChildren<SevenDayItem>().ItemTex.mainTexture);
@@ -123,7 +123,7 @@ public class RechargeTests
 
 		Assert.True(host.WaitFor(() => tab.GetComponentsInChildren<SevenDayItem>().All(c => c.ItemTex.mainTexture != null)));
 		// The NGUI click alone, as the wing tests do: host.Click's release would close the tip a frame later.
-		UICamera.Click(tab.TopItem.Find("二级羽毛").gameObject);
+		UICamera.Click(tab.TopItem.Find("三级羽毛").gameObject);
 		Assert.True(host.WaitFor(() => Hub.itemTipPanel.gameObject.activeSelf && ("" + Hub.itemTipPanel.ItemEffect_One.spriteName).StartsWith("紫")));
 	}
 
@@ -137,11 +137,11 @@ public class RechargeTests
 		Assert.True(tab.YLQ.transform.localScale.x > 158f);
 		Assert.True(host.WaitFor(() => tab.Needed1.text == "750"));
 		Assert.Equal(158f, tab.YLQ.transform.localScale.x);
-		Assert.Equal(new[] { "一级羽毛×2E5000W" }, Cells(tab.TopItem));
+		Assert.Equal(new[] { "二级羽毛×2E5000W" }, Cells(tab.TopItem));
 		Assert.Equal("lingqu_b", tab.LQButtonBG.spriteName);
 		Assert.False(tab.LQButton.collider.enabled);
 		Assert.False(tab.YLQ.activeSelf);
-		Assert.Equal(new[] { "三级羽毛×10" }, Cells(tab.CenterItem));
+		Assert.Equal(new[] { "四级羽毛×10" }, Cells(tab.CenterItem));
 		Assert.Equal(new[] { "100", "2", "100" }, Codes("jfdh"));
 		lock (host.Game.Lock)
 		{
@@ -150,6 +150,7 @@ public class RechargeTests
 			Assert.Contains(bag, b => (int)b["id"] == 10002 && (int)b["count"] == 50000);
 			Assert.Contains(bag, b => (int)b["id"] == 10848 && (int)b["count"] == 5);
 		}
+		Assert.Contains(Global.mInterClient.mMainCharacter.mItems.Values, i => i.mTypeID == 10848 && i.mZipNum == 5);
 	}
 
 	[Fact]
@@ -165,10 +166,10 @@ public class RechargeTests
 	{
 		CZLB tab = OpenGifts();
 		GameObject panel = host.Find("UI Root/Windows/ChongZhi");
-		panel.SendMessage("Gift", "100000_4_4_O_100000_[三级羽毛_10849_100000000]:0_0?");
+		panel.SendMessage("Gift", "100000_4_4_O_100000_[四级羽毛_10849_100000000]:0_0?");
 		host.Frame();
 		Assert.Equal("1000", tab.LeiJi.text);
-		Assert.Equal(new[] { "三级羽毛×1E0W" }, Cells(tab.TopItem));
+		Assert.Equal(new[] { "四级羽毛×1E0W" }, Cells(tab.TopItem));
 		Assert.False(tab.LQButton.activeSelf);
 		Assert.True(tab.YLQ.activeSelf);
 		Assert.False(tab.CenterItem.gameObject.activeSelf);
@@ -192,8 +193,8 @@ public class RechargeTests
 		JYGift panel = host.Find("UI Root/Windows/JYGift").GetComponent<JYGift>();
 		Assert.True(host.WaitFor(() => panel.ItemPanel[2].childCount == 3));
 		Assert.Equal(new[] { "金创药(小)×10", "魔法药(小)×10" }, Cells(panel.ItemPanel[0]));
-		Assert.Equal(new[] { "一级羽毛×2" }, Cells(panel.ItemPanel[1]));
-		Assert.Equal(new[] { "二级羽毛×1", "三级羽毛×1", "金戒指×1" }, Cells(panel.ItemPanel[2]));
+		Assert.Equal(new[] { "二级羽毛×2" }, Cells(panel.ItemPanel[1]));
+		Assert.Equal(new[] { "三级羽毛×1", "四级羽毛×1", "金戒指×1" }, Cells(panel.ItemPanel[2]));
 		Assert.Equal(120f, panel.ItemPanel[2].GetChild(1).localPosition.x);
 		Assert.All(panel.LQButtonBG, bg => Assert.Equal("lingqu_b", bg.spriteName));
 		Assert.All(panel.LQButton, b => Assert.True(b.activeSelf && !b.collider.enabled));

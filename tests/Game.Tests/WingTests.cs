@@ -165,13 +165,13 @@ public class WingTests
 		// The default feather is filled in when its definition is there, checked after 2 s.
 		host.Run(2f);
 		Assert.Equal("（可合成[29c300]2[-]次）", wing.SynthesisNumLabel.text);
-		Assert.Equal(("初级羽毛", Color.white), (wing.FeatherMateriallabel3.text, wing.FeatherMateriallabel3.color));
-		Assert.Equal("一级羽毛", wing.FeatherMateriallabel4.text);
+		Assert.Equal(("一级羽毛", Color.white), (wing.FeatherMateriallabel3.text, wing.FeatherMateriallabel3.color));
+		Assert.Equal("二级羽毛", wing.FeatherMateriallabel4.text);
 
 		Click("FeatherPanel/Synthesis");
 		Assert.True(host.WaitFor(() => wing.SynthesisNumLabel.text == "（可合成[29c300]1[-]次）"));
 		Assert.Equal((4, 3), (ServerCount(10846), ServerCount(10847)));
-		Assert.Equal("一级羽毛([29c300]3[-])", Row(wing.FeatherItemPanel, 10847).ItemLabel.text);
+		Assert.Equal("二级羽毛([29c300]3[-])", Row(wing.FeatherItemPanel, 10847).ItemLabel.text);
 
 		host.Click(Row(wing.FeatherItemPanel, 10849).gameObject);
 		Assert.Same(Row(wing.FeatherItemPanel, 10849).transform, wing.FeatherSelectSprite.parent);
