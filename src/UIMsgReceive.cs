@@ -6,8 +6,8 @@ using UnityEngine;
 /// The UI message hub, on the UI root (Global.mUIReceive). uiToui opens a panel (an instance of the
 /// prefab registered in Resources, under Windows) and hands it the message's param, closes it,
 /// brings it to the front on CHANGEUIDEPTH, and hands the download notices of Global.netload (the
-/// *_ICONLOAD codes, param = the path) to the open panel's icon method, and starts the game session
-/// on U3D_DOLOGIN. When the game starts it shows the in-game HUD (ShowDisplayGround) and hands the
+/// *_ICONLOAD codes, param = the path) to the open panel's icon method, tells the open task panel
+/// that the tasks changed (UPDATETASKUI), and starts the game session on U3D_DOLOGIN. When the game starts it shows the in-game HUD (ShowDisplayGround) and hands the
 /// HUD its codes. Other codes (such as those of screens that are not in the project) are ignored.
 /// </summary>
 public class UIMsgReceive : MonoBehaviour
@@ -255,6 +255,9 @@ public class UIMsgReceive : MonoBehaviour
 				_dialogController.SetActive(false);
 				_dialogControllerSpecial.SetActive(true);
 				_dialogControllerSpecial.SendMessage("StartInsertData");
+				return;
+			case UIMsgType.UPDATETASKUI:
+				SendToPanel(UIMsgType.SHOWTASKPANEL, "UpdateTaskUI", null);
 				return;
 			case UIMsgType.UPDATEDIALOGUI:
 				_dialogController.SendMessage("UpdateDialogUI");

@@ -150,7 +150,7 @@ public class XmlDataParse : MonoBehaviour
 
 	/// <summary>
 	/// The server's task list {"tasks":[{"id","name","state","desp"}]}. The bar keeps its task if it
-	/// is still listed, else it follows the first.
+	/// is still listed, else it follows the first; an open task panel is told (UPDATETASKUI).
 	/// </summary>
 	public void SetTaskList(JsonData data)
 	{
@@ -172,6 +172,9 @@ public class XmlDataParse : MonoBehaviour
 		mTaskCount = mTaskMap.Count;
 		mLeftTaskLabel.text = mTaskName = followed != null ? followed.mName : string.Empty;
 		mCurTaskHtml.html = mTaskHtml = followed != null ? followed.mDesp : string.Empty;
+		InterSource.Msgparam msg = new InterSource.Msgparam();
+		msg.msgType = UIMsgType.UPDATETASKUI;
+		Global.mUIReceive.SendMessage("uiToui", msg);
 	}
 
 	/// <summary>

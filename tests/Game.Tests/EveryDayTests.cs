@@ -89,7 +89,7 @@ public class EveryDayTests
 		Assert.Equal(30001, Global.mInterClient.mMainCharacter.mItems[(int)bag.Last()["pos"]].mTypeID);
 
 		host.Click(Cell(4).gameObject);
-		host.Run(0.1f);
+		Assert.True(host.WaitFor(() => Codes().Length == 3));
 		Assert.Equal(new[] { "100", "104", "104" }, Codes());
 		Assert.Equal(4, (int)Server("everyday")["signed"]);
 		Assert.Equal(bag.Length, Server("characters")[0]["bag"].AsArray().Count);
@@ -117,6 +117,7 @@ public class EveryDayTests
 		ItemTipPanel tip = Global.mUIReceive.GetComponent<UIMsgReceive>().itemTipPanel;
 		Assert.True(tip.gameObject.activeSelf);
 		Assert.Equal(10002, tip.mTip_BG_One.mTypeID);
+		Assert.True(host.WaitFor(() => Codes().Length == 2));
 		Assert.Equal(new[] { "100", "110" }, Codes());
 		Assert.Equal(3, (int)Server("everyday")["signed"]);
 		Assert.Equal("3", panel.Day.text);

@@ -43,10 +43,13 @@ public class SpecialDialogTests
 		host.UIRoot.AddComponent<Spy>().Codes = codes;
 	}
 
-	// Talks to the NPC (as the walk to it ends) and waits until its dialog has laid out its buttons.
+	// Talks to the village elder (as the walk to him ends), follows his link to the village's special NPCs and then
+	// the NPC's, and waits until its dialog has laid out its buttons.
 	void Talk(int npc)
 	{
-		Answered(() => parser.ParseLinkText("event:talk_" + npc, string.Empty, false, 0));
+		Answered(() => parser.ParseLinkText("event:talk_1001", string.Empty, false, 0));
+		foreach (string link in new[] { "event:talk_nengren", "event:talk_" + npc })
+			Answered(() => host.Click(Hub._dialogController.GetComponentsInChildren<NGUILinkText>().First(l => l.linkText == link).gameObject));
 	}
 
 	// Clicks a button whose link the server answers with another dialog, and waits for its buttons.
@@ -92,7 +95,8 @@ public class SpecialDialogTests
 			return host.Game.Received.Select(l => JsonNode.Parse(l)).Where(r => (string)r["cmd"] == cmd).Select(r => key == null ? "" : (string)r[key]).ToList();
 	}
 
-	bool Sent(string link) { return Received("Talk", "link").Contains(link); }
+	// Waits until the game server has the link (the client's line may still be on its way).
+	bool Sent(string link) { return host.WaitFor(() => Received("Talk", "link").Contains(link)); }
 
 	[Fact]
 	public void OneLinkGoesOnTheRightButtonAndUpToThreeInOrderAndAClickSendsTheLink()
@@ -136,9 +140,9 @@ public class SpecialDialogTests
 		Assert.True(Shown("mBuyPanel"));
 		Assert.Equal("屠魔点100点", Text("mBuyPanel/buyLabel/0"));
 		Assert.Equal("980", Text("mBuyPanel/buyLabel/3"));
-		Assert.False(Sent("event:talk_gmtmd"));
 		Click("mSczbButtonPanel/mSczbButtonLabList/3");
 		Assert.True(Sent("event:talk_tmzc"));
+		Assert.DoesNotContain("event:talk_gmtmd", Received("Talk", "link"));
 	}
 
 	[Fact]

@@ -114,6 +114,26 @@ public class TaskTests
 	}
 
 	[Fact]
+	public void OpenTaskPanelFollowsAcceptingAndHandingIn()
+	{
+		Enter();
+		TaskController panel = OpenTasks();
+		PutAvatar(127, 80);
+		Talk(1001);
+		host.Click(host.Find("UI Root/_dialogController/mTaskPanel/GetTaskButton"));
+		Assert.True(host.WaitFor(() => Text(panel.mTaskDescribeList) == "把信交给铁匠。"));
+		Assert.Equal("event:talk_1002", host.Find("UI Root/Windows/TaskPanel/mTaskDescribeList/link0").GetComponent<NGUILinkText>().linkText);
+
+		PutAvatar(140, 94);
+		Talk(1002);
+		host.Click(host.Find("UI Root/_dialogController/mTaskPanel/GetTaskButton"));
+		Assert.True(host.WaitFor(() => panel.mTaskList.GetComponentsInChildren<Task>().Length == 1));
+		Assert.Equal("降妖除魔", panel.mTaskList.GetComponentInChildren<Task>().mNameLabel.text);
+		Assert.Equal("降妖除魔", panel.mNmaeLabel.text);
+		Assert.Equal("event:talk_1003", host.Find("UI Root/Windows/TaskPanel/mTaskDescribeList/link0").GetComponent<NGUILinkText>().linkText);
+	}
+
+	[Fact]
 	public void EmptyTaskListShowsTheNoTaskTip()
 	{
 		Enter(noTasks: true);
@@ -174,7 +194,7 @@ public class TaskTests
 		PutAvatar(127, 80);
 		DialogController dialog = Talk(1001);
 		Assert.Equal("村长", dialog.mNpcNameLabel.text);
-		Assert.Equal("帮我把这封信交给铁匠，他会谢你的。", Text(dialog.mHtmlList));
+		Assert.Equal("帮我把这封信交给铁匠，他会谢你的。村里的能人", Text(dialog.mHtmlList));
 		Assert.Equal("lingqurw", dialog.mButtonStateImg.spriteName);
 		Assert.True(dialog.mTaskPanel.activeSelf);
 		RewardItem[] icons = dialog.mRewardImgList.GetComponentsInChildren<RewardItem>();
