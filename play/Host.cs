@@ -266,9 +266,9 @@ namespace Play
         string ServerCommand(string args)
         {
             string[] a = args.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (a.Length < 2) return "usage: server EVENT ARGS";
             Session player;
             lock (Game.Sessions) player = Game.Sessions.FirstOrDefault(s => s.Character != null);
-            if (a.Length < 2) return "usage: server EVENT ARGS";
             if (player == null) return "no player in the game";
             string rest = a.Length > 2 ? a[2] : "";
             switch (a[0])

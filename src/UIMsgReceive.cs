@@ -7,8 +7,9 @@ using UnityEngine;
 /// prefab registered in Resources, under Windows) and hands it the message's param, closes it,
 /// brings it to the front on CHANGEUIDEPTH, and hands the download notices of Global.netload (the
 /// *_ICONLOAD codes, param = the path) to the open panel's icon method, tells the open task panel
-/// that the tasks changed (UPDATETASKUI), and starts the game session on U3D_DOLOGIN. When the game starts it shows the in-game HUD (ShowDisplayGround) and hands the
-/// HUD its codes. Other codes (such as those of screens that are not in the project) are ignored.
+/// that the tasks changed (UPDATETASKUI), and starts the game session on U3D_DOLOGIN. When the game
+/// starts it shows the in-game HUD (ShowDisplayGround) and hands the HUD its codes. Other codes
+/// (such as those of screens that are not in the project) are ignored.
 /// </summary>
 public class UIMsgReceive : MonoBehaviour
 {
