@@ -67,7 +67,8 @@ namespace Servers
             return combat == null ? 0 : (int)combat;
         }
 
-        static void SendBag(Session session)
+        // {"cmd":"Bag","gold","vcoin","bag"}: the character's bag, gold and ingots.
+        internal static void SendBag(Session session)
         {
             JsonObject ch = session.Character;
             session.Send(new JsonObject { ["cmd"] = "Bag", ["gold"] = (int)ch["gold"], ["vcoin"] = (int)ch["vcoin"], ["bag"] = ch["bag"].DeepClone() });

@@ -76,7 +76,7 @@ namespace Servers
                 {
                     Take(ch, feather - 1, 3 * times);
                     Give(ch, feather, times);
-                    SendBag(session);
+                    BagService.SendBag(session);
                     Answer(session, 2, "");
                 }
             }
@@ -113,7 +113,7 @@ namespace Servers
             }
             worn["id"] = wing;
             worn["icon"] = wing;
-            SendBag(session);
+            BagService.SendBag(session);
             Answer(session, 1, "");
         }
 
@@ -139,7 +139,7 @@ namespace Servers
             {
                 refine[gain.Key] = (int)gain.Value * next;
             }
-            SendBag(session);
+            BagService.SendBag(session);
             session.Send(new JsonObject { ["cmd"] = "ReqWingRefine", ["refine"] = refine.DeepClone() });
             session.Send(new JsonObject { ["cmd"] = "dispatch", ["id"] = 6405, ["data"] = new JsonObject { ["level"] = next } });
         }
@@ -174,7 +174,7 @@ namespace Servers
                 {
                     Give(ch, (int)recipe["mTargetItemId"], 1);
                 }
-                SendBag(session);
+                BagService.SendBag(session);
             }
             session.Send(new JsonObject { ["cmd"] = "dispatch", ["id"] = 6406, ["data"] = new JsonObject { ["result"] = result } });
         }
@@ -182,12 +182,6 @@ namespace Servers
         static void Answer(Session session, int type, string msg)
         {
             session.Send(new JsonObject { ["cmd"] = "IconTalk.chibang", ["type"] = type, ["msg"] = msg });
-        }
-
-        internal static void SendBag(Session session)
-        {
-            JsonObject ch = session.Character;
-            session.Send(new JsonObject { ["cmd"] = "Bag", ["gold"] = (int)ch["gold"], ["vcoin"] = (int)ch["vcoin"], ["bag"] = ch["bag"].DeepClone() });
         }
 
         // The cost row of a wing, or null past the top.
