@@ -265,7 +265,7 @@ public class ItemTipPanel : MonoBehaviour {
     /// </summary>
     public void Init(InterItem interItem, int TypeID, string ItemName = "", int job = 0 ,int targetId = -1)
     {
-        StopCoroutine("StartCoroutine");
+        StopCoroutine("UpdataInterDef");
         mTip_Obj_One.transform.localPosition = Vector3.zero;
         mTip_Obj_Two.transform.localPosition = new Vector3(-105f, -62.8f, -40);
         mTip_Obj_Three.transform.localPosition = new Vector3(-105f, -62.8f, -40);

@@ -61,6 +61,17 @@ public class ItemTipTests
 	}
 
 	[Fact]
+	public void ATipOpenedWhileAnotherStillLoadsIsNotReplacedByItsRetry()
+	{
+		Enter();
+		tip.Init(null, 0, "勇士腰带");
+		tip.Init(null, 10002);
+		host.Run(1.2f);
+		Assert.NotEqual(0, Requests("勇士腰带"));
+		Assert.Equal("[00a2ff]魔法药(小)\n", tip.mLabelTipData_One.text);
+	}
+
+	[Fact]
 	public void EquipmentAddsTheWornItemsOfItsSlotWithTheComparison()
 	{
 		(int, int)[] worn = { (-4, 20001), (-6, 30001), (-8, 40001), (-10, 50001), (-11, 50001), (-12, 60001), (-13, 60001),
