@@ -46,6 +46,8 @@ namespace Play
             Current = this;
             Application.SetDataPath(dataPath ?? Path.Combine(Path.GetTempPath(), "play-" + Guid.NewGuid().ToString("N")));
             EngineLoop.Reset();
+            // A new game shows no better-equipment popup (a static of the game's, left set by an earlier host).
+            ChatMessage.isChangItem = false;
         }
 
         public virtual void Stop()

@@ -7,9 +7,10 @@ using UnityEngine;
 /// prefab registered in Resources, under Windows) and hands it the message's param, closes it,
 /// brings it to the front on CHANGEUIDEPTH, and hands the download notices of Global.netload (the
 /// *_ICONLOAD codes, param = the path) to the open panel's icon method, tells the open task panel
-/// that the tasks changed (UPDATETASKUI), and starts the game session on U3D_DOLOGIN. When the game
-/// starts it shows the in-game HUD (ShowDisplayGround) and hands the HUD its codes. Other codes
-/// (such as those of screens that are not in the project) are ignored.
+/// that the tasks changed (UPDATETASKUI), shows the better items one popup at a time, and starts
+/// the game session on U3D_DOLOGIN. When the game starts it shows the in-game HUD
+/// (ShowDisplayGround) and hands the HUD its codes. Other codes (such as those of screens that are
+/// not in the project) are ignored.
 /// </summary>
 public class UIMsgReceive : MonoBehaviour
 {
@@ -168,6 +169,11 @@ public class UIMsgReceive : MonoBehaviour
 	private Dictionary<Panel, GameObject> mInstances = new Dictionary<Panel, GameObject>();
 	private Dictionary<Panel, float> mBaseZ = new Dictionary<Panel, float>();
 
+	/// <summary>
+	/// The better items that wait for the better-equipment popup to close.
+	/// </summary>
+	private Queue<object> mChangItems = new Queue<object>();
+
 	void Awake()
 	{
 		Global.mUIReceive = gameObject;
@@ -257,6 +263,15 @@ public class UIMsgReceive : MonoBehaviour
 				_dialogControllerSpecial.SetActive(true);
 				_dialogControllerSpecial.SendMessage("StartInsertData");
 				return;
+			case UIMsgType.ADDCHANGITEMTIPS:
+				// One better item at a time: one that comes while the popup shows waits for its close.
+				if (ChatMessage.isChangItem)
+				{
+					mChangItems.Enqueue(msg.param);
+					return;
+				}
+				ChatMessage.isChangItem = true;
+				break;
 			case UIMsgType.UPDATETASKUI:
 				SendToPanel(UIMsgType.SHOWTASKPANEL, "UpdateTaskUI", null);
 				return;
@@ -296,6 +311,10 @@ public class UIMsgReceive : MonoBehaviour
 			{
 				mInstances[panel].SendMessage(panel.iconMethod, msg.param);
 			}
+		}
+		if (msg.msgType == UIMsgType.CLOSECHANGITEMTIPS && mChangItems.Count > 0)
+		{
+			uiToui(new InterSource.Msgparam { msgType = UIMsgType.ADDCHANGITEMTIPS, param = mChangItems.Dequeue() });
 		}
 	}
 

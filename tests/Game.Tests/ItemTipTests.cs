@@ -154,6 +154,25 @@ public class ItemTipTests
 		Assert.Equal(20002, (int)Worn(-4)["id"]);
 		host.Run(0.6f);
 		Assert.Null(host.Find("UI Root/Windows/ChangItemTips"));
+
+		// A second better item while the popup shows waits for its close, then has its own popup.
+		BagService.Give(Player, 30001);
+		BagService.Give(Player, 40001);
+		Assert.True(host.WaitFor(() => Global.mInterClient.mMainCharacter.mItems.Values.Any(i => i.mTypeID == 40001)));
+		host.Run(0.5f);
+		popup = host.Find("UI Root/Windows/ChangItemTips").GetComponent<ChangItemTips>();
+		Assert.Single(popup.GetComponentsInChildren<SevenDayItem>());
+		Assert.Equal("灵符项链", popup.NAME.text);
+		Assert.Equal("+45", popup.ZHANDOULI.text);
+		host.Run(6.6f);
+		Assert.True(host.WaitFor(() => host.Find("UI Root/Windows/ChangItemTips")?.GetComponent<ChangItemTips>().NAME.text == "铁手镯"));
+		Assert.Equal(30001, (int)Worn(-6)["id"]);
+		popup = host.Find("UI Root/Windows/ChangItemTips").GetComponent<ChangItemTips>();
+		Assert.Equal("+15", popup.ZHANDOULI.text);
+		host.Click(host.Find("UI Root/Windows/ChangItemTips/ChangeButton"));
+		Assert.True(host.WaitFor(() => Worn(-8) != null));
+		host.Run(0.6f);
+		Assert.Null(host.Find("UI Root/Windows/ChangItemTips"));
 	}
 
 	[Fact]
