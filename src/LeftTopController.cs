@@ -449,27 +449,27 @@ public class LeftTopController : MonoBehaviour {
         if (MainCharSex == 200) //角色是男
         {
             switch (MainCharAttrib) {
-                case 100://如果是牧师
-                    Portrait.spriteName = "MalePriests";
+                case 100://如果是战士
+                    Portrait.spriteName = "MaleSoldiers";
                     break;
                 case 101: //如果是法师                    
                     Portrait.spriteName = "MaleMaster";
                     break;
-                case 102://如果是战士
-                    Portrait.spriteName = "MaleSoldiers";
+                case 102://如果是道士
+                    Portrait.spriteName = "MalePriests";
                     break;
             }
         } else if (MainCharSex == 201) {
 
             switch (MainCharAttrib) {
-                case 100://如果是牧师
-                    Portrait.spriteName = "FemalePriests";
+                case 100://如果是战士
+                    Portrait.spriteName = "FemaleSoldiers";
                     break;
                 case 101: //如果是法师                    
                     Portrait.spriteName = "FemaleMaster";
                     break;
-                case 102://如果是战士
-                    Portrait.spriteName = "FemaleSoldiers";
+                case 102://如果是道士
+                    Portrait.spriteName = "FemalePriests";
                     break;
             }
         }

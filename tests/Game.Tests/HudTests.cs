@@ -76,6 +76,10 @@ public class HudTests
 		UIMsgReceive.VIPTIME = 0;
 		host.Run(1f);
 		Assert.Equal("VIP_c", Sprite("_LeftTopController/VipButtonBg"));
+		Me.mJob = 102;
+		LeftTop.start();
+		host.Run(0.6f);
+		Assert.Equal("FemalePriests", Sprite("_LeftTopController/Portrait"));
 	}
 
 	[Fact]
@@ -139,6 +143,7 @@ public class HudTests
 
 		Click("_LeftTopController/Portrait");
 		host.Run(1f);
+		Assert.Equal("MaleSoldiers", Sprite("_LeftTopController/Portrait"));
 		Assert.Equal(1, ShortcutBarController.PanelStatus);
 		Assert.Equal(0f, Hud("_ShortcutBarController/Items").transform.localPosition.y, 3);
 		Assert.False(Hud("_ChatMessage/ChatButton").activeSelf);
