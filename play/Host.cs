@@ -46,8 +46,10 @@ namespace Play
             Current = this;
             Application.SetDataPath(dataPath ?? Path.Combine(Path.GetTempPath(), "play-" + Guid.NewGuid().ToString("N")));
             EngineLoop.Reset();
-            // A new game shows no better-equipment popup (a static of the game's, left set by an earlier host).
+            // A new game shows no better-equipment popup nor feature announcement (statics of the game's, left
+            // set by an earlier host).
             ChatMessage.isChangItem = false;
+            ShortcutBarController.ShowNewFunctionEffect = false;
         }
 
         public virtual void Stop()
@@ -251,17 +253,20 @@ namespace Play
             return "ok";
         }
 
-        // Typing into a name field: TEXT (after the first PATH that names an object with a label) becomes the label's text.
+        // Typing into a name field: TEXT (after the first PATH that names an object with a label) becomes the label's text;
+        // with no TEXT the text is cleared.
         string TypeCommand(string args)
         {
-            for (int space = args.IndexOf(' '); space > 0; space = args.IndexOf(' ', space + 1))
+            for (int space = args.IndexOf(' '); ; space = args.IndexOf(' ', space + 1))
             {
-                GameObject go = Find(args.Substring(0, space));
-                if (go == null || go.GetComponent<UILabel>() == null) continue;
-                go.GetComponent<UILabel>().text = args.Substring(space + 1);
-                return "ok";
+                GameObject go = Find(space < 0 ? args : args.Substring(0, space));
+                if (go != null && go.GetComponent<UILabel>() != null)
+                {
+                    go.GetComponent<UILabel>().text = space < 0 ? string.Empty : args.Substring(space + 1);
+                    return "ok";
+                }
+                if (space < 0) return "usage: type PATH [TEXT] (PATH an object with a label)";
             }
-            return "usage: type PATH TEXT (PATH an object with a label)";
         }
 
         // A game event that no request starts: the game server stand-in does it for the player in the game.

@@ -61,6 +61,11 @@ public class InterClient
 	/// </summary>
 	private Queue<string> mLines = new Queue<string>();
 
+	/// <summary>
+	/// The opened features waiting for their announcement: one plays at a time.
+	/// </summary>
+	private Queue<string> mNewFunctions = new Queue<string>();
+
 	public InterClient()
 	{
 		mHandlers["Login"] = OnLogin;
@@ -161,10 +166,15 @@ public class InterClient
 	}
 
 	/// <summary>
-	/// Handles the lines that arrived since the last frame, in order (main thread).
+	/// Handles the lines that arrived since the last frame, in order (main thread), and starts the
+	/// next feature's announcement once none plays.
 	/// </summary>
 	public void Update()
 	{
+		if (mNewFunctions.Count > 0 && !ShortcutBarController.ShowNewFunctionEffect)
+		{
+			Hub._DisplayGround._ShortcutBarController.ShowNewFunction(mNewFunctions.Dequeue());
+		}
 		while (true)
 		{
 			string line;
@@ -678,11 +688,12 @@ public class InterClient
 	}
 
 	/// <summary>
-	/// Push {"icon"}: a feature opened (技能系统, 翅膀系统...); the shortcut bar announces it.
+	/// Push {"icon"}: a feature opened (技能系统, 翅膀系统...); the shortcut bar announces it after
+	/// those before it (Update).
 	/// </summary>
 	private void OnNewFunction(JsonData reply)
 	{
-		Hub._DisplayGround._ShortcutBarController.ShowNewFunction((string)reply["icon"]);
+		mNewFunctions.Enqueue((string)reply["icon"]);
 	}
 
 	/// <summary>

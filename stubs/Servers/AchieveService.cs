@@ -1,6 +1,6 @@
 // Stand-in for the game server's achievements (data/game/achieve.json): per achievement its need, its
 // reward items and the player's progress, the state bits (1 completed, 2 claimed) and exp. The client gets
-// the progress as {"cmd":"AchList"} on entering the game and, for the changed achievement, before each push
+// the progress as {"cmd":"AchList"} on entering the game and, for each changed achievement, before its push
 // 6144 {"id","state","flag","showflag"}; "ReqAchGift" {"id"} gives a completed achievement's reward.
 using System;
 using System.Linq;
@@ -56,24 +56,30 @@ namespace Servers
             Push(session, (int)request["id"], 2, 0);
         }
 
-        // The player's progress in an achievement reaches exp (the server's scripts do this; tests call it).
-        // Meeting its need completes it, and the client pops up its tip (showflag 1).
+        // The player's progress in an achievement reaches exp (the server's scripts do this; tests call it). In a
+        // group that is not special ("group" in the data) the progress is the group's, as the client reads it
+        // from the last of the group's achievements it holds: each of them gets it. Meeting its need completes
+        // an achievement, and the client pops up its tip (showflag 1).
         public static void Progress(GameServer s, int id, int exp)
         {
             lock (s.Lock)
             {
-                JsonNode ach = Data(s)[id.ToString()];
-                ach["exp"] = exp;
-                bool completed = ((int)ach["state"] & 1) == 0 && exp >= (int)ach["need"];
-                if (completed)
+                int? group = (int?)Data(s)[id.ToString()]["group"];
+                foreach (var a in Data(s).Where(a => a.Key == id.ToString() || group != null && (int?)a.Value["group"] == group).ToList())
                 {
-                    ach["state"] = (int)ach["state"] | 1;
-                }
-                lock (s.Sessions)
-                {
-                    foreach (Session session in s.Sessions)
+                    JsonNode ach = a.Value;
+                    ach["exp"] = exp;
+                    bool completed = ((int)ach["state"] & 1) == 0 && exp >= (int)ach["need"];
+                    if (completed)
                     {
-                        Push(session, id, completed ? 1 : 0, completed ? 1 : 0);
+                        ach["state"] = (int)ach["state"] | 1;
+                    }
+                    lock (s.Sessions)
+                    {
+                        foreach (Session session in s.Sessions)
+                        {
+                            Push(session, int.Parse(a.Key), completed ? 1 : 0, completed ? 1 : 0);
+                        }
                     }
                 }
             }

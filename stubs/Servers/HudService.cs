@@ -1,8 +1,8 @@
 // Stand-in for the game server's side of the in-game HUD: the PK mode (stored on the character), the
-// ingot shop list and the features in the order they open (data/game/hud.json), the next feature to
-// open (on entering the game and after each feature opens), and the pushes of game events that have
-// no request in the project (a level-up, a feature opening, an instance countdown), which tests and
-// tools start.
+// ingot shop list and the features in the order they open, with their levels (data/game/hud.json), the
+// next feature to open (on entering the game and after each feature opens), and the pushes of game
+// events that have no request in the project (a level-up, which opens the features of its level, a
+// feature opening, an instance countdown), which tests and tools start.
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -23,13 +23,22 @@ namespace Servers
             };
         }
 
-        // The character reaches the level: its state changes and the client is told.
+        // The character reaches the level: its state changes and the client is told; then, in order, each
+        // feature not yet open whose level is reached opens.
         public static void LevelUp(Session session, int level)
         {
             lock (session.Server.Lock)
             {
                 session.Character["level"] = level;
                 session.Send(new JsonObject { ["cmd"] = "LevelUp", ["level"] = level });
+                JsonArray opened = session.Character["functions"].AsArray();
+                foreach (JsonNode f in Hud(session.Server)["functions"].AsArray())
+                {
+                    if ((int)f["level"] <= level && opened.All(o => (string)o != (string)f["icon"]))
+                    {
+                        OpenFunction(session, (string)f["icon"]);
+                    }
+                }
             }
         }
 

@@ -81,11 +81,11 @@ namespace Servers
             return state["characters"].AsArray().ToArray();
         }
 
-        // The name after its area prefix "【N区】" holds only letters, digits and CJK characters.
+        // The name after its area prefix "【N区】" is not empty and holds only letters, digits and CJK characters.
         static bool IsLegal(string name)
         {
             string rest = Regex.Replace(name, @"^【\d+区】", "");
-            return rest.EnumerateRunes().All(Rune.IsLetterOrDigit);
+            return rest.Length > 0 && rest.EnumerateRunes().All(Rune.IsLetterOrDigit);
         }
     }
 }

@@ -168,6 +168,19 @@ public class AchieveTests
 	}
 
 	[Fact]
+	public void ProgressInAGroupThatIsNotSpecialIsEachOfItsAchievementsAndCompletesThoseItMeets()
+	{
+		EnterGame();
+		Open();
+		AchieveService.Progress(host.Game, 102, 30);
+		Assert.True(host.WaitFor(() => Tip.mObj.activeSelf));
+		Assert.Equal("小有所成", Tip.mName.text);
+		Assert.True(host.WaitFor(() => Window.AllCenterObj[1].mLabel1.text == "[fecb41]成就：[-]角色等级达到[ffffff]30[-]/30级"));
+		Assert.Equal(new[] { 1, 1, 0 }, new[] { 101, 102, 103 }.Select(id => (int)Ach(id)["state"] & 1));
+		Assert.Equal(30, (int)Ach(103)["exp"]);
+	}
+
+	[Fact]
 	public void TheTipClaimsFromItsButtonAndClosesOnTheAnswer()
 	{
 		EnterGame();

@@ -193,6 +193,32 @@ public class HudTests
 	}
 
 	[Fact]
+	public void LevelUpsOpenTheFeaturesTheyReachEachAnnouncedInTurn()
+	{
+		Enter();
+		HudService.LevelUp(Session, 6);
+		Announced("技能系统", "3.SkillButton");
+		Assert.True(host.WaitFor(() => Bar.NewFunctionTip.Msg.text == "9级开启强化"));
+		HudService.LevelUp(Session, 9);
+		Announced("装备强化", "8.FurnaceButton");
+		HudService.LevelUp(Session, 30);
+		Announced("元神系统", "11.SpiritButton");
+		Announced("翅膀系统", "9.WingButton");
+		Assert.Equal("39级开启坐骑", Bar.NewFunctionTip.Msg.text);
+		Assert.False(Unlocked("10.MountButton"));
+	}
+
+	// The announcement of the feature shows; clicked, its icon flies to the button, which unlocks.
+	void Announced(string icon, string button)
+	{
+		Assert.True(host.WaitFor(() => Bar.NewFunctionBg.activeSelf && Hud("NewFunctionEffect(Clone)/Icon(Clone)/Icon_Sprite")?.GetComponent<UISprite>().spriteName == icon));
+		host.Run(0.8f);
+		Click("_ShortcutBarController/NewFunctionBg");
+		host.Run(1.5f);
+		Assert.True(Unlocked(button));
+	}
+
+	[Fact]
 	public void TipShowsTheNextFeatureOnEnteringAndAfterEachOpens()
 	{
 		Enter();

@@ -127,6 +127,14 @@ public class LoginTests
 		Click("Create");
 		Assert.True(host.WaitFor(() => Panel.mFailCreateTips.activeSelf));
 		Assert.Equal("名字不能包含非法字符，请重新输入", Panel.mTipsTextLab.text);
+
+		// A cleared field: an empty name is refused the same way.
+		Click("mFailCreateTips/Close");
+		Assert.Equal("ok", host.Execute("type UI Root/Windows/CreateCharacter/mCreateNameLabel"));
+		Click("Create");
+		Assert.True(host.WaitFor(() => Panel.mFailCreateTips.activeSelf));
+		Assert.Equal("名字不能包含非法字符，请重新输入", Panel.mTipsTextLab.text);
+		lock (host.Game.Lock) Assert.Empty(host.Game.State["characters"].AsArray());
 	}
 
 	[Fact]
