@@ -161,8 +161,8 @@ public class ItemTipTests
 		Assert.True(host.WaitFor(() => Global.mInterClient.mMainCharacter.mItems.Values.Any(i => i.mTypeID == 40001)));
 		host.Run(0.5f);
 		popup = host.Find("UI Root/Windows/ChangItemTips").GetComponent<ChangItemTips>();
+		Assert.True(host.WaitFor(() => popup.NAME.text == "灵符项链"));
 		Assert.Single(popup.GetComponentsInChildren<SevenDayItem>());
-		Assert.Equal("灵符项链", popup.NAME.text);
 		Assert.Equal("+45", popup.ZHANDOULI.text);
 		host.Run(6.6f);
 		Assert.True(host.WaitFor(() => host.Find("UI Root/Windows/ChangItemTips")?.GetComponent<ChangItemTips>().NAME.text == "铁手镯"));
