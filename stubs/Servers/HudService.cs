@@ -3,6 +3,7 @@
 // next feature to open (on entering the game and after each feature opens), and the pushes of game
 // events that have no request in the project (a level-up, which opens the features of its level, a
 // feature opening, an instance countdown), which tests and tools start.
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -31,13 +32,9 @@ namespace Servers
             {
                 session.Character["level"] = level;
                 session.Send(new JsonObject { ["cmd"] = "LevelUp", ["level"] = level });
-                JsonArray opened = session.Character["functions"].AsArray();
-                foreach (JsonNode f in Hud(session.Server)["functions"].AsArray())
+                foreach (JsonNode f in NotOpen(session).Where(f => (int)f["level"] <= level).ToList())
                 {
-                    if ((int)f["level"] <= level && opened.All(o => (string)o != (string)f["icon"]))
-                    {
-                        OpenFunction(session, (string)f["icon"]);
-                    }
+                    OpenFunction(session, (string)f["icon"]);
                 }
             }
         }
@@ -56,8 +53,7 @@ namespace Servers
         // {"icon","msg","detail"} of the first feature the character has not opened; nothing once all are open.
         public static void SendNextFunction(Session session)
         {
-            JsonArray opened = session.Character["functions"].AsArray();
-            JsonNode next = Hud(session.Server)["functions"].AsArray().FirstOrDefault(f => opened.All(o => (string)o != (string)f["icon"]));
+            JsonNode next = NotOpen(session).FirstOrDefault();
             if (next != null)
             {
                 session.Send(new JsonObject { ["cmd"] = "NextFunction", ["icon"] = (string)next["icon"], ["msg"] = (string)next["msg"], ["detail"] = (string)next["detail"] });
@@ -68,6 +64,13 @@ namespace Servers
         public static void Countdown(Session session, int limittime, string msg)
         {
             session.Send(new JsonObject { ["cmd"] = "InstanceCountdown", ["limittime"] = limittime, ["msg"] = msg });
+        }
+
+        // The features the character has not opened, in the order they open.
+        static IEnumerable<JsonNode> NotOpen(Session session)
+        {
+            JsonArray opened = session.Character["functions"].AsArray();
+            return Hud(session.Server)["functions"].AsArray().Where(f => opened.All(o => (string)o != (string)f["icon"]));
         }
 
         static JsonObject Hud(GameServer s)
