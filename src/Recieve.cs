@@ -225,8 +225,10 @@ public class Recieve : MonoBehaviour
     {
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            jo.Call(method, args);  //设置参数
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                jo.Call(method, args);  //设置参数
+            }
         }
     }
 
@@ -234,8 +236,10 @@ public class Recieve : MonoBehaviour
     {
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            return jo.Call<T>(method, args);
+            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                return jo.Call<T>(method, args);
+            }
         }
     }
 

@@ -30,6 +30,7 @@ public class TryAllUrls
     public void Connect()
     {
         mUrlIndex = -1;
+        mList.Clear();
         SubConnect(null);
     }
 

@@ -315,8 +315,7 @@ public class UIMsgType
 	public const int	REWARD_ICONLOAD					= 0x1909;		// 抢红包图标。
 	
 	/// <summary>
-	/// CHANGEUIDEPTH carries the panel's GameObject in Msgparam.param. RECHARGEVCOIN below has the
-	/// same value, 0x3000.
+	/// CHANGEUIDEPTH carries the panel's GameObject in Msgparam.param.
 	/// </summary>
 	public const int 	CHANGEUIDEPTH					= 0x3000;
 	
@@ -336,11 +335,7 @@ public class UIMsgType
 	public const int	QUITWINGPANEL                  = 0x2102;
 	public const int	WINGPANEL_ICONLOAD				= 0x2103;		// NGUI图片显示	
 	public const int 	WINGPANEL						= 0x2104;	
-	/// <summary>
-	/// Same value as CHANGEUIDEPTH, 0x3000. A switch over msgType cannot have both as separate case
-	/// labels.
-	/// </summary>
-	public const int 	RECHARGEVCOIN					= 0x3000;
+	public const int 	RECHARGEVCOIN					= 0x3001;
 
 	public const int	SHOWNEWPLAYERTIPS                   = 0x3100;
 	public const int	QUITNEWPLAYERTIPS                   = 0x3101;

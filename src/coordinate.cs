@@ -155,6 +155,7 @@ public class coordinate : MonoBehaviour {
                   for (int i = strs.Length - 1; i >= 0 ; i-- )
                   {
                      string[] _str = strs[i].Split(new char[]{'#'},StringSplitOptions.RemoveEmptyEntries);
+                     if (_str.Length < 3) continue;
                      // A field that fails to parse keeps the value from the previous entry,
                      // because key, _x and _y are declared outside the loop.
                      int.TryParse(_str[0],out key);int.TryParse(_str[1],out _x);int.TryParse(_str[2],out _y);
@@ -193,6 +194,7 @@ public class coordinate : MonoBehaviour {
       for (int i = _arr.Length -1; i >= 0  ; i--)
       {
           string[] _str = _arr[i].Split(new char[]{'#'},StringSplitOptions.RemoveEmptyEntries);
+          if (_str.Length < 3) continue;
           int.TryParse(_str[0],out key);int.TryParse(_str[1],out _x);int.TryParse(_str[2],out _y);
           coordinate.CoordinateDate[key] = new Vector2(_x,_y);
       }

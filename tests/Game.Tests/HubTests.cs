@@ -64,6 +64,7 @@ public class HubTests
 	[Fact]
 	public void CoordinatesAreDownloadedCachedAndThenReadFromTheCache()
 	{
+		// The data file ends with a newline after its last ';'.
 		coordinate.CoordinateDate.Clear();
 		host.UIRoot.GetComponent<coordinate>().LoadEquipInside();
 		host.Run(0.2f);
