@@ -187,6 +187,8 @@ public class WingTests
 		// The list scrolled toward 10849 and then back to 10848's place, and stays there.
 		host.Run(0.5f);
 		Assert.Equal(0f, wing.FeatherItemPanel.localPosition.y);
+		host.Frame();
+		Assert.Equal(0f, wing.FeatherItemPanel.localPosition.y);
 	}
 
 	[Fact]
@@ -345,5 +347,12 @@ public class WingTests
 		Assert.False(wing.FastLevel.activeSelf);
 		host.Run(0.2f);
 		Assert.Equal(new[] { "100", "101" }, Codes());
+
+		// 310004's place is 0, which the 15-unit steps reach exactly; the list stays there.
+		host.Click(Row(wing.WingItemPanel, 310004).gameObject);
+		host.Run(2f);
+		Assert.Equal(0f, wing.WingItemPanel.localPosition.y);
+		host.Frame();
+		Assert.Equal(0f, wing.WingItemPanel.localPosition.y);
 	}
 }
