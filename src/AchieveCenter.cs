@@ -179,12 +179,12 @@ public class AchieveCenter : MonoBehaviour
                             }
                             string temp = content.Replace("?", titleColor + exp.ToString() + "[-]");
                             // For key type 3 with a requirement over 100, exp is shown as level
-                            // and remainder per 100, and an exact multiple rolls down: 250 shows
-                            // "2转50", 300 shows "2转100".
+                            // and remainder per 100, and an exact multiple above 0 rolls down: 250
+                            // shows "2转50", 300 shows "2转100", 0 shows "0转0".
                             if (mDate.mKey == 3 && mParam.mNeed > 100)
                             {
                                 int NumLevel = 0;
-                                if (exp % 100 == 0)
+                                if (exp % 100 == 0 && exp > 0)
                                 {
                                     NumLevel = exp / 100 - 1;
                                 }
