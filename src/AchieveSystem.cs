@@ -78,6 +78,7 @@ public class AchieveSystem : MonoBehaviour {
         }
         mCount = curcount;
         SetmPointLabel();
+        SetAllPointLabels();
         SetProgressBar();
 	}
     void CreatTopObj()
@@ -146,11 +147,9 @@ public class AchieveSystem : MonoBehaviour {
             }
             else
             {
-                // TotalCount and the label count minus one are both ints, so this divides as
-                // integers before the float conversion; with 50 achievements and 4 labels the step
-                // is 16, not 16.67, and the inner labels read 16 and 32 while the last one is set
-                // to 50 directly.
-                float dis = TotalCount/(AllCountLabel.Count - 1);
+                // The step is a float, so with 50 achievements and 4 labels it is 16.67 and the
+                // inner labels read 16 and 33 while the last one is set to 50 directly.
+                float dis = (float)TotalCount/(AllCountLabel.Count - 1);
                 tempvalue = (int)(dis * i);
             }
             AllCountLabel[i].text = tempvalue.ToString();
@@ -438,13 +437,12 @@ public class AchieveSystem : MonoBehaviour {
         }
         else
         {
-            // The version and JSON are written before the JSON is checked for emptiness, so an
-            // empty server reply is still cached under the new version and later opens load that
-            // empty copy.
-            SaveNetParam(netverbytes, www.bytes);
+            // The version and JSON are written only for a JSON that is not empty, so an empty
+            // server reply leaves the old cache and version and the next open tries again.
             string json = www.text.Trim();
             if (!string.IsNullOrEmpty(json))
             {
+                SaveNetParam(netverbytes, www.bytes);
                 GetJsonDate(json);
             }
             else
