@@ -348,6 +348,9 @@ public class AchieveTip : MonoBehaviour
 
     void Clear()
     {
+        // A tip closed early leaves its auto-hide pending; it must not hide the next tip.
+        CancelInvoke("Clear");
+
         // Destroy is deferred to the end of the frame, so children can be removed while iterating
         // the transform.
         foreach (Transform item in ItemTran)
@@ -462,14 +465,14 @@ public class AchieveTip : MonoBehaviour
         }
         else
         {
-            // The cache is written before the body is checked, so an empty body still becomes the
-            // cached data.
-            SaveNetParam(netverbytes, www.bytes);
-
             string netjson = www.text.Trim();
 
+            // The cache is written only for a body that is not empty, so an empty body leaves the
+            // old cache and version.
             if (!string.IsNullOrEmpty(netjson))
             {
+                SaveNetParam(netverbytes, www.bytes);
+
                 GetJsonDate(netjson);
             }
             else
