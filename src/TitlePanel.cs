@@ -89,10 +89,11 @@ public class TitlePanel : MonoBehaviour
     /// </summary>
     void RefreshUsedTitle(object param = null)
     {
-        // Every slot is cleared first. Slots whose id is zero, or that have no matching entry,
-        // therefore stay hidden.
+        // Every slot is cleared first, and its decoded picture destroyed. Slots whose id is zero, or
+        // that have no matching entry, therefore stay hidden.
         foreach (UITexture oneTexture in usedTitleList)
         {
+            Destroy(oneTexture.mainTexture);
             oneTexture.mainTexture = null;
             oneTexture.gameObject.SetActive(false);
         }
@@ -272,6 +273,8 @@ public class TitlePanel : MonoBehaviour
             Texture2D texture = Global.byte2texture(bytes);
             if (texture != null)
             {
+                // The previous picture was decoded here too; it is destroyed with its replacement.
+                Destroy(textureTitle.mainTexture);
                 textureTitle.mainTexture = texture;
                 // The texture is set to its native pixel size, then both axes are enlarged by 1.4.
                 // For example, 100×50 becomes 140×70.
