@@ -647,8 +647,8 @@ public class Wing : MonoBehaviour {
     /// <param name="strMsg"></param>
     public void SelectWingTarget(string strMsg){
         // Selection is locked while the one-click upgrade dialog is open, so the cost shown there
-        // keeps matching its target.
-        if(FastLevel.activeSelf){return;}
+        // keeps matching its target, and until the cost table that WingTargetParam reads arrives.
+        if(FastLevel.activeSelf || WingParamArr.Count == 0){return;}
 		int TargetType = 0;
 		#region 点击翅膀菜单
 		int.TryParse(strMsg,out TargetType);
@@ -1187,6 +1187,9 @@ public class Wing : MonoBehaviour {
 		if(Global.mInterClient.mMainCharacter.mVCoin < needYuanBao){
 			Global.Alert("亲~一键升级成"+FastTagetName+"需要元宝"+needYuanBao+"，元宝不足啦，咱去充值吧！");
 			return;
+		}
+		if(WingLevelUpEffect != null){
+			Destroy(WingLevelUpEffect);
 		}
 		WingLevelUpEffect = Instantiate(Res_WingLevelUpEffect) as GameObject;
 		WingLevelUpEffect.transform.parent = WingPanel.transform;
