@@ -181,13 +181,12 @@ public class EveryDay : MonoBehaviour
         string[] items = msg.Split('?')[0].Split('#')[1].Split(':');
         AllState.Clear();
         AllZheZhao.Clear();
-        // An empty entry, such as after a trailing ':', stops building at once, and the panel is
-        // then never shown.
+        // An empty entry, such as after a trailing ':', ends the grid; the panel is still shown.
         for (int i = 0; i < items.Length; i++)
         {
             if (items[i] == string.Empty)
             {
-                return;
+                break;
             }
 
             GameObject obj = (GameObject)Instantiate(ItemPrefab);

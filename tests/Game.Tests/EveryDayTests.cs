@@ -142,7 +142,8 @@ public class EveryDayTests
 	}
 
 	// "day_count#day_name_item_amount_code_state[_vip]:...?...": the cover and the mark up to the
-	// count, the amount forms at their bounds, seven cells a row with a line after each row.
+	// count, the amount forms at their bounds, seven cells a row with a line after each row; a
+	// trailing ':' still shows the grid.
 	[Fact]
 	public void GridStringAndAmountForms()
 	{
@@ -151,7 +152,7 @@ public class EveryDayTests
 		host.Frame();
 		string[] amounts = { "9999", "10000", "99999999", "100000000", "123456789", "1", "2", "3" };
 		string[] states = { "y", "w", "k", "w", "w", "w", "w", "w" };
-		panel.SetData("已签2天_2#" + string.Join(":", amounts.Select((a, i) => (i + 1) + "_c" + i + "_10001_" + a + "_" + (101 + i) + "_" + states[i] + (i == 3 ? "_1" : ""))) + "?1_x");
+		panel.SetData("已签2天_2#" + string.Join(":", amounts.Select((a, i) => (i + 1) + "_c" + i + "_10001_" + a + "_" + (101 + i) + "_" + states[i] + (i == 3 ? "_1" : ""))) + ":?1_x");
 		EVERYDayObj[] cells = Cells();
 		Assert.Equal("已签2天", panel.Day.text);
 		Assert.Equal(new[] { "9999", "1W", "9999W", "1E0W", "1E2345W" }, cells.Take(5).Select(c => c.Num.text));
