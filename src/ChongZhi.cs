@@ -428,7 +428,10 @@ public class ChongZhi : MonoBehaviour
 		if(mRingObj != null)
 		{
 			lock(Global.mInterClient.mItemDesp2) {
-				InterItemDef def = Global.mInterClient.mItemDesp2[mRingObj.Pos];
+				// The ring's description may not have come yet; RefreshItemDef sets the ring up then.
+				InterItemDef def;
+				if(!Global.mInterClient.mItemDesp2.TryGetValue(mRingObj.Pos, out def))
+					return;
 				
 				string iconID = ToolsID2String.tran(def.mIconID);
 				

@@ -127,6 +127,18 @@ public class RechargeTests
 		Assert.True(host.WaitFor(() => Hub.itemTipPanel.gameObject.activeSelf && ("" + Hub.itemTipPanel.ItemEffect_One.spriteName).StartsWith("紫")));
 	}
 
+	// The gift icons come in while the ring prize's description has not (the server has none for it).
+	[Fact]
+	public void GiftIconsArrivingBeforeTheRingsDescriptionAreShownWithoutAnError()
+	{
+		Open(data => data["ring"]["type"] = 50002);
+		host.Click(host.Find(Root + "LiBaoBG"));
+		Assert.True(host.WaitFor(() => host.Find(Tab) != null));
+		CZLB tab = host.Find(Tab).GetComponent<CZLB>();
+		Assert.True(host.WaitFor(() => tab.TopItem.GetComponentsInChildren<SevenDayItem>().Concat(tab.CenterItem.GetComponentsInChildren<SevenDayItem>()).All(c => c.ItemTex.mainTexture != null)));
+		Assert.Empty(EngineLoop.Errors);
+	}
+
 	[Fact]
 	public void ClaimingPlaysTheStampGivesTheItemsAndRefreshesWithTheNextState()
 	{
