@@ -67,6 +67,7 @@ public class EmailItem:MonoBehaviour
         }
         else
         {
+            CancelInvoke("MoveTitle");
             iTween.Stop(mTitleLab.gameObject);
             mTitleLab.transform.localPosition = new Vector3(0, 0, 0);
         }
@@ -83,7 +84,7 @@ public class EmailItem:MonoBehaviour
         }
         if (font != null)
         {
-            int labelTextWidth = (int)font.CalculatePrintedSize(mTitleLab.text, false, UIFont.SymbolStyle.None).x * 32;
+            int labelTextWidth = (int)(font.CalculatePrintedSize(mTitleLab.text, false, UIFont.SymbolStyle.None).x * 32);
             if (labelTextWidth > mTextLimitLength)
             {
                 mTitleLab.transform.localPosition = Vector3.zero;
