@@ -422,7 +422,10 @@ public class EmailController:MonoBehaviour
                         }
 
 
-                        break;
+                        if (!isMove)
+                        {
+                            break;
+                        }
                     }
                     else
                     {
@@ -548,6 +551,15 @@ public class EmailController:MonoBehaviour
                 {
                     bool isMove = false;
                     float BeginY = 0;
+                    foreach (Transform child in this.mEmailListTran)
+                    {
+                        EmailItem item = child.GetComponent<EmailItem>();
+                        if (item != null && item.mIndex == mailidList[j])
+                        {
+                            BeginY = child.localPosition.y;
+                            isMove = true;
+                        }
+                    }
                     foreach (Transform child in this.mEmailListTran)
                     {
                         EmailItem item = child.GetComponent<EmailItem>();
@@ -732,7 +744,7 @@ public class EmailController:MonoBehaviour
                 if (font != null)
                 {
                     CancelInvoke("MoveTitle");
-                    int labelTextWidth = (int)font.CalculatePrintedSize(mEmailContentTitleLab.text, false, UIFont.SymbolStyle.None).x * 28;
+                    int labelTextWidth = (int)(font.CalculatePrintedSize(mEmailContentTitleLab.text, false, UIFont.SymbolStyle.None).x * 28);
                     if (labelTextWidth > 500)
                     {
                         Invoke("MoveTitle", 0.5f);
@@ -757,7 +769,7 @@ public class EmailController:MonoBehaviour
         }
         if (font != null)
         {
-            int labelTextWidth = (int)font.CalculatePrintedSize(mEmailContentTitleLab.text, false, UIFont.SymbolStyle.None).x * 28;
+            int labelTextWidth = (int)(font.CalculatePrintedSize(mEmailContentTitleLab.text, false, UIFont.SymbolStyle.None).x * 28);
             if (labelTextWidth > 500)
                 {
                 mEmailContentTitleLab.transform.localPosition = Vector3.zero;
