@@ -457,6 +457,12 @@ public class ChongZhi : MonoBehaviour
 								mRingObj.ItemTex.material = mat;
 								ItemMat[iconID] = mat;
 							}
+							// The gift panel's ring may have been cloned before the icon came.
+							if(LiBaoPanel != null)
+							{
+								foreach(SevenDayItem ring in LiBaoPanel.GetComponent<CZLB>().RingItem.GetComponentsInChildren<SevenDayItem>())
+									ring.ItemTex.material = mRingObj.ItemTex.material;
+							}
 							mRingObj = null;
 							t2d = null;
 						}
@@ -731,7 +737,10 @@ public class ChongZhi : MonoBehaviour
 			_CZLB.BottomTip2.gameObject.SetActive (false);
 		}
 		
-		// Each call clones a fresh ring into RingItem without removing the earlier one.
+		// Each call clones a fresh ring into RingItem in place of the earlier one.
+		foreach (Transform t in _CZLB.RingItem) {
+			Destroy (t.gameObject);
+		}
 		GameObject ring = (GameObject)Instantiate(mRing);
 		ring.name = "麻痹戒指";
 		ring.transform.parent = _CZLB.RingItem;
