@@ -314,8 +314,7 @@ public class EveryDay : MonoBehaviour
                     // again.
                     EItem.Pos = TypeID;
                     Items.Add(EItem);
-                    // Placeholder texture; it is replaced when the downloaded bytes decode.
-                    Texture2D mTexture = new Texture2D(4, 4, Global.TextureFormatMode, false);
+                    Texture2D mTexture = null;
 
                     
                     string IconName = ToolsID2String.tran(mItem.mIconID);
@@ -398,6 +397,7 @@ public class EveryDay : MonoBehaviour
                                 if (ItemMat.ContainsKey(IconName))
                                 {
                                     EItem.ItemTex.material = ItemMat[IconName];
+                                    Destroy(mTexture);
                                 }
                                 else
                                 {
@@ -472,7 +472,7 @@ public class EveryDay : MonoBehaviour
     public void Update_Icon(string url)
     {
         byte[] data;
-        Texture2D mTexture = new Texture2D(4, 4, Global.TextureFormatMode, false);
+        Texture2D mTexture = null;
         for (int i = 0; i < Items.Count; i++)
         {
             lock (Global.mInterClient.mItemDesp2)
@@ -493,6 +493,7 @@ public class EveryDay : MonoBehaviour
                             if (ItemMat.ContainsKey(IconName))
                             {
                                 Items[i].ItemTex.material = ItemMat[IconName];
+                                Destroy(mTexture);
                             }
                             else
                             {
@@ -539,7 +540,7 @@ public class EveryDay : MonoBehaviour
 
                 item.Pos = TypeID;
                 Items.Add(item);
-                Texture2D mTexture = new Texture2D(4, 4, Global.TextureFormatMode, false);
+                Texture2D mTexture = null;
 
                 string IconName = ToolsID2String.tran(mItem.mIconID);
                 item.ItemEffect.atlas = _UIMsgReceive.Res_ItemEffect;
@@ -614,6 +615,7 @@ public class EveryDay : MonoBehaviour
                         if (ItemMat.ContainsKey(IconName))
                         {
                             item.ItemTex.material = ItemMat[IconName];
+                            Destroy(mTexture);
                         }
                         else
                         {

@@ -120,7 +120,7 @@ public class JYGift : MonoBehaviour
                             // Update_Icon looks them up with mItemDesp2[Pos] and would throw on a
                             // missing key.
                             Items.Add(ItemScript);
-                            Texture2D tempIconTexture = new Texture2D(4, 4, Global.TextureFormatMode, false);
+                            Texture2D tempIconTexture = null;
                             string IconID = ToolsID2String.tran(Global.mInterClient.mItemDesp2[typeid].mIconID);
                             
                             ItemScript.ItemEffect.atlas = _UIMsgReceive.Res_ItemEffect;
@@ -202,6 +202,7 @@ public class JYGift : MonoBehaviour
                                     if (ItemMat.ContainsKey(IconID))
                                     {
                                         ItemScript.ItemTex.material = ItemMat[IconID];
+                                        Destroy(tempIconTexture);
                                     }
                                     else
                                     {
@@ -286,7 +287,7 @@ public class JYGift : MonoBehaviour
     public void Update_Icon(string url)
     {
         byte[] Icon_byte;
-        Texture2D tempIconTexture = new Texture2D(4, 4, Global.TextureFormatMode, false);
+        Texture2D tempIconTexture = null;
         for (int i = 0; i < Items.Count; i++)
         {
             lock (Global.mInterClient.mItemDesp2)
@@ -307,6 +308,7 @@ public class JYGift : MonoBehaviour
                             if (ItemMat.ContainsKey(IconID))
                             {
                                 Items[i].ItemTex.material = ItemMat[IconID];
+                                Destroy(tempIconTexture);
                             }
                             else
                             {
@@ -349,7 +351,7 @@ public class JYGift : MonoBehaviour
                 hasGet = true;
                 ItemScript.Pos = typeid;
                 Items.Add(ItemScript);
-                Texture2D tempIconTexture = new Texture2D(4, 4, Global.TextureFormatMode, false);
+                Texture2D tempIconTexture = null;
                 string IconID = ToolsID2String.tran(Global.mInterClient.mItemDesp2[typeid].mIconID);
 
                 ItemScript.ItemEffect.atlas = _UIMsgReceive.Res_ItemEffect;
@@ -422,6 +424,7 @@ public class JYGift : MonoBehaviour
                         if (ItemMat.ContainsKey(IconID))
                         {
                             ItemScript.ItemTex.material = ItemMat[IconID];
+                            Destroy(tempIconTexture);
                         }
                         else
                         {
