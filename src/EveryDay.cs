@@ -181,13 +181,12 @@ public class EveryDay : MonoBehaviour
         string[] items = msg.Split('?')[0].Split('#')[1].Split(':');
         AllState.Clear();
         AllZheZhao.Clear();
-        // An empty entry, such as after a trailing ':', stops building at once, and the panel is
-        // then never shown.
+        // An empty entry, such as after a trailing ':', ends the grid; the panel is still shown.
         for (int i = 0; i < items.Length; i++)
         {
             if (items[i] == string.Empty)
             {
-                return;
+                break;
             }
 
             GameObject obj = (GameObject)Instantiate(ItemPrefab);
@@ -315,8 +314,7 @@ public class EveryDay : MonoBehaviour
                     // again.
                     EItem.Pos = TypeID;
                     Items.Add(EItem);
-                    // Placeholder texture; it is replaced when the downloaded bytes decode.
-                    Texture2D mTexture = new Texture2D(4, 4, Global.TextureFormatMode, false);
+                    Texture2D mTexture = null;
 
                     
                     string IconName = ToolsID2String.tran(mItem.mIconID);
@@ -399,6 +397,7 @@ public class EveryDay : MonoBehaviour
                                 if (ItemMat.ContainsKey(IconName))
                                 {
                                     EItem.ItemTex.material = ItemMat[IconName];
+                                    Destroy(mTexture);
                                 }
                                 else
                                 {
@@ -473,7 +472,7 @@ public class EveryDay : MonoBehaviour
     public void Update_Icon(string url)
     {
         byte[] data;
-        Texture2D mTexture = new Texture2D(4, 4, Global.TextureFormatMode, false);
+        Texture2D mTexture = null;
         for (int i = 0; i < Items.Count; i++)
         {
             lock (Global.mInterClient.mItemDesp2)
@@ -494,6 +493,7 @@ public class EveryDay : MonoBehaviour
                             if (ItemMat.ContainsKey(IconName))
                             {
                                 Items[i].ItemTex.material = ItemMat[IconName];
+                                Destroy(mTexture);
                             }
                             else
                             {
@@ -540,7 +540,7 @@ public class EveryDay : MonoBehaviour
 
                 item.Pos = TypeID;
                 Items.Add(item);
-                Texture2D mTexture = new Texture2D(4, 4, Global.TextureFormatMode, false);
+                Texture2D mTexture = null;
 
                 string IconName = ToolsID2String.tran(mItem.mIconID);
                 item.ItemEffect.atlas = _UIMsgReceive.Res_ItemEffect;
@@ -615,6 +615,7 @@ public class EveryDay : MonoBehaviour
                         if (ItemMat.ContainsKey(IconName))
                         {
                             item.ItemTex.material = ItemMat[IconName];
+                            Destroy(mTexture);
                         }
                         else
                         {
