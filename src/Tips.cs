@@ -111,8 +111,8 @@ public class TipsLabel : MonoBehaviour
                     // three second hold.
                     yield return false;
                 }
-                yield return true;
             }
+            yield return true;
         }
     }
     IEnumerator FadeOut()
@@ -134,8 +134,8 @@ public class TipsLabel : MonoBehaviour
                     mStatus = LabelStat.Die;
                     yield return false;
                 }
-                yield return true;
             }
+            yield return true;
         }
     }
 }

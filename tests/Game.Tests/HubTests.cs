@@ -36,6 +36,13 @@ public class HubTests
 		Assert.Equal(1f, label.alpha);
 		host.Run(2f);
 		Assert.Null(host.Find("UI Root/TipsLabel"));
+
+		Time.timeScale = 0f;
+		Global.Alert("游戏暂停");
+		Assert.True(System.Threading.Tasks.Task.Run(() => host.Run(0.5f)).Wait(10000));
+		Time.timeScale = 1f;
+		host.Run(1f);
+		Assert.Equal(1f, host.Find("UI Root/TipsLabel/Label").GetComponent<UILabel>().alpha);
 	}
 
 	[Fact]
