@@ -291,13 +291,16 @@ public class ShortcutBarController : MonoBehaviour
 			
 			ShowNewFunctionEffect = false;
 			// This reads NewFunctionEffectIcon, so it must run before the icon is destroyed a few
-			// lines below.
-			NewFunctionParticle.transform.position = NewFunctionEffectIcon.transform.position;
-			NewFunctionParticle.SetActive(true);
-			StartCoroutine(ParticleTime());
-			
-			iTween.Stop(NewFunctionEffectIcon);
-			Destroy(NewFunctionEffectIcon);
+			// lines below. With no icon (CloseNewFunctionBg's fallback) there is nothing to burst at.
+			if(NewFunctionEffectIcon!=null)
+			{
+				NewFunctionParticle.transform.position = NewFunctionEffectIcon.transform.position;
+				NewFunctionParticle.SetActive(true);
+				StartCoroutine(ParticleTime());
+				
+				iTween.Stop(NewFunctionEffectIcon);
+				Destroy(NewFunctionEffectIcon);
+			}
 			NewFunctionEffectPanel.gameObject.SetActive(false);
 			NewFunctionEffectPanel.PanelStat = NewFunctionEffect.MyEnum.In;
 			// Resets the panel to hidden and alpha 0 so the next ShowNewFunction starts from a
