@@ -38,7 +38,9 @@ public class TaskTips : MonoBehaviour
         string msgInfo = (string)msg;
         TaskLabel.text = TipStringHander(msgInfo);
         // Cancelling first restarts the three second timer, so rapid notices keep the tip open
-        // until three seconds after the last one.
+        // until three seconds after the last one; a fade already under way is called off.
+        mCloseFlag = false;
+        mUIPanel.alpha = 1;
         CancelInvoke("CloseTaskTips");
         Invoke("CloseTaskTips", 3f);
     }

@@ -213,7 +213,11 @@ public class ItemTipTests
 		Assert.Equal(1f, notice.mUIPanel.alpha);
 		host.Run(0.5f);
 		Assert.InRange(notice.mUIPanel.alpha, 0.1f, 0.9f);
-		host.Run(1f);
+		host.Execute("msg ADDTASKTIPS 任务接取");
+		host.Run(2.9f);
+		Assert.Equal("任务接取", notice.TaskLabel.text);
+		Assert.Equal(1f, notice.mUIPanel.alpha);
+		host.Run(1.5f);
 		Assert.Null(host.Find("UI Root/Windows/TaskTips"));
 	}
 
