@@ -165,8 +165,9 @@ public class ShortcutBarController : MonoBehaviour
 			NewFunctionEffectPanel.InitIconName(Icon);
 			 NewFunctionEffectPanel.InitIcon(NewFunctionEffectIcon);
 			 
-			// Strings with no case leave Item_Hander as set by the previous announcement. Only
-			// "VIP" clears it to null.
+			// Strings with no case leave Item_Hander null, as "VIP" does, so no earlier
+			// announcement's button is reused.
+			Item_Hander = null;
 			switch(Icon)
 			{
 				case "炼器系统":
