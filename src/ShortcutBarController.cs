@@ -465,13 +465,13 @@ public class ShortcutBarController : MonoBehaviour
 			mJoystickCollider.size = new Vector3(150,150,0);
 			
        		// Stops the reverse animations first so two coroutines never drive the same offset.
-       		// Only the tag animation is started by name, so only it can be stopped by name later.
+       		// The offset animations are started by name, so that they can be stopped by name.
        		StopCoroutine("RotaryPanelyDown");
 			StopCoroutine("JoystickDown");
 			StopCoroutine("ShortcutBarTagUp");
 			
-       		StartCoroutine(RotaryPanelyUp());
-			StartCoroutine(JoystickUp());
+       		StartCoroutine("RotaryPanelyUp");
+			StartCoroutine("JoystickUp");
 			StartCoroutine("ShortcutBarTagUp");
 		}
 		
@@ -489,8 +489,8 @@ public class ShortcutBarController : MonoBehaviour
 			// the offsets and tag are snapped to their rest values instead.
 			if(gameController.activeSelf)
 			{
-       			StartCoroutine(RotaryPanelyDown(0.4f));
-				StartCoroutine(JoystickDown(0.4f));
+       			StartCoroutine("RotaryPanelyDown", 0.4f);
+				StartCoroutine("JoystickDown", 0.4f);
 				StartCoroutine(ShortcutBarTagDown(0.4f));
 			}
 			else
