@@ -270,6 +270,7 @@ public class ShowPanel : MonoBehaviour
     public void SetEffect(string item_name)
     {
         EffectSP.gameObject.SetActive(false);
+        StopCoroutine("UpdateData");
         _uiMsgRec = Global.mUIReceive.GetComponent<UIMsgReceive>();
         bool find = false;
         int quality = 0;
@@ -293,8 +294,7 @@ public class ShowPanel : MonoBehaviour
         {
             mIndex++;
             Global.mInterClient.GetItemDesp(0, item_name);
-            StopCoroutine("UpdateData");
-            StartCoroutine(UpdateData(item_name));
+            StartCoroutine("UpdateData", item_name);
             return;
         }
         else
@@ -389,7 +389,7 @@ public class ShowPanel : MonoBehaviour
             mIndex++;
             Global.mInterClient.GetItemDesp(0, item_name);
             StopCoroutine("UpdateData");
-            StartCoroutine(UpdateData(item_name));
+            StartCoroutine("UpdateData", item_name);
         }
         // The glow state is only changed when the item was found.
         if (find)
