@@ -181,7 +181,7 @@ public class TaskController : MonoBehaviour
 		}
 		if(!_isOk && firstSprite != null)
 		{
-			
+			_name = firstSprite.GetComponent<Task>().mName;
 			onBtnDemoClicked(firstSprite);
 		}
 		
