@@ -40,6 +40,13 @@ public class TaskTipsController : MonoBehaviour {
     }
 
     /// <summary>
+    /// Starts the tween again when the object is enabled again after OnDisable stopped it.
+    /// </summary>
+    protected void OnEnable() {
+        Start();
+    }
+
+    /// <summary>
     /// Stops the endless tween so it does not keep running while this object is disabled.
     /// </summary>
     protected void OnDisable() {
