@@ -166,7 +166,7 @@ public class ChangItemTips : MonoBehaviour
 				sdi.Pos = typeID;
 				Items = sdi;
 				
-				Texture2D iconTexture = new Texture2D(4, 4, Global.TextureFormatMode, false);
+				Texture2D iconTexture = null;
 			
 				NAME.text = Global.mInterClient.mItemDesp2[typeID].mName;
 				
@@ -207,6 +207,7 @@ public class ChangItemTips : MonoBehaviour
 						if(ItemMat.ContainsKey(Id))
 						{
 							sdi.ItemTex.material = ItemMat[Id];
+							Destroy(iconTexture);
 						}
 						else
 						{
@@ -242,7 +243,7 @@ public class ChangItemTips : MonoBehaviour
 	/// </summary>
 	public void Update_RoleIcon(string url)
 	{
-		Texture2D iconTexture = new Texture2D(4, 4, Global.TextureFormatMode, false);
+		Texture2D iconTexture = null;
 		
 		byte[] buffer;
 		string Id;
@@ -268,6 +269,7 @@ public class ChangItemTips : MonoBehaviour
 						if(ItemMat.ContainsKey(Id))
 						{
 							Items.ItemTex.material = ItemMat[Id];
+							Destroy(iconTexture);
 						}
 						else
 						{
@@ -319,7 +321,7 @@ public class ChangItemTips : MonoBehaviour
 				sdi.Pos = Kind;
 				Items = sdi;
 				
-				Texture2D iconTexture = new Texture2D(4, 4, Global.TextureFormatMode, false);
+				Texture2D iconTexture = null;
 			
 				NAME.text = Global.mInterClient.mItemDesp2[Kind].mName;
 				
@@ -356,6 +358,7 @@ public class ChangItemTips : MonoBehaviour
 						if(ItemMat.ContainsKey(Id))
 						{
 							sdi.ItemTex.material = ItemMat[Id];
+							Destroy(iconTexture);
 						}
 						else
 						{
