@@ -165,8 +165,9 @@ public class ShortcutBarController : MonoBehaviour
 			NewFunctionEffectPanel.InitIconName(Icon);
 			 NewFunctionEffectPanel.InitIcon(NewFunctionEffectIcon);
 			 
-			// Strings with no case leave Item_Hander as set by the previous announcement. Only
-			// "VIP" clears it to null.
+			// Strings with no case leave Item_Hander null, as "VIP" does, so no earlier
+			// announcement's button is reused.
+			Item_Hander = null;
 			switch(Icon)
 			{
 				case "炼器系统":
@@ -291,13 +292,16 @@ public class ShortcutBarController : MonoBehaviour
 			
 			ShowNewFunctionEffect = false;
 			// This reads NewFunctionEffectIcon, so it must run before the icon is destroyed a few
-			// lines below.
-			NewFunctionParticle.transform.position = NewFunctionEffectIcon.transform.position;
-			NewFunctionParticle.SetActive(true);
-			StartCoroutine(ParticleTime());
-			
-			iTween.Stop(NewFunctionEffectIcon);
-			Destroy(NewFunctionEffectIcon);
+			// lines below. With no icon (CloseNewFunctionBg's fallback) there is nothing to burst at.
+			if(NewFunctionEffectIcon!=null)
+			{
+				NewFunctionParticle.transform.position = NewFunctionEffectIcon.transform.position;
+				NewFunctionParticle.SetActive(true);
+				StartCoroutine(ParticleTime());
+				
+				iTween.Stop(NewFunctionEffectIcon);
+				Destroy(NewFunctionEffectIcon);
+			}
 			NewFunctionEffectPanel.gameObject.SetActive(false);
 			NewFunctionEffectPanel.PanelStat = NewFunctionEffect.MyEnum.In;
 			// Resets the panel to hidden and alpha 0 so the next ShowNewFunction starts from a
@@ -461,13 +465,13 @@ public class ShortcutBarController : MonoBehaviour
 			mJoystickCollider.size = new Vector3(150,150,0);
 			
        		// Stops the reverse animations first so two coroutines never drive the same offset.
-       		// Only the tag animation is started by name, so only it can be stopped by name later.
+       		// The offset animations are started by name, so that they can be stopped by name.
        		StopCoroutine("RotaryPanelyDown");
 			StopCoroutine("JoystickDown");
 			StopCoroutine("ShortcutBarTagUp");
 			
-       		StartCoroutine(RotaryPanelyUp());
-			StartCoroutine(JoystickUp());
+       		StartCoroutine("RotaryPanelyUp");
+			StartCoroutine("JoystickUp");
 			StartCoroutine("ShortcutBarTagUp");
 		}
 		
@@ -485,8 +489,8 @@ public class ShortcutBarController : MonoBehaviour
 			// the offsets and tag are snapped to their rest values instead.
 			if(gameController.activeSelf)
 			{
-       			StartCoroutine(RotaryPanelyDown(0.4f));
-				StartCoroutine(JoystickDown(0.4f));
+       			StartCoroutine("RotaryPanelyDown", 0.4f);
+				StartCoroutine("JoystickDown", 0.4f);
 				StartCoroutine(ShortcutBarTagDown(0.4f));
 			}
 			else

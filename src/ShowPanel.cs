@@ -38,7 +38,9 @@ public class TaskTips : MonoBehaviour
         string msgInfo = (string)msg;
         TaskLabel.text = TipStringHander(msgInfo);
         // Cancelling first restarts the three second timer, so rapid notices keep the tip open
-        // until three seconds after the last one.
+        // until three seconds after the last one; a fade already under way is called off.
+        mCloseFlag = false;
+        mUIPanel.alpha = 1;
         CancelInvoke("CloseTaskTips");
         Invoke("CloseTaskTips", 3f);
     }
@@ -268,6 +270,7 @@ public class ShowPanel : MonoBehaviour
     public void SetEffect(string item_name)
     {
         EffectSP.gameObject.SetActive(false);
+        StopCoroutine("UpdateData");
         _uiMsgRec = Global.mUIReceive.GetComponent<UIMsgReceive>();
         bool find = false;
         int quality = 0;
@@ -291,8 +294,7 @@ public class ShowPanel : MonoBehaviour
         {
             mIndex++;
             Global.mInterClient.GetItemDesp(0, item_name);
-            StopCoroutine("UpdateData");
-            StartCoroutine(UpdateData(item_name));
+            StartCoroutine("UpdateData", item_name);
             return;
         }
         else
@@ -387,7 +389,7 @@ public class ShowPanel : MonoBehaviour
             mIndex++;
             Global.mInterClient.GetItemDesp(0, item_name);
             StopCoroutine("UpdateData");
-            StartCoroutine(UpdateData(item_name));
+            StartCoroutine("UpdateData", item_name);
         }
         // The glow state is only changed when the item was found.
         if (find)
