@@ -102,10 +102,10 @@ public class FBCOUNTTIME : MonoBehaviour
         {
             return;
         }
-        // Dividing by timeScale keeps the countdown in real seconds when the game is slowed or
-        // sped up; a timeScale of zero would make this divide by zero.
-        counttime += Time.deltaTime / Time.timeScale;
-        dealtime += Time.deltaTime / Time.timeScale;
+        // Unscaled time keeps the countdown in real seconds when the game is slowed, sped up or
+        // paused.
+        counttime += Time.unscaledDeltaTime;
+        dealtime += Time.unscaledDeltaTime;
         // The label is refreshed twice a second so the displayed second never lags by a whole
         // second.
         if (dealtime >= 0.5f)//0.5s更新一次
@@ -211,8 +211,8 @@ public class PKCOUNTTIME : MonoBehaviour
         {
             return;
         }
-        counttime += Time.deltaTime / Time.timeScale;
-        dealtime += Time.deltaTime / Time.timeScale;
+        counttime += Time.unscaledDeltaTime;
+        dealtime += Time.unscaledDeltaTime;
         // Updates once per second, so each digit sprite shows for one full second.
         if (dealtime >= 1f)
         {

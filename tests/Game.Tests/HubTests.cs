@@ -125,6 +125,12 @@ public class HubTests
 		float turned = loading.transform.localEulerAngles.z;
 		host.Frame();
 		Assert.NotEqual(turned, loading.transform.localEulerAngles.z);
+		Time.timeScale = 0f;
+		host.Frame();
+		Time.timeScale = 1f;
+		turned = loading.transform.localEulerAngles.z;
+		host.Frame();
+		Assert.NotEqual(turned, loading.transform.localEulerAngles.z);
 
 		frame.ScaleHander(5, new Texture2D(4, 4));
 		Assert.Equal(160f, frame.CubeBg.transform.localScale.y);

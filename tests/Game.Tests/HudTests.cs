@@ -369,6 +369,11 @@ public class HudTests
 		Assert.Equal("第3层", host.Find("UI Root/Windows/FBCOUNTTIME/title").GetComponent<UILabel>().text);
 		Assert.Equal("01:02:05", host.Find("UI Root/Windows/FBCOUNTTIME/time").GetComponent<UILabel>().text);
 		Assert.Equal("D3L", host.Find("UI Root/Windows/New Game Object/Res_Time(Clone)/_Label").GetComponent<UILabel>().text);
+		Time.timeScale = 0f;
+		host.Frame();
+		Time.timeScale = 1f;
+		host.Run(1f);
+		Assert.Equal("01:02:04", host.Find("UI Root/Windows/FBCOUNTTIME/time").GetComponent<UILabel>().text);
 
 		HudService.Countdown(Session, 2, "第4层");
 		host.Run(1.2f);
