@@ -153,10 +153,12 @@ public class FBCOUNTTIME : MonoBehaviour
                 {
                     time.text = displaymin + ":" + displaysec;
                     // Matches the rendered text, so the battle start depends on the mm:ss format
-                    // and needs a tick that lands on the 8-second mark.
+                    // and needs a tick that lands on the 8-second mark. Two ticks show 00:08, so
+                    // the first clears isPKType and the battle starts once.
                     if (isPKType == true && time.text == "00:08")
                     {
                         PKStart = true;
+                        isPKType = false;
                     }
                 }
             }

@@ -392,7 +392,11 @@ public class HudTests
 	{
 		Enter();
 		HudService.Countdown(Session, 10, "竞猜倒计时");
-		Assert.True(host.WaitFor(() => host.Find("UI Root/Windows/PKCOUNTTIME") != null, 3f));
+		Assert.True(host.WaitFor(() => host.Find("UI Root/Windows/FBCOUNTTIME") != null));
+		// Half-second ticks of 35 ms frames show 00:08 twice; the duel starts once.
+		while (host.Find("UI Root/Windows/PKCOUNTTIME") == null && Time.time < 20) EngineLoop.Frame(0.035f);
+		host.Run(1f);
+		Assert.Single(sent, UIMsgType.PKCOUNTSTART);
 		PKCOUNTTIME duel = host.Find("UI Root/Windows/PKCOUNTTIME").GetComponent<PKCOUNTTIME>();
 		List<string> digits = new List<string>();
 		// Frames of 35 ms: with frames of exactly 1/30 s its once-a-second tick lands on whole
