@@ -172,10 +172,11 @@ public class ExplanationBG : MonoBehaviour
         if (littlePanel != null )
         {
             // This is the bottom-edge check. It pushes littlePanel up when the frame would drop
-            // below DownAnchor, and here mPanelObj's y is always read.
-            if (BgSprite.transform.localPosition.y - height +littlePanel.transform.localPosition.y+ Panel.transform.localPosition.y + DatePanel.transform.localPosition.y+ mPanelObj.transform.localPosition.y < DownAnchor.localPosition.y)
+            // below DownAnchor; without mPanelObj its y counts as 0, as in the other checks.
+            float mPanelObjY = mPanelObj != null ? mPanelObj.transform.localPosition.y : 0;
+            if (BgSprite.transform.localPosition.y - height +littlePanel.transform.localPosition.y+ Panel.transform.localPosition.y + DatePanel.transform.localPosition.y+ mPanelObjY < DownAnchor.localPosition.y)
             {
-                float mPanelDis = BgSprite.transform.localPosition.y - height + Panel.transform.localPosition.y +  littlePanel.transform.localPosition.y+ DatePanel.transform.localPosition.y + mPanelObj.transform.localPosition.y - DownAnchor.localPosition.y;
+                float mPanelDis = BgSprite.transform.localPosition.y - height + Panel.transform.localPosition.y +  littlePanel.transform.localPosition.y+ DatePanel.transform.localPosition.y + mPanelObjY - DownAnchor.localPosition.y;
                 littlePanel.transform.localPosition = new Vector3(littlePanel.transform.localPosition.x, littlePanel.transform.localPosition.y - mPanelDis, littlePanel.transform.localPosition.z);
 
             }

@@ -136,5 +136,9 @@ public class HubTests
 		Assert.Equal(160f, frame.CubeBg.transform.localScale.y);
 		Assert.NotNull(frame.ItemIcon.mainTexture);
 		Assert.Equal(-100f, frame.DatePanel.transform.localPosition.x);
+		frame.mPanelObj = null;
+		frame.DownAnchor.localPosition = new Vector3(0, -100, 0);
+		frame.Init();
+		Assert.Equal(50f, frame.littlePanel.transform.localPosition.y);
 	}
 }
