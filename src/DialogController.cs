@@ -312,6 +312,11 @@ public class DialogController : MonoBehaviour {
         if (mHtml != null)
         {
             mHtml.html = _xmlDataParse.mDialogHtml;
+            // ShowRewardImg lays the icons out from the first slot, so the shown ones go first.
+            foreach (Transform tran in mRewardImgList)
+            {
+                Destroy(tran.gameObject);
+            }
             ShowRewardImg();
         }
     }

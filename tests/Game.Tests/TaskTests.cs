@@ -201,6 +201,9 @@ public class TaskTests
 		Assert.Equal(new[] { "青铜剑", "布衣" }, icons.Select(i => i.mName));
 		Assert.Equal(130f, icons[1].transform.localPosition.x);
 		Assert.True(host.WaitFor(() => icons.All(i => i.mIcon.mainTexture != null)));
+		Send(UIMsgType.UPDATEDIALOGUI);
+		host.Frame();
+		Assert.Equal(2, dialog.mRewardImgList.GetComponentsInChildren<RewardItem>().Length);
 
 		host.Click(host.Find("UI Root/_dialogController/mTaskPanel/GetTaskButton"));
 		Assert.False(Dialog.activeSelf);
