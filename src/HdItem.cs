@@ -25,17 +25,18 @@ public class HdItem : MonoBehaviour {
         float offSetLength =0;
         // If parsing fails, level stays 0, so the level label is never switched on here.
         int.TryParse(task_level, out level);
+        bool levelShown = mTaskLevelLab.gameObject.activeSelf;
         if (((InterGhost)Global.mInterClient.mMainCharacter).mLevel < level) {
             mTaskLevelLab.gameObject.SetActive(true);
             mTaskLevelLab.text = "(" + task_level + "级)";
+        } else {
+            mTaskLevelLab.gameObject.SetActive(false);
         }
-        // Checks the label's own active state, so a label left on from an earlier call still
-        // causes the shift.
-        if (mTaskLevelLab.gameObject.activeSelf) { //判断级别图标是否开启
-            offSetLength = 100;
+        // The name moves 100 right when the level label comes on and back when it goes off, so a
+        // row given data again keeps its place.
+        if (mTaskLevelLab.gameObject.activeSelf != levelShown) { //判断级别图标是否开启
+            offSetLength = levelShown ? -100 : 100;
         }
-        // The shift is relative to the current position, so it adds up on every call while the
-        // label is shown.
         mTaskNameLab.transform.localPosition = new Vector3(mTaskNameLab.transform.localPosition.x + offSetLength, mTaskNameLab.transform.localPosition.y, mTaskNameLab.transform.localPosition.z);
         mTaskNameLab.text = task_name;
         mJinduLab.text = task_process;

@@ -312,6 +312,8 @@ public class TaskTests
 		Assert.True(row.mTaskLevelLab.gameObject.activeSelf);
 		Assert.Equal("(30级)", row.mTaskLevelLab.text);
 		Assert.Equal(100f, row.mTaskNameLab.transform.localPosition.x);
+		row.SetData("降妖除魔", "30", "1/3", "20", "event:talk_tc", false);
+		Assert.Equal(100f, row.mTaskNameLab.transform.localPosition.x);
 		Assert.Equal(new[] { "降妖除魔", "1/3", "20" }, new[] { row.mTaskNameLab.text, row.mJinduLab.text, row.mLivenessLab.text });
 		Assert.False(row.mFinishFlagButton.activeSelf);
 
