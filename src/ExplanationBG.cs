@@ -76,9 +76,11 @@ public class ExplanationBG : MonoBehaviour
         //设置物品图标
         if (ItemIcon != null && des != null)
         {
-            // Each call creates a new Material from Shader_ItemIcon for the icon texture.
+            // Each call creates a new Material from Shader_ItemIcon for the icon texture and
+            // destroys the one it replaces.
             Material material = new Material(Shader_ItemIcon);
             material.mainTexture = des;
+            Destroy(ItemIcon.material);
             ItemIcon.material = material;
             ItemIcon.gameObject.SetActive(true);
             ItemIcon.gameObject.transform.localScale = new Vector3(90, 90, 1);

@@ -270,6 +270,9 @@ public class ItemTipPanel : MonoBehaviour {
         mTip_Obj_Two.transform.localPosition = new Vector3(-105f, -62.8f, -40);
         mTip_Obj_Three.transform.localPosition = new Vector3(-105f, -62.8f, -40);
         transform.localPosition = new Vector3(0,62f,-260);
+        Destroy(mTip_BG_One.ItemIcon.material);
+        Destroy(mTip_BG_Two.ItemIcon.material);
+        Destroy(mTip_BG_Three.ItemIcon.material);
         mTip_BG_One.ItemIcon.material = null;
         mTip_BG_Two.ItemIcon.material = null;
         mTip_BG_Three.ItemIcon.material = null;
