@@ -102,10 +102,10 @@ public class FBCOUNTTIME : MonoBehaviour
         {
             return;
         }
-        // Dividing by timeScale keeps the countdown in real seconds when the game is slowed or
-        // sped up; a timeScale of zero would make this divide by zero.
-        counttime += Time.deltaTime / Time.timeScale;
-        dealtime += Time.deltaTime / Time.timeScale;
+        // Unscaled time keeps the countdown in real seconds when the game is slowed, sped up or
+        // paused.
+        counttime += Time.unscaledDeltaTime;
+        dealtime += Time.unscaledDeltaTime;
         // The label is refreshed twice a second so the displayed second never lags by a whole
         // second.
         if (dealtime >= 0.5f)//0.5s更新一次
@@ -153,10 +153,12 @@ public class FBCOUNTTIME : MonoBehaviour
                 {
                     time.text = displaymin + ":" + displaysec;
                     // Matches the rendered text, so the battle start depends on the mm:ss format
-                    // and needs a tick that lands on the 8-second mark.
+                    // and needs a tick that lands on the 8-second mark. Two ticks show 00:08, so
+                    // the first clears isPKType and the battle starts once.
                     if (isPKType == true && time.text == "00:08")
                     {
                         PKStart = true;
+                        isPKType = false;
                     }
                 }
             }
@@ -211,8 +213,8 @@ public class PKCOUNTTIME : MonoBehaviour
         {
             return;
         }
-        counttime += Time.deltaTime / Time.timeScale;
-        dealtime += Time.deltaTime / Time.timeScale;
+        counttime += Time.unscaledDeltaTime;
+        dealtime += Time.unscaledDeltaTime;
         // Updates once per second, so each digit sprite shows for one full second.
         if (dealtime >= 1f)
         {

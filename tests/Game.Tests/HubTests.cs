@@ -133,10 +133,20 @@ public class HubTests
 		float turned = loading.transform.localEulerAngles.z;
 		host.Frame();
 		Assert.NotEqual(turned, loading.transform.localEulerAngles.z);
+		Time.timeScale = 0f;
+		host.Frame();
+		Time.timeScale = 1f;
+		turned = loading.transform.localEulerAngles.z;
+		host.Frame();
+		Assert.NotEqual(turned, loading.transform.localEulerAngles.z);
 
 		frame.ScaleHander(5, new Texture2D(4, 4));
 		Assert.Equal(160f, frame.CubeBg.transform.localScale.y);
 		Assert.NotNull(frame.ItemIcon.mainTexture);
 		Assert.Equal(-100f, frame.DatePanel.transform.localPosition.x);
+		frame.mPanelObj = null;
+		frame.DownAnchor.localPosition = new Vector3(0, -100, 0);
+		frame.Init();
+		Assert.Equal(50f, frame.littlePanel.transform.localPosition.y);
 	}
 }

@@ -201,6 +201,9 @@ public class TaskTests
 		Assert.Equal(new[] { "青铜剑", "布衣" }, icons.Select(i => i.mName));
 		Assert.Equal(130f, icons[1].transform.localPosition.x);
 		Assert.True(host.WaitFor(() => icons.All(i => i.mIcon.mainTexture != null)));
+		Send(UIMsgType.UPDATEDIALOGUI);
+		host.Frame();
+		Assert.Equal(2, dialog.mRewardImgList.GetComponentsInChildren<RewardItem>().Length);
 
 		host.Click(host.Find("UI Root/_dialogController/mTaskPanel/GetTaskButton"));
 		Assert.False(Dialog.activeSelf);
@@ -308,6 +311,8 @@ public class TaskTests
 		row.SetData("降妖除魔", "30", "1/3", "20", "event:talk_tc", false);
 		Assert.True(row.mTaskLevelLab.gameObject.activeSelf);
 		Assert.Equal("(30级)", row.mTaskLevelLab.text);
+		Assert.Equal(100f, row.mTaskNameLab.transform.localPosition.x);
+		row.SetData("降妖除魔", "30", "1/3", "20", "event:talk_tc", false);
 		Assert.Equal(100f, row.mTaskNameLab.transform.localPosition.x);
 		Assert.Equal(new[] { "降妖除魔", "1/3", "20" }, new[] { row.mTaskNameLab.text, row.mJinduLab.text, row.mLivenessLab.text });
 		Assert.False(row.mFinishFlagButton.activeSelf);
