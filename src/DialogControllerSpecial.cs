@@ -127,10 +127,9 @@ public class DialogControllerSpecial : MonoBehaviour
         {
             if (mCheckButtonTime < 1f)
             {
-                // Dividing by timeScale undoes the scaling in deltaTime, so the one-second period
-                // holds when the game runs faster or slower. A timeScale of 0 would make this
-                // division produce infinity or NaN.
-                mCheckButtonTime += Time.deltaTime / Time.timeScale;
+                // Unscaled time keeps the one-second period when the game runs faster, slower or
+                // is paused.
+                mCheckButtonTime += Time.unscaledDeltaTime;
             }
             else
             {
