@@ -593,8 +593,6 @@ public class EmailController:MonoBehaviour
 
                                 }
                                 mEmailItemList.Remove(item);
-                                BeginY = child.localPosition.y;
-                                isMove = true;
                                 UnityEngine.Object.Destroy(child.gameObject);
 
                             }
