@@ -632,7 +632,7 @@ public class InterClient
 		}
 	}
 
-	// ---- requests of the panels, filled by the issue of each panel ----
+	// ---- requests of the panels ----
 
 	/// <summary>
 	/// Sets the PK mode, 100..105.
