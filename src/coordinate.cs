@@ -138,7 +138,7 @@ public class coordinate : MonoBehaviour {
    /// </summary>
    private bool GetLocalDate(){
 
-       bool Bool = false ;
+       bool loaded = false ;
       string localsavepath = Global.APP_Path +"/cache/xml/EquipInside/EquipInside.xml";
       if (File.Exists(localsavepath)){
          try{
@@ -162,7 +162,7 @@ public class coordinate : MonoBehaviour {
                      coordinate.CoordinateDate[key] = new Vector2(_x,_y);
                   }
                   
-                 Bool = true;
+                 loaded = true;
                 }
             }
 
@@ -171,7 +171,7 @@ public class coordinate : MonoBehaviour {
          }
       }
 
-      return Bool;
+      return loaded;
    }
 
     /// <summary>
