@@ -9,8 +9,8 @@ public class CreateCharacter : MonoBehaviour
 	private const int JOB_DAOSHI = 102;
 	private const int SEX_NAN = 200;
 	private const int SEX_NV = 201;
-	private const int MSG_SHOW_SELECTROLE_UI = 5122;
-	private const int MSG_HIDE_CREATEROLE_UI = 5125;
+	private const int MSG_SHOW_SELECTROLE_UI = UIMsgType.SELECTCHARACTERPANEL;
+	private const int MSG_HIDE_CREATEROLE_UI = UIMsgType.QUITCREATECHARACTERPANEL;
 	private const int CONNECT_STATE_CREATEING = 4;
 	private const int CONNECT_STATE_SUCCESSCREATE = 5;
 	private const int ERROR_NAME_INVALID = 101;
@@ -1326,8 +1326,7 @@ public class CreateCharacter : MonoBehaviour
 
 	private string GetName(string soure, int type)
 	{
-		string tempDest = soure;
-		return tempDest;
+		return soure;
 	}
 
 	/// <summary>
