@@ -78,8 +78,7 @@ public class Recieve : MonoBehaviour
             try
             {
                 string valid = (string)JsonMapper.ToObject(www.text.Trim())["valid"];
-                bool isValid = (valid == "true") ? true : false;
-                if (isValid)
+                if (valid == "true")
                 {
                     isSessionOK = true;
                 }
@@ -154,8 +153,7 @@ public class Recieve : MonoBehaviour
             try
             {
                 string valid = (string)JsonMapper.ToObject(www.text.Trim())["valid"];
-                bool isValid = (valid == "true") ? true : false;
-                if (isValid)
+                if (valid == "true")
                 {
                     isServerOk = true;
 
