@@ -248,7 +248,7 @@ public class PKCOUNTTIME : MonoBehaviour
             {
                 // Sent every second once time runs out until something removes this object.
                 InterSource.Msgparam msg = new InterSource.Msgparam();
-                msg.msgType = (int)InterMsg.MessageType.H_END_AAAARRIVED;//PK结束
+                msg.msgType = (int)InterMsg.MessageType.H_END_ARRIVED;//PK结束
                 Global.mUIReceive.SendMessage("uiToui", msg);
             }
         }
