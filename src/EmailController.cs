@@ -586,7 +586,7 @@ public class EmailController:MonoBehaviour
                                             dicActi.Add("EMail", true);
                                         }
                                         InterSource.Msgparam msgpa = new InterSource.Msgparam();
-                                        msgpa.msgType = 5;
+                                        msgpa.msgType = UIMsgType.SETLEFTACTIVITYLIST;
                                         msgpa.param = dicActi;
                                         _uiMsgRec.uiToui(msgpa);
                                     }
@@ -726,7 +726,7 @@ public class EmailController:MonoBehaviour
                             dicActi.Add("EMail", true);
                         }
                         InterSource.Msgparam msgpa = new InterSource.Msgparam();
-                        msgpa.msgType = 5;
+                        msgpa.msgType = UIMsgType.SETLEFTACTIVITYLIST;
                         msgpa.param = dicActi;
                         _uiMsgRec.uiToui(msgpa);
                     }
