@@ -394,7 +394,7 @@ public class EmailController:MonoBehaviour
                                         if (Global.mInterClient.mItemDesp2.ContainsKey(type_id))
                                         {
                                             int mIconid = Global.mInterClient.mItemDesp2[type_id].mIconID;
-                                            string url = "data/i/" + ToolsID2String.tran((int)mIconid) + ".jpg";
+                                            string url = "data/i/" + ToolsID2String.tran(mIconid) + ".jpg";
                                             int num = lt[i]["num"];
                                             reward.SetData(url, string.Empty, Global.mInterClient.mItemDesp2[type_id].mName, num.ToString(),0);
                                         }
@@ -478,7 +478,7 @@ public class EmailController:MonoBehaviour
                         if (Global.mInterClient.mItemDesp2.ContainsKey(type_id))
                         {
                             int mIconid = Global.mInterClient.mItemDesp2[type_id].mIconID;
-                            string url = "data/i/" + ToolsID2String.tran((int)mIconid) + ".jpg";
+                            string url = "data/i/" + ToolsID2String.tran(mIconid) + ".jpg";
                             int num = this.mRewardList[index]["num"];
                             item.SetData(url,string.Empty, Global.mInterClient.mItemDesp2[type_id].mName, num.ToString(),0);
                         }
@@ -629,7 +629,7 @@ public class EmailController:MonoBehaviour
                     EmailItem item = child.GetComponent<EmailItem>();
                     if (item != null)
                     {
-                        if (item.mIndex == (int)dicAttr["index"])
+                        if (item.mIndex == dicAttr["index"])
                         {
                             item.SetData(item.mTime, item.mTitle, item.mIndex, item.mType, dicAttr["mailnewstate"], item.mIsSelected);
                             if (item.mIsSelected)
