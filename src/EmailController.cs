@@ -71,8 +71,7 @@ using UnityEngine;
         public int CompareTo(object right)
         {
             if (!(right is EmailData)) throw new ArgumentException("参数必须为EmailData类型");
-            int cmp = ((EmailData)right).Time.CompareTo(this.Time);
-            return cmp;
+            return ((EmailData)right).Time.CompareTo(this.Time);
         }
 
         #endregion
