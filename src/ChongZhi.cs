@@ -803,25 +803,25 @@ public class ChongZhi : MonoBehaviour
 				                                                          SDI.Num.gameObject.transform.localPosition.y,
 				                                                          -3f);
 				
-				int amount1 = 0;
-				int amount2 = 0;
-				int amount3 = 0;
+				int yi = 0;
+				int wan = 0;
+				int amount = 0;
 				
-				int.TryParse (Gift1 [i].Split ('_') [2], out amount3);
+				int.TryParse (Gift1 [i].Split ('_') [2], out amount);
 				
 				// Counts are abbreviated with Chinese units: E for 亿 (10^8) and W for 万 (10^4).
 				// For example, 250000000 reads "2E5000W" and 35000 reads "3W". The remainder below
 				// 10^4 is dropped.
-				if (amount3 > 99999999) {
-					amount1 = amount3 / 100000000;
-					amount3 = amount3 - amount1 * 100000000;
-					amount2 = amount3 / 10000;
-					SDI.Num.text = amount1 + "E" + amount2 + "W";
-				} else if (amount3 > 9999) {
-					amount2 = amount3 / 10000;
-					SDI.Num.text = amount2 + "W";
+				if (amount > 99999999) {
+					yi = amount / 100000000;
+					amount = amount - yi * 100000000;
+					wan = amount / 10000;
+					SDI.Num.text = yi + "E" + wan + "W";
+				} else if (amount > 9999) {
+					wan = amount / 10000;
+					SDI.Num.text = wan + "W";
 				} else {
-					SDI.Num.text = amount3 + string.Empty;
+					SDI.Num.text = amount + string.Empty;
 				}
 				
 				bool isExist = false;
@@ -945,20 +945,20 @@ public class ChongZhi : MonoBehaviour
 				SDI.Num.gameObject.transform.localPosition = new Vector3 (SDI.Num.gameObject.transform.localPosition.x,
 				                                                          SDI.Num.gameObject.transform.localPosition.y,
 				                                                          -3f);
-				int amount1 = 0;
-				int amount2 = 0;
-				int amount3 = 0;
-				int.TryParse (Gift2 [i].Split ('_') [2], out amount3);
-				if (amount3 > 99999999) {
-					amount1 = amount3 / 100000000;
-					amount3 = amount3 - amount1 * 100000000;
-					amount2 = amount3 / 10000;
-					SDI.Num.text = amount1 + "E" + amount2 + "W";
-				} else if (amount3 > 9999) {
-					amount2 = amount3 / 10000;
-					SDI.Num.text = amount2 + "W";
+				int yi = 0;
+				int wan = 0;
+				int amount = 0;
+				int.TryParse (Gift2 [i].Split ('_') [2], out amount);
+				if (amount > 99999999) {
+					yi = amount / 100000000;
+					amount = amount - yi * 100000000;
+					wan = amount / 10000;
+					SDI.Num.text = yi + "E" + wan + "W";
+				} else if (amount > 9999) {
+					wan = amount / 10000;
+					SDI.Num.text = wan + "W";
 				} else {
-					SDI.Num.text = amount3 + string.Empty;
+					SDI.Num.text = amount + string.Empty;
 				}
 				
 				bool isExist = false;
