@@ -209,8 +209,8 @@ public class EveryDay : MonoBehaviour
             EItem.Pos = posit;
 
             //数量
-            int w = 0;
-            int y = 0;
+            int yi = 0;
+            int wan = 0;
             int num = 0;
             int.TryParse(items[i].Split('_')[3], out num);
             // Amounts over 99,999,999 are shown as hundred-millions plus ten-thousands, for
@@ -218,15 +218,15 @@ public class EveryDay : MonoBehaviour
             // with the remainder dropped.
             if (num > 99999999)
             {
-                w = num / 100000000;
-                num -= w * 100000000;
-                y = num / 10000;
-                EItem.Num.text = w + "E" + y + "W";
+                yi = num / 100000000;
+                num -= yi * 100000000;
+                wan = num / 10000;
+                EItem.Num.text = yi + "E" + wan + "W";
             }
             else if (num > 9999)
             {
-                y = num / 10000;
-                EItem.Num.text = y + "W";
+                wan = num / 10000;
+                EItem.Num.text = wan + "W";
             }
             else
             {
