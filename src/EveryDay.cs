@@ -238,10 +238,10 @@ public class EveryDay : MonoBehaviour
             //画分割线
             if (i % 7 == 6 && i < 28)
             {
-                GameObject obj1 = (GameObject)Instantiate(LinePrefab);
-                obj1.transform.parent = ItemPanel.transform;
-                obj1.transform.localScale = Vector3.one;
-                obj1.transform.localPosition = new Vector3(0, Y - 60, 0);
+                GameObject line = (GameObject)Instantiate(LinePrefab);
+                line.transform.parent = ItemPanel.transform;
+                line.transform.localScale = Vector3.one;
+                line.transform.localPosition = new Vector3(0, Y - 60, 0);
             }
             int DayNumber = 0;
             int.TryParse(items[i].Split('_')[0], out DayNumber);
