@@ -52,8 +52,8 @@ public class JYGift : MonoBehaviour
             {
                 // E = claimable, D = not yet claimable, O = already claimed; any other letter
                 // leaves the button as it was.
-                string type = msg.Split('?')[0].Split(';')[i].Split('#')[1].Split('_')[0];
-                switch (type)
+                string state = msg.Split('?')[0].Split(';')[i].Split('#')[1].Split('_')[0];
+                switch (state)
                 { 
                     case "E":
                         LQButtonBG[i].spriteName = "lingqu_a";
