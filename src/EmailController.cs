@@ -71,8 +71,7 @@ using UnityEngine;
         public int CompareTo(object right)
         {
             if (!(right is EmailData)) throw new ArgumentException("参数必须为EmailData类型");
-            int cmp = ((EmailData)right).Time.CompareTo(this.Time);
-            return cmp;
+            return ((EmailData)right).Time.CompareTo(this.Time);
         }
 
         #endregion
@@ -394,7 +393,7 @@ public class EmailController:MonoBehaviour
                                         if (Global.mInterClient.mItemDesp2.ContainsKey(type_id))
                                         {
                                             int mIconid = Global.mInterClient.mItemDesp2[type_id].mIconID;
-                                            string url = "data/i/" + ToolsID2String.tran((int)mIconid) + ".jpg";
+                                            string url = "data/i/" + ToolsID2String.tran(mIconid) + ".jpg";
                                             int num = lt[i]["num"];
                                             reward.SetData(url, string.Empty, Global.mInterClient.mItemDesp2[type_id].mName, num.ToString(),0);
                                         }
@@ -478,7 +477,7 @@ public class EmailController:MonoBehaviour
                         if (Global.mInterClient.mItemDesp2.ContainsKey(type_id))
                         {
                             int mIconid = Global.mInterClient.mItemDesp2[type_id].mIconID;
-                            string url = "data/i/" + ToolsID2String.tran((int)mIconid) + ".jpg";
+                            string url = "data/i/" + ToolsID2String.tran(mIconid) + ".jpg";
                             int num = this.mRewardList[index]["num"];
                             item.SetData(url,string.Empty, Global.mInterClient.mItemDesp2[type_id].mName, num.ToString(),0);
                         }
@@ -586,7 +585,7 @@ public class EmailController:MonoBehaviour
                                             dicActi.Add("EMail", true);
                                         }
                                         InterSource.Msgparam msgpa = new InterSource.Msgparam();
-                                        msgpa.msgType = 5;
+                                        msgpa.msgType = UIMsgType.SETLEFTACTIVITYLIST;
                                         msgpa.param = dicActi;
                                         _uiMsgRec.uiToui(msgpa);
                                     }
@@ -629,7 +628,7 @@ public class EmailController:MonoBehaviour
                     EmailItem item = child.GetComponent<EmailItem>();
                     if (item != null)
                     {
-                        if (item.mIndex == (int)dicAttr["index"])
+                        if (item.mIndex == dicAttr["index"])
                         {
                             item.SetData(item.mTime, item.mTitle, item.mIndex, item.mType, dicAttr["mailnewstate"], item.mIsSelected);
                             if (item.mIsSelected)
@@ -726,7 +725,7 @@ public class EmailController:MonoBehaviour
                             dicActi.Add("EMail", true);
                         }
                         InterSource.Msgparam msgpa = new InterSource.Msgparam();
-                        msgpa.msgType = 5;
+                        msgpa.msgType = UIMsgType.SETLEFTACTIVITYLIST;
                         msgpa.param = dicActi;
                         _uiMsgRec.uiToui(msgpa);
                     }

@@ -209,8 +209,8 @@ public class EveryDay : MonoBehaviour
             EItem.Pos = posit;
 
             //数量
-            int w = 0;
-            int y = 0;
+            int yi = 0;
+            int wan = 0;
             int num = 0;
             int.TryParse(items[i].Split('_')[3], out num);
             // Amounts over 99,999,999 are shown as hundred-millions plus ten-thousands, for
@@ -218,15 +218,15 @@ public class EveryDay : MonoBehaviour
             // with the remainder dropped.
             if (num > 99999999)
             {
-                w = num / 100000000;
-                num -= w * 100000000;
-                y = num / 10000;
-                EItem.Num.text = w + "E" + y + "W";
+                yi = num / 100000000;
+                num -= yi * 100000000;
+                wan = num / 10000;
+                EItem.Num.text = yi + "E" + wan + "W";
             }
             else if (num > 9999)
             {
-                y = num / 10000;
-                EItem.Num.text = y + "W";
+                wan = num / 10000;
+                EItem.Num.text = wan + "W";
             }
             else
             {
@@ -238,10 +238,10 @@ public class EveryDay : MonoBehaviour
             //画分割线
             if (i % 7 == 6 && i < 28)
             {
-                GameObject obj1 = (GameObject)Instantiate(LinePrefab);
-                obj1.transform.parent = ItemPanel.transform;
-                obj1.transform.localScale = Vector3.one;
-                obj1.transform.localPosition = new Vector3(0, Y - 60, 0);
+                GameObject line = (GameObject)Instantiate(LinePrefab);
+                line.transform.parent = ItemPanel.transform;
+                line.transform.localScale = Vector3.one;
+                line.transform.localPosition = new Vector3(0, Y - 60, 0);
             }
             int DayNumber = 0;
             int.TryParse(items[i].Split('_')[0], out DayNumber);
