@@ -218,7 +218,7 @@ public class ChongZhi : MonoBehaviour
 				string path = "data/i/"+iconID+".jpg";
 				// LoadData may return null while the icon is still downloading. The item is then
 				// kept in mRingObj so that Update_Icon can fill it in when the URL arrives.
-				bt = Global.netload.LoadData(path, 1056);
+				bt = Global.netload.LoadData(path, UIMsgType.CHONGZHI_ICONLOAD);
 				if(bt != null)
 				{
 					t2d = Global.byte2texture(bt);
@@ -398,7 +398,7 @@ public class ChongZhi : MonoBehaviour
 				
 				if(url == path)
 				{
-					bt = Global.netload.LoadData(path, 1056);
+					bt = Global.netload.LoadData(path, UIMsgType.CHONGZHI_ICONLOAD);
 					
 					if(bt != null)
 					{
@@ -439,7 +439,7 @@ public class ChongZhi : MonoBehaviour
 				
 				if(url == path)
 				{
-					bt = Global.netload.LoadData(path, 1056);
+					bt = Global.netload.LoadData(path, UIMsgType.CHONGZHI_ICONLOAD);
 					if(bt != null)
 					{
 						t2d = Global.byte2texture(bt);
@@ -557,7 +557,7 @@ public class ChongZhi : MonoBehaviour
 				}
 				
 				string path = "data/i/"+iconID+".jpg";
-				bt = Global.netload.LoadData(path, 1056);
+				bt = Global.netload.LoadData(path, UIMsgType.CHONGZHI_ICONLOAD);
 				if(bt != null)
 				{
 					t2d = Global.byte2texture(bt);
@@ -886,7 +886,7 @@ public class ChongZhi : MonoBehaviour
 							break;
 						}
 						string path = "data/i/" + iconID + ".jpg";
-						bt = Global.netload.LoadData (path, 1056);
+						bt = Global.netload.LoadData (path, UIMsgType.CHONGZHI_ICONLOAD);
 						if (bt != null) {
 							t2d = Global.byte2texture (bt);
 							if (t2d != null) {
@@ -1020,7 +1020,7 @@ public class ChongZhi : MonoBehaviour
 							break;
 						}
 						string path = "data/i/" + iconID + ".jpg";
-						bt = Global.netload.LoadData (path, 1056);
+						bt = Global.netload.LoadData (path, UIMsgType.CHONGZHI_ICONLOAD);
 						if (bt != null) {
 							t2d = Global.byte2texture (bt);
 							if (t2d != null) {

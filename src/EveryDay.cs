@@ -386,7 +386,7 @@ public class EveryDay : MonoBehaviour
                     string itemUrl = "data/i/" + IconName + ".jpg";
                     // Returns null while the file is not available yet; Update_Icon then fills the
                     // icon when the download reports this url.
-                    byte[] data = Global.netload.LoadData(itemUrl, 1057);
+                    byte[] data = Global.netload.LoadData(itemUrl, UIMsgType.SIGNIN_ICONLOAD);
                     if (data != null)
                     {
                             mTexture = Global.byte2texture(data);
@@ -484,7 +484,7 @@ public class EveryDay : MonoBehaviour
                 string itemUrl = "data/i/" + IconName + ".jpg";
                 if (url == itemUrl)
                 {
-                    data = Global.netload.LoadData(itemUrl, 1057);
+                    data = Global.netload.LoadData(itemUrl, UIMsgType.SIGNIN_ICONLOAD);
                     if (data != null)
                     {
                         mTexture = Global.byte2texture(data);
@@ -606,7 +606,7 @@ public class EveryDay : MonoBehaviour
                 }
                 //下载地址拼接
                 string itemUrl = "data/i/" + IconName + ".jpg";
-                byte[] data = Global.netload.LoadData(itemUrl, 1057);
+                byte[] data = Global.netload.LoadData(itemUrl, UIMsgType.SIGNIN_ICONLOAD);
                 if (data != null)
                 {
                     mTexture = Global.byte2texture(data);

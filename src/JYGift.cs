@@ -191,7 +191,7 @@ public class JYGift : MonoBehaviour
                             // Returns null when the icon is not loaded yet. In that case the item
                             // keeps its default texture until Update_Icon is called with this
                             // path.
-                            byte[] Icon_byte = Global.netload.LoadData(str, 1058);
+                            byte[] Icon_byte = Global.netload.LoadData(str, UIMsgType.JYGIFT_ICONLOAD);
                             if (Icon_byte != null)
                             {
                                 tempIconTexture = Global.byte2texture(Icon_byte);
@@ -299,7 +299,7 @@ public class JYGift : MonoBehaviour
                 string str = "data/i/" + IconID + ".jpg";
                 if (url == str)
                 {
-                    Icon_byte = Global.netload.LoadData(str, 1058);
+                    Icon_byte = Global.netload.LoadData(str, UIMsgType.JYGIFT_ICONLOAD);
                     if (Icon_byte != null)
                     {
                         tempIconTexture = Global.byte2texture(Icon_byte);
@@ -415,7 +415,7 @@ public class JYGift : MonoBehaviour
                         break;
                 }
                 string str = "data/i/" + IconID + ".jpg";
-                byte[] Icon_byte = Global.netload.LoadData(str, 1058);
+                byte[] Icon_byte = Global.netload.LoadData(str, UIMsgType.JYGIFT_ICONLOAD);
                 if (Icon_byte != null)
                 {
                     tempIconTexture = Global.byte2texture(Icon_byte);
