@@ -44,11 +44,11 @@ public class AchieveSystem : MonoBehaviour {
     private UIDraggablePanel ScrollView;
 	void OnEnable()
 	{
-		AFEngine.MsgDispatch.AddListener(6144,OnAchieveChange);
+		AFEngine.MsgDispatch.AddListener((int)MSG_ROLE_INFO.GATE_ACHIEVEMENT_CHANGE,OnAchieveChange);
 	}
 	void OnDisable()
 	{
-		AFEngine.MsgDispatch.RemoveListener(6144,OnAchieveChange);
+		AFEngine.MsgDispatch.RemoveListener((int)MSG_ROLE_INFO.GATE_ACHIEVEMENT_CHANGE,OnAchieveChange);
 	}
 	// Use this for initialization
 	void Awake () 

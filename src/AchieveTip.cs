@@ -40,12 +40,12 @@ public class AchieveTip : MonoBehaviour
     {
         // Message 6144 carries achievement changes; the listener is removed in OnDisable so a
         // disabled tip never queues payloads.
-        MsgDispatch.AddListener(6144, OnAchieveChange);
+        MsgDispatch.AddListener((int)MSG_ROLE_INFO.GATE_ACHIEVEMENT_CHANGE, OnAchieveChange);
     }
 
     void OnDisable()
     {
-        MsgDispatch.RemoveListener(6144, OnAchieveChange);
+        MsgDispatch.RemoveListener((int)MSG_ROLE_INFO.GATE_ACHIEVEMENT_CHANGE, OnAchieveChange);
     }
 
     void Awake()

@@ -22,12 +22,12 @@ public class AchieveTop : MonoBehaviour
     void OnEnable()
     {
         // Recounts when message 6144 names an id from this category.
-        MsgDispatch.AddListener(6144, OnAchieveChange);
+        MsgDispatch.AddListener((int)MSG_ROLE_INFO.GATE_ACHIEVEMENT_CHANGE, OnAchieveChange);
     }
 
     void OnDisable()
     {
-        MsgDispatch.RemoveListener(6144, OnAchieveChange);
+        MsgDispatch.RemoveListener((int)MSG_ROLE_INFO.GATE_ACHIEVEMENT_CHANGE, OnAchieveChange);
     }
 
     void Awake()
