@@ -1212,7 +1212,7 @@ public class Wing : MonoBehaviour {
 	
 	void reloads(){
 		InterSource.Msgparam para = new InterSource.Msgparam();
-		para.msgType = 5890;
+		para.msgType = UIMsgType.OPENCHONGZHIPANEL;
 		Global.mUIReceive.SendMessage("uiToui", para);
 	}
 	
