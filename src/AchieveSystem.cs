@@ -400,8 +400,7 @@ public class AchieveSystem : MonoBehaviour {
         {
             string verstring = www.text.Trim();
             int netver = 0;
-            bool isnetver = int.TryParse(verstring,out netver);
-            if (isnetver)
+            if (int.TryParse(verstring,out netver))
             {
                 int localver = GetLocalVer();
                 // Only a strictly newer server version triggers a download; an equal or lower one
@@ -556,26 +555,26 @@ public class AchieveSystem : MonoBehaviour {
                                         JsonData jsondata = buttonjd[j];
                                         if (jsondata != null)
                                         {
-                                            AchieveParam switchdate = new AchieveParam();
+                                            AchieveParam achieveParam = new AchieveParam();
                                             if (LoginController.JsonDataContainsKey(jsondata, "id"))
                                             {
-                                                int.TryParse((string)jsondata["id"], out switchdate.mID);
+                                                int.TryParse((string)jsondata["id"], out achieveParam.mID);
                                             }
                                             if (LoginController.JsonDataContainsKey(jsondata, "name"))
                                             {
-                                                switchdate.mName = (string)jsondata["name"];
+                                                achieveParam.mName = (string)jsondata["name"];
                                             }
                                             if (LoginController.JsonDataContainsKey(jsondata, "need"))
                                             {
-                                                int.TryParse((string)jsondata["need"],out switchdate.mNeed);
+                                                int.TryParse((string)jsondata["need"],out achieveParam.mNeed);
                                             }
                                             if (LoginController.JsonDataContainsKey(jsondata, "achieve"))
                                             {
-                                                switchdate.mAchieve = (string)jsondata["achieve"];
+                                                achieveParam.mAchieve = (string)jsondata["achieve"];
                                             }
                                             if (LoginController.JsonDataContainsKey(jsondata, "reward"))
                                             {
-                                                switchdate.mReward = (string)jsondata["reward"];
+                                                achieveParam.mReward = (string)jsondata["reward"];
                                             }
                                             if (LoginController.JsonDataContainsKey(jsondata, "item"))
                                             {
@@ -596,11 +595,11 @@ public class AchieveSystem : MonoBehaviour {
                                                         {
                                                             continue;
                                                         }
-                                                        switchdate.mItem.Add(itemnamelist[k]);
+                                                        achieveParam.mItem.Add(itemnamelist[k]);
                                                     }
                                                 }
                                             }
-                                            label.mContent.Add(switchdate);
+                                            label.mContent.Add(achieveParam);
                                         }
                                     }
                                 }
