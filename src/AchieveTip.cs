@@ -157,25 +157,25 @@ public class AchieveTip : MonoBehaviour
 
                     foreach (AchieveDate date in mAchieveDate)
                     {
-                        foreach (AchieveParam param2 in date.mContent)
+                        foreach (AchieveParam achieveParam in date.mContent)
                         {
-                            if (param2.mID == mID)
+                            if (achieveParam.mID == mID)
                             {
-                                mName.text = param2.mName;
+                                mName.text = achieveParam.mName;
                                 // Drops every "?/" pair from the text, so "?/10 kills" shows as
                                 // "10 kills".
-                                mLabel1.text = param2.mAchieve.Replace("?/", string.Empty);
-                                mLabel2.text = param2.mReward;
+                                mLabel1.text = achieveParam.mAchieve.Replace("?/", string.Empty);
+                                mLabel2.text = achieveParam.mReward;
                                 // Resets the name position on every show.
                                 mName.transform.localPosition = new Vector3(-164f, -2f, -2f);
 
-                                if (param2.mItem.Count > 0 && !string.IsNullOrEmpty(param2.mItem[0]))
+                                if (achieveParam.mItem.Count > 0 && !string.IsNullOrEmpty(achieveParam.mItem[0]))
                                 {
                                     int itemPos = 0;
                                     int itemCount = 0;
                                     // Only the first item entry is shown. "1203x5" gives position
                                     // 1203 and count 5; unparsable parts stay 0.
-                                    string[] sz = param2.mItem[0].Split('x');
+                                    string[] sz = achieveParam.mItem[0].Split('x');
 
                                     if (sz.Length > 0)
                                     {
@@ -249,7 +249,7 @@ public class AchieveTip : MonoBehaviour
                     }
 
                     string IconID = ToolsID2String.tran(Global.mInterClient.mItemDesp2[Item.Pos].mIconID);
-                    string path = @"data/i/" + IconID + ".png"; ;
+                    string path = @"data/i/" + IconID + ".png";
 
                     // Tries the png icon first, then jpg. If both are missing, LoadDone polls the
                     // jpg path until it arrives.
@@ -492,9 +492,7 @@ public class AchieveTip : MonoBehaviour
             {
                 byte[] LocalByte = Global.ReadBytes(LocalSavePath + JsonFileName);
 
-                string json = Encoding.UTF8.GetString(LocalByte);
-
-                localjson = json;
+                localjson = Encoding.UTF8.GetString(LocalByte);
             }
             catch (Exception ex)
             {

@@ -66,9 +66,9 @@ public class AchieveTop : MonoBehaviour
 
                     if (mDate != null)
                     {
-                        foreach (AchieveParam param2 in mDate.mContent)
+                        foreach (AchieveParam achieveParam in mDate.mContent)
                         {
-                            if (id == param2.mID)
+                            if (id == achieveParam.mID)
                             {
                                 findone = true;
                                 break;
@@ -91,9 +91,9 @@ public class AchieveTop : MonoBehaviour
         {
             int curCount = 0;
 
-            foreach (AchieveParam param2 in mDate.mContent)
+            foreach (AchieveParam achieveParam in mDate.mContent)
             {
-                curCount += GetmCount(param2.mID);
+                curCount += GetmCount(achieveParam.mID);
             }
 
             // Counts at or above the target show the all-done ring with no number text.
