@@ -290,13 +290,13 @@ public class AchieveCenter : MonoBehaviour
                 if (string.IsNullOrEmpty(mParam.mItem[i]))
                     continue;
                 int pos = 0;
-                int num = 0;
+                int count = 0;
                 string[] temp = mParam.mItem[i].Split('x');
                 if (temp.Length > 0)
                 {
                     int.TryParse(temp[0], out pos);
                     if (temp.Length > 1)
-                        int.TryParse(temp[1], out num);
+                        int.TryParse(temp[1], out count);
                 }
 
                 GameObject Item = (GameObject)Instantiate(ItemPrefab);//实例化Item
@@ -306,7 +306,7 @@ public class AchieveCenter : MonoBehaviour
                 SevenDayItem ItemScript = Item.GetComponent<SevenDayItem>();
                 ItemScript.init(gameObject);
                 ItemScript.Pos = pos;
-                ItemScript.Num.text = num.ToString();
+                ItemScript.Num.text = count.ToString();
 
                 // Items do not clear what is already there, so calling SetDate again without Clear
                 // stacks new items onto the grid.
