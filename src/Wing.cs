@@ -470,7 +470,7 @@ public class Wing : MonoBehaviour {
 					if(Global.mInterClient.mMainCharacter.mItems.ContainsKey(-62)){//翅膀槽
 						InterMsg.InterItem mWingItem = (InterMsg.InterItem)Global.mInterClient.mMainCharacter.mItems[-62];
 						if(mWingItem != null){
-							int tempPostion = 0;
+							int scrollOffset = 0;
 							// Below the top level, the next wing up is selected. At 310013 the
 							// equipped wing itself stays selected.
 							if(mWingItem.mTypeID < 310013){
@@ -478,24 +478,24 @@ public class Wing : MonoBehaviour {
 								// Scrolls the list to 50 units for each level above 310002, but
 								// never past y = 424. For example, wearing 310005 selects 310006
 								// and scrolls by 200.
-								tempPostion = (mWingItem.mTypeID+1-310002)*50;
-								if(WingItemPanel.transform.localPosition.y + tempPostion > 424f){
-									tempPostion = (int)(424f-WingItemPanel.transform.localPosition.y);
+								scrollOffset = (mWingItem.mTypeID+1-310002)*50;
+								if(WingItemPanel.transform.localPosition.y + scrollOffset > 424f){
+									scrollOffset = (int)(424f-WingItemPanel.transform.localPosition.y);
 								}
-								WingItemPanel.transform.localPosition += new Vector3(0f,tempPostion,0f);
+								WingItemPanel.transform.localPosition += new Vector3(0f,scrollOffset,0f);
 								// The clip range moves the other way by the same amount, so the
 								// visible window stays where it is on screen while the content
 								// moves.
-								WingItemPanelobj.clipRange-= new Vector4(0f,tempPostion,0f,0f);
+								WingItemPanelobj.clipRange-= new Vector4(0f,scrollOffset,0f,0f);
 								WingType = mWingItem.mTypeID+1;
 							}else{
 								SelectWingTarget(mWingItem.mTypeID.ToString());
-								tempPostion = (mWingItem.mTypeID-310002)*50;
-								if(WingItemPanel.transform.localPosition.y + tempPostion > 424f){
-									tempPostion = (int)(424f-WingItemPanel.transform.localPosition.y);
+								scrollOffset = (mWingItem.mTypeID-310002)*50;
+								if(WingItemPanel.transform.localPosition.y + scrollOffset > 424f){
+									scrollOffset = (int)(424f-WingItemPanel.transform.localPosition.y);
 								}
-								WingItemPanel.transform.localPosition += new Vector3(0f,tempPostion,0f);
-								WingItemPanelobj.clipRange-= new Vector4(0f,tempPostion,0f,0f);
+								WingItemPanel.transform.localPosition += new Vector3(0f,scrollOffset,0f);
+								WingItemPanelobj.clipRange-= new Vector4(0f,scrollOffset,0f,0f);
 								WingType = mWingItem.mTypeID;
 							}
 						}
@@ -530,21 +530,21 @@ public class Wing : MonoBehaviour {
 					if(mWingItem != null){
 						if(mWingItem.mTypeID < 310013){
 							SelectWingTarget((mWingItem.mTypeID+1).ToString());
-							int TipPosition = (mWingItem.mTypeID+1-310002)*50;
-							if(WingItemPanel.transform.localPosition.y + TipPosition > 424f){
-								TipPosition = (int)(424f-WingItemPanel.transform.localPosition.y);
+							int scrollOffset = (mWingItem.mTypeID+1-310002)*50;
+							if(WingItemPanel.transform.localPosition.y + scrollOffset > 424f){
+								scrollOffset = (int)(424f-WingItemPanel.transform.localPosition.y);
 							}
-							WingItemPanel.transform.localPosition += new Vector3(0f,TipPosition,0f);
-							WingItemPanelobj.clipRange-= new Vector4(0f,TipPosition,0f,0f);
+							WingItemPanel.transform.localPosition += new Vector3(0f,scrollOffset,0f);
+							WingItemPanelobj.clipRange-= new Vector4(0f,scrollOffset,0f,0f);
 							WingType1 = mWingItem.mTypeID+1;
 						}else{
 							SelectWingTarget(mWingItem.mTypeID.ToString());
-							int TipPosition = (mWingItem.mTypeID-310002)*50;
-							if(WingItemPanel.transform.localPosition.y + TipPosition > 424f){
-								TipPosition = (int)(424f-WingItemPanel.transform.localPosition.y);
+							int scrollOffset = (mWingItem.mTypeID-310002)*50;
+							if(WingItemPanel.transform.localPosition.y + scrollOffset > 424f){
+								scrollOffset = (int)(424f-WingItemPanel.transform.localPosition.y);
 							}
-							WingItemPanel.transform.localPosition += new Vector3(0f,TipPosition,0f);
-							WingItemPanelobj.clipRange-= new Vector4(0f,TipPosition,0f,0f);
+							WingItemPanel.transform.localPosition += new Vector3(0f,scrollOffset,0f);
+							WingItemPanelobj.clipRange-= new Vector4(0f,scrollOffset,0f,0f);
 							WingType1 = mWingItem.mTypeID;
 						}
 					}
@@ -592,7 +592,7 @@ public class Wing : MonoBehaviour {
 	
 	#region 翅膀相关
 	private void InitWing(){
-		float Temp = -100f; 
+		float rowStep = -100f; 
 		string url = String.Empty;
 		// Makes 12 rows for 310002 to 310013, 100 units apart, starting at y = 161. Row i sits at
 		// 161 - 100*i.
@@ -600,7 +600,7 @@ public class Wing : MonoBehaviour {
 			int key = 310002 + i;
 			GameObject go = Instantiate(Res_WingItem) as GameObject;
 			go.transform.parent = WingItemPanel;
-			go.transform.localPosition = new Vector3(0,161f + (Temp * i),-1);
+			go.transform.localPosition = new Vector3(0,161f + (rowStep * i),-1);
 			go.transform.localScale=new Vector3(1f,1f,1f);
 			WingItem wingItem = go.GetComponent<WingItem>();
 			wingItem.target = gameObject;
@@ -689,10 +689,10 @@ public class Wing : MonoBehaviour {
 		// Scrolls to 100 units for each level above 310004. For example, 310006 scrolls to 200.
 		// The first two wings already fit without scrolling.
 		if(TargetWingTypeID > 310003 && TargetWingTypeID < 310029){
-			float T_Type = (TargetWingTypeID-310004)*100;
+			float scrollTarget = (TargetWingTypeID-310004)*100;
 			// By name, so the move toward an earlier selection stops instead of pulling against this one.
 			StopCoroutine("MoveWingItems");
-			StartCoroutine("MoveWingItems", T_Type);
+			StartCoroutine("MoveWingItems", scrollTarget);
 		}
 		#endregion
 		
@@ -1245,11 +1245,11 @@ public class Wing : MonoBehaviour {
 		PlayerPrefs.SetInt("WingActivatingLevel_"+Global.mInterClient.mMainCharacter.mName,WingValue);
    	}
 	
-	public void WingTip(string _MaterialItemid)
+	public void WingTip(string materialSlot)
 	{
-		int ItemId = -1;
-		int.TryParse(_MaterialItemid, out ItemId);
-		switch(ItemId)
+		int slot = -1;
+		int.TryParse(materialSlot, out slot);
+		switch(slot)
 		{
 		// The index matches the material slot: 0 is the previous wing, 1 the feather, 2 and 3
 		// fixed item IDs.
@@ -1274,12 +1274,12 @@ public class Wing : MonoBehaviour {
 	}
 	
 	IEnumerator MoveWingItems(float target){
-		bool MoveOver = true;
+		bool moving = true;
 		// No move if the panel is already within 10 units of the target. Otherwise the SpringPanel
 		// is removed so it does not pull against the steps below.
 		if((WingItemPanel.transform.localPosition.y < target + 10f && WingItemPanel.transform.localPosition.y >= target)||
 		(WingItemPanel.transform.localPosition.y > target - 10f && WingItemPanel.transform.localPosition.y < target)){
-			MoveOver = false;
+			moving = false;
 		}else{
 			SpringPanel sp = WingItemPanel.GetComponent<SpringPanel>();
 			if(sp != null){
@@ -1288,7 +1288,7 @@ public class Wing : MonoBehaviour {
 		}
 		// Moves 15 units each frame toward the target and stops inside the 10-unit band on either
 		// side.
-		while (MoveOver)
+		while (moving)
 		{
 			if(WingItemPanel.transform.localPosition.y > target){
 				WingItemPanel.transform.localPosition-= new Vector3(0f,15f,0f);
@@ -1300,7 +1300,7 @@ public class Wing : MonoBehaviour {
 			
 			if((WingItemPanel.transform.localPosition.y < target + 10f && WingItemPanel.transform.localPosition.y >= target)||
 			(WingItemPanel.transform.localPosition.y > target - 10f && WingItemPanel.transform.localPosition.y < target)){
-				MoveOver = false;
+				moving = false;
 			}
 			yield return false;
 		}
@@ -1311,7 +1311,7 @@ public class Wing : MonoBehaviour {
 	float mGap = 0.09f;
 
 	private void InitFeather(){
-		float Temp = -100f; 
+		float rowStep = -100f; 
 		string url = String.Empty;
 
     	// Counts must be known first, so the labels built below show owned amounts.
@@ -1322,7 +1322,7 @@ public class Wing : MonoBehaviour {
 			int key = 10846 + i;
 			GameObject go = Instantiate(Res_FeatherItem) as GameObject;
 			go.transform.parent = FeatherItemPanel;
-			go.transform.localPosition = new Vector3(0,171f + (Temp * (i-1)),-1);
+			go.transform.localPosition = new Vector3(0,171f + (rowStep * (i-1)),-1);
 			go.transform.localScale=new Vector3(1f,1f,1f);
 			WingItem wingItem = go.GetComponent<WingItem>();
 			wingItem.target = gameObject;
@@ -1386,10 +1386,10 @@ public class Wing : MonoBehaviour {
 		
 		// Scrolls to 80 units for each feather above 10848. For example, 10850 scrolls to 160.
 		if(TargetFeatherTypeID > 10847 && TargetFeatherTypeID < 10856){
-			float T_Type = (TargetFeatherTypeID-10848)*80;
+			float scrollTarget = (TargetFeatherTypeID-10848)*80;
 			// By name, so the move toward an earlier selection stops instead of pulling against this one.
 			StopCoroutine("MoveFeatherItems");
-			StartCoroutine("MoveFeatherItems", T_Type);
+			StartCoroutine("MoveFeatherItems", scrollTarget);
 		}
 		#endregion
 		lock(Global.mInterClient.mItemDesp2){
@@ -1564,17 +1564,17 @@ public class Wing : MonoBehaviour {
 	}
 
 	IEnumerator MoveFeatherItems(float target){
-		bool MoveOver = true;
+		bool moving = true;
 		if((FeatherItemPanel.transform.localPosition.y < target + 10f && FeatherItemPanel.transform.localPosition.y >= target)||
 		   (FeatherItemPanel.transform.localPosition.y > target - 10f && FeatherItemPanel.transform.localPosition.y < target)){
-			MoveOver = false;
+			moving = false;
 		}else{
 			SpringPanel sp = FeatherItemPanel.GetComponent<SpringPanel>();
 			if(sp != null){
 				Destroy(sp);
 			}
 		}
-		while (MoveOver)
+		while (moving)
 		{
 			if(FeatherItemPanel.transform.localPosition.y > target){
 				FeatherItemPanel.transform.localPosition-= new Vector3(0f,15f,0f);
@@ -1586,7 +1586,7 @@ public class Wing : MonoBehaviour {
 			
 			if((FeatherItemPanel.transform.localPosition.y < target + 10f && FeatherItemPanel.transform.localPosition.y >= target)||
 			   (FeatherItemPanel.transform.localPosition.y > target - 10f && FeatherItemPanel.transform.localPosition.y < target)){
-				MoveOver = false;
+				moving = false;
 			}
 			yield return false;
 		}
@@ -1960,36 +1960,36 @@ public class Wing : MonoBehaviour {
             RefineStoneItemParant parentItemCtrl = RefineStoneParentObj.GetComponent<RefineStoneItemParant>();
             RefineStoneItemParentDic.Add(color, parentItemCtrl);
             parentItemCtrl.color = color;
-            int num = 0;
+            int stoneCount = 0;
             switch (color)
             {
                 case (int)RefineType.red:
-                    num = GetChildItemCount(RefineStoneInfoDic[color]);
-                    parentItemCtrl.SetData(RefineType.red.ToString(), "红色炼化石", num, this);
+                    stoneCount = GetChildItemCount(RefineStoneInfoDic[color]);
+                    parentItemCtrl.SetData(RefineType.red.ToString(), "红色炼化石", stoneCount, this);
                     break;
                 case (int)RefineType.orange:
-                    num = GetChildItemCount(RefineStoneInfoDic[color]);
-                    parentItemCtrl.SetData(RefineType.orange.ToString(), "橙色炼化石", num, this);
+                    stoneCount = GetChildItemCount(RefineStoneInfoDic[color]);
+                    parentItemCtrl.SetData(RefineType.orange.ToString(), "橙色炼化石", stoneCount, this);
                     break;
                 case (int)RefineType.yellow:
-                    num = GetChildItemCount(RefineStoneInfoDic[color]);
-                    parentItemCtrl.SetData(RefineType.yellow.ToString(), "黄色炼化石", num, this);
+                    stoneCount = GetChildItemCount(RefineStoneInfoDic[color]);
+                    parentItemCtrl.SetData(RefineType.yellow.ToString(), "黄色炼化石", stoneCount, this);
                     break;
                 case (int)RefineType.green:
-                    num = GetChildItemCount(RefineStoneInfoDic[color]);
-                    parentItemCtrl.SetData(RefineType.green.ToString(), "绿色炼化石", num, this);
+                    stoneCount = GetChildItemCount(RefineStoneInfoDic[color]);
+                    parentItemCtrl.SetData(RefineType.green.ToString(), "绿色炼化石", stoneCount, this);
                     break;
                 case (int)RefineType.cyan:
-                    num = GetChildItemCount(RefineStoneInfoDic[color]);
-                    parentItemCtrl.SetData(RefineType.cyan.ToString(), "青色炼化石", num, this);
+                    stoneCount = GetChildItemCount(RefineStoneInfoDic[color]);
+                    parentItemCtrl.SetData(RefineType.cyan.ToString(), "青色炼化石", stoneCount, this);
                     break;
                 case (int)RefineType.blue:
-                    num = GetChildItemCount(RefineStoneInfoDic[color]);
-                    parentItemCtrl.SetData(RefineType.blue.ToString(), "蓝色炼化石", num, this);
+                    stoneCount = GetChildItemCount(RefineStoneInfoDic[color]);
+                    parentItemCtrl.SetData(RefineType.blue.ToString(), "蓝色炼化石", stoneCount, this);
                     break;
                 case (int)RefineType.purple:
-                    num = GetChildItemCount(RefineStoneInfoDic[color]);
-                    parentItemCtrl.SetData(RefineType.purple.ToString(), "紫色炼化石", num, this);
+                    stoneCount = GetChildItemCount(RefineStoneInfoDic[color]);
+                    parentItemCtrl.SetData(RefineType.purple.ToString(), "紫色炼化石", stoneCount, this);
                     break;
             }
             #endregion
@@ -2009,7 +2009,7 @@ public class Wing : MonoBehaviour {
         }
         return allCount;
     }
-    private void CreateChildItem(int type, List<WingRefineStoneInfo> list)
+    private void CreateChildItem(int color, List<WingRefineStoneInfo> list)
     {
         for (int i = 0; i < list.Count; i++)
         {
@@ -2025,7 +2025,7 @@ public class Wing : MonoBehaviour {
             // Child rows start hidden; clicking a colour's parent row shows them.
             ItemObj.gameObject.SetActive(false);
 
-            switch (type)
+            switch (color)
             {
                 case (int)RefineType.red:
                     RefineStoneItemList1.Add(ItemObj);
