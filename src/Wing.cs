@@ -1907,8 +1907,7 @@ public class Wing : MonoBehaviour {
         // range are left out.
         foreach (WingRefineStoneInfo info in WingInfoLoader.Instance.RefineStoneDic.Values)
         {
-            int type = info.mColor;
-            switch (type)
+            switch (info.mColor)
             {
                 case (int)RefineType.red:
                     RefineStoneInfoList1.Add(info);
@@ -2348,12 +2347,10 @@ public class Wing : MonoBehaviour {
                 // Also refreshes the entry just before the target in the same colour list.
                 if (i > 0)
                 {
-                    int count1 = GetBagItemCountById(list[i-1].mTypeId);
-                    list[i-1].mCount = count1;
+                    list[i-1].mCount = GetBagItemCountById(list[i-1].mTypeId);
                     list[i-1].Show();
                 }
-                int count2 = GetBagItemCountById(PreSelectTargetId);
-                list[i].mCount = count2;
+                list[i].mCount = GetBagItemCountById(PreSelectTargetId);
                 list[i].Show();
             }
 
