@@ -349,7 +349,7 @@ public class Wing : MonoBehaviour {
 		for(int i=0;i<WingItemArr.Count;i++){
 			UrlStr = "data/i/"+WingItemArr[i].ItemIconID+".jpg";
 			if(UrlStr == url){
-				byte[] Icon = Global.netload.LoadData(UrlStr, 8451);
+				byte[] Icon = Global.netload.LoadData(UrlStr, UIMsgType.WINGPANEL_ICONLOAD);
 				if(Icon != null){
 					Texture2D tex = Global.byte2texture(Icon);
 					if(tex != null){
@@ -366,7 +366,7 @@ public class Wing : MonoBehaviour {
 		for(int i=0;i<FeatherItemArr.Count;i++){
 			UrlStr = "data/i/"+FeatherItemArr[i].ItemIconID+".jpg";
 			if(UrlStr == url){
-				byte[] Icon = Global.netload.LoadData(UrlStr, 8451);
+				byte[] Icon = Global.netload.LoadData(UrlStr, UIMsgType.WINGPANEL_ICONLOAD);
 				if(Icon != null){
 					Texture2D tex = Global.byte2texture(Icon);
 					if(tex != null){
@@ -382,7 +382,7 @@ public class Wing : MonoBehaviour {
 		foreach(UITexture key in WaitIcon.Keys){
 			string WaitIconURL = WaitIcon[key];
 			if(url == WaitIconURL){
-				byte[] Icon = Global.netload.LoadData(url, 8451);
+				byte[] Icon = Global.netload.LoadData(url, UIMsgType.WINGPANEL_ICONLOAD);
 				if(Icon != null){
 					Texture2D tex = Global.byte2texture(Icon);
 					if(tex != null){
@@ -409,7 +409,7 @@ public class Wing : MonoBehaviour {
 				IconID = ToolsID2String.tran(Global.mInterClient.mItemDesp2[typeid].mIconID);
                 wingItem.ItemLabelName = Global.mInterClient.mItemDesp2[typeid].mName;
 				wingItem.ItemIconID = IconID; 
-				byte[] Icon_byte = Global.netload.LoadData("data/i/"+IconID+".jpg",8451);
+				byte[] Icon_byte = Global.netload.LoadData("data/i/"+IconID+".jpg",UIMsgType.WINGPANEL_ICONLOAD);
 				if(wingItem.ItemLabel != null){
 					if(FeatherNum.ContainsKey(typeid)){
 						wingItem.ItemLabel.text = wingItem.ItemLabelName+"([29c300]"+FeatherNum[typeid]+"[-])";
@@ -623,7 +623,7 @@ public class Wing : MonoBehaviour {
 					continue;
 				}
 				
-				byte[] Icon_byte = Global.netload.LoadData("data/i/"+url+".jpg",8451);
+				byte[] Icon_byte = Global.netload.LoadData("data/i/"+url+".jpg",UIMsgType.WINGPANEL_ICONLOAD);
 				if(Icon_byte != null){
 					Texture2D des = Global.byte2texture(Icon_byte);
 					if(des != null)
@@ -752,7 +752,7 @@ public class Wing : MonoBehaviour {
 							info[key].material = null;
 							continue;
 				    	}
-				    	byte[] Icon_byte = Global.netload.LoadData("data/i/"+url+".jpg",8451);
+				    	byte[] Icon_byte = Global.netload.LoadData("data/i/"+url+".jpg",UIMsgType.WINGPANEL_ICONLOAD);
 				    	if(Icon_byte != null){
 					    	Texture2D des = Global.byte2texture(Icon_byte);
 					    	if(des != null)
@@ -1347,7 +1347,7 @@ public class Wing : MonoBehaviour {
 					wingItem.ItemLabel.text = wingItem.ItemLabelName+"([29c300]"+FeatherNum[key]+"[-])";
 				}
 				
-				byte[] Icon_byte = Global.netload.LoadData("data/i/"+url+".jpg",8451);
+				byte[] Icon_byte = Global.netload.LoadData("data/i/"+url+".jpg",UIMsgType.WINGPANEL_ICONLOAD);
 				if(Icon_byte != null){
 					Texture2D des = Global.byte2texture(Icon_byte);
 					if(des != null)
@@ -1403,7 +1403,7 @@ public class Wing : MonoBehaviour {
 					}else{
 						url = TargetFeatherTypeID.ToString();
 					}
-					byte[] Icong_byte = Global.netload.LoadData("data/i/"+url+".jpg",8451);
+					byte[] Icong_byte = Global.netload.LoadData("data/i/"+url+".jpg",UIMsgType.WINGPANEL_ICONLOAD);
 					if(Icong_byte != null){
 						Texture2D desc = Global.byte2texture(Icong_byte);
 					    if(desc != null)
@@ -1435,7 +1435,7 @@ public class Wing : MonoBehaviour {
 						}else{
 							url = TargetFeatherTypeID.ToString();
 						}
-						byte[] Icong_byte = Global.netload.LoadData("data/i/"+url+".jpg",8451);
+						byte[] Icong_byte = Global.netload.LoadData("data/i/"+url+".jpg",UIMsgType.WINGPANEL_ICONLOAD);
 						if(Icong_byte != null){
 							Texture2D desc = Global.byte2texture(Icong_byte);
 							if(desc != null)
@@ -2377,7 +2377,7 @@ public class Wing : MonoBehaviour {
                 InterMsg.InterItemDef item = Global.mInterClient.mItemDesp2[LuckyItemId];
                 string iconid = ToolsID2String.tran(item.mIconID);
                 string path = "data/i/" + iconid + ".jpg";
-                byte[] bytes_thid = Global.netload.LoadData(path, 8451);
+                byte[] bytes_thid = Global.netload.LoadData(path, UIMsgType.WINGPANEL_ICONLOAD);
                 if (bytes_thid != null)
                 {
                     // This texture is replaced by the result of byte2texture on the next line.
@@ -2398,7 +2398,7 @@ public class Wing : MonoBehaviour {
             {
                 string iconid = ToolsID2String.tran(LuckyItemId);
                 string path = "data/i/" + iconid + ".jpg";
-                byte[] bytes_thid = Global.netload.LoadData(path, 8451);
+                byte[] bytes_thid = Global.netload.LoadData(path, UIMsgType.WINGPANEL_ICONLOAD);
                 if (bytes_thid != null)
                 {
                     Texture2D tex_t = new Texture2D(4, 4, Global.TextureFormatMode, false);
