@@ -4,8 +4,8 @@
 public enum MSG_ROLE_INFO
 {
 	/// <summary>
-	/// An achievement changed: {"id", "state", "flag", "showflag"}, the id that AchieveSystem,
-	/// AchieveTop and AchieveTip listen on as 6144.
+	/// An achievement changed: {"id", "state", "flag", "showflag"}, the id that the achievement
+	/// window, its header and the achievement tip listen on.
 	/// </summary>
 	GATE_ACHIEVEMENT_CHANGE = 6144,
 }
