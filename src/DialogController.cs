@@ -244,7 +244,7 @@ public class DialogController : MonoBehaviour {
 
         // With VIP time left and level 10 or more, accepting a task also starts the automatic fly
         // to it one second later.
-        if (UIMsgReceive.VIPTIME > 0 && ((InterGhost)Global.mInterClient.mMainCharacter).mLevel >= 10 && mButtonText == "acpt")
+        if (UIMsgReceive.VIPTIME > 0 && Global.mInterClient.mMainCharacter.mLevel >= 10 && mButtonText == "acpt")
         {
             FlyButtonClick();
         }

@@ -26,7 +26,7 @@ public class HdItem : MonoBehaviour {
         // If parsing fails, level stays 0, so the level label is never switched on here.
         int.TryParse(task_level, out level);
         bool levelShown = mTaskLevelLab.gameObject.activeSelf;
-        if (((InterGhost)Global.mInterClient.mMainCharacter).mLevel < level) {
+        if (Global.mInterClient.mMainCharacter.mLevel < level) {
             mTaskLevelLab.gameObject.SetActive(true);
             mTaskLevelLab.text = "(" + task_level + "级)";
         } else {

@@ -49,7 +49,7 @@ public class LeftTopController : MonoBehaviour {
                 continue;
             }
             //单位，货币
-            int money = ((InterGhost)Global.mInterClient.mMainCharacter).mGameMoney;
+            int money = Global.mInterClient.mMainCharacter.mGameMoney;
             int e = 0;
             int w = 0;
             // Values of at least 100,000,000 are shown as "e" and "w" units, with the remainder
@@ -102,12 +102,12 @@ public class LeftTopController : MonoBehaviour {
         PeaceModeBg2.alpha = 0;
     }
     IEnumerator wait() {
-        // Waits half a second before reading the main character. These reads cast it without a
+        // Waits half a second before reading the main character. These reads use it without a
         // null check.
         yield return new WaitForSeconds(0.5f);
 
         // Characters with a reborn level above 0 get the second status background.
-        if (((InterGhost)Global.mInterClient.mMainCharacter).mRebornLevel > 0) {
+        if (Global.mInterClient.mMainCharacter.mRebornLevel > 0) {
 
             mLeftTopBG.alpha = 0;
             mLeftTopBG2.alpha = 1;
@@ -124,13 +124,13 @@ public class LeftTopController : MonoBehaviour {
         // The argument has no numeric prefix, so it matches no case in modeButton and sends no
         // mode change.
         modeButton("PeaceButton");
-        Level.text = ((InterGhost)Global.mInterClient.mMainCharacter).mLevel.ToString();
+        Level.text = Global.mInterClient.mMainCharacter.mLevel.ToString();
         SetMainPlayerName();
     }
     #endregion
     /*设置主角名字*/
     public void SetMainPlayerName() {
-        string name = ((InterGhost)Global.mInterClient.mMainCharacter).mName;
+        string name = Global.mInterClient.mMainCharacter.mName;
         if (name != null && name != string.Empty) {
             // Strips the first bracketed "【…区】" tag from the name before it is shown.
             System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex("【(.*?)区】");
@@ -139,8 +139,8 @@ public class LeftTopController : MonoBehaviour {
                 name = name.Replace(match.Value, string.Empty);
             }
             // Appends the reborn level in colour using NGUI [rrggbb]…[-] markup.
-            if (((InterGhost)Global.mInterClient.mMainCharacter).mRebornLevel > 0) {
-                Name.text = name + "[f1cc00][" + ((InterGhost)Global.mInterClient.mMainCharacter).mRebornLevel + "转][-]"; //绘制转生等级
+            if (Global.mInterClient.mMainCharacter.mRebornLevel > 0) {
+                Name.text = name + "[f1cc00][" + Global.mInterClient.mMainCharacter.mRebornLevel + "转][-]"; //绘制转生等级
             } else {
                 Name.text = name;
             }
@@ -442,8 +442,8 @@ public class LeftTopController : MonoBehaviour {
     #endregion
     #region 根据当前职业，默认显示相应的人物头像
     private void SetPortrait() {
-        int MainCharAttrib = ((InterGhost)Global.mInterClient.mMainCharacter).mJob;
-        int MainCharSex = ((InterGhost)Global.mInterClient.mMainCharacter).mGender;
+        int MainCharAttrib = Global.mInterClient.mMainCharacter.mJob;
+        int MainCharSex = Global.mInterClient.mMainCharacter.mGender;
         // Only gender codes 200 and 201 and jobs 100 to 102 change the portrait. Any other value
         // keeps the current sprite.
         if (MainCharSex == 200) //角色是男

@@ -85,7 +85,7 @@ public class ShortcutBarController : MonoBehaviour
 		{
 			// Below level 38 the effect panel is built ahead of time. At exactly level 38 neither
 			// branch runs, so an existing panel is kept.
-			if(NewFunctionEffectPanel==null&&((InterGhost)Global.mInterClient.mMainCharacter).mLevel<38)
+			if(NewFunctionEffectPanel==null&&Global.mInterClient.mMainCharacter.mLevel<38)
 			{
 				GameObject NewFunctionEffectOb=(GameObject)Instantiate(Resources.Load("NewFunction/NewFunctionEffect"));
 				NewFunctionEffectOb.transform.parent=transform.parent;
@@ -95,7 +95,7 @@ public class ShortcutBarController : MonoBehaviour
 				
 				
 			}
-			else if(((InterGhost)Global.mInterClient.mMainCharacter).mLevel>38&&NewFunctionEffectPanel!=null)
+			else if(Global.mInterClient.mMainCharacter.mLevel>38&&NewFunctionEffectPanel!=null)
 			{
 				Destroy(NewFunctionEffectPanel.gameObject);
 			}
@@ -113,12 +113,12 @@ public class ShortcutBarController : MonoBehaviour
 		{
 			// Reborn characters unlock guild and ranking whatever their level. Otherwise guild
 			// needs level 10 or more and ranking needs level 30 or more.
-			if(((InterGhost)Global.mInterClient.mMainCharacter).mRebornLevel>0||((InterGhost)Global.mInterClient.mMainCharacter).mLevel>9)
+			if(Global.mInterClient.mMainCharacter.mRebornLevel>0||Global.mInterClient.mMainCharacter.mLevel>9)
 			{
 				Item_GuildButton.ItemActive();
 			}
 			
-			if(((InterGhost)Global.mInterClient.mMainCharacter).mRebornLevel>0||((InterGhost)Global.mInterClient.mMainCharacter).mLevel>29)
+			if(Global.mInterClient.mMainCharacter.mRebornLevel>0||Global.mInterClient.mMainCharacter.mLevel>29)
 			{
 				Item_RankingButton.ItemActive();
 			}

@@ -206,7 +206,7 @@ public class TaskController : MonoBehaviour
 		Global.mUIReceive.SendMessage("uiToui", _msgparam);
 		// Flying needs a client, a main character at level 10 or above and VIPTIME > 0. In every
 		// other case the player walks through StartToGetTask.
-		if( Global.mInterClient != null && ((InterMsg.InterGhost)Global.mInterClient.mMainCharacter).mLevel >= 10 && UIMsgReceive.VIPTIME > 0)
+		if( Global.mInterClient != null && Global.mInterClient.mMainCharacter.mLevel >= 10 && UIMsgReceive.VIPTIME > 0)
 		{
 			FlyToTask();
 		}
