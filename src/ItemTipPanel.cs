@@ -626,7 +626,7 @@ public class ItemTipPanel : MonoBehaviour {
         {
             foreach (var tmpItem in Global.mInterClient.mMainCharacter.mItems.Values)
             {
-                item = (InterItem)tmpItem;
+                item = tmpItem;
                 if (item.mPosition == pos)
                 {
                     lock (Global.mInterClient.mItemDesp2)
@@ -699,7 +699,7 @@ public class ItemTipPanel : MonoBehaviour {
         {
             foreach (var tmpItem in Global.mInterClient.mMainCharacter.mItems.Values)
             {
-                InterItem item = (InterItem)tmpItem;
+                InterItem item = tmpItem;
                 if (item.mPosition == pos)
                 {
                     ret = item.mTypeID;
