@@ -367,7 +367,7 @@ public class DialogControllerSpecial : MonoBehaviour
         // The task button only marks a task as in progress when the NPC is on the map and within 5
         // logic cells on both axes. Otherwise the player sees an alert. The dialog is closed in
         // either case.
-        DisplayObjectPlayer dop = DisplayMap.mLayerMid.find_object((uint)_xmlDataParse.mCurNpcID) as DisplayObjectPlayer;
+        DisplayObjectPlayer dop = DisplayMap.mLayerMid.find_object((uint)_xmlDataParse.mCurNpcID);
         if (dop != null)
         {
             if (Mathf.Abs(DisplayMap.mTarget.mLogicPositionX - dop.mLogicPositionX) > 5
