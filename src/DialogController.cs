@@ -186,10 +186,10 @@ public class DialogController : MonoBehaviour {
         // The NPC is looked up in the middle layer by id; if it is gone or more than 5 logic units
         // away on either axis, nothing is accepted or finished. The dialog is already closed
         // before this check either way.
-        DisplayObjectPlayer badObject = DisplayMap.mLayerMid.find_object((uint)_xmlDataParse.mCurNpcID);
-        if (badObject != null)
+        DisplayObjectPlayer npc = DisplayMap.mLayerMid.find_object((uint)_xmlDataParse.mCurNpcID);
+        if (npc != null)
         {
-            if (Mathf.Abs(DisplayMap.mTarget.mLogicPositionX - badObject.mLogicPositionX) > 5 || Mathf.Abs(DisplayMap.mTarget.mLogicPositionY - badObject.mLogicPositionY) > 5)
+            if (Mathf.Abs(DisplayMap.mTarget.mLogicPositionX - npc.mLogicPositionX) > 5 || Mathf.Abs(DisplayMap.mTarget.mLogicPositionY - npc.mLogicPositionY) > 5)
             {
                 Global.Alert("距离太远了！");
                 return;
