@@ -199,14 +199,14 @@ public class LeftTopController : MonoBehaviour {
     #region 点击VIP
     private void Vip_Click() {
         InterSource.Msgparam msgparam = new InterSource.Msgparam();
-        msgparam.msgType = 5888;
+        msgparam.msgType = UIMsgType.OPENVIPPANEL;
         Global.mUIReceive.SendMessage("uiToui", msgparam);
     }
     #endregion
     #region 点击充值
     private void ChongZhi_Click() {
         InterSource.Msgparam msgparam = new InterSource.Msgparam();
-        msgparam.msgType = 5890;
+        msgparam.msgType = UIMsgType.OPENCHONGZHIPANEL;
         Global.mUIReceive.SendMessage("uiToui", msgparam);
     }
     #endregion
@@ -280,7 +280,7 @@ public class LeftTopController : MonoBehaviour {
     #region 头像点击
     private void Portrait_Click() {
         InterSource.Msgparam para = new InterSource.Msgparam();
-        para.msgType = 1;
+        para.msgType = UIMsgType.SHORTCUTBAR;
         para.msgDirection = 0;
         _UIMsgReceive.SendMessage("uiToui", para);
     }
@@ -482,12 +482,12 @@ public class LeftTopController : MonoBehaviour {
     /// </summary>
     void OpenEmail() {
         InterSource.Msgparam param = new InterSource.Msgparam();
-        param.msgType = 14592;
+        param.msgType = UIMsgType.SHOWEMAILPANEL;
         Global.mUIReceive.SendMessage("uiToui", param);
     }
     public void OpenEveyDay() {
         InterSource.Msgparam param = new InterSource.Msgparam();
-        param.msgType = 13572;
+        param.msgType = UIMsgType.SHOWEVERYDAYPANEL;
         Global.mUIReceive.SendMessage("uiToui", param);
     }
     void ClickSound() {
