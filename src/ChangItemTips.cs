@@ -196,7 +196,7 @@ public class ChangItemTips : MonoBehaviour
 	
 	
 				string url = "data/i/" + Id + ".jpg";
-				buffer = Global.netload.LoadData(url,1032);
+				buffer = Global.netload.LoadData(url,UIMsgType.SHOWCHANGITEM);
 				if (null != buffer)
 	            {
 	               iconTexture = Global.byte2texture(buffer);
@@ -259,7 +259,7 @@ public class ChangItemTips : MonoBehaviour
 			if(url == url2)
 			{
 			
-				buffer = Global.netload.LoadData(url,1032);
+				buffer = Global.netload.LoadData(url,UIMsgType.SHOWCHANGITEM);
 				if (null != buffer)
 		        {
 		        	iconTexture = Global.byte2texture(buffer);
@@ -349,7 +349,7 @@ public class ChangItemTips : MonoBehaviour
 	
 	
 				string url = "data/i/" + Id + ".jpg";
-				buffer = Global.netload.LoadData(url,1032);
+				buffer = Global.netload.LoadData(url,UIMsgType.SHOWCHANGITEM);
 				if (null != buffer)
 	            {
 	               iconTexture = Global.byte2texture(buffer);
@@ -441,9 +441,9 @@ public class ChangItemTips : MonoBehaviour
 		ChatMessage.isChangItem = false;
 		
 		InterSource.Msgparam Msgparam = new InterSource.Msgparam();
-		// 4869 is the message type the UI receiver uses to close this popup; gc_clean is passed
-		// along as its parameter.
-		Msgparam.msgType = 4869;
+		// CLOSECHANGITEMTIPS is the message type the UI receiver uses to close this popup;
+		// gc_clean is passed along as its parameter.
+		Msgparam.msgType = UIMsgType.CLOSECHANGITEMTIPS;
 		Msgparam.param = gc_clean;
 		Global.mUIReceive.SendMessage("uiToui", Msgparam);
 	}

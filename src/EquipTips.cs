@@ -36,7 +36,7 @@ public class EquipTips : MonoBehaviour {
 	public void CloseShowEquipTips(bool gc_clean = true)
 	{
 		InterSource.Msgparam msgToui = new InterSource.Msgparam();
-        msgToui.msgType = 4871;
+        msgToui.msgType = UIMsgType.CLOSEEQUIPTIPS;
         msgToui.param = gc_clean;
         Global.mUIReceive.SendMessage("uiToui", msgToui);
 	}

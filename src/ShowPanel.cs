@@ -83,7 +83,7 @@ public class TaskTips : MonoBehaviour
     private void CloseTaskTipStart(bool gc_clean = true)
     {
         InterSource.Msgparam msgToui = new InterSource.Msgparam();
-        msgToui.msgType = 4873;
+        msgToui.msgType = UIMsgType.CLOSETASKTIPS;
         msgToui.param = gc_clean;
         Global.mUIReceive.SendMessage("uiToui", msgToui);
     }
