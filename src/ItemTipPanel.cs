@@ -204,7 +204,7 @@ public class ItemTipPanel : MonoBehaviour {
                 {
                     // A new material is built on each successful load, so repeated calls for the
                     // same path create a new material each time.
-                    imageBytes = Global.netload.LoadData(typeName, 14080);
+                    imageBytes = Global.netload.LoadData(typeName, UIMsgType.ITEMTIPPANEL_ICONLOAD);
                     tex = Global.byte2texture(imageBytes);
                     if (tex != null)
                     {
@@ -384,7 +384,7 @@ public class ItemTipPanel : MonoBehaviour {
         string interToolTip = Global.mInterClient.ItemTip(interItem, ItemDef, curItem, ExItemDef, lastitem, false, false, 0, job, targetId);
         interToolTip = TipStringHander(interToolTip);
         mLabelTipData_One.text = interToolTip;
-        byte[] imageBytes = Global.netload.LoadData(imageUrl, 14080);
+        byte[] imageBytes = Global.netload.LoadData(imageUrl, UIMsgType.ITEMTIPPANEL_ICONLOAD);
         Texture2D des=Global.byte2texture(imageBytes);
         // A missing texture is queued under the slot name so that UpdataTipIcon can apply it when
         // the bytes arrive.
@@ -426,7 +426,7 @@ public class ItemTipPanel : MonoBehaviour {
                     imageUrl = "data/i/" + typeImageUrl + ImageFormat;
                     SetItemColor(curItem, roleId, 1);
                 }
-                imageBytes = Global.netload.LoadData(imageUrl, 14080);
+                imageBytes = Global.netload.LoadData(imageUrl, UIMsgType.ITEMTIPPANEL_ICONLOAD);
                 des1 = Global.byte2texture(imageBytes);
                 if (des1 == null)
                 {
@@ -460,7 +460,7 @@ public class ItemTipPanel : MonoBehaviour {
                         imageUrl = "data/i/" + typeImageUrl + ImageFormat;
                         SetItemColor(optItem, roleId, 2);
                     }
-                    imageBytes = Global.netload.LoadData(imageUrl, 14080);
+                    imageBytes = Global.netload.LoadData(imageUrl, UIMsgType.ITEMTIPPANEL_ICONLOAD);
                     des2 = Global.byte2texture(imageBytes);
                     if (des2 == null)
                     {
@@ -502,7 +502,7 @@ public class ItemTipPanel : MonoBehaviour {
                         imageUrl = "data/i/" + typeImageUrl + ImageFormat;
                         SetItemColor(optItem, roleId, 1);
                     }
-                    imageBytes = Global.netload.LoadData(imageUrl, 14080);
+                    imageBytes = Global.netload.LoadData(imageUrl, UIMsgType.ITEMTIPPANEL_ICONLOAD);
                     des1 = Global.byte2texture(imageBytes);
                     if (des1 == null)
                     {
