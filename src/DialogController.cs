@@ -176,7 +176,7 @@ public class DialogController : MonoBehaviour {
 	public void CloseDialog(){
         InterSource.Msgparam param = new InterSource.Msgparam();
 
-        param.msgType = 6405;
+        param.msgType = UIMsgType.QUITDIALOGPANEL;
                                                     
         Global.mUIReceive.SendMessage("uiToui", param);
 	}
@@ -325,7 +325,7 @@ public class DialogController : MonoBehaviour {
     {
         InterSource.Msgparam param = new InterSource.Msgparam();
         
-        param.msgType = 12288;
+        param.msgType = UIMsgType.CHANGEUIDEPTH;
 
         param.param = this.gameObject;
         Global.mUIReceive.SendMessage("uiToui", param);

@@ -356,7 +356,7 @@ public class DialogControllerSpecial : MonoBehaviour
     public void CloseDialog()
     {
         InterSource.Msgparam msgParam = new InterSource.Msgparam();
-        msgParam.msgType = 6405;
+        msgParam.msgType = UIMsgType.QUITDIALOGPANEL;
         Global.mUIReceive.SendMessage("uiToui", msgParam);
     }
 
@@ -1366,7 +1366,7 @@ public class DialogControllerSpecial : MonoBehaviour
     public void OtherClick()
     {
         InterSource.Msgparam msgParam = new InterSource.Msgparam();
-        msgParam.msgType = 12288;
+        msgParam.msgType = UIMsgType.CHANGEUIDEPTH;
         msgParam.param = this.gameObject;
         Global.mUIReceive.SendMessage("uiToui", msgParam);
     }
@@ -1640,7 +1640,7 @@ public class DialogControllerSpecial : MonoBehaviour
     private void Chongzhi()
     {
         InterSource.Msgparam msgParam = new InterSource.Msgparam();
-        msgParam.msgType = 5890;
+        msgParam.msgType = UIMsgType.OPENCHONGZHIPANEL;
         Global.mUIReceive.SendMessage("uiToui", msgParam);
     }
 
