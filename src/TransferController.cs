@@ -107,19 +107,19 @@ public class TransferController : MonoBehaviour {
                 // The link is handled first, then the same message CloseUI sends is posted.
                 _xmlDataParse.ParseLinkText(temp, string.Empty ,false ,0 );                
                 InterSource.Msgparam param = new InterSource.Msgparam();
-                param.msgType = 13825;
+                param.msgType = UIMsgType.QUITTRANSFERPANEL;
                 Global.mUIReceive.SendMessage("uiToui", param);
             }
         }
     }
 
     /// <summary>
-    /// Sends the same 13825 message that follows a successful ClickToFly.
+    /// Sends the same QUITTRANSFERPANEL message that follows a successful ClickToFly.
     /// </summary>
     void CloseUI()
     {
         InterSource.Msgparam param = new InterSource.Msgparam();
-        param.msgType = 13825;
+        param.msgType = UIMsgType.QUITTRANSFERPANEL;
         Global.mUIReceive.SendMessage("uiToui", param);
     }
 
