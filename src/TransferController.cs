@@ -27,15 +27,15 @@ public class TransferController : MonoBehaviour {
             {                
                 // The prefix depends on DisplayMap.mTransferState. Any state other than 0 or 1
                 // adds no prefix, leaving "event:" followed by the location code.
-                string temp = "event:";
+                string linkText = "event:";
                 if (DisplayMap.mTransferState == 0)
                 {                    
-                    temp += "talk_";
+                    linkText += "talk_";
                 }
                 else
                     if (DisplayMap.mTransferState == 1)
                     {                       
-                        temp += "itemtalk_";
+                        linkText += "itemtalk_";
                     }
 
                 // An index not listed here adds no location code, so the link text ends at the
@@ -43,69 +43,69 @@ public class TransferController : MonoBehaviour {
                 switch (strs[0])
                 {
                     case "0":
-                        temp += "xhc";
+                        linkText += "xhc";
                         break;
                     case "1":
-                        temp += "bqwc";
+                        linkText += "bqwc";
                         break;
                     case "2":
-                        temp += "tc";
+                        linkText += "tc";
                         break;
                     case "3":
-                        temp += "bjxd";
+                        linkText += "bjxd";
                         break;
                     case "4":
-                        temp += "dssg";
+                        linkText += "dssg";
                         break;
                     case "5":
-                        temp += "swsm";
+                        linkText += "swsm";
                         break;
                     case "6":
-                        temp += "fqkd";
+                        linkText += "fqkd";
                         break;
                     case "7":
-                        temp += "smsd";
+                        linkText += "smsd";
                         break;
                     case "8":
-                        temp += "wmsy";
+                        linkText += "wmsy";
                         break;
                     case "9":
-                        temp += "wgdyc";
+                        linkText += "wgdyc";
                         break;
                     case "10":
-                        temp += "digong1";
+                        linkText += "digong1";
                         break;
                     case "11":
-                        temp += "dongxue1";
+                        linkText += "dongxue1";
                         break;
                     case "12":
-                        temp += "boss";
+                        linkText += "boss";
                         break;
                     case "13":
-                        temp += "bsmz";
+                        linkText += "bsmz";
                         break;
                     case "14":
-                        temp += "qhsj";
+                        linkText += "qhsj";
                         break;
                     case "15":
-                        temp += "sc";
+                        linkText += "sc";
                         break;
                     case "16":
-                        temp += "zzgj";
+                        linkText += "zzgj";
                         break;
                     case "17":
-                        temp += "dyry";
+                        linkText += "dyry";
                         break;
                     case "18":
-                        temp += "smdl";
+                        linkText += "smdl";
                         break;
                     case "19":
-                        temp += "zjzd";
+                        linkText += "zjzd";
                         break;
                 }
 
                 // The link is handled first, then the same message CloseUI sends is posted.
-                _xmlDataParse.ParseLinkText(temp, string.Empty ,false ,0 );                
+                _xmlDataParse.ParseLinkText(linkText, string.Empty ,false ,0 );                
                 InterSource.Msgparam param = new InterSource.Msgparam();
                 param.msgType = UIMsgType.QUITTRANSFERPANEL;
                 Global.mUIReceive.SendMessage("uiToui", param);
