@@ -253,8 +253,7 @@ public class LeftTopController : MonoBehaviour {
     /// other string is ignored.
     /// </summary>
     public void modeButton(string str) {
-        string b = str;
-        switch (b) {
+        switch (str) {
             case "0.AllButton":
 				Global.mInterClient.ChangeAttackMode(100);
                 break;
