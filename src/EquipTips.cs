@@ -20,8 +20,7 @@ public class EquipTips : MonoBehaviour {
 	public void ShowEquipTips(object msg)
 	{
 		// msg must be a string; any other payload throws here.
-		string strEquipTip = (string)msg;
-		EquipTipLabel.text = strEquipTip;
+		EquipTipLabel.text = (string)msg;
 		// The tip requests its own close 30 seconds after being shown; showing again does not
 		// cancel an earlier pending close.
 		Invoke("CloseShowEquipTips", 30f

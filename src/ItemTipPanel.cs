@@ -633,8 +633,7 @@ public class ItemTipPanel : MonoBehaviour {
                     {
                         // Assumes every equipped item's definition is already in mItemDesp2; the
                         // indexer throws otherwise.
-                        InterItemDef inDef = Global.mInterClient.mItemDesp2[item.mTypeID];
-                        return  inDef;
+                        return Global.mInterClient.mItemDesp2[item.mTypeID];
                     }
                 }
             }

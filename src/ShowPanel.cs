@@ -35,8 +35,7 @@ public class TaskTips : MonoBehaviour
 
     public void AddTaskTips(object msg)
     {
-        string msgInfo = (string)msg;
-        TaskLabel.text = TipStringHander(msgInfo);
+        TaskLabel.text = TipStringHander((string)msg);
         // Cancelling first restarts the three second timer, so rapid notices keep the tip open
         // until three seconds after the last one; a fade already under way is called off.
         mCloseFlag = false;
