@@ -48,7 +48,7 @@ public class UIJoystick : MonoBehaviour
             // -360) and is remapped to 720 - |value|, so the result always lies in 0..720. Each
             // 90-unit band below is one 45-degree sector. For example, Target at (0, -10) gives
             // Atan2(10, 0) = 90, then 180, which falls in LEFT.
-            angle_Num = (int)(Mathf.Atan2(-Target.localPosition.y, -Target.localPosition.x) * 180 / 3.1415927f) * 2;
+            angle_Num = (int)(Mathf.Atan2(-Target.localPosition.y, -Target.localPosition.x) * 180 / Mathf.PI) * 2;
             if (Target.localPosition.y >= 0)
             {
                 // For example, -90 becomes 720 - 90 = 630. Without this step, negative values
