@@ -18,9 +18,9 @@ public class TipsEffectUV : MonoBehaviour {
         {
             // Frames run from 0 to mCount inclusive, so mCount 3 with mHead "fx" caches fx0, fx1,
             // fx2 and fx3.
-            int num = mCount + 1;
-            SpriteNameCache = new string[num];
-            for (int i = 0; i < num; i++)
+            int frameCount = mCount + 1;
+            SpriteNameCache = new string[frameCount];
+            for (int i = 0; i < frameCount; i++)
                 SpriteNameCache[i] = mHead + i.ToString();
         }
 	}
