@@ -4,7 +4,7 @@ public class AFLoading : MonoBehaviour {
 
 	public int depth;
 	
-	private Vector3 v3 = new Vector3(0f, 0f, 12f);
+	private Vector3 rotateStep = new Vector3(0f, 0f, 12f);
 	private float time = 0f;
 	
 	// Use this for initialization
@@ -30,7 +30,7 @@ public class AFLoading : MonoBehaviour {
 			time = 0f;
 			// Turns 12 degrees about Z at most once per frame, so the spin speed follows the frame
 			// rate.
-			transform.Rotate(v3);
+			transform.Rotate(rotateStep);
 		}
 	}
 }
