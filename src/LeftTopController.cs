@@ -441,13 +441,13 @@ public class LeftTopController : MonoBehaviour {
     #endregion
     #region 根据当前职业，默认显示相应的人物头像
     private void SetPortrait() {
-        int MainCharAttrib = Global.mInterClient.mMainCharacter.mJob;
+        int MainCharJob = Global.mInterClient.mMainCharacter.mJob;
         int MainCharSex = Global.mInterClient.mMainCharacter.mGender;
         // Only gender codes 200 and 201 and jobs 100 to 102 change the portrait. Any other value
         // keeps the current sprite.
         if (MainCharSex == 200) //角色是男
         {
-            switch (MainCharAttrib) {
+            switch (MainCharJob) {
                 case 100://如果是战士
                     Portrait.spriteName = "MaleSoldiers";
                     break;
@@ -460,7 +460,7 @@ public class LeftTopController : MonoBehaviour {
             }
         } else if (MainCharSex == 201) {
 
-            switch (MainCharAttrib) {
+            switch (MainCharJob) {
                 case 100://如果是战士
                     Portrait.spriteName = "FemaleSoldiers";
                     break;
