@@ -737,10 +737,10 @@ public class ItemTipPanel : MonoBehaviour {
 
     /// <summary>
     /// Quality 1 to 5 selects a glow prefix only while the matching DisplayMap flag is on;
-    /// otherwise the glow is switched off. num selects the panel: 0 is main, 1 is the first
-    /// comparison and 2 is the second. Any other num changes nothing.
+    /// otherwise the glow is switched off. panelIndex selects the panel: 0 is main, 1 is the
+    /// first comparison and 2 is the second. Any other panelIndex changes nothing.
     /// </summary>
-    void SetItemColor(InterItem interItem, int typeID, int num)
+    void SetItemColor(InterItem interItem, int typeID, int panelIndex)
     {
         string color =string.Empty;
         int itemQuality = 0;
@@ -792,7 +792,7 @@ public class ItemTipPanel : MonoBehaviour {
         }
         if (color != string.Empty)
         {
-            switch (num)
+            switch (panelIndex)
             {
                 case 0:
                     ePanelEffectColor = color;
@@ -810,7 +810,7 @@ public class ItemTipPanel : MonoBehaviour {
         }
         else
         {
-            switch (num)
+            switch (panelIndex)
             {
                 case 0:
                     ePanelOpenEffect = false;
