@@ -176,7 +176,7 @@ public class DialogController : MonoBehaviour {
 	public void CloseDialog(){
         InterSource.Msgparam param = new InterSource.Msgparam();
 
-        param.msgType = 6405;
+        param.msgType = UIMsgType.QUITDIALOGPANEL;
                                                     
         Global.mUIReceive.SendMessage("uiToui", param);
 	}
@@ -186,10 +186,10 @@ public class DialogController : MonoBehaviour {
         // The NPC is looked up in the middle layer by id; if it is gone or more than 5 logic units
         // away on either axis, nothing is accepted or finished. The dialog is already closed
         // before this check either way.
-        DisplayObjectPlayer badObject = DisplayMap.mLayerMid.find_object((uint)_xmlDataParse.mCurNpcID) as DisplayObjectPlayer;
-        if (badObject != null)
+        DisplayObjectPlayer npc = DisplayMap.mLayerMid.find_object((uint)_xmlDataParse.mCurNpcID);
+        if (npc != null)
         {
-            if (Mathf.Abs(DisplayMap.mTarget.mLogicPositionX - badObject.mLogicPositionX) > 5 || Mathf.Abs(DisplayMap.mTarget.mLogicPositionY - badObject.mLogicPositionY) > 5)
+            if (Mathf.Abs(DisplayMap.mTarget.mLogicPositionX - npc.mLogicPositionX) > 5 || Mathf.Abs(DisplayMap.mTarget.mLogicPositionY - npc.mLogicPositionY) > 5)
             {
                 Global.Alert("距离太远了！");
                 return;
@@ -244,7 +244,7 @@ public class DialogController : MonoBehaviour {
 
         // With VIP time left and level 10 or more, accepting a task also starts the automatic fly
         // to it one second later.
-        if (UIMsgReceive.VIPTIME > 0 && ((InterGhost)Global.mInterClient.mMainCharacter).mLevel >= 10 && mButtonText == "acpt")
+        if (UIMsgReceive.VIPTIME > 0 && Global.mInterClient.mMainCharacter.mLevel >= 10 && mButtonText == "acpt")
         {
             FlyButtonClick();
         }
@@ -325,7 +325,7 @@ public class DialogController : MonoBehaviour {
     {
         InterSource.Msgparam param = new InterSource.Msgparam();
         
-        param.msgType = 12288;
+        param.msgType = UIMsgType.CHANGEUIDEPTH;
 
         param.param = this.gameObject;
         Global.mUIReceive.SendMessage("uiToui", param);

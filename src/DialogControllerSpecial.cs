@@ -356,7 +356,7 @@ public class DialogControllerSpecial : MonoBehaviour
     public void CloseDialog()
     {
         InterSource.Msgparam msgParam = new InterSource.Msgparam();
-        msgParam.msgType = 6405;
+        msgParam.msgType = UIMsgType.QUITDIALOGPANEL;
         Global.mUIReceive.SendMessage("uiToui", msgParam);
     }
 
@@ -367,7 +367,7 @@ public class DialogControllerSpecial : MonoBehaviour
         // The task button only marks a task as in progress when the NPC is on the map and within 5
         // logic cells on both axes. Otherwise the player sees an alert. The dialog is closed in
         // either case.
-        DisplayObjectPlayer dop = DisplayMap.mLayerMid.find_object((uint)_xmlDataParse.mCurNpcID) as DisplayObjectPlayer;
+        DisplayObjectPlayer dop = DisplayMap.mLayerMid.find_object((uint)_xmlDataParse.mCurNpcID);
         if (dop != null)
         {
             if (Mathf.Abs(DisplayMap.mTarget.mLogicPositionX - dop.mLogicPositionX) > 5
@@ -1366,7 +1366,7 @@ public class DialogControllerSpecial : MonoBehaviour
     public void OtherClick()
     {
         InterSource.Msgparam msgParam = new InterSource.Msgparam();
-        msgParam.msgType = 12288;
+        msgParam.msgType = UIMsgType.CHANGEUIDEPTH;
         msgParam.param = this.gameObject;
         Global.mUIReceive.SendMessage("uiToui", msgParam);
     }
@@ -1640,7 +1640,7 @@ public class DialogControllerSpecial : MonoBehaviour
     private void Chongzhi()
     {
         InterSource.Msgparam msgParam = new InterSource.Msgparam();
-        msgParam.msgType = 5890;
+        msgParam.msgType = UIMsgType.OPENCHONGZHIPANEL;
         Global.mUIReceive.SendMessage("uiToui", msgParam);
     }
 

@@ -204,7 +204,7 @@ public class ItemTipPanel : MonoBehaviour {
                 {
                     // A new material is built on each successful load, so repeated calls for the
                     // same path create a new material each time.
-                    imageBytes = Global.netload.LoadData(typeName, 14080);
+                    imageBytes = Global.netload.LoadData(typeName, UIMsgType.ITEMTIPPANEL_ICONLOAD);
                     tex = Global.byte2texture(imageBytes);
                     if (tex != null)
                     {
@@ -384,7 +384,7 @@ public class ItemTipPanel : MonoBehaviour {
         string interToolTip = Global.mInterClient.ItemTip(interItem, ItemDef, curItem, ExItemDef, lastitem, false, false, 0, job, targetId);
         interToolTip = TipStringHander(interToolTip);
         mLabelTipData_One.text = interToolTip;
-        byte[] imageBytes = Global.netload.LoadData(imageUrl, 14080);
+        byte[] imageBytes = Global.netload.LoadData(imageUrl, UIMsgType.ITEMTIPPANEL_ICONLOAD);
         Texture2D des=Global.byte2texture(imageBytes);
         // A missing texture is queued under the slot name so that UpdataTipIcon can apply it when
         // the bytes arrive.
@@ -426,7 +426,7 @@ public class ItemTipPanel : MonoBehaviour {
                     imageUrl = "data/i/" + typeImageUrl + ImageFormat;
                     SetItemColor(curItem, roleId, 1);
                 }
-                imageBytes = Global.netload.LoadData(imageUrl, 14080);
+                imageBytes = Global.netload.LoadData(imageUrl, UIMsgType.ITEMTIPPANEL_ICONLOAD);
                 des1 = Global.byte2texture(imageBytes);
                 if (des1 == null)
                 {
@@ -460,7 +460,7 @@ public class ItemTipPanel : MonoBehaviour {
                         imageUrl = "data/i/" + typeImageUrl + ImageFormat;
                         SetItemColor(optItem, roleId, 2);
                     }
-                    imageBytes = Global.netload.LoadData(imageUrl, 14080);
+                    imageBytes = Global.netload.LoadData(imageUrl, UIMsgType.ITEMTIPPANEL_ICONLOAD);
                     des2 = Global.byte2texture(imageBytes);
                     if (des2 == null)
                     {
@@ -502,7 +502,7 @@ public class ItemTipPanel : MonoBehaviour {
                         imageUrl = "data/i/" + typeImageUrl + ImageFormat;
                         SetItemColor(optItem, roleId, 1);
                     }
-                    imageBytes = Global.netload.LoadData(imageUrl, 14080);
+                    imageBytes = Global.netload.LoadData(imageUrl, UIMsgType.ITEMTIPPANEL_ICONLOAD);
                     des1 = Global.byte2texture(imageBytes);
                     if (des1 == null)
                     {
@@ -626,15 +626,14 @@ public class ItemTipPanel : MonoBehaviour {
         {
             foreach (var tmpItem in Global.mInterClient.mMainCharacter.mItems.Values)
             {
-                item = (InterItem)tmpItem;
+                item = tmpItem;
                 if (item.mPosition == pos)
                 {
                     lock (Global.mInterClient.mItemDesp2)
                     {
                         // Assumes every equipped item's definition is already in mItemDesp2; the
                         // indexer throws otherwise.
-                        InterItemDef inDef = Global.mInterClient.mItemDesp2[item.mTypeID];
-                        return  inDef;
+                        return Global.mInterClient.mItemDesp2[item.mTypeID];
                     }
                 }
             }
@@ -699,7 +698,7 @@ public class ItemTipPanel : MonoBehaviour {
         {
             foreach (var tmpItem in Global.mInterClient.mMainCharacter.mItems.Values)
             {
-                InterItem item = (InterItem)tmpItem;
+                InterItem item = tmpItem;
                 if (item.mPosition == pos)
                 {
                     ret = item.mTypeID;
@@ -738,10 +737,10 @@ public class ItemTipPanel : MonoBehaviour {
 
     /// <summary>
     /// Quality 1 to 5 selects a glow prefix only while the matching DisplayMap flag is on;
-    /// otherwise the glow is switched off. num selects the panel: 0 is main, 1 is the first
-    /// comparison and 2 is the second. Any other num changes nothing.
+    /// otherwise the glow is switched off. panelIndex selects the panel: 0 is main, 1 is the
+    /// first comparison and 2 is the second. Any other panelIndex changes nothing.
     /// </summary>
-    void SetItemColor(InterItem interItem, int typeID, int num)
+    void SetItemColor(InterItem interItem, int typeID, int panelIndex)
     {
         string color =string.Empty;
         int itemQuality = 0;
@@ -793,7 +792,7 @@ public class ItemTipPanel : MonoBehaviour {
         }
         if (color != string.Empty)
         {
-            switch (num)
+            switch (panelIndex)
             {
                 case 0:
                     ePanelEffectColor = color;
@@ -811,7 +810,7 @@ public class ItemTipPanel : MonoBehaviour {
         }
         else
         {
-            switch (num)
+            switch (panelIndex)
             {
                 case 0:
                     ePanelOpenEffect = false;
