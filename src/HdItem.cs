@@ -1,5 +1,4 @@
 using UnityEngine;
-using InterMsg;
 
 public class HdItem : MonoBehaviour {
     public GameObject mFinishFlagButton;

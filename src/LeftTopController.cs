@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using InterMsg;
 public class LeftTopController : MonoBehaviour {
     public UIMsgReceive _UIMsgReceive;
     public UILabel Name;
